@@ -1,0 +1,7 @@
+namespace cyviRix.Framework.Interfaces
+{
+    public interface IDirectoryInfoFactory
+    {
+        IDirectoryInfoWrapper Create(string path);
+    }
+}

@@ -1,0 +1,8 @@
+namespace cyviRix.Framework.Interfaces
+{
+    public interface IDirectoryWrapper
+    {
+        string[] GetFiles(string path, string searchPattern);
+        bool Exists(string path);
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace cyviRix.Framework.Interfaces
+{
+    public interface IDisposableLazy<T> : IDisposable
+    {
+        T Value { get; }
+        bool IsValueCreated { get; }
+    }
+}

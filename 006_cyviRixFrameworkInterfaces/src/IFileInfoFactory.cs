@@ -1,0 +1,7 @@
+namespace cyviRix.Framework.Interfaces
+{
+    public interface IFileInfoFactory
+    {
+        IFileInfoWrapper Create(string path);
+    }
+}

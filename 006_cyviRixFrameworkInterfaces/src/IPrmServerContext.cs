@@ -1,0 +1,7 @@
+namespace cyviRix.Framework.Interfaces
+{
+	public interface IPrmServerContext : IServerContext
+	{
+		IDBContext PrmDatabase{get;}
+	}
+}

@@ -1,0 +1,9 @@
+namespace cyviRix.Framework.Interfaces
+{
+	public interface IStartupService
+	{
+		void Start();
+		void Stop();
+	}
+	
+}

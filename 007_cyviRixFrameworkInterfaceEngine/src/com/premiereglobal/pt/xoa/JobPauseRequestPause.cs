@@ -1,0 +1,30 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace cyviRix.Framework.InterfaceEngine.com.premiereglobal.pt.xoa
+{
+	[XmlType(AnonymousType = true, Namespace = "http://premconn.premiereconnect.com/2007/02")]
+	[Serializable]
+	[DebuggerStepThrough]
+	[DesignerCategory("code")]
+	[GeneratedCode("System.Xml", "4.0.30319.18047")]
+	public class JobPauseRequestPause
+	{
+		private JobIdType jobIdField;
+
+		public JobIdType JobId
+		{
+			get
+			{
+				return this.jobIdField;
+			}
+			set
+			{
+				this.jobIdField = value;
+			}
+		}
+	}
+}
