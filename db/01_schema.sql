@@ -1,0 +1,2 @@
+-- The tables, views and stored procedures the jobs use (MariaDB standing in for SQL Server):
+-- table = entity name, column = property name, keys are CHAR(36) <Entity>Uid columns.
