@@ -1,0 +1,37 @@
+using System;
+using System.Linq;
+
+namespace Framework.Activation
+{
+    /// <summary>
+    /// Finds a type from an assembly-qualified name that may leave out version, culture and key, and
+    /// creates instances of it (missing framework class, written from its callers).
+    /// </summary>
+    public static class TypeResolver
+    {
+        public static Type GetTypeWithPartialName(string typeName, bool throwOnError)
+        {
+            Type type = Type.GetType(typeName, false, true);
+            if (type == null)
+            {
+                string fullName = typeName.Split(',')[0].Trim();
+                type = AppDomain.CurrentDomain.GetAssemblies()
+                   .Select(a => a.GetType(fullName, false, true))
+                   .FirstOrDefault(t => t != null);
+            }
+            if (type == null && throwOnError)
+            {
+                throw new TypeLoadException("Type not found: " + typeName);
+            }
+            return type;
+        }
+
+        /// <summary>
+        /// A non-public parameterless constructor is allowed.
+        /// </summary>
+        public static object CreateInstance(string typeName)
+        {
+            return Activator.CreateInstance(GetTypeWithPartialName(typeName, true), true);
+        }
+    }
+}
