@@ -118,7 +118,7 @@ namespace cyviRix.Prm.Client.UtilityLibrary
 				}
 				catch (Exception e)
 				{
-					logger.Debug("Error trying to create the TextInputPanel - non fatal", e);
+					logger.Debug("Error trying to create the Recognizers - non fatal", e);
 					return false;
 				}
 			}
@@ -290,7 +290,7 @@ namespace cyviRix.Prm.Client.UtilityLibrary
 		/// </summary>
 		/// <param name="bytes">Memory amount in bytes</param>
 		/// <returns>Converted usage in its given magnitude - string format</returns>
-		public static string GetMemoryUsageString(int bytes)
+		public static string GetMemoryUsageString(long bytes)
 		{
 			string result;
 			// Each unit is used from twice its size, so values show at least 2.0 of a unit: 3000
@@ -325,7 +325,7 @@ namespace cyviRix.Prm.Client.UtilityLibrary
 		/// <param name="bytes">Bytes to be converted</param>
 		/// <param name="units">specific units</param>
 		/// <returns>converted memory in given magnitude</returns>
-		private static string ConvertMemoryUnits(int bytes, double units)
+		private static string ConvertMemoryUnits(long bytes, double units)
 		{
 			// The format always keeps one decimal and groups thousands, for example 1536.0 prints
 			// as "1,536.0". ToString without a culture uses the current culture, like the callers.

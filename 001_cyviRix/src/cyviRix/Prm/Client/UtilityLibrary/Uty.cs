@@ -903,7 +903,7 @@ namespace cyviRix.Prm.Client.UtilityLibrary
 				if (disposeImage)
 					image.Dispose();
 				outStream.Position = 0;
-				return outStream.GetBuffer();
+				return outStream.ToArray();
 			}
 		}
 
@@ -1294,12 +1294,12 @@ namespace cyviRix.Prm.Client.UtilityLibrary
 
 			Point br = form.Location + form.Size;
 			if (screen != null)
-				if (screen.WorkingArea.Height < br.Y)
-					offset.Y = screen.WorkingArea.Height - br.Y;
+				if (screen.WorkingArea.Bottom < br.Y)
+					offset.Y = screen.WorkingArea.Bottom - br.Y;
 
 			if (screen != null)
-				if (screen.WorkingArea.Width < br.X)
-					offset.X = screen.WorkingArea.Width - br.X;
+				if (screen.WorkingArea.Right < br.X)
+					offset.X = screen.WorkingArea.Right - br.X;
 
 			rect.Offset(offset);
 			form.DesktopBounds = rect;
@@ -1352,7 +1352,7 @@ namespace cyviRix.Prm.Client.UtilityLibrary
 					// separate event list
 					if (field.Name == eventField)
 					{
-						PropertyInfo propInfo = type.GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy);
+						PropertyInfo propInfo = type.GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
 						if (propInfo != null)
 						{
 							EventHandlerList eventsList = propInfo.GetValue(target, null) as EventHandlerList;
