@@ -46,6 +46,7 @@ namespace cyviRix.JobEngine.Jobs
 						string	textLog = "Log information about your process in debug.";
 						logger.Debug(textLog);
 					}
+					count++;
 				}
 				#endregion
 				objectContext.SaveChanges(true);
