@@ -58,7 +58,7 @@ namespace Neo.Core
 
 		public void Sort(string property, SortDirection direction) { Sort(new[] { property }, direction); }
 
-		public void Sort(string[] properties, SortDirection direction)
+		public virtual void Sort(string[] properties, SortDirection direction)
 		{
 			List<T> sorted = PropertyComparer.Sort(Items, properties.Select(p => new PropertyComparer(p, direction)).ToList());
 			items.Clear();
@@ -120,6 +120,7 @@ namespace Neo.Core
 		private ObjectContext.Store fetchedStore;
 		private List<T> cache;
 		private long cacheVersion = -1;
+		private List<PropertyComparer> order;
 
 		internal RelationList(GeneralObject parent, string foreignKey)
 		{
@@ -146,10 +147,19 @@ namespace Neo.Core
 				{
 					object key = parent.KeyValue;
 					cache = store.Live.Where(o => Equals(o.ReadColumn(foreignKey), key)).Cast<T>().ToList();
+					if (order != null)
+						cache = PropertyComparer.Sort(cache, order);
 					cacheVersion = context.Version;
 				}
 				return cache;
 			}
+		}
+
+		/// <summary>Keeps the list in this order from now on.</summary>
+		public override void Sort(string[] properties, SortDirection direction)
+		{
+			order = properties.Select(p => new PropertyComparer(p, direction)).ToList();
+			cacheVersion = -1;
 		}
 
 		/// <summary>Sets the object's foreign key to the parent.</summary>

@@ -86,7 +86,7 @@ namespace Neo.Core
 
 		public object GetProperty(string name)
 		{
-			var property = GetType().GetProperty(name);
+			var property = map.Property(name);
 			if (property != null)
 				return property.GetValue(this, null);
 			object value = ReadColumn(name);
@@ -101,7 +101,7 @@ namespace Neo.Core
 				WriteColumn(name, value);
 				return;
 			}
-			var property = GetType().GetProperty(name);
+			var property = map.Property(name);
 			if (property == null)
 				throw new ArgumentException("Unknown property " + name + " on " + GetType().Name);
 			property.SetValue(this, ObjectHelper.ConvertType(value, property.PropertyType), null);
@@ -129,7 +129,7 @@ namespace Neo.Core
 				var entity = current as GeneralObject;
 				if (entity != null)
 				{
-					if (entity.GetType().GetProperty(step) == null && !entity.map.HasColumn(step))
+					if (entity.map.Property(step) == null && !entity.map.HasColumn(step))
 					{
 						if (throwOnMissingProperty)
 							throw new ArgumentException("Unknown property " + step + " on " + entity.GetType().Name);

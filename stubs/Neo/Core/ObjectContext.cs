@@ -165,6 +165,14 @@ namespace Neo.Core
 		{
 			if (table.Columns.Count == 0)
 				return null;
+			string signature = dataStore.Database + "|" + string.Join(",", table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+			return resultMaps.GetOrAdd(signature, k => FindMapOfResult(table));
+		}
+
+		private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, TableMap> resultMaps = new System.Collections.Concurrent.ConcurrentDictionary<string, TableMap>();
+
+		private TableMap FindMapOfResult(DataTable table)
+		{
 			string first = table.Columns[0].ColumnName;
 			var tables = new List<string>();
 			using (MySqlConnection connection = dataStore.Open())

@@ -11,6 +11,7 @@ namespace Neo.Core
 	public class TableMap : IEntityMap
 	{
 		private readonly ConcurrentDictionary<string, string> columnOfProperty = new ConcurrentDictionary<string, string>();
+		private readonly ConcurrentDictionary<string, PropertyInfo> properties = new ConcurrentDictionary<string, PropertyInfo>();
 		private string keyColumn;
 
 		internal TableMap(Type type)
@@ -117,9 +118,10 @@ namespace Neo.Core
 			return null;
 		}
 
-		private PropertyInfo Property(string name)
+		/// <summary>The entity class's public property of that name (the most derived one), or null.</summary>
+		internal PropertyInfo Property(string name)
 		{
-			return ObjectType.GetProperties(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(p => p.Name == name);
+			return properties.GetOrAdd(name, n => ObjectType.GetProperties(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(p => p.Name == n));
 		}
 
 		private EntityColumnAttribute ColumnAttribute(string property)
@@ -201,7 +203,6 @@ namespace Neo.Core
 	{
 		private static readonly DefaultEntityMapFactory shared = new DefaultEntityMapFactory();
 		private readonly ConcurrentDictionary<Type, TableMap> maps = new ConcurrentDictionary<Type, TableMap>();
-		private Dictionary<string, Type> typesByName = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
 		/// <summary>The database the maps read their columns from: that of the last ObjectContext created.</summary>
 		internal static string ConnectionString;
@@ -216,14 +217,7 @@ namespace Neo.Core
 		public IEntityMap GetMap(string name)
 		{
 			Type type;
-			lock (this)
-			{
-				if (!typesByName.TryGetValue(name, out type))
-				{
-					typesByName = EntityTypes();
-					typesByName.TryGetValue(name, out type);
-				}
-			}
+			EntityTypes().TryGetValue(name, out type);
 			if (type == null)
 				throw new ArgumentException("No entity class named " + name);
 			return MapOf(type);
@@ -239,11 +233,28 @@ namespace Neo.Core
 			return maps.GetOrAdd(type, t => new TableMap(t));
 		}
 
-		/// <summary>Every loaded entity class, by class name and by table name.</summary>
+		private static Dictionary<string, Type> entityTypes;
+		private static int assembliesSeen;
+
+		/// <summary>Every loaded entity class, by class name and by table name (looked for again when assemblies were loaded).</summary>
 		internal static Dictionary<string, Type> EntityTypes()
 		{
+			Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+			lock (shared)
+			{
+				if (entityTypes == null || assemblies.Length != assembliesSeen)
+				{
+					entityTypes = FindEntityTypes(assemblies);
+					assembliesSeen = assemblies.Length;
+				}
+				return entityTypes;
+			}
+		}
+
+		private static Dictionary<string, Type> FindEntityTypes(Assembly[] assemblies)
+		{
 			var types = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			foreach (Assembly assembly in assemblies)
 			{
 				Type[] all;
 				try { all = assembly.GetTypes(); }
