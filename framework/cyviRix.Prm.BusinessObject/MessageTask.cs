@@ -1,0 +1,22 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// The task part of a message, keyed by its MessageUid (business object, written from its callers).
+	/// </summary>
+	public class MessageTask : GeneralObject
+	{
+		public Message Message { get { return GetRelated<Message>(); } set { SetRelated(value); } }
+		public string Note { get { return Get<string>(); } set { Set(value); } }
+	}
+
+	public class MessageTaskFactory : ObjectFactoryView<MessageTask>
+	{
+		public MessageTaskFactory(ObjectContext context) : base(context)
+		{
+		}
+	}
+}
