@@ -117,13 +117,22 @@ namespace Neo.Core
 			return GetPropertyPath(path, true);
 		}
 
-		/// <summary>Follows a dotted path of properties; a null step gives null. An unknown name throws unless
+		/// <summary>Follows a dotted path of properties; a step may carry an xpath index into a list (PersonContactPerson[1],
+		/// counted from 1). A null step or an index past the end gives null. An unknown name throws unless
 		/// throwOnMissingProperty is false, when it gives null.</summary>
 		public object GetPropertyPath(string path, bool throwOnMissingProperty)
 		{
 			object current = this;
-			foreach (string step in path.Split('.'))
+			foreach (string part in path.Split('.'))
 			{
+				string step = part;
+				int index = 0;
+				int bracket = part.IndexOf('[');
+				if (bracket > 0 && part.EndsWith("]"))
+				{
+					index = int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2));
+					step = part.Substring(0, bracket);
+				}
 				if (current == null)
 					return null;
 				var entity = current as GeneralObject;
@@ -147,6 +156,11 @@ namespace Neo.Core
 						return null;
 					}
 					current = property.GetValue(current, null);
+				}
+				if (index > 0 && current != null)
+				{
+					var list = (System.Collections.IList)current;
+					current = index <= list.Count ? list[index - 1] : null;
 				}
 			}
 			return current;
