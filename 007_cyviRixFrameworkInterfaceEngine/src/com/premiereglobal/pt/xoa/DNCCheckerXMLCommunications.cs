@@ -5,8 +5,6 @@ namespace cyviRix.Framework.InterfaceEngine.com.premiereglobal.pt.xoa {
     using System.ComponentModel;
     using System.Web.Services.Protocols;
     using System.Xml;
-    using cyviRix.CommonUtility.BusinessObject;
-    using cyviRix.CommonUtility;
     using log4net;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.18047")]
