@@ -19,7 +19,7 @@ namespace AppService.Frameworks.Core.Extensions
             int accumulatedValue = 0;
             foreach (var definedValue in values)
             {
-                accumulatedValue |= (int)definedValue;
+                accumulatedValue |= Convert.ToInt32(definedValue);
             }
 
             return (accumulatedValue | value) == accumulatedValue;

@@ -83,14 +83,15 @@ namespace AppService.Frameworks.Core.Extensions
 		}
 
 		/// <summary>
-		/// Empty input returns default(TSource). The null seed is replaced by the first element. On
-		/// equal keys the earlier element stays, because only a strictly smaller key replaces it.
+		/// Empty input returns default(TSource). The first element is the seed, and a null one is
+		/// replaced by the next. On equal keys the earlier element stays, because only a strictly
+		/// smaller key replaces it.
 		/// </summary>
 		public static TSource MinBy<TSource, TKey>(this IEnumerable<TSource> list, Func<TSource, TKey> selector, IComparer<TKey> comparer = null)
 		{
 			comparer = comparer ?? Comparer<TKey>.Default;
 
-			return list.Aggregate(default(TSource),
+			return list.DefaultIfEmpty().Aggregate(
 				(agg, x) => agg == null || comparer.Compare(selector(x), selector(agg)) < 0 ? x : agg);
 		}
 

@@ -29,6 +29,7 @@ namespace AppService.Frameworks.Core.Wrappers
             if (_comObject!=null)
             {
                 Marshal.ReleaseComObject(_comObject);
+                _comObject = null;
             }
         }
     }
