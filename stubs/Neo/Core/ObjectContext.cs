@@ -230,7 +230,7 @@ namespace Neo.Core
 				string sql = "SELECT * FROM `" + map.TableName + "`";
 				if (qualifier != null && qualifier.Root != null)
 					sql += " WHERE " + qualifier.ToSql(map, command);
-				bool sortInSql = sort != null && sort.Length > 0 && sort.All(s => !s.Property.Contains("."));
+				bool sortInSql = sort != null && sort.Length > 0 && sort.All(s => map.HasColumn(map.ColumnFor(s.Property)));
 				if (sortInSql)
 					sql += " ORDER BY " + string.Join(", ", sort.Select(s => "`" + map.ColumnFor(s.Property) + "`" + (s.Direction == SortDirection.Descending ? " DESC" : "")));
 				if (limit > 0 && (sortInSql || sort == null || sort.Length == 0))

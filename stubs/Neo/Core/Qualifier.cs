@@ -104,7 +104,7 @@ namespace Neo.Core
 				if (i == steps.Length - 1)
 				{
 					string column = target != null && !toMany ? entity.map.ForeignKeyFor(step) : entity.map.ColumnFor(step);
-					return Compare(entity.ReadColumn(column));
+					return Compare(entity.map.HasColumn(column) ? entity.ReadColumn(column) : entity.GetProperty(step));
 				}
 				if (target == null)
 					throw new ArgumentException(entity.map.ObjectType.Name + "." + step + " is not a relation");
