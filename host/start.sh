@@ -5,4 +5,4 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 bash db/setup.sh
 dotnet build host/cyviRix.JobEngine.Host.csproj -c Release -nologo -v q
-exec mono host/bin/Release/net48/cyviRix.JobEngine.Host.exe "$@"
+exec mono "host/bin${BUILD_SLOT:+.$BUILD_SLOT}/Release/net48/cyviRix.JobEngine.Host.exe" "$@"

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Threading.Tasks;
 using cyviRix.Framework.Context;
 using cyviRix.Framework.Interfaces;
 using cyviRix.FrameworkBO.Util.DependencyResolver;
@@ -64,29 +65,13 @@ namespace cyviRix.Tests.JobEngine
 			using (CompositionRootFactory rootFactory = new CompositionRootFactory())
 			{
 				JobScheduler scheduler = new JobScheduler(rootFactory, new JobInstanceCreator(rootFactory.CreateJobCompositionRoot(dbContext)));
-				Exception failure = null;
-				Thread engine = new Thread(() =>
-				{
-					try
-					{
-						scheduler.Start(new object[0], new IContext[] { dbContext });
-					}
-					catch (Exception ex)
-					{
-						failure = ex;
-					}
-				});
-				engine.Start();
-				engine.Join(TimeSpan.FromSeconds(seconds));
+				Task engine = Task.Factory.StartNew(() => scheduler.Start(new object[0], new IContext[] { dbContext }), TaskCreationOptions.LongRunning);
+				engine.Wait(TimeSpan.FromSeconds(seconds));
 				scheduler.Cancel = true;
-				engine.Join();
+				engine.Wait();
 				for (int i = 0; i < 100 && Convert.ToInt32(Scalar("SELECT COUNT(*) FROM JobHistory WHERE DateEnded IS NULL")) > 0; i++)
 				{
 					Thread.Sleep(100);
-				}
-				if (failure != null)
-				{
-					throw new Exception("The job engine failed", failure);
 				}
 			}
 		}
