@@ -19,6 +19,13 @@ namespace Framework.Activation
                    .Select(a => a.GetType(fullName, false, true))
                    .FirstOrDefault(t => t != null);
             }
+            if (type == null && typeName.IndexOf('.') < 0)
+            {
+                // A bare class name, in any namespace (DBUtility asks for "<BusinessObject>factory").
+                type = AppDomain.CurrentDomain.GetAssemblies()
+                   .SelectMany(a => { try { return a.GetTypes(); } catch (Exception) { return Type.EmptyTypes; } })
+                   .FirstOrDefault(t => string.Equals(t.Name, typeName.Trim(), StringComparison.OrdinalIgnoreCase));
+            }
             if (type == null && throwOnError)
             {
                 throw new TypeLoadException("Type not found: " + typeName);
