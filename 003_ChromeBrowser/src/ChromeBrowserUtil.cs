@@ -76,8 +76,7 @@ namespace ChromeBrowser
             settings.UserAgent = ConfigurationManager.AppSettings["ChromeUserAgentOverride"];
             CefSharpSettings.SubprocessExitIfParentProcessClosed = true;
             CefSharpSettings.WcfEnabled = true;
-            // This tick constructor gives 500 ticks, i.e. 50 microseconds, not 500 milliseconds.
-            CefSharpSettings.WcfTimeout = new TimeSpan(500L);
+            CefSharpSettings.WcfTimeout = TimeSpan.FromMilliseconds(500);
             Cef.Initialize(settings);
         }
 

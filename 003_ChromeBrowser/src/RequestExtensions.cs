@@ -45,7 +45,7 @@ namespace ChromeBrowser
                 // Empty prefixes are skipped, since every URL starts with an empty string and
                 // would get the headers.
                 if (!string.IsNullOrEmpty(loadUrl)
-                    && !string.IsNullOrEmpty(loadUrl)
+                    && !string.IsNullOrEmpty(currentUrl)
                     && currentUrl.StartsWith(loadUrl, StringComparison.CurrentCultureIgnoreCase))
                 {
                     var currentHeader = request.Headers;
