@@ -21,16 +21,20 @@ namespace cyviRix.Tests.JobEngine
 		public static readonly string Build = typeof(JobScheduler).Assembly.GetName().Version.ToString();
 
 		/// <summary>
-		/// Leaves the seed rows only, with the sample schedule inactive and the build the engine expects.
+		/// Removes the rows of earlier tests (jobs and schedules named "Test ...", the engine's history, instance row and
+		/// notifications) and leaves every schedule but the engine's own inactive, with the build the engine expects.
 		/// </summary>
 		public static void Reset()
 		{
-			Sql("DELETE FROM JobHistory; DELETE FROM ListAppServer; DELETE FROM Message; DELETE FROM MessageTask; DELETE FROM MessageUser;" +
-				" DELETE FROM JobNotification; DELETE FROM UserPRM; DELETE FROM ListUserGroup;" +
-				" DELETE FROM JobSchedule WHERE JobScheduleUid NOT IN (@p0, @p1); DELETE FROM Job WHERE JobUid NOT IN (@p2, @p3);" +
-				" DELETE FROM ListJob WHERE JobUid <> @p3; UPDATE JobSchedule SET Inactive = 1 WHERE JobScheduleUid = @p1;" +
-				" UPDATE VersionPRM SET PRMBuild = @p4 WHERE Status = 0",
-				SystemGuid.JobScheduler, JobExampleSchedule, new Guid("ADDC82DE-CF70-4D33-BEEE-6410820FD5E3"), JobExampleJob, Build);
+			Sql("DELETE FROM JobHistory; DELETE FROM ListAppServer;" +
+				" DELETE FROM MessageTask WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid = @p0);" +
+				" DELETE FROM MessageUser WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid = @p0);" +
+				" DELETE FROM Message WHERE MessageSubTypeUid = @p0;" +
+				" DELETE FROM JobNotification WHERE JobUid IN (SELECT JobUid FROM Job WHERE Name LIKE 'Test %');" +
+				" DELETE FROM ListJob WHERE JobUid IN (SELECT JobUid FROM Job WHERE Name LIKE 'Test %');" +
+				" DELETE FROM JobSchedule WHERE Name LIKE 'Test %'; DELETE FROM Job WHERE Name LIKE 'Test %';" +
+				" UPDATE JobSchedule SET Inactive = 1 WHERE JobScheduleUid <> @p1; UPDATE VersionPRM SET PRMBuild = @p2 WHERE Status = 0",
+				SystemGuid.JobEngineSubMessageType, SystemGuid.JobScheduler, Build);
 		}
 
 		public static Guid AddJob(Type jobClass, bool inactive = false)
