@@ -83,13 +83,13 @@ namespace cyviRix.Tests.AppService
         }
 
         [Fact]
-        public void NativeValidationNeedsWindowsLogonUser()
+        public void NativeValidationRefusesAWrongLogon()
         {
-            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
-                return;
             SecurityIdentifier sid;
             string error;
-            Assert.Throws<DllNotFoundException>(() => NativeAuthentication.Validate("nobody", "wrong", "DOMAIN", out sid, out error));
+            Assert.False(NativeAuthentication.Validate("nobody", "wrong", "DOMAIN", out sid, out error));
+            Assert.Null(sid);
+            Assert.NotNull(error);
         }
     }
 }
