@@ -86,15 +86,8 @@ namespace AppServiceExample
             Console.WriteLine($"directory entry {entry.AccountName}: {entry.FirstName} {entry.LastName} ({entry.Count} fields)");
 
             Console.WriteLine("-- NativeAuthentication");
-            try
-            {
-                var valid = NativeAuthentication.Validate("jdoe", "secret", Environment.UserDomainName, out SecurityIdentifier sid, out string error);
-                Console.WriteLine(valid ? $"valid, SID {sid}" : $"refused: {error}");
-            }
-            catch (DllNotFoundException ex)
-            {
-                Console.WriteLine($"LogonUser is not available here (Windows only): {ex.Message}");
-            }
+            var valid = NativeAuthentication.Validate("jdoe", "secret", Environment.UserDomainName, out SecurityIdentifier sid, out string error);
+            Console.WriteLine(valid ? $"valid, SID {sid}" : $"refused: {error}");
             return 0;
         }
     }
