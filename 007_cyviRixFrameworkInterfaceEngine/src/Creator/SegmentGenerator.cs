@@ -1,6 +1,5 @@
 using System;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Neo.ApplicationServer;
 using Neo.Framework;
 
 

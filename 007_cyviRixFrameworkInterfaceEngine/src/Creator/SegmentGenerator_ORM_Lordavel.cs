@@ -3,7 +3,6 @@ using System.Xml;
 using System.Data;
 using Neo.Core;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.InterfaceEngine.Exceptions;
 
 namespace cyviRix.Framework.InterfaceEngine.Creator
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Globalization;
 using Neo.Core;
 using System.Windows.Forms;
-using TXTextControl;
 using Neo.ApplicationFramework.Interfaces;
 using cyviRix.Prm.BusinessObject;
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Security;
 using Neo.Core;
 using Neo.Clinical.FieldObjects;
-using cyviRix.Framework.Business.BusinessObject;
 using cyviRix.Prm.BusinessObject;
 using System.Data;
 using Neo.Framework;

@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using System.Xml;
+using Neo.Core;
+using cyviRix.Prm.BusinessObject;
+
+namespace cyviRix.Framework.InterfaceEngine.Creator
+{
+    /// <summary>
+    /// Builds the ADT message carrying a patient's assigned diagnoses (ADTPatientDxExport).
+    /// </summary>
+    public class ADTSegmentGenerator : SegmentGeneratorBase
+    {
+        /// <summary>Diagnoses not found, as "DG1-->DiagnosisUid uid, " entries.</summary>
+        public string missingFields = "";
+        /// <summary>Set id of the first DG1 segment.</summary>
+        public int setID = 1;
+
+        public ADTSegmentGenerator(ObjectContext objContext)
+        {
+            objectContext = objContext;
+        }
+
+        /// <summary>
+        /// The segments in the order of the partner message's mapping, inside one element named after its type and
+        /// event (ADTA08): DG1 once per diagnosis uid (ListDiagnosis), numbered from setID; every other segment but
+        /// MSH from the mapping over the patient.
+        /// </summary>
+        public string GenerateXMLSegments(string sPersonUid, ArrayList diagnosisUids, string sPartnerMessageUid)
+        {
+            HL7PartnerMessage hl7PM = new HL7PartnerMessageFactory(objectContext).FindUnique("HL7PartnerMessageUid = {0}", new Guid(sPartnerMessageUid));
+            Patient patient = new PatientFactory(objectContext).FindObject(new Guid(sPersonUid));
+            _fieldMapping.LoadXml(hl7PM.FieldMappingTable);
+
+            string root = hl7PM.MessageType + hl7PM.MessageEvent;
+            string result = "<" + root + ">";
+            foreach (XmlNode type in _fieldMapping.DocumentElement.SelectNodes("//HL7Segment/@type"))
+            {
+                switch (type.Value.ToUpper())
+                {
+                    case "MSH":
+                        break;
+                    case "DG1":
+                        int setId = setID;
+                        foreach (string diagnosisUid in diagnosisUids)
+                        {
+                            ListDiagnosis diagnosis = new ListDiagnosisFactory(objectContext).FindObject(new Guid(diagnosisUid));
+                            if (diagnosis == null)
+                            {
+                                missingFields += "DG1-->DiagnosisUid " + diagnosisUid + ", ";
+                                continue;
+                            }
+                            result += OpenParentNode("DG1", "Segment");
+                            result += CreateNode("DG1.1", "Element", "numeric", (setId++).ToString());
+                            result += CreateNode("DG1.2", "Element");
+                            result += OpenParentNode("DG1.3", "Composite Element");
+                            result += CreateNode("DG1.3.1", "Sub Component", "string", diagnosis.DiagnosisCode9);
+                            result += CreateNode("DG1.3.2", "Sub Component", "string", diagnosis.Name);
+                            result += CloseParentNode("DG1.3");
+                            result += CloseParentNode("DG1");
+                        }
+                        break;
+                    default:
+                        result += GenerateSegmentFromMapping(type.Value, patient);
+                        break;
+                }
+            }
+            return result + "</" + root + ">";
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Neo.Core;
+
+namespace cyviRix.Framework.InterfaceEngine.Creator
+{
+    /// <summary>
+    /// The TCO partner's DFT P03 generator (DFTP03): the charge segments as SegmentGenerator_DFT_DST builds them.
+    /// </summary>
+    public class SegmentGenerator_TCO : SegmentGenerator_DFT_DST
+    {
+        public SegmentGenerator_TCO(ObjectContext objContext) : base(objContext)
+        {
+        }
+    }
+}
