@@ -18,6 +18,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         {
             logErrors = new LogError();
         }
+
+        public bool HandleErrors { get { return true; } }
+
         /// <summary>
         /// The first failing row stops the run, and the source message is then never marked
         /// successful.

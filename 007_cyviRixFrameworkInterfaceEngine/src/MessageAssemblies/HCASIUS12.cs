@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using Neo.ApplicationFramework.Common;
 using Neo.Core;
-using cyviRix.Application;
 using cyviRix.Prm.BusinessObject;
 
 

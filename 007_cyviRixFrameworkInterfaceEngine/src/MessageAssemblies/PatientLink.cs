@@ -699,6 +699,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                     // deny-flagged for this visit's provider and clinic center. A
                                     // VisitRos that already exists for a system and symptom is
                                     // left unchanged.
+                                    VisitRos vros;
                                     if (strAnswer == "Denies all" || strAnswer == "NONE")
                                     {
                                         var qualifier = new DynamicQualifier();
@@ -743,7 +744,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         {
                                             symptom = objectContext.FindFirst<ListSymptom>("SymptomUid", rosSystemSymptom.RosSymptomUid);
 
-                                            VisitRos vros = objectContext.FindFirst<VisitRos>("RosSystemUid = {0} AND RosSymptomUid = {1} AND VisitUid = {2}", system.SystemUid, symptom.SymptomUid, visit.VisitUid);
+                                            vros = objectContext.FindFirst<VisitRos>("RosSystemUid = {0} AND RosSymptomUid = {1} AND VisitUid = {2}", system.SystemUid, symptom.SymptomUid, visit.VisitUid);
 
                                             if (vros == null)
                                             {
@@ -792,7 +793,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         continue;
                                     }
 
-                                    VisitRos vros = objectContext.FindFirst<VisitRos>("RosSystemUid = {0} AND RosSymptomUid = {1} AND VisitUid = {2}", system.SystemUid, symptom.SymptomUid, visit.VisitUid);
+                                    vros = objectContext.FindFirst<VisitRos>("RosSystemUid = {0} AND RosSymptomUid = {1} AND VisitUid = {2}", system.SystemUid, symptom.SymptomUid, visit.VisitUid);
 
                                     if(vros == null)
                                     {
