@@ -10,6 +10,8 @@ namespace cyviRix.Prm.BusinessObject
 	public class ListUserGroup : GeneralObject
 	{
 		public Guid ListUserGroupUid { get { return Get<Guid>(); } set { Set(value); } }
+		[EntityColumn("ListUserGroupUid")]
+		public Guid UserGroupUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class ListUserGroupFactory : ObjectFactoryView<ListUserGroup>

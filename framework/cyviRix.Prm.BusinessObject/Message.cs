@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Neo.Core;
 using Neo.Framework;
 
@@ -20,6 +21,12 @@ namespace cyviRix.Prm.BusinessObject
 		public DateTime DateCompleted { get { return Get<DateTime>(); } set { Set(value); } }
 		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
 		public IEntityObjectList<MessageUser> MessageUserMessage { get { return GetRelatedList<MessageUser>(); } }
+		public DateTime CreatedDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public ListMessageType MessageType { get { return GetRelated<ListMessageType>(); } set { SetRelated(value); } }
+		public ListMessageSubType MessageSubType { get { return GetRelated<ListMessageSubType>(); } set { SetRelated(value); } }
+		public ListMessageUrgency MessageUrgency { get { return GetRelated<ListMessageUrgency>(); } set { SetRelated(value); } }
+		public Person Person { get { return GetRelated<Person>(); } set { SetRelated(value); } }
+		public MessageHL7 MessageHL7Message { get { return GetRelatedList<MessageHL7>().FirstOrDefault(); } }
 	}
 
 	public class MessageFactory : ObjectFactoryView<Message>

@@ -11,6 +11,11 @@ namespace cyviRix.Prm.BusinessObject
 	{
 		public Message Message { get { return GetRelated<Message>(); } set { SetRelated(value); } }
 		public string Note { get { return Get<string>(); } set { Set(value); } }
+		public Guid CPOProviderUid { get { return Get<Guid>(); } set { Set(value); } }
+		public DateTime CPODate { get { return Get<DateTime>(); } set { Set(value); } }
+		public bool CPOApproved { get { return Get<bool>(); } set { Set(value); } }
+		public int CPOMinutes { get { return Get<int>(); } set { Set(value); } }
+		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
 	}
 
 	public class MessageTaskFactory : ObjectFactoryView<MessageTask>

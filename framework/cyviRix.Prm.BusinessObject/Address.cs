@@ -1,0 +1,37 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// Address (business object, written from its callers).
+	/// </summary>
+	public class AddressBase : GeneralObject
+	{
+		public string Address1 { get { return Get<string>(); } set { Set(value); } }
+		public string Address2 { get { return Get<string>(); } set { Set(value); } }
+		public string City { get { return Get<string>(); } set { Set(value); } }
+		public string Country { get { return Get<string>(); } set { Set(value); } }
+		public string State { get { return Get<string>(); } set { Set(value); } }
+		public string Zip { get { return Get<string>(); } set { Set(value); } }
+		public string FullAddress { get { return Get<string>(); } set { Set(value); } }
+		public string city { get { return Get<string>(); } set { Set(value); } }
+		public string line1 { get { return Get<string>(); } set { Set(value); } }
+		public string line2 { get { return Get<string>(); } set { Set(value); } }
+		public string state { get { return Get<string>(); } set { Set(value); } }
+		public string zip { get { return Get<string>(); } set { Set(value); } }
+	}
+
+	public class Address : AddressBase
+	{
+
+	}
+
+	public class AddressFactory : ObjectFactoryView<Address>
+	{
+		public AddressFactory(ObjectContext contextObject) : base(contextObject)
+		{
+		}
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// HL7Message (business object, written from its callers).
+	/// </summary>
+	public class HL7MessageBase : GeneralObject
+	{
+		public const string RetryTimeProperty = "RetryTime";
+
+		public IEntityObjectList<HL7MessageError> HL7MessageErrorHL7Message { get { return GetRelatedList<HL7MessageError>(); } }
+		public Guid HL7MessageUid { get { return Get<Guid>(); } set { Set(value); } }
+		public HL7PartnerMessage HL7PartnerMessage { get { return GetRelated<HL7PartnerMessage>(); } set { SetRelated(value); } }
+		public Guid HL7PartnerMessageUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid LastModifiedByUid { get { return Get<Guid>(); } set { Set(value); } }
+		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public int MessageControlID { get { return Get<int>(); } set { Set(value); } }
+		public string OriginalActionType { get { return Get<string>(); } set { Set(value); } }
+		public string OriginalAtoXml { get { return Get<string>(); } set { Set(value); } }
+		public string OriginalObjectType { get { return Get<string>(); } set { Set(value); } }
+		public Guid OriginalObjectUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid ProviderUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string RawMessage { get { return Get<string>(); } set { Set(value); } }
+		public int RetryMinutes { get { return Get<int>(); } set { Set(value); } }
+		public DateTime RetryTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public Guid ServiceSiteUid { get { return Get<Guid>(); } set { Set(value); } }
+		public HL7MessageStatus Status { get { return Get<HL7MessageStatus>(); } set { Set(value); } }
+		public string XmlMessage { get { return Get<string>(); } set { Set(value); } }
+
+		public static class PropertyNames
+		{
+			public const string HL7MessageUid = "HL7MessageUid";
+		}
+	}
+
+	public class HL7Message : HL7MessageBase
+	{
+
+	}
+
+	public class HL7MessageFactory : ObjectFactoryView<HL7Message>
+	{
+		public HL7MessageFactory(ObjectContext contextObject) : base(contextObject)
+		{
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// ListCQM (business object, written from its callers).
+	/// </summary>
+	public class ListCQM : GeneralObject
+	{
+		public Guid CQMUid { get { return Get<Guid>(); } set { Set(value); } }
+	}
+
+	public class ListCQMFactory : ObjectFactoryView<ListCQM>
+	{
+		public ListCQMFactory(ObjectContext contextObject) : base(contextObject)
+		{
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// PatientFamilyHistoryDisease (business object, written from its callers).
+	/// </summary>
+	public class PatientFamilyHistoryDisease : GeneralObject
+	{
+		public DateTime ActiveDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public Guid DiseaseUid { get { return Get<Guid>(); } set { Set(value); } }
+		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public PatientFamilyHistory PatientFamilyHistory { get { return GetRelated<PatientFamilyHistory>(); } set { SetRelated(value); } }
+		public Guid PatientFamilyHistoryUid { get { return Get<Guid>(); } set { Set(value); } }
+		public DateTime RecordDateTime { get { return Get<DateTime>(); } set { Set(value); } }
+	}
+
+	public class PatientFamilyHistoryDiseaseFactory : ObjectFactoryView<PatientFamilyHistoryDisease>
+	{
+		public PatientFamilyHistoryDiseaseFactory(ObjectContext contextObject) : base(contextObject)
+		{
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// RelVisitMedication (business object, written from its callers).
+	/// </summary>
+	public class RelVisitMedication : GeneralObject
+	{
+		public bool CallingFromServer { get { return Get<bool>(); } set { Set(value); } }
+		public DateTime FulfillmentDateTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public int FulfillmentSequentialNumber { get { return Get<int>(); } set { Set(value); } }
+		public MedicationSIG MedicationSIG { get { return GetRelated<MedicationSIG>(); } set { SetRelated(value); } }
+		public Guid RelVisitMedicationUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Visit Visit { get { return GetRelated<Visit>(); } set { SetRelated(value); } }
+		public Guid VisitUid { get { return Get<Guid>(); } set { Set(value); } }
+		public ePAStatuss ePAStatus { get { return Get<ePAStatuss>(); } set { Set(value); } }
+		public string eRxStatus { get { return Get<string>(); } set { Set(value); } }
+		public Guid eRxStatusUid { get { return Get<Guid>(); } set { Set(value); } }
+
+		public enum Statuss
+		{
+			ePASent = 1,
+			ePAError = 2
+		}
+		public enum ePAStatuss
+		{
+			ePASent = 1,
+			ePAError = 2
+		}
+	}
+
+	public class RelVisitMedicationFactory : ObjectFactoryView<RelVisitMedication>
+	{
+		public RelVisitMedicationFactory(ObjectContext contextObject) : base(contextObject)
+		{
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// Superbill (business object, written from its callers).
+	/// </summary>
+	public class Superbill : GeneralObject
+	{
+		public Guid AppointmentUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Provider ClaimingProvider { get { return GetRelated<Provider>(); } set { SetRelated(value); } }
+		public string ExternalID { get { return Get<string>(); } set { Set(value); } }
+		public int InsuranceBalance { get { return Get<int>(); } set { Set(value); } }
+		public Patient Patient { get { return GetRelated<Patient>(); } set { SetRelated(value); } }
+		public int PatientBalance { get { return Get<int>(); } set { Set(value); } }
+		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
+		public IEntityObjectList<SuperbillProcedure> SuperbillProcedureSuperbill { get { return GetRelatedList<SuperbillProcedure>(); } }
+		public Guid SuperbillStatusUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid SuperbillUid { get { return Get<Guid>(); } set { Set(value); } }
+	}
+
+	public class SuperbillFactory : ObjectFactoryView<Superbill>
+	{
+		public SuperbillFactory(ObjectContext contextObject) : base(contextObject)
+		{
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// ViewFindPatient (business object, written from its callers).
+	/// </summary>
+	public class ViewFindPatient : GeneralObject
+	{
+		public DateTime Birthdate { get { return Get<DateTime>(); } set { Set(value); } }
+		public string FullName { get { return Get<string>(); } set { Set(value); } }
+		public Guid PersonUid { get { return Get<Guid>(); } set { Set(value); } }
+	}
+
+	public class ViewFindPatientFactory : ObjectFactoryView<ViewFindPatient>
+	{
+		public ViewFindPatientFactory(ObjectContext contextObject) : base(contextObject)
+		{
+		}
+	}
+}

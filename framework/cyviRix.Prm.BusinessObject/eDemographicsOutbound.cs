@@ -1,0 +1,31 @@
+using System;
+using Neo.Core;
+using Neo.Framework;
+
+namespace cyviRix.Prm.BusinessObject
+{
+	/// <summary>
+	/// eDemographicsOutbound (business object, written from its callers).
+	/// </summary>
+	public class eDemographicsOutbound : GeneralObject
+	{
+		public string ErrorStatus { get { return Get<string>(); } set { Set(value); } }
+		public string RequestXML { get { return Get<string>(); } set { Set(value); } }
+		public DateTime TransmitDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public string TransmitStatus { get { return Get<string>(); } set { Set(value); } }
+		public int TransmitStatusID { get { return Get<int>(); } set { Set(value); } }
+
+		public enum enumTransmitStatus
+		{
+			DelegateSuccess,
+			Exception
+		}
+	}
+
+	public class eDemographicsOutboundFactory : ObjectFactoryView<eDemographicsOutbound>
+	{
+		public eDemographicsOutboundFactory(ObjectContext contextObject) : base(contextObject)
+		{
+		}
+	}
+}
