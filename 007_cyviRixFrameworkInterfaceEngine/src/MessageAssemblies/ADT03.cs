@@ -211,7 +211,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         // matched by NPI below, not replaced.
                         RelHospitalRoundProvider relHRProvider = new RelHospitalRoundProviderFactory(objectContext).FindFirst("HospitalRoundUid = {0}", new object[] { HRound.HospitalRoundUid });
 
-                        ViewProvider ProviderNPI = FindProvider(objectContext, message.HL7MessageUid, providerNPI); // NPI 
+                        ViewProvider ProviderNPI = FindProvider(objectContext, message.HL7PartnerUid, providerNPI); // NPI 
 
                         // The round is not changed unless the discharging provider resolves.
                         if (ProviderNPI == null)
@@ -331,7 +331,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         new ListAppointmentStatusFactory(objectContext).FindFirst("Name like'Discharged'", new object[] { }) :
                         new ListAppointmentStatusFactory(objectContext).FindFirst("Name like'Discharged'", new object[] { });
 
-                        ViewProvider provider = FindProvider(objectContext, message.HL7MessageUid, providerExternalID); //attending for display on the message
+                        ViewProvider provider = FindProvider(objectContext, message.HL7PartnerUid, providerExternalID); //attending for display on the message
 
                         string admittingProviderFirstName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AdmittingProvider.Person.LastName']", xmlMessageDefinition), xmlDocument);
                         string admittingProviderLastName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AdmittingProvider.Person.FirstName']", xmlMessageDefinition), xmlDocument);

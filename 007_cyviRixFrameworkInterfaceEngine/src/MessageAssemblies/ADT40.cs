@@ -72,7 +72,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             // mapping table.
             bool sendInactivePatient = false; // default false.
 
-            if (hl7AT != null && !hl7AT.IsDBNullValue(hl7AT.HL7PartnerMessage.FieldMappingTable))
+            if (hl7AT != null && !hl7AT.HL7PartnerMessage.IsDBNullValue("FieldMappingTable"))
             {
                 XmlDocument xMapping = new XmlDocument();
                 xMapping.LoadXml(hl7AT.HL7PartnerMessage.FieldMappingTable);

@@ -69,10 +69,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             xmlHL7Message.LoadXml(message.XmlMessage.ToString().Replace("\r", "").Replace("\n", ""));
 
             string sExternalID = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", xmlFieldMapping), xmlHL7Message);
-            // Single quotes are doubled, e.g. "O'Neil" becomes "O''Neil". The doubled text is what
-            // the patient search and the Person fields receive.
-            string sFirstName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.FirstName']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
-            string sLastName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.LastName']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sFirstName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.FirstName']", xmlFieldMapping), xmlHL7Message);
+            string sLastName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.LastName']", xmlFieldMapping), xmlHL7Message);
             string sPatientBirthDate = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Birthdate']", xmlFieldMapping), xmlHL7Message);
             string PhoneType = "";
             string sPhoneNumber = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Phone1.PhoneNumber']", xmlFieldMapping), xmlHL7Message);
@@ -221,7 +219,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             }
             //Added for Patient Class Update in PV1 - End 
             patient.ExternalID = sExternalID;
-            string sPrefix = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Prefix']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sPrefix = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Prefix']", xmlFieldMapping), xmlHL7Message);
             // Optional person fields are written only when the message has a value. An empty field
             // keeps what is already stored instead of clearing it.
             if (sPrefix != "")
@@ -229,34 +227,34 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 patient.Person.Prefix = sPrefix;
             }
 
-            string sMiddleName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.MiddleName']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sMiddleName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.MiddleName']", xmlFieldMapping), xmlHL7Message);
             if (sMiddleName != "")
             {
                 patient.Person.MiddleName = sMiddleName;
             }
 
-            string sSuffix = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Suffix']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sSuffix = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Suffix']", xmlFieldMapping), xmlHL7Message);
             if (sSuffix != "")
             {
                 patient.Person.Suffix = sSuffix;
             }
-            string sEmail1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Email1']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sEmail1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Email1']", xmlFieldMapping), xmlHL7Message);
             if (sEmail1 != "")
             {
                 patient.Person.Email1 = sEmail1;
             }
 
-            string sAkaFirstName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AkaFirstName']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sAkaFirstName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AkaFirstName']", xmlFieldMapping), xmlHL7Message);
             if (sAkaFirstName != "")
             {
                 patient.Person.AkaFirstName = sAkaFirstName;
             }
-            string sAkaLastName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AkaLastName']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sAkaLastName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AkaLastName']", xmlFieldMapping), xmlHL7Message);
             if (sAkaLastName != "")
             {
                 patient.Person.AkaLastName = sAkaLastName;
             }
-            string sSocialSecurityNumber = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sSocialSecurityNumber = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", xmlFieldMapping), xmlHL7Message);
             // Unlike other optional fields, an empty or all-zero SSN ("000000000") actively clears
             // the stored value to null.
             if (sSocialSecurityNumber != "" && sSocialSecurityNumber != "000000000")
@@ -267,7 +265,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 patient.Person.SetProperty("SocialSecurityNumber", null);
             }
-            string sDriverLicenseNumber = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.DriverLicenseNumber']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sDriverLicenseNumber = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.DriverLicenseNumber']", xmlFieldMapping), xmlHL7Message);
             if (sDriverLicenseNumber != "")
             {
                 patient.Person.DriverLicenseNumber = sDriverLicenseNumber;
@@ -361,20 +359,20 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             }
 
             //Get Address1
-            string sAddress1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address1']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
-            string sAddress2 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address2']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
-            string sCity = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sAddress1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address1']", xmlFieldMapping), xmlHL7Message);
+            string sAddress2 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address2']", xmlFieldMapping), xmlHL7Message);
+            string sCity = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", xmlFieldMapping), xmlHL7Message);
 
             // Issue about more than 3 digit state code. Align to the pervasive table. Pervasive address state table col limit to 3
             
-            string sState = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sState = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", xmlFieldMapping), xmlHL7Message);
             if (sState.Length > 3)
             {
                 sState = sState.Substring(1, 3);
             }
 
-            string sZip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
-            string sCountry = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Country']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+            string sZip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xmlFieldMapping), xmlHL7Message);
+            string sCountry = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Country']", xmlFieldMapping), xmlHL7Message);
 
             //Get Phone1
             if (sPhoneNumber != "")
@@ -678,12 +676,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 return;
                             }
                         }
-                        string sAddress11 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address1']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
-                        string sAddress21 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address2']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
-                        string sCity1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.City']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+                        string sAddress11 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address1']", xmlFieldMapping), xmlHL7Message);
+                        string sAddress21 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address2']", xmlFieldMapping), xmlHL7Message);
+                        string sCity1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.City']", xmlFieldMapping), xmlHL7Message);
 
                         // Issue about more than 3 digit state code. Align to the pervasive table. Pervasive address state table col limit to 3
-                        string sState1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.State']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+                        string sState1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.State']", xmlFieldMapping), xmlHL7Message);
                         // Applies the same three-character state rule as the patient address.
                         if (sState1.Length > 3)
                         {
@@ -691,8 +689,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         }
 
 
-                        string sZip1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Zip']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
-                        string sCountry1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Country']", xmlFieldMapping), xmlHL7Message).Replace("'", "''");
+                        string sZip1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Zip']", xmlFieldMapping), xmlHL7Message);
+                        string sCountry1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Country']", xmlFieldMapping), xmlHL7Message);
                         // GT1 address parts follow the same rule as the patient address: only
                         // non-empty parts are written.
                         if (sAddress11 != "" || sAddress21 != "" || sCity1 != "" || sState1 != "" || sZip1 != "" || sCountry1 != "")

@@ -101,7 +101,7 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
         // stops the message. "00000000" passes this check and is later stored as no birth date.
         if (sBirthdate.Length < 8)
 	    {
-            logErrors.LogErrorMessage(new HL7InterfaceException(0, "Length of Birth date Should be more than 8 characters", "ADTA04", objectContext, message.HL7MessageUid));
+            logErrors.LogErrorMessage(new HL7InterfaceException(0, "Length of Birth date Should be more than 8 characters", "ADTA08", objectContext, message.HL7MessageUid));
              return;   
         }
         string sBirthDate;
@@ -817,23 +817,21 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
 
 			 if (dcPerson.Gender == null)
 				    {
-                	logErrors.LogErrorMessage(new HL7InterfaceException(3,strSex , "ADTA04", objectContext, message.HL7MessageUid));
+                	logErrors.LogErrorMessage(new HL7InterfaceException(3,strSex , "ADTA08", objectContext, message.HL7MessageUid));
                 	return;
 		    }
                 }
                     
-                    // Each single quote in the guarantor address is doubled before storing. For
-                    // example, "O'Neil St" becomes "O''Neil St".
-                    string strAddress1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address1']", xFieldMapDoc), xMessageDoc).Replace("'", "''");
-                    string strAddress2 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address2']", xFieldMapDoc), xMessageDoc).Replace("'", "''");
-                    string strCity = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.City']", xFieldMapDoc), xMessageDoc).Replace("'", "''");
-                    string strState = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.State']", xFieldMapDoc), xMessageDoc).Replace("'", "''");
+                    string strAddress1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address1']", xFieldMapDoc), xMessageDoc);
+                    string strAddress2 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address2']", xFieldMapDoc), xMessageDoc);
+                    string strCity = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.City']", xFieldMapDoc), xMessageDoc);
+                    string strState = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.State']", xFieldMapDoc), xMessageDoc);
                      if(strState.Length > 3)
                       {
                         strState=strState.Substring(1,3);
                     }
-                    string strZip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Zip']", xFieldMapDoc), xMessageDoc).Replace("'", "''");
-                    string strCountry = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Country']", xFieldMapDoc), xMessageDoc).Replace("'", "''");
+                    string strZip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Zip']", xFieldMapDoc), xMessageDoc);
+                    string strCountry = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Country']", xFieldMapDoc), xMessageDoc);
 
                     // Only non-empty guarantor address parts overwrite the stored values. Empty
                     // parts keep what was there, and nothing is deleted.

@@ -103,6 +103,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             AlternateId = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AlternateId']", FieldMaping), XMLMessage);
             SocialSecurityNumber = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", FieldMaping), XMLMessage);
+            targets.KeyValuePairs["ExternalID"] = ExternalId;
+            targets.KeyValuePairs["SocialSecurityNumber"] = SocialSecurityNumber;
             string Reason = "";
             // A false status means the lookup itself failed; the reason text is logged and nothing
             // is changed.

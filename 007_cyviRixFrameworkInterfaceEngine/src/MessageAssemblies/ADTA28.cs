@@ -90,7 +90,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // down.
                 String sExternalID = "PT" + GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", FieldMappingXml), HL7MessageXml);
                 String sSocialIdentifier = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", FieldMappingXml), HL7MessageXml);
-                if (sExternalID == "")
+                if (sExternalID == "PT")
                 {
                     sExternalID = "PT" + GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AlternateId']", FieldMappingXml), HL7MessageXml);
                 }

@@ -61,8 +61,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             if (ExternalID == "")
             {
                 ExternalID = "PT" + GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AlternateId']", FieldMappingXml), HL7MessageXml);
-                if (ExternalID == "")
+                if (ExternalID == "PT")
                 {
+                    ExternalID = "";
                     SocialIdentifier = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", FieldMappingXml), HL7MessageXml);
                 }
             }

@@ -179,7 +179,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     {
                         // An existing assignment for this task is reused; otherwise a new
                         // MessageUser links the group member to the task.
-                        MessageUser messageUser = new MessageUserFactory(objectContext).FindFirst("MessageUid={0} AND UserGroupUid={1}", tasks.MessageUid, userGroupMember.MemberUserUid);
+                        MessageUser messageUser = new MessageUserFactory(objectContext).FindFirst("MessageUid={0} AND UserUid={1}", tasks.MessageUid, userGroupMember.MemberUserUid);
                         if (messageUser == null)
                         {
                             messageUser = new MessageUserFactory(objectContext).CreateObject();
