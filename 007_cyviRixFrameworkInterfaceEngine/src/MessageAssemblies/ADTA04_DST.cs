@@ -3,7 +3,6 @@ using System.Xml;
 using Neo.Core;
 using Neo.Framework.BusinessObject;
 using Neo.Framework;
-using cyviRix.Util.Utility;
 using cyviRix.Prm.BusinessObject;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies

@@ -8,7 +8,6 @@ using Neo.ApplicationFramework.Common;
 
 using cyviRix.Prm.BusinessObject;
 
-using cyviRix.Prm.BusinessLogic;
 
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies

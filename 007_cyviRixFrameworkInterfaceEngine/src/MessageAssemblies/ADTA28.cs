@@ -4,12 +4,10 @@ using System.Xml;
 using System.Web;
 using System.ServiceModel;
 using cyviRix.Prm.BusinessObject;
-using ApplicationServer.Businessobject;
 using Neo.Core;
 using Neo.Context;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
 using cyviRix.Framework.InterfaceEngine.HL7Interfaces;
-using ServiceFunctions;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

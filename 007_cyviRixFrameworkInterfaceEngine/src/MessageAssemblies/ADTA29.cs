@@ -3,10 +3,7 @@ using System.Xml;
 using Neo.Core;
 using Neo.Context;
 using cyviRix.Prm.BusinessObject;
-using ApplicationServer.Businessobject;
-using HL7_Message;
 using cyviRix.Framework.InterfaceEngine.HL7Interfaces;
-using ServiceFunctions;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

@@ -2,15 +2,8 @@ using System;
 using System.Web;
 using System.Xml;
 using Neo.ApplicationFramework.Interfaces;
-using cyviRix.Framework.SystemInterfaces;
-using cyviRix.Framework.Core.Extended.Misc.IO;
-using cyviRix.Framework.Core;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.HL7Shared;
 using Neo.Core;
-using Framework.Foundation.Exceptions;
-using Framework.SystemInterfaces;
-using Framework.Core;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

@@ -1,5 +1,3 @@
-using GartaLix.Common;
-using GartaLix.Prm;
 using cyviRix.Framework.Context;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Prm.BusinessObject.NonEntityObjects.Clinical;

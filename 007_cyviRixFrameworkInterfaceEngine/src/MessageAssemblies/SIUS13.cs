@@ -1,8 +1,6 @@
 using System;
 using Neo.Core.NeoException;
 using cyviRix.Prm.BusinessObject;
-using Framework.Engines.JobEngine.Bean;
-using Framework.LogManager;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

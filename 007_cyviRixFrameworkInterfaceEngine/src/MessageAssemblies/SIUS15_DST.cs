@@ -2,8 +2,6 @@ using System;
 using Neo.Core;
 using cyviRix.Prm.BusinessObject;
 using System.Xml;
-using Framework.FrameworkBO;
-using InterfaceEngine.Extensions;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Xml;
 using cyviRix.Framework.InterfaceEngine.Constants;
-using cyviRix.Framework.InterfaceEngine.MessageRouter;
-using cyviRix.Framework.InterfaceEngine.Foundation;
 using Neo.ApplicationFramework.Common.Cache;
 using Neo.ApplicationFramework.Interfaces;
 using Neo.Core;
