@@ -264,8 +264,8 @@ namespace cyviRix.Framework.InterfaceEngine
                             {
                                 context.UnMarkAsLoaded(typeof(InterfaceMessageStructure));
                                 FetchSpecification iSpec = new FetchSpecification(ObjectContext.EntityMapFactory.GetMap(typeof(InterfaceMessageStructure), true));       // dont clone list
-                                spec.Qualifier = Qualifier.Format(InterfaceMessageStructure.HL7PartnerMessageUidProperty + "={0}", eo.HL7PartnerMessageUid);
-                                spec.SortOrderings = new PropertyComparer[] { new PropertyComparer(InterfaceMessageStructure.FieldXPathProperty, SortDirection.Ascending) };
+                                iSpec.Qualifier = Qualifier.Format(InterfaceMessageStructure.HL7PartnerMessageUidProperty + "={0}", eo.HL7PartnerMessageUid);
+                                iSpec.SortOrderings = new PropertyComparer[] { new PropertyComparer(InterfaceMessageStructure.FieldXPathProperty, SortDirection.Ascending) };
                                 
                                 InterfaceMessageStructureFactory tempFact = new InterfaceMessageStructureFactory(context);
                                 tempFact.Find(iSpec);
@@ -502,7 +502,7 @@ namespace cyviRix.Framework.InterfaceEngine
                             string pathQRDA;
                             if (string.IsNullOrEmpty(hl7PartnerQRDA.SendMessageDirectory))
                             {
-                                pathQRDA = Environment.SpecialFolder.CommonApplicationData.ToString() + "\\QRDA\\" + directoryNameQRDA;
+                                pathQRDA = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\QRDA\\" + directoryNameQRDA;
                             }
                             else
                             {
@@ -546,7 +546,7 @@ namespace cyviRix.Framework.InterfaceEngine
                             {
                                 // The fallback folders differ per export: QRDA, QRDAA, MUIIQRDA
                                 // and MUIIQRDA3.
-                                pathQRDAAggregate = Environment.SpecialFolder.CommonApplicationData.ToString() + "\\QRDAA\\" + directoryNameQRDAAggregate;
+                                pathQRDAAggregate = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\QRDAA\\" + directoryNameQRDAAggregate;
                             }
                             else
                             {
@@ -586,7 +586,7 @@ namespace cyviRix.Framework.InterfaceEngine
                             string pathMUIIQRDA;
                             if (string.IsNullOrEmpty(hl7PartnerMUIIQRDA.SendMessageDirectory))
                             {
-                                pathMUIIQRDA = Environment.SpecialFolder.CommonApplicationData.ToString() + "\\MUIIQRDA\\" + directoryNameMUIIQRDA;
+                                pathMUIIQRDA = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\MUIIQRDA\\" + directoryNameMUIIQRDA;
                             }
                             else
                             {
@@ -624,7 +624,7 @@ namespace cyviRix.Framework.InterfaceEngine
                             string pathMUIIQRDA;
                             if (string.IsNullOrEmpty(hl7PartnerMUIIQRDA.SendMessageDirectory))
                             {
-                                pathMUIIQRDA = Environment.SpecialFolder.CommonApplicationData.ToString() + "\\MUIIQRDA3\\" + directoryNameMUIIQRDA;
+                                pathMUIIQRDA = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\MUIIQRDA3\\" + directoryNameMUIIQRDA;
                             }
                             else
                             {

@@ -106,8 +106,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			// null only.
 			if(message.XmlMessage == null || messageXmlDefinition.FieldMappingTable == null)
 			{
-				string strMsg = "XMLMessage contains no data. " + message.HL7MessageUid.ToString();
-				LogError.LogToInterfaceEngineLog_Error(strMsg);
+				string noDataMsg = "XMLMessage contains no data. " + message.HL7MessageUid.ToString();
+				LogError.LogToInterfaceEngineLog_Error(noDataMsg);
 
 				//Log Error
 				logErrors.LogErrorMessage(new HL7InterfaceException(0, "XMLMessage contains no data", message.MessageType + message.MessageEvent, objectContext, messageUid));

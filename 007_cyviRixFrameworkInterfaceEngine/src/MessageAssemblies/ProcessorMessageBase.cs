@@ -24,7 +24,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         protected string _messageType = "";
         protected string _messageEvent = "";
         protected HL7ActionTypeObject _ato = null;
-        protected HL7FieldData.HL7MessageType _myMessageType;
+        protected Segments.HL7FieldData.HL7MessageType _myMessageType;
         public const string DO_NOT_PROCESS = "DO_NOT_PROCESS";
 
         /// <summary>
