@@ -96,7 +96,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
             _errors += AppendExceptionMessages(ex);
 
             //45017 19.1 - added a stack trace to log file, we couldn't identify the runtime error location with just a message
-            string errorMsg = string.Format("Exception processing outbound message. TransmissionConfigurationUid = {0}.  Exception: ", transmissionConfigurationUid, ex.Message.ToString());
+            string errorMsg = string.Format("Exception processing outbound message. TransmissionConfigurationUid = {0}.  Exception: {1}", transmissionConfigurationUid, ex.Message.ToString());
             Logging.LogException(logger, errorMsg, ex);
             if (!string.IsNullOrEmpty(ex.StackTrace))
             {

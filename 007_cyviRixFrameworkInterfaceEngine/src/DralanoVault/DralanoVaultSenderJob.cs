@@ -165,7 +165,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
                 {
                     _errors += AppendExceptionMessages(ex);
 
-                    string msg = string.Format("Exception processing outbound message. {0} = {1}.  Exception: ", TransmissionOutbound.PropertyNames.TransmissionOutboundUid, transmissionOutboundUid, ex.Message.ToString());
+                    string msg = string.Format("Exception processing outbound message. {0} = {1}.  Exception: {2}", TransmissionOutbound.PropertyNames.TransmissionOutboundUid, transmissionOutboundUid, ex.Message.ToString());
 
                     Logging.LogException(logger, msg, ex);
                 }
@@ -198,7 +198,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
                 {
                     _errors += AppendExceptionMessages(ex);
 
-                    string msg = string.Format("Exception processing outbound message. {0} = {1}.  Exception: ", TransmissionOutbound.PropertyNames.TransmissionOutboundUid, transmissionOutboundUid, ex.Message.ToString());
+                    string msg = string.Format("Exception processing outbound message. {0} = {1}.  Exception: {2}", TransmissionOutbound.PropertyNames.TransmissionOutboundUid, transmissionOutboundUid, ex.Message.ToString());
 
                     Logging.LogException(logger, msg, ex);
                 }

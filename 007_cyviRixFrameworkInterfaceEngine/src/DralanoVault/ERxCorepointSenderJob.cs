@@ -60,7 +60,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
             // NextSendAttempt < now)).
             builder.BeginGroupCondition(DynamicQualifier.ConjunctorType.And);
             builder.AppendCondition("AutoSend", (object)false);
-            builder.AppendMultipleOrCondition("TransmissionType", DynamicQualifier.ComparisonType.Less, TransmissionTypes.ToArray());
+            builder.AppendMultipleOrCondition("TransmissionType", DynamicQualifier.ComparisonType.Equal, TransmissionTypes.ToArray());
             builder.BeginGroupCondition(DynamicQualifier.ConjunctorType.Or);
             builder.AppendCondition("Status", (object)0);
             builder.BeginGroupCondition(DynamicQualifier.ConjunctorType.And);

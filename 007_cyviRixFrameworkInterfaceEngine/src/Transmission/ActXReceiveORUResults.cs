@@ -76,7 +76,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 // Yields null if the type does not implement IInterfaceTranslator. Encode then
                 // throws on the first message.
                 IInterfaceTranslator obj = TypeResolver.CreateInstance(translatorAqn) as IInterfaceTranslator;
-                IInterfaceTranslator.TranslatorMessage msg;
+                TranslatorMessage msg;
                 msg.Output = null;
                 msg.MessageType = null;
                 msg.MessageEvent = null;
@@ -92,7 +92,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                     hl7Message.Status = HL7MessageStatus.Received;
 
                     // Encode raw HL7 messages into XML
-                    msg = obj.Encode(hl7Partner, rawMsg, out patientName);
+                    msg = obj.Encode(hl7Partner, rawMsg, ref patientName);
 
                     hl7Message.XmlMessage = msg.Output;
                 }

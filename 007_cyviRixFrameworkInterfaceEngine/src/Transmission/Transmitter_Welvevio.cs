@@ -30,7 +30,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             string mUserName,
             string mPassword)
         {
-            IInterfaceTranslator_TranslatorMessage output = default;
+            TranslatorMessage output = default;
             // The proxy comes from configuration. The whole batch is fetched in one call with the
             // given credentials.
             com.eldelin.www.Portal port = new com.eldelin.www.Portal();

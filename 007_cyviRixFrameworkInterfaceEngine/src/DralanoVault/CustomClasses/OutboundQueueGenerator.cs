@@ -106,6 +106,8 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses
         /// </summary>
         protected void GenerateOutboundQueuesForDownloadDocuments(IDBContext dbContext, XmlDocument methodParams)
         {
+            // Without an active partner the register step set no transmission type: nothing to queue.
+            if (string.IsNullOrEmpty(TRANSMISSION_TYPE)) { return; }
 
             using (ObjectContext oContext =
                         dbContext.GetObjectContext("OutboundQueueGenerator." + "GenerateOutboundQueuesForDownloadDocuments", true, null))
@@ -263,8 +265,8 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses
 
                 if(tc == null || tc.IntegrationPartner == null || tc.IntegrationPartner.Inactive)
                 {
-                    // With a missing or inactive partner nothing is queued here, but StartJob
-                    // still runs the later steps.
+                    // With a missing or inactive partner nothing is queued here, nor by the
+                    // download step; StartJob still updates the last run time.
                     return;
                 }
 
