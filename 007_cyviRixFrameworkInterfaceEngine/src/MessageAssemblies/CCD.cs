@@ -489,7 +489,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 // The attachment type is named after MessageType. That is "CCR" for a
                 // ContinuityOfCareRecord root and otherwise keeps its default of "CCD".
-                ListAttachmentType listAttachmentType = listAttachmentTypeFactory.FindFirst("Name = '{0}'", MessageType);
+                ListAttachmentType listAttachmentType = listAttachmentTypeFactory.FindFirst("Name = {0}", MessageType);
 
 
 

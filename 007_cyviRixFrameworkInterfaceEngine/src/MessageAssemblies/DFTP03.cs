@@ -374,6 +374,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			}
 		}
 
+	  public void ConsumeMessage(Neo.Core.ObjectContext objectContext, cyviRix.Prm.BusinessObject.MessageXmlDefinition messageXmlDefintion, cyviRix.Prm.BusinessObject.MessagesToConsume message)
+	  {
+			// DFT P03 is an outbound interface only, so nothing is consumed
+	  }
+
       private int mDiagnosisDisplayorder = 1;
 
    /// <summary>

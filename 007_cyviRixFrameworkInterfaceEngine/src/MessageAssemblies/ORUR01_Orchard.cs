@@ -732,12 +732,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					message					= new MessageFactory(objectContext).CreateObject();
 					messageUid				= message.MessageUid;
 					message.PersonUid		= objObservationOrder.PatientUid;
-					message.MessageTypeUid	= MessageHL7.MessageType;
+					message.MessageTypeUid	= cyviRix.Prm.BusinessObject.MessageHL7.MessageType;
 					message.Header			= messageHeader;
 					message.MessageUrgencyUid = new ListMessageUrgencyFactory(objectContext).FindFirst("Name = 'Routine'").MessageUrgencyUid;
 					message.CreatedDateTime = DateTime.Now;
 					ListMessageSubType lmst	= new ListMessageSubTypeFactory(objectContext).FindFirst(
-						"Name = 'Lab Results' AND MessageTypeUid = {0}", MessageHL7.MessageType);
+						"Name = 'Lab Results' AND MessageTypeUid = {0}", cyviRix.Prm.BusinessObject.MessageHL7.MessageType);
 					message.MessageSubType	= lmst;
 
 					MessageHL7 MessageHL7								= new MessageHL7Factory(objectContext).CreateObject();

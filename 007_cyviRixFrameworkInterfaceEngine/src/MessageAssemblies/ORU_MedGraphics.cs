@@ -23,7 +23,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			isAttachment = true;
 			
 			XmlElement messageMapping = (XmlElement)xMapping.SelectSingleNode("ORU");
-			XmlNodeList obxNodes = obrNode.SelectNodes("//OBX");
+			XmlNodeList obxNodes = obrNode.SelectNodes(".//OBX");
 			foreach (XmlNode node in obxNodes)
 			{
 				string FieldName = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue(@"//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'Name']", xMapping), node);

@@ -38,6 +38,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				{
 					ll = new LaboratoryLocationFactory(objectContext).CreateObject();
 					locationuid = ll.LaboratoryLocationUid;
+					ll.Address1 = new AddressFactory(objectContext).CreateObject();
 					ll.Address1.Address1 = address;
 					ll.Address1.City = city;
 					ll.Address1.State = state;
@@ -53,6 +54,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					locationuid = ll.LaboratoryLocationUid;
 					if (ll.Address1 == null)
 					{
+						ll.Address1 = new AddressFactory(objectContext).CreateObject();
 						ll.Address1.Address1 = address;
 						ll.Address1.City = city;
 						ll.Address1.State = state;

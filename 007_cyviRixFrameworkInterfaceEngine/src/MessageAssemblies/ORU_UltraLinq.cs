@@ -102,9 +102,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             XmlElement root = (XmlElement)xMapping.SelectSingleNode("ORU");
             string partnerName = root.GetAttribute("PartnerName");
             HL7Partner objHL7Partner = new HL7PartnerFactory(objectContext).FindFirst("ExternalId = {0}", partnerName);
-            // "//OBX" selects every OBX in the whole document, not only those under this OBR. The
-            // last one with report type RP supplies the file name.
-            XmlNodeList OBXNodes = obrNode.SelectNodes("//OBX");
+            // The last OBX of this OBR with report type RP supplies the file name.
+            XmlNodeList OBXNodes = obrNode.SelectNodes(".//OBX");
 
             foreach (XmlNode OBXNode in OBXNodes)
             {

@@ -13,7 +13,6 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
     public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
     {
-        private string measureUid;
 
         /// <summary>
         /// Resolves a code node that has no code but names a value set (sdtc:valueSet). Each

@@ -25,7 +25,7 @@ using Neo.Database;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
     {
         /// <summary>
         /// Builds a Patient from the document's recordTarget. The medical record number and the

@@ -22,8 +22,6 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
 	public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
 	{
-		private string cqmVersion;
-		private string practiceName;
 		
         /// <summary>
         /// Builds a report filter for one measure and one rendering provider, plus an execute grant
