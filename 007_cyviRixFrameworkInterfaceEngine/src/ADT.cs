@@ -3,12 +3,8 @@ using Neo.Core;
 using log4net;
 
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.BusinessObject.VQL;
 using cyviRix.Framework.Xml;
 using cyviRix.Framework.Util;
-using cyviRix.Framework.Config;
-using cyviRix.Framework.BusinessObject;
-using cyviRix.Framework.TXTextControl;
 using cyviRix.Framework.Exceptions;
 using cyviRix.Framework;
 using System.Xml;

@@ -6,9 +6,7 @@ using Neo.Core;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.Util;
 using cyviRix.Framework.InterfaceEngine.Creator;
-using cyviRix.Framework.ServiceContracts.DataContracts.Classes;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
-using cyviRix.Prm.BusinessObject.InboundHL7;
 
 namespace cyviRix.Framework.InterfaceEngine
 {

@@ -6,24 +6,14 @@ using System.Xml;
 using System.Net.Sockets;
 using System.Xml.XPath;
                                  
-using cyviRix.Framework.BusinessObject;
 using cyviRix.JobEngine.Jobs;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.BusinessObject.Shared;
-using cyviRix.Framework.Common.Global;
-using cyviRix.Framework.ApplicationServer.GeneralWared;
-using cyviRix.Framework.Common.Configuration;
               
 using cyviRix.Framework.Context;
-using cyviRix.Framework.Common;
 using cyviRix.Framework.Interfaces;
               
 using cyviRix.Framework.InterfaceEngine.Transmission;
-using cyviRix.Framework.InterfaceEngine.ADT;
-using cyviRix.Framework.InterfaceEngine.ADT.V231;
-using cyviRix.Framework.InterfaceEngine.Lab;
              
-using cyviRix.Prm.Util;
 
 namespace cyviRix.Framework.InterfaceEngine
 {

@@ -15,9 +15,9 @@ namespace cyviRix.Framework.InterfaceEngine
         /// Passes the document through unchanged. Every message gets type CCD and event Generation,
         /// and parseError is never set.
         /// </summary>
-        public IInterfaceTranslator_TranslatorMessage Encode(HL7Partner partner, string input, ref string parseError)
+        public TranslatorMessage Encode(HL7Partner partner, string input, ref string parseError)
         {
-            IInterfaceTranslator_TranslatorMessage msg = new IInterfaceTranslator_TranslatorMessage();
+            TranslatorMessage msg = new TranslatorMessage();
             msg.Input = input;
             msg.Output = input;
             msg.MessageEvent = "Generation";

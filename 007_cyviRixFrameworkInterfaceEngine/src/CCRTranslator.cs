@@ -18,7 +18,7 @@ namespace cyviRix.Framework.InterfaceEngine
 
         private StringBuilder errorMessage;
 
-        public IInterfaceTranslator_TranslatorMessage Encode(HL7Partner partner, string input, ref string parseError)
+        public TranslatorMessage Encode(HL7Partner partner, string input, ref string parseError)
         {
             throw new System.NotImplementedException();
         }

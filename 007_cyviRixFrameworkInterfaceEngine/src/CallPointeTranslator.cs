@@ -9,9 +9,9 @@ namespace cyviRix.Framework.InterfaceEngine
     /// </summary>
     public class CallPointeTranslator : IInterfaceTranslator, ICustomTranslator
     {
-        public IInterfaceTranslator_TranslatorMessage Encode(HL7Partner partner, string input, ref string parseError)
+        public TranslatorMessage Encode(HL7Partner partner, string input, ref string parseError)
         {
-            IInterfaceTranslator_TranslatorMessage msg = new IInterfaceTranslator_TranslatorMessage();
+            TranslatorMessage msg = new TranslatorMessage();
 
             msg.Input = input;
             msg.Output = input;

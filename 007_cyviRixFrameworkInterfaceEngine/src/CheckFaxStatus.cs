@@ -2,15 +2,10 @@ using System;
 using Neo.Core;
 using Neo.Framework;
 using System.Xml.XPath;
-using cyviRix.Framework.BusinessObject;
 using cyviRix.JobEngine.Jobs;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.BusinessObject.Shared;
-using cyviRix.Framework.Common.Global;
-using cyviRix.Framework.Common.Configuration;
 
 using cyviRix.Framework.Context;
-using cyviRix.Framework.Common;
 using cyviRix.Framework.Interfaces;
 using Framework.Activation;
 

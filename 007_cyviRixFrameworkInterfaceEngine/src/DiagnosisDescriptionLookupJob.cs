@@ -7,7 +7,6 @@ using cyviRix.Prm.BusinessObject;
 using Neo.Core.Qualifiers;
 using System.Linq;
 using cyviRix.Framework.Interfaces;
-using cyviRix.Prm.BusinessObject.Util.UtilBase;
 using cyviRix.FrameworkBO.AddIns;
 using System.Xml;
 using FrameworkBO.WebServices;
@@ -108,7 +107,7 @@ namespace cyviRix.Framework.InterfaceEngine
             {
                 DynamicQualifier qualifier = new DynamicQualifier();
                 qualifier.AppendCondition("Code10", code10);
-                qualifier.AppendCondition("Code10", DynamicQualifier.ComparisonType.NotEqual, DIAGNOSIS_DESCRIPTION_NOT_FOUND);
+                qualifier.AppendCondition("CodeDescription", DynamicQualifier.ComparisonType.NotEqual, DIAGNOSIS_DESCRIPTION_NOT_FOUND);
                 qualifier.AppendCondition("CodeDescription", DynamicQualifier.ComparisonType.NotEqual, "");//only code descriptions which are not empty
                 qualifier.AppendCondition("CodeDescription", DynamicQualifier.ComparisonType.NotEqual, null);//only code descriptions which are not null
 
@@ -143,17 +142,16 @@ namespace cyviRix.Framework.InterfaceEngine
                 qualifier.AppendCondition("CodeDescription", DynamicQualifier.ComparisonType.Equal, null);//only code descriptions which are null or empty
                 qualifier.EndGroupCondition();
                 qualifier.AppendCondition("Code10", DynamicQualifier.ComparisonType.NotEqual, null); //code10 is not Null
+                if (lastModifiedDate.HasValue)
+                {
+                    qualifier.AppendCondition("LastModifiedDate", DynamicQualifier.ComparisonType.LessThanEqualTo, lastModifiedDate.Value);
+                }
 
                 SuperbillDiagnosisFactory f = new SuperbillDiagnosisFactory(oc);
                 FetchSpecification fs = new FetchSpecification(f.EntityMap);
                 fs.Qualifier = qualifier.Qualifer;
                 fs.FetchLimit = 200; // query 200 rows at a time.
                 fs.AddSortOrdering("LastModifiedDate", SortDirection.Descending);
-
-                if (lastModifiedDate.HasValue)
-                {
-                    qualifier.AppendCondition("LastModifiedDate", DynamicQualifier.ComparisonType.LessThanEqualTo, lastModifiedDate.Value);
-                }
 
                 IEntityObjectList<SuperbillDiagnosis> dxs = f.Find(fs);
                 // Re-sorted by code only after the fetch, so the batch is still the 200 newest

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using cyviRix.Framework.Interfaces;
-using cyviRix.Framework.BO;
 using System.Text.RegularExpressions;
 using Neo.Core;
 using cyviRix.Prm.BusinessObject;

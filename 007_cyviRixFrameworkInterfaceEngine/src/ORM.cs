@@ -6,7 +6,6 @@ using System.Xml;
 using System.Xml.Xsl;
 using System.Web.Services;
 using System.Web;
-using System.Net.Mail;
 using System.Xml.Serialization;
 using System.ServiceModel;
 
@@ -17,10 +16,7 @@ using Neo.Core;
 using Neo.ApplicationFramework.Interfaces.Logging;
 
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.BusinessObjectLibrary;
-using cyviRix.Framework.InterfaceEngine.Common;
 using cyviRix.Framework.InterfaceEngine.Creator;
-using cyviRix.Framework.InterfaceEngine.Support;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
 
 namespace cyviRix.Framework.InterfaceEngine

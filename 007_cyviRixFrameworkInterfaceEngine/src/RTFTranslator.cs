@@ -58,7 +58,7 @@ namespace cyviRix.Framework.InterfaceEngine
 
         #region IInterfaceTranslator Members
 
-        public IInterfaceTranslator_TranslatorMessage Encode(cyviRix.Prm.BusinessObject.HL7Partner partner, string input, ref string parseError)
+        public TranslatorMessage Encode(cyviRix.Prm.BusinessObject.HL7Partner partner, string input, ref string parseError)
         {
             throw new Exception("The method or operation is not implemented.");
         }

@@ -5,7 +5,6 @@ using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
 using System.Xml;
 using RestClients;
 using Newtonsoft.Json;
-using cyviRix.Framework.Messaging;
 using System.Security.AccessControl;
 using Neo.Framework;
 

@@ -8,9 +8,6 @@ using Neo.Fox;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.Interfaces;
 using RestClients;
-using cyviRix.Framework.IntegrationCommon;
-using Integrator.Services;
-using Device.BusinessObject;
 using FrameworkBO.FormattingTemplates;
 
 namespace cyviRix.Framework.InterfaceEngine.Processor
@@ -23,6 +20,18 @@ namespace cyviRix.Framework.InterfaceEngine.Processor
     public class Base64VisitNoteProcessor : IBase64VisitNoteProcessor, IInterfaceProcessor
     {
         #region IInterfaceProcessor Members
+
+        /// <summary>
+        /// Visit notes are only generated, through the IBase64VisitNoteProcessor overload that
+        /// MessageProcessor calls for this processor.
+        /// </summary>
+        public string GenerateMessage(ObjectContext objectContext, MessageXmlDefinition messageXmlDefinition, Guid uid, string objectType,
+            string actionType, string context, Guid HL7ActionTypeObjectUid) => throw new NotSupportedException("Visit notes need the database context.");
+
+        public void ConsumeMessage(ObjectContext objectContext, MessageXmlDefinition messageXmlDefinition, MessagesToConsume message)
+            => throw new NotSupportedException("Visit notes are only sent.");
+
+        public bool HandleErrors => false;
 
         public string GenerateMessage(IDBContext dBContext, ObjectContext objectContext, Guid hl7MessageUid, Guid hl7ActionTypeObjectUid, Guid uid, MessageXmlDefinition messageXmlDefinition)
         {

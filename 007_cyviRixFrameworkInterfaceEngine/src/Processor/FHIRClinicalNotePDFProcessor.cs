@@ -3,21 +3,16 @@ using System.Collections.Generic;
 using Neo.Core;
 using cyviRix.Framework.Interfaces;
 using ApplicationServer.Interfaces;
-using INeoSecurity;
 using cyviRix.Framework.Util;
 using cyviRix.Prm.BusinessObject;
 using System.Linq;
 using System.Xml.Linq;
 using TXTextControl;
-using ApplicationServer.Interfaces.DataContracts;
-using a2c;
 using System.Data;
 using Framework;
 using System.IO;
 using System.Reflection;
-using cyviRix.Framework.InterfaceEngine.MessageManagement;
 using FrameworkBO.FormattingTemplates;
-using Framework.DataStore;
 
 namespace cyviRix.Framework.InterfaceEngine.Processor
 {

@@ -1,13 +1,10 @@
 using cyviRix.Framework.Interfaces;
-using cyviRix.Framework.InterfaceBO;
 using cyviRix.Framework.InterfaceEngine.Processor.CSV;
 using log4net;
 using Neo;
 using Neo.ApplicationFramework.Interfaces;
 using Neo.Core;
 using Neo.Data;
-using Rebex.Ftp;
-using Rebex.Net;
 using System;
 using System.CodeDom;
 using System.CodeDom.Compiler;

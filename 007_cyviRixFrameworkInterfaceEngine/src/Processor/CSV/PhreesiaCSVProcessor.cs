@@ -5,10 +5,8 @@ using Neo.Core;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.Interfaces;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
-using PatientPortal.BusinessObject;
 using System.CodeDom;
 using FrameworkBO;
-using Device.BusinessObject;
 using cyviRix.Framework.InterfaceEngine.Processor.CSV.Services;
 
 namespace cyviRix.Framework.InterfaceEngine.Processor.CSV

@@ -177,7 +177,7 @@ namespace cyviRix.Framework.InterfaceEngine.Processor.CSV.Services
             {
                 p = new PatientFactory(_objContext).FindFirst("ExternalID = {0}", externalID);
             }
-
+            patient = p;
         }
 
         /// <summary>
