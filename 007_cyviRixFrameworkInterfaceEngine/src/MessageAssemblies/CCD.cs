@@ -15,7 +15,6 @@ using System.Text;
 
 using Neo.ApplicationFramework.Interfaces;
 
-using cyviRix.ApplicationFramework.Utilities;
 
 using Neo.ApplicationFramework.Tools.ExceptionHandling;
 

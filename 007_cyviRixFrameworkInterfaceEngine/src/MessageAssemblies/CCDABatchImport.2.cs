@@ -6,22 +6,17 @@ using Neo.Framework;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.InterfaceEngine.Util;
 using cyviRix.Framework.InterfaceEngine.Processor;
-using cyviRix.Framework.InterfaceEngine.File;
-using cyviRix.Framework.Framework;
-using cyviRix.Framework.InterfaceEngine.EDIPlugin;
-using cyviRix.Framework.InterfaceEngine.ParseHL7;
 using Neo.Iron;
 using Neo.Foundation;
 using log4net;
 using cyviRix.Framework.InterfaceEngine.CCDAUtil;
-using cyviRix.Framework.InterfaceEngine.DataFeeds;
 
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
     public partial class CCDABatchImport : ProcessorMessageBase, IInterfaceProcessor
     {
-        private ListProcedure GetProcedureFromCPT(ObjectContext objectContext, string procedureCode)
+        protected ListProcedure GetProcedureFromCPT(ObjectContext objectContext, string procedureCode)
         {
             ListProcedureFactory procedureFactory = new ListProcedureFactory(objectContext);
             ListProcedure objListProcedure = null;
@@ -39,7 +34,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             return objListProcedure;
         }
 
-        private ListProcedure GetProcedureFromSNOMED(ObjectContext objectContext, string procedureCode)
+        protected ListProcedure GetProcedureFromSNOMED(ObjectContext objectContext, string procedureCode)
         {
             ListProcedureFactory procedureFactory = new ListProcedureFactory(objectContext);
 
@@ -335,7 +330,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             return objListProcedureHistoryTerm;
         }
 
-        private ListObservationItem GetObservationItem(ObjectContext objectContext, string loincCode)
+        protected ListObservationItem GetObservationItem(ObjectContext objectContext, string loincCode)
         {
             ListObservationItem objListObservationItem = null;
             ListObservationItemFactory factory = new ListObservationItemFactory(objectContext);
@@ -379,7 +374,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// own answer group named like the question. With both code and display name empty, null is
         /// returned.
         /// </summary>
-        private ListQuestion GetSocialHistoryQuestion(ObjectContext objectContext, CD code)
+        protected ListQuestion GetSocialHistoryQuestion(ObjectContext objectContext, CD code)
         {
             ListQuestionFactory objListQuestionFactory = new ListQuestionFactory(objectContext);
             ListQuestion objListQuestion = null;
@@ -432,7 +427,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             return objListQuestion;
         }
 
-        private ListAnswer GetSocialHistoryAnswer(ObjectContext objectContext, ListQuestion objListQuestion, CD valueNode)
+        protected ListAnswer GetSocialHistoryAnswer(ObjectContext objectContext, ListQuestion objListQuestion, CD valueNode)
         {
             ListAnswer objListAnswer = null;
             ListAnswerFactory objListAnswerFactory = new ListAnswerFactory(objectContext);

@@ -7,9 +7,6 @@ using Neo.Core;
 using Neo.ApplicationFramework.Interfaces;
 using Neo.ApplicationFramework;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.Interop;
-using cyviRix.Framework.SystemObjects.Filters;
-using cyviRix.Framework.JobEngine;
 using cyviRix.Prm.BusinessObject.DynamicValidation;
 using NonEntityObjects = cyviRix.Prm.BusinessObject.NonEntityObjects;
 

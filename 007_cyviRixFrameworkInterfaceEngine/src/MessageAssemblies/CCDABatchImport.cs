@@ -2,10 +2,6 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using cyviRix.Framework.Core;
-using cyviRix.Framework.Core.JobEngineType;
-using cyviRix.Framework.Core.BusinessObject;
-using cyviRix.Framework.Core.FrameworkUtility;
 using cyviRix.Prm.BusinessObject;
 
 

@@ -7,7 +7,6 @@ using cyviRix.Prm.BusinessObject.DispatcherManager;
 using Neo.Core;
 using Neo.Framework;
 
-using cyviRix.Framework.InterfaceEngine.MessageAssemblies.v26;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

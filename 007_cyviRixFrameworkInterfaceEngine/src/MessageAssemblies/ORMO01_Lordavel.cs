@@ -3,13 +3,11 @@ using System.Collections;
 using Neo.Core;
 using Neo.Framework;
 using cyviRix.Prm.BusinessObject;
-using Framework.Assemblies;
 using System.Windows;
 using PQRSUtil;
 using System.Collections.Generic;
 using System.Linq;
 using cyviRix.Framework.InterfaceEngine.Creator;
-using cyviRix.Prm.Utility;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

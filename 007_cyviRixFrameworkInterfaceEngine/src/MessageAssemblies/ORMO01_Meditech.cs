@@ -7,11 +7,9 @@ using System.Collections.Generic;
 using Neo.Brokers;
 using Neo.Core;
 using Neo.Framework;
-using cyviRix.Prm.InterfaceEngine;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.InterfaceEngine.Constants;
 using cyviRix.Framework.InterfaceEngine.Creator;
-using cyviRix.Framework.Common.Util;
 #endregion using directives
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies

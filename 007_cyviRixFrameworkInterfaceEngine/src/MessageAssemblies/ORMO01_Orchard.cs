@@ -3,13 +3,10 @@ using System.Data;
 using Neo.Core;
 using Neo.Framework;
 using cyviRix.Prm.BusinessObject;
-using Framework.Assemblies;
 using System.Windows;
 using PQRSUtil;
 using System.Linq;
 using cyviRix.Framework.InterfaceEngine.Creator;
-using cyviRix.Prm.Utility;
-using Framework.Utility;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

@@ -4,18 +4,12 @@ using System.Collections.Generic;
 using Neo.ApplicationFramework.Common;
 using Neo.Xml.Query;
 using Neo.Core;
-using Framework.BusinessObject.Authentication;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Prm.BusinessObject.Interfaces;
-using cyviRix.Services.Framework.Utilities;
 using Neo.ApplicationFramework.Interfaces;
-using cyviRix.Framework.Setting.UpdateServers;
-using cyviRix.Framework.InterfaceEngine.JobEngine;
-using cyviRix.Framework.ApplicationServerWinService;
 using Neo.Framework;
 using cyviRix.Prm.BusinessObject.ExceptionManagement;
 using cyviRix.Framework.Types;
-using cyviRix.Prm.Util;
 using Neo.ApplicationFramework.Interfaces.Logging;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies

@@ -4,12 +4,10 @@ using System.Runtime.Serialization.Formatters;
 using Neo.ApplicationFramework.Interfaces;
 using Neo.Common;
 using log4net;
-using JobEngine;
 using System.Xml;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using AppService.Core;
-using Framework.Service.Provider;
 using Neo.ApplicationFramework.Common;
 using Neo.ApplicationFramework.Tools.Security;
 using Neo.ApplicationFramework.Tools.DataObjectUtil;
@@ -19,7 +17,6 @@ using Neo.Core;
 using Neo.Framework;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.Types;
-using Framework.Service.Common.Exceptions;
 
 using cyviRix.Framework.InterfaceEngine;
 

@@ -8,14 +8,8 @@ using System.Linq;
 using Neo.Core;
 using Neo.Framework;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.System;
-using cyviRix.Framework.Base;
-using cyviRix.Framework.Server;
-using cyviRix.Framework.JobEngine;
 using cyviRix.Framework.InterfaceEngine;
 using cyviRix.Framework.Types;
-using cyviRix.Framework.Utility;
-using cyviRix.Framework.ApplicationServer.Interfaces;
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {	
 	/// <summary>

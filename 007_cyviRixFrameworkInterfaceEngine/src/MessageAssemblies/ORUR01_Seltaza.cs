@@ -12,7 +12,6 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
     using cyviRix.Framework.InterfaceEngine;
     using cyviRix.Prm.BusinessObject;
-    using cyviRix.Framework.Log;
     using cyviRix.Framework.Types;
 
     #endregion cyviRix namespace reference

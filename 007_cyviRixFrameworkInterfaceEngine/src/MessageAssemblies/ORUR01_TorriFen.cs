@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 
 using PQRSUtil;
-using PQRSUtil.Enum;
 
 using Neo.Core;
 using Neo.Framework;

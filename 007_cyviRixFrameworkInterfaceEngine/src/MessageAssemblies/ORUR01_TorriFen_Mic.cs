@@ -9,9 +9,6 @@ using System.Xml;
 using Neo.Core;
 using Neo.Framework;
 using System.IO;
-using cyviRix.Framework.HelperFunctions;
-using cyviRix.AA.Approval;
-using cyviRix.Framework.InterfaceEngine.MessageAssemblies.PreProcessor;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

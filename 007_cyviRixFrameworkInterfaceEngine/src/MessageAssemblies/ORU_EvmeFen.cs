@@ -3,14 +3,12 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 
-using AppService.EventQueue.Core;
 
 using Neo.Core;
 using Neo.Framework;
 
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework;
-using cyviRix.Framework.PRMWeb.CustomExtensions;
 using cyviRix.Framework.InterfaceEngine;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies

@@ -4,7 +4,6 @@ using System.Xml.XPath;
 
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework;
-using cyviRix.Framework.PRMWeb.CustomExtensions;
 
 using Neo.Framework;
 using Neo.Core;

@@ -1,4 +1,3 @@
-using cyviRix.Framework.InterfaceEngine.LabWorkList;
 using cyviRix.Prm.BusinessObject;
 using Neo.Core;
 using System;

@@ -8,18 +8,11 @@ using Neo.Framework;
 using System.Net.Sockets;
 
 using cyviRix.Prm.BusinessObject;
-using Rebex;
-using Rebex.IO;
-using Rebex.Net;
-using Rebex.Threading;
-using Rebex.Security.Cryptography;
-using Ionic.Zip;
 using log4net;
-using cyviRix.Prm.BLL;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, cyviRix.Framework.InterfaceEngine.IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, cyviRix.Framework.InterfaceEngine.IInterfaceProcessor
     {
         /// <summary>
         /// Records a coded reason against a procedure for the visit on the entry's

@@ -16,14 +16,13 @@ using Neo.Framework;
 using Neo.Core;
 using Neo.Core.Qualifiers;
 using cyviRix.Framework.Types;
-using cyviRix.Framework.Base;
 using PQRSUtil;
 
 #endregion
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
     {
         
         #region CreateProcedureWithoutOrder

@@ -11,21 +11,15 @@ using Neo.Core.DataTier.DataTypes;
 using Neo.Core.Scripting;
 using Neo.Core.Scripting.Extensions;
 
-using cyviRix.Framework.ApplicationIntegration;
-using cyviRix.Framework.InterfaceEngine.Engine;
 using cyviRix.Framework.Types;
 using cyviRix.Framework;
-using cyviRix.Framework.Enumerations;
 
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.Portal.Modules.Security;
-using cyviRix.Prm.CoreEngineService;
 using cyviRix.Prm.BusinessObject.Enums;
-using Newtonsoft.Json.Linq;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
     {
         /// <summary>
         /// Creates a Ordered Procedure

@@ -12,7 +12,6 @@ using Neo.Framework.DatabaseAccess;
 using Neo.Utility;
 
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.Prm.BusinessComponents;
 using cyviRix.Framework.InterfaceEngine;
 using ApplicationServer.Interfaces;
 
@@ -21,7 +20,7 @@ using System.Globalization;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
     {
         public void ConsumeMessage(ObjectContext objectContext, MessageXmlDefinition messageXmlDefintion, MessagesToConsume message)
         {

@@ -6,14 +6,12 @@ using Neo.Framework;
 using cyviRix.Framework.Types;
 using Neo.Core;
 using Neo.Lib;
-using cyviRix.Prm.Common;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
     {
         #region PIDSEGMENTNAME: PID
         private string getFormatedBirthdate(Neo.Core.NeoDate birthdate)

@@ -4,14 +4,10 @@ using System.Data;
 using System.IO.Compression;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
-using Ionic.Zip;
 
 using cyviRix.Framework.Types;
 using cyviRix.Framework.InterfaceEngine;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
-using cyviRix.Framework.MessageProcessor;
-using cyviRix.Framework.TransportLayer.Smtp;
-using cyviRix.Framework.BusinessCenter;
 using AppService.Frameworks.Core;
 using cyviRix.Prm.BusinessObject;
 
@@ -25,7 +21,7 @@ using Neo.Database;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
     {
         /// <summary>
         /// Builds a Patient from the document's recordTarget. The medical record number and the

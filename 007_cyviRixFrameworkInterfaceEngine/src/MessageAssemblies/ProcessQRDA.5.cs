@@ -1,17 +1,8 @@
 using System;
 using System.ServiceModel;
 using System.Xml.Linq;
-using cyviRix.Framework.CommercialInsurance.SystemCommon;
-using cyviRix.Framework.InterfaceEngine.Exceptions;
-using cyviRix.Framework.InterfaceEngine.MessageAssemblies.PostClassProcessors;
-using cyviRix.Framework.MessagePipe.Model.CurrentPortal.Portal4_Patient;
-using cyviRix.Framework.MessagePipe.Model.CurrentPortal.Portal4_Patient.ServiceCode;
-using cyviRix.Framework.PatientMessageBroker.TransportClient;
-using cyviRix.Prm.CommercialInsurance.SystemCommon;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Prm.BusinessObject.Lookup;
-using cyviRix.Prm.ServicePortal.Row.Patient;
-using cyviRix.Prm.ServicePortal.Row.System;
 using Neo;
 using Neo.Core;
 using Neo.Framework.Data;
@@ -20,7 +11,7 @@ using Neo.SqlClient;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-	public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+	public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
 	{
 		
         /// <summary>

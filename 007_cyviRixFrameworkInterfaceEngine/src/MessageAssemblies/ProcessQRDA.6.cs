@@ -5,17 +5,13 @@ using System.Xml;
 using System.Globalization;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.Types;
-using LoggingProvider;
 using System.Security.Cryptography;
-using ICSharpCode.SharpZipLib.Zip;
-using Rebex.Net;
-using Rebex.IO.Compression;
 using Encoding = System.Text.Encoding;
 using Neo.Core;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA: ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA: CCDABatchImport, IInterfaceProcessor
     {
         #region private Method
 

@@ -3,20 +3,15 @@ using log4net;
 using Neo.Core;
 using Neo.Database;
 using Neo.Framework;
-using cyviRix.Framework.Workflow;
-using cyviRix.Framework.Workflow.Core;
-using cyviRix.Framework.Framework.Frameworks;
-using cyviRix.Framework.Framework.Custom;
 using FWO = cyviRix.Framework.Framework.Objects;
 using cyviRix.Framework.InterfaceEngine;
 
 using cyviRix.Prm.BusinessObject;
 using PM = cyviRix.Framework.Utilities;
-using cyviRix.Framework.Utilities;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
     {
 
         /// <summary>

@@ -8,17 +8,12 @@ using System.Globalization;
 using Neo.ApplicationFramework.Interfaces;
 
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.Mapper;
-using cyviRix.Prm.BusinessActions;
-using cyviRix.Framework.InterfaceEngine.MessageAdapter;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
-using cyviRix.Framework.Common;
-using cyviRix.Framework.FrameworkBO;
 using cyviRix.Framework.InterfaceEngine;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-	public partial class ProcessQRDA  : ProcessorMessageBase, IInterfaceProcessor
+	public partial class ProcessQRDA  : CCDABatchImport, IInterfaceProcessor
 	{
         /// <summary>
         /// This imports one allergy entry as a medication record that is discontinued for a

@@ -2,7 +2,7 @@ using cyviRix.Prm.BusinessObject;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
     {
         /// <summary>
         /// Stores one medication entry for the patient. It resolves the drug either from its coded

@@ -2,23 +2,16 @@
 
 using log4net;
 
-using cyviRix.Framework.ApplicationService.BusinessObject;
-using cyviRix.Framework.ApplicationService.Interfaces;
-using cyviRix.Framework.Common;
-using cyviRix.Framework.Common.Object;
-using cyviRix.Framework.Common.Util;
 
 using cyviRix.FrameworkBO;
 using cyviRix.FrameworkBO.Services.RealWorldTesting;
 using cyviRix.FrameworkBO.Services.NCPDP;
 
-using cyviRix.Prm.Core.BusinessObject;
-using RestClients;
 #endregion
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
-    public partial class ProcessQRDA : ProcessorMessageBase, IInterfaceProcessor
+    public partial class ProcessQRDA : CCDABatchImport, IInterfaceProcessor
     {
         /// <summary>
         /// Holds 20 slots; entries not yet assigned stay null.

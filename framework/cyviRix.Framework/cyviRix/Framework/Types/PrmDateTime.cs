@@ -4,41 +4,43 @@ using Neo.Core;
 namespace cyviRix.Framework.Types
 {
     /// <summary>
-    /// The product's date-time value (missing framework type, written from its callers): made from a
-    /// DateTime or a NeoDate, passed on wherever a DateTime is expected.
+    /// The product's date-time value (missing framework type, written from its callers): a DateTime
+    /// that may hold no value (the default), made from a DateTime or a NeoDate and passed on wherever
+    /// a DateTime is expected.
     /// </summary>
     [Serializable]
     public struct PrmDateTime
     {
         private readonly DateTime value;
+        private readonly bool hasValue;
 
         public PrmDateTime(DateTime dateTime)
         {
             value = dateTime;
+            hasValue = true;
         }
 
         public PrmDateTime(NeoDate date) : this(date.DateTime)
         {
         }
 
-        public string ToString(string format)
-        {
-            return value.ToString(format);
-        }
+        public bool HasValue { get { return hasValue; } }
 
-        public override string ToString()
-        {
-            return value.ToString();
-        }
+        /// <summary>The date and time, DateTime.MinValue when there is none.</summary>
+        public DateTime Value { get { return value; } }
 
-        public static implicit operator PrmDateTime(DateTime dateTime)
-        {
-            return new PrmDateTime(dateTime);
-        }
+        public DateTime Date { get { return value.Date; } }
 
-        public static implicit operator DateTime(PrmDateTime dateTime)
-        {
-            return dateTime.value;
-        }
+        public string ToString(string format) { return hasValue ? value.ToString(format) : string.Empty; }
+
+        public string ToLongDateString() { return hasValue ? value.ToLongDateString() : string.Empty; }
+
+        public string ToShortDateString() { return hasValue ? value.ToShortDateString() : string.Empty; }
+
+        public override string ToString() { return hasValue ? value.ToString() : string.Empty; }
+
+        public static implicit operator PrmDateTime(DateTime dateTime) { return new PrmDateTime(dateTime); }
+
+        public static implicit operator DateTime(PrmDateTime dateTime) { return dateTime.value; }
     }
 }
