@@ -4,7 +4,6 @@ using StructureMap;
 using Neo.Core;
 using Framework.Activation;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.FrameworkBO.Interfaces;
 using ApplicationServer.Interfaces;
 
 namespace cyviRix.Framework.InterfaceEngine.DralanoVault

@@ -3,9 +3,7 @@ using System.Transactions;
 using Neo.Core;
 using cyviRix.FrameworkBO.ServerLogging.NotificationLogging;
 using cyviRix.Framework.Interfaces;
-using cyviRix.FrameworkInterface;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.Attributes;
 using cyviRix.Framework.InterfaceEngine.DralanoVault.DemographicsResponse;
 
 namespace cyviRix.Framework.InterfaceEngine.DralanoVault

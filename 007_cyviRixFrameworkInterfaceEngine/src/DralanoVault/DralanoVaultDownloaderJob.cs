@@ -7,7 +7,6 @@ using cyviRix.Framework.Interfaces;
 using cyviRix.Framework.Util;
 using cyviRix.Framework.Xml;
 using cyviRix.FrameworkBO.Util.DependencyResolver;
-using cyviRix.FrameworkBO.Interfaces;
 using cyviRix.Prm.BusinessObject;
 using log4net;
 using Neo.Core;

@@ -11,7 +11,6 @@ using Framework.Activation;
 using cyviRix.Framework.Interfaces;
 using cyviRix.Framework.Util;
 using cyviRix.Framework.Xml;
-using cyviRix.FrameworkBO.Interfaces;
 using cyviRix.FrameworkBO.Util;
 using cyviRix.FrameworkBO.Util.DirectMail;
 using cyviRix.FrameworkBO.Util.DependencyResolver;

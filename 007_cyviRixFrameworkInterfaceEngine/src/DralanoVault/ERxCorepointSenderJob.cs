@@ -8,7 +8,6 @@ using cyviRix.FrameworkBO.Util.DependencyResolver;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.InterfaceEngine;
 using cyviRix.Framework.Interfaces;
-using cyviRix.FrameworkBO.Interfaces;
 using cyviRix.FrameworkBO.ServerLogging.NotificationLogging;
 using ApplicationServer.Interfaces;
 

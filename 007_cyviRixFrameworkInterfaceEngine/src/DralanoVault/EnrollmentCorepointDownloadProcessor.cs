@@ -5,9 +5,7 @@ using System.Text;
 using Neo.Core;
 using cyviRix.FrameworkBO.ServerLogging.NotificationLogging;
 using cyviRix.Framework.Interfaces;
-using cyviRix.FrameworkInterface;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.Attributes;
 using cyviRix.Framework.InterfaceEngine.DralanoVault.EnrollmentResponse;
 using cyviRix.Framework.InterfaceEngine.DralanoVault.DemographicsResponse;
 

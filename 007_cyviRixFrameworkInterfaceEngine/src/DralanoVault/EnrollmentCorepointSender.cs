@@ -2,9 +2,7 @@ using System;
 using System.Xml;
 using Neo.Core;
 using cyviRix.Framework.Interfaces;
-using cyviRix.FrameworkInterface;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.Attributes;
 
 namespace cyviRix.Framework.InterfaceEngine.DralanoVault
 {

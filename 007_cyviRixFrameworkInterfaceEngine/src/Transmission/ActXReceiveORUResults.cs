@@ -14,6 +14,8 @@ using Framework.Activation;
 
 namespace cyviRix.Framework.InterfaceEngine.Transmission
 {
+    using UserInfo = RestClients.ActX.JsonObjects.UserInfo;
+
     /// <summary>
     /// Pulls ORU results from ActX and stores each raw message along with its translated XML.
     /// </summary>

@@ -24,7 +24,6 @@ using Neo.Framework;
 using Neo.ApplicationFramework.Common;
 using Neo.ApplicationFramework.Interfaces;
 
-using Framework.Zip;
 
 using cyviRix.Framework.Audit;
 using cyviRix.Framework.Context;
@@ -32,13 +31,9 @@ using cyviRix.Framework.Exceptions;
 using cyviRix.Framework.Service;
 using cyviRix.Framework.Util;
 using cyviRix.Framework.Interfaces;
-using cyviRix.Framework.MessageTypes;
 
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.DataAccess;
-using cyviRix.Prm.ServiceHost;
 
-using cyviRix.Prm.Services.Patient;
 
 using FrameworkBO.Util.AttachmentHelper;
 

@@ -6,13 +6,9 @@ using System.Web;
 using System.Xml;
 using Framework.Activation;
 using ApplicationServer.Interfaces;
-using Framework.Data;
-using Framework.Print.Patient;
 using cyviRix.Framework.Util;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.DataAccess;
 using cyviRix.Framework.Interfaces;
-using cyviRix.FrameworkBO.Interfaces;
 using System.Net.Security;
 
 namespace cyviRix.Framework.InterfaceEngine.Transmission

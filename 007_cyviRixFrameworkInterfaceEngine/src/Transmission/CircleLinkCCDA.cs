@@ -9,6 +9,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
     using System;
     using System.Xml;
     using RestClients.CircleLink.JsonObjects;
+    using Address = RestClients.CircleLink.JsonObjects.Address;
+    using Provider = RestClients.CircleLink.JsonObjects.Provider;
 
     /// <summary>
     /// Sends a queued clinical summary document to the CircleLink care-management partner.

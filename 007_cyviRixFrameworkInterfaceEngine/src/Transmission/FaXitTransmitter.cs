@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using cyviRix.Framework.Interface;
 using cyviRix.Prm.BusinessObject;
 using Neo.Core;
 using System.IO;
@@ -15,7 +14,6 @@ using cyviRix.Framework.Service;
 using cyviRix.Framework.Interfaces;
 using System.Security.Principal;
 using System.Xml;
-using cyviRix.Framework.InterfaceEngine.Inbound;
 using System.Text.RegularExpressions;
 using ApplicationServer.Interfaces;
 using RestClients;

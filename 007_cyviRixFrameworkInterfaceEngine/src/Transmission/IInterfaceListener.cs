@@ -1,4 +1,3 @@
-using cyviRix.Framework.InterfaceBO;
 using System;
 using System.Data.Common;
 using System.Net.Mime;

@@ -6,20 +6,13 @@ using Neo.Core;
 using Neo.Framework;
 
 using Framework.Net;
-using Framework.Data;
 
-using cyviRix.Framework.SystemException;
 using cyviRix.Framework.Context;
 using cyviRix.Framework.Audit;
 using cyviRix.Framework.Service;
 using cyviRix.Framework.Reporting;
-using cyviRix.Framework.Implementation;
-using cyviRix.Framework.Application;
 using cyviRix.Framework.Interfaces;
-using cyviRix.Framework.SystemEvent;
-using cyviRix.Framework.SystemBusinessRule;
 
-using cyviRix.Prm.Utility.DataAccess;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Prm.BusinessObject.Inventory;
 using cyviRix.Prm.BusinessObject.Infrastructure;

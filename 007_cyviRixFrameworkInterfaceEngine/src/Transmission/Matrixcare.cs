@@ -2,7 +2,6 @@ using ApplicationServer.Interfaces;
 using cyviRix.Framework.InterfaceEngine.Transmission.MatrixcareObjects;
 using cyviRix.Framework.InterfaceEngine.Util;
 using cyviRix.Framework.Interfaces;
-using cyviRix.Framework.Partners.WaterfordBridges;
 using cyviRix.Prm.BusinessObject;
 using FrameworkBO.FormattingTemplates;
 using Neo.Core;

@@ -13,6 +13,7 @@ using cyviRix.Framework.Util;
 using RestClients.Persivia;
 using RestClients.Persivia.JsonBodyObjects;
 using RestClients.Persivia.JsonObjects;
+using Provider = RestClients.Persivia.JsonBodyObjects.Provider;
 
 namespace cyviRix.Framework.InterfaceEngine.Transmission
 {

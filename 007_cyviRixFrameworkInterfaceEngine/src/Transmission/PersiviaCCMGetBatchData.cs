@@ -10,7 +10,6 @@ using RestClients.Persivia.JsonObjects;
 using Neo.Core;
 using Newtonsoft.Json;
 using System.IO.Compression;
-using cyviRix.Framework.Base;
 
 namespace cyviRix.Framework.InterfaceEngine.Transmission
 {

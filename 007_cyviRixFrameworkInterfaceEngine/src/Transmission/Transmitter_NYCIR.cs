@@ -6,7 +6,6 @@ using cyviRix.Framework.Context;
 using cyviRix.Framework.Exceptions;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
 using cyviRix.Framework.InterfaceEngine.NYCIRImmunization;
-using cyviRix.FrameworkBO.Interfaces;
 using cyviRix.Framework.Interfaces;
 using cyviRix.Framework.Service;
 using cyviRix.Framework.Util;

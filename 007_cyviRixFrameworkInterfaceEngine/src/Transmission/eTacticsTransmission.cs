@@ -9,7 +9,6 @@ using Neo.Core;
 using Newtonsoft.Json;
 using cyviRix.Framework.InterfaceEngine.Transmission.eTactics;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.FrameworkBO.Interfaces;
 
 namespace cyviRix.Framework.InterfaceEngine.Transmission
 {

@@ -1,9 +1,7 @@
 using System;
 using cyviRix.Framework.Interfaces;
 using Neo.Core;
-using cyviRix.Framework.DomainObjects;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Prm.Resource;
 
 
 namespace cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses
