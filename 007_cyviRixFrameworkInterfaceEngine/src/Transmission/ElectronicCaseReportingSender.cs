@@ -33,7 +33,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                     IDBContext prmDBContext = PRMServerContext.CurrentMaster.PrmDatabase;
 
                     TransmissionOutboundFactory transmissionOutboundFactory = new TransmissionOutboundFactory(objectContext);
-                    TransmissionOutbound transmissionOutbound = transmissionOutboundFactory.FindUnique("TransmissionOutboundUid", transmissionOutboundUid);
+                    TransmissionOutbound transmissionOutbound = transmissionOutboundFactory.FindUnique("TransmissionOutboundUid = {0}", transmissionOutboundUid);
                     // A transmission row that no longer exists is skipped silently rather than
                     // reported as a failure.
                     if (transmissionOutbound == null)

@@ -75,7 +75,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             }
 
             // Create export ID
-            string exportID = System.DateTime.Now.ToString("yyyyMMddHHMMssFFFF");
+            string exportID = System.DateTime.Now.ToString("yyyyMMddHHmmssFFFF");
 
             // Get Fax cover sheet from List FaxCoverSheet by using Cover Sheet Uid from FaxQueue row.
             ListFaxCoverSheetFactory listFaxCoverSheetFactory = new ListFaxCoverSheetFactory(objectContext);
@@ -437,7 +437,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                     // An empty FileName gets a new Guid as the name. Otherwise a timestamp is
                     // used. The stored extension is kept in both cases.
-                    string fileName = string.IsNullOrEmpty(att.FileName) ? (Guid.NewGuid().ToString() + att.FileExtension) : (DateTime.Now.ToString("yyyyMMddHHMMssFFFF") + att.FileExtension);                   
+                    string fileName = string.IsNullOrEmpty(att.FileName) ? (Guid.NewGuid().ToString() + att.FileExtension) : (DateTime.Now.ToString("yyyyMMddHHmmssFFFF") + att.FileExtension);                   
 
                     using (prmIFTP vFTPClient = prmFTPFactory.Create(TransferProtocol.SFTP))
                     {
@@ -554,7 +554,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                     // Entries are joined with ", ", and the trailing separator is trimmed.
                     if (att != null && att.AttachmentGroup != null)
                     {
-                        sendDocNames = sendDocNames + DateTime.Now.ToString("yyyyMMddHHMMssFFFF") + ", ";
+                        sendDocNames = sendDocNames + att.AttachmentGroup.Name + ", ";
                     }
                 }
                 // Counts every parameter entry, including ones with no matching attachment. An

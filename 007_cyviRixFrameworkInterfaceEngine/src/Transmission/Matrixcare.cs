@@ -120,7 +120,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             using (ObjectContext objectContext = dbContext.GetObjectContext(this.GetType().ToString()))
             {
                 var transmissionOutboundFactory = new TransmissionOutboundFactory(objectContext);
-                var transmissionOutbound = transmissionOutboundFactory.FindUnique("TransmissionOutboundUid", transmissionOutboundUid);
+                var transmissionOutbound = transmissionOutboundFactory.FindUnique("TransmissionOutboundUid = {0}", transmissionOutboundUid);
                 string jsonRequest = "";
 
                 try

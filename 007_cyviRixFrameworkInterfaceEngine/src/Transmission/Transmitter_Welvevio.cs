@@ -72,7 +72,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                         inputMessage.Length - Index);
                 }
 
-                inputMessage.Replace("\n", "");
+                inputMessage = inputMessage.Replace("\n", "");
                 FileMessageStream ms =
                     new FileMessageStream(inputMessage);
 
@@ -94,6 +94,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                     output.MessageType = null;
                     output.MessageEvent = null;
                     string hl7ErrorCode = null;
+                    errorMessage = "";
                     string msgContents = "";
                     // Each message runs from one "MSH|^~" to the next. The next search starts 4
                     // past the current header so it cannot match itself. For example,
