@@ -6,7 +6,6 @@ using System.Xml;
 using System.Text.RegularExpressions;
 using System.Data;
 using cyviRix.Prm.BusinessObject;
-using cyviRix.Framework.InterfaceEngine.MessageManagement;
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies.Custom
 {
    /// <summary>
