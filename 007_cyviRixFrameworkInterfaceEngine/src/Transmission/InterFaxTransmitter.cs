@@ -193,6 +193,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
             InterFax intrSrv = new InterFax();
             intrSrv.Proxy = PRMWebProxy.GetConfigWebProxy();
+            if (!string.IsNullOrEmpty(listfaxserver.ServiceURL)) intrSrv.Url = listfaxserver.ServiceURL;
 
             try
             {
@@ -437,6 +438,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                 InterFax intrSrv = new InterFax();
                 intrSrv.Proxy = PRMWebProxy.GetConfigWebProxy();
+                if (!string.IsNullOrEmpty(listfaxserver.ServiceURL)) intrSrv.Url = listfaxserver.ServiceURL;
 
                 try
                 {
@@ -711,6 +713,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
             InterFax intrSrv = new InterFax();
             intrSrv.Proxy = PRMWebProxy.GetConfigWebProxy();
+            if (!string.IsNullOrEmpty(listfaxserver.ServiceURL)) intrSrv.Url = listfaxserver.ServiceURL;
 
             try
             {
