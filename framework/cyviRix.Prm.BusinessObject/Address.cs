@@ -16,11 +16,6 @@ namespace cyviRix.Prm.BusinessObject
 		public string State { get { return Get<string>(); } set { Set(value); } }
 		public string Zip { get { return Get<string>(); } set { Set(value); } }
 		public string FullAddress { get { return Get<string>(); } set { Set(value); } }
-		public string city { get { return Get<string>(); } set { Set(value); } }
-		public string line1 { get { return Get<string>(); } set { Set(value); } }
-		public string line2 { get { return Get<string>(); } set { Set(value); } }
-		public string state { get { return Get<string>(); } set { Set(value); } }
-		public string zip { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class Address : AddressBase

@@ -28,7 +28,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string Notes { get { return Get<string>(); } set { Set(value); } }
 		public RawAttachment RawAttachment { get { return GetRelated<RawAttachment>(); } set { SetRelated(value); } }
 		public RelAttachmentGroup RelAttachmentGroup { get { return GetRelated<RelAttachmentGroup>(); } set { SetRelated(value); } }
-		public string ThumbnailAttachmentContent { get { return Get<string>(); } set { Set(value); } }
+		public byte[] ThumbnailAttachmentContent { get { return Get<byte[]>(); } set { Set(value); } }
 	}
 
 	public class AttachmentFactory : ObjectFactoryView<Attachment>

@@ -10,6 +10,7 @@ namespace cyviRix.Prm.BusinessObject
 	public class FinancialCenter : GeneralObject
 	{
 		public Guid FinancialCenterUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class FinancialCenterFactory : ObjectFactoryView<FinancialCenter>

@@ -39,7 +39,27 @@ namespace cyviRix.Prm.BusinessObject
 
 	public class HL7Message : HL7MessageBase
 	{
+		/// <summary>Sets the status and records the exception (with its inner exceptions) as an HL7MessageError row of this message.</summary>
+		public HL7MessageError GenerateError(HL7MessageStatus status, Exception exception)
+		{
+			return GenerateATOError(status, exception, Guid.Empty);
+		}
 
+		/// <summary>GenerateError for the failed generation of one action type object (outbound); the error row names it.</summary>
+		public HL7MessageError GenerateATOError(HL7MessageStatus status, Exception exception, Guid hl7ActionTypeObjectUid)
+		{
+			Status = status;
+			string text = exception.Message;
+			for (Exception inner = exception.InnerException; inner != null; inner = inner.InnerException)
+				text += Environment.NewLine + inner.Message;
+			HL7MessageError error = new HL7MessageErrorFactory(Context).CreateObject();
+			error.HL7MessageUid = HL7MessageUid;
+			error.HL7ActionTypeObjectUid = hl7ActionTypeObjectUid;
+			error.Error = text;
+			error.ErrorStatus = (long)status;
+			error.LastModifiedDate = DateTime.UtcNow;
+			return error;
+		}
 	}
 
 	public class HL7MessageFactory : ObjectFactoryView<HL7Message>

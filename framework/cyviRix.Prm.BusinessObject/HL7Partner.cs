@@ -1,6 +1,8 @@
 using System;
 using Neo.Core;
 using Neo.Framework;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace cyviRix.Prm.BusinessObject
 {
@@ -26,7 +28,26 @@ namespace cyviRix.Prm.BusinessObject
 
 	public class HL7Partner : HL7PartnerBase
 	{
+		/// <summary>The framing bytes written as a comma separated list of numbers ("11" or "28,13"); empty text gives no bytes.</summary>
+		public static byte[] ConvertCommaByteListToByteArray(string commaByteList)
+		{
+			if (string.IsNullOrWhiteSpace(commaByteList))
+				return new byte[0];
+			return commaByteList.Split(',').Select(b => byte.Parse(b.Trim())).ToArray();
+		}
 
+		/// <summary>A REST setting of the partner: the text of the element (or root attribute) of that name in RestTabXML, null when absent.</summary>
+		public string GetRestTabValue(string name)
+		{
+			if (string.IsNullOrEmpty(RestTabXML))
+				return null;
+			XElement root = XElement.Parse(RestTabXML);
+			XElement element = root.Descendants(name).FirstOrDefault();
+			if (element != null)
+				return element.Value;
+			XAttribute attribute = root.Attribute(name);
+			return attribute == null ? null : attribute.Value;
+		}
 	}
 
 	public class HL7PartnerFactory : ObjectFactoryView<HL7Partner>

@@ -10,6 +10,8 @@ namespace cyviRix.Prm.BusinessObject
 	public class ListFormattingTemplate : GeneralObject
 	{
 		public string Name { get { return Get<string>(); } set { Set(value); } }
+		public string TemplateText { get { return Get<string>(); } set { Set(value); } }
+		public Guid FormattingTemplateUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class ListFormattingTemplateFactory : ObjectFactoryView<ListFormattingTemplate>

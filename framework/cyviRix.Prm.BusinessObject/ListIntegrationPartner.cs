@@ -13,6 +13,7 @@ namespace cyviRix.Prm.BusinessObject
 		public bool Inactive { get { return Get<bool>(); } set { Set(value); } }
 		public string Name { get { return Get<string>(); } set { Set(value); } }
 		public bool TestMode { get { return Get<bool>(); } set { Set(value); } }
+		public Guid IntegrationPartnerUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class ListIntegrationPartnerFactory : ObjectFactoryView<ListIntegrationPartner>

@@ -14,6 +14,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string Measurement { get { return Get<string>(); } set { Set(value); } }
 		public string Name { get { return Get<string>(); } set { Set(value); } }
 		public Guid ObservationItemUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string SnomedConceptID { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListObservationItemFactory : ObjectFactoryView<ListObservationItem>

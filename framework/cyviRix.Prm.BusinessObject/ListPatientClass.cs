@@ -9,7 +9,8 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class ListPatientClass : GeneralObject
 	{
-
+		public string ExternalID { get { return Get<string>(); } set { Set(value); } }
+		public Guid PatientClassUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class ListPatientClassFactory : ObjectFactoryView<ListPatientClass>

@@ -11,6 +11,8 @@ namespace cyviRix.Prm.BusinessObject
 	{
 		public string Name { get { return Get<string>(); } set { Set(value); } }
 		public Guid PhoneTypeUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string ExternalID { get { return Get<string>(); } set { Set(value); } }
+		public bool Inactive { get { return Get<bool>(); } set { Set(value); } }
 	}
 
 	public class ListPhoneTypeFactory : ObjectFactoryView<ListPhoneType>

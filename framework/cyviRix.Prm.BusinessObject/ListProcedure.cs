@@ -21,7 +21,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string Name { get { return Get<string>(); } set { Set(value); } }
 		public string Notes { get { return Get<string>(); } set { Set(value); } }
 		public Guid ProcedureCodeTypeUid { get { return Get<Guid>(); } set { Set(value); } }
-		public string ProcedureGroup { get { return Get<string>(); } set { Set(value); } }
+		public ListProcedureGroup ProcedureGroup { get { return GetRelated<ListProcedureGroup>(); } set { SetRelated(value); } }
 		public Guid ProcedureUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string ShortDescription { get { return Get<string>(); } set { Set(value); } }
 		public string SnomedConceptID { get { return Get<string>(); } set { Set(value); } }

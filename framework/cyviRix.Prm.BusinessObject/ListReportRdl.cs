@@ -9,7 +9,9 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class ListReportRdl : GeneralObject
 	{
-
+		public Guid ReportRdlUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid ReportUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string ReportDefinition { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListReportRdlFactory : ObjectFactoryView<ListReportRdl>

@@ -9,12 +9,12 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class ListTimeFrame : GeneralObject
 	{
-		public DateTime AddToDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public bool AddToDate { get { return Get<bool>(); } set { Set(value); } }
 		public int DefaultValue { get { return Get<int>(); } set { Set(value); } }
 		public string Name { get { return Get<string>(); } set { Set(value); } }
 		public Guid TimeFrameUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string TimespanUnitType { get { return Get<string>(); } set { Set(value); } }
-		public DateTime UseBirthDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public bool UseBirthDate { get { return Get<bool>(); } set { Set(value); } }
 	}
 
 	public class ListTimeFrameFactory : ObjectFactoryView<ListTimeFrame>

@@ -9,7 +9,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class ListUserSetting : GeneralObject
 	{
-		public string ClinicalNoteTypes { get { return Get<string>(); } set { Set(value); } }
+		public UidList ClinicalNoteTypes { get { return UidList.Parse(Get<string>()); } }
 	}
 
 	public class ListUserSettingFactory : ObjectFactoryView<ListUserSetting>

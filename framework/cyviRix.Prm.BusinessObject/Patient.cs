@@ -7,6 +7,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// <summary>
 	/// Patient (business object, written from its callers).
 	/// </summary>
+	[EntityKey("PersonUid")]
 	public class PatientBase : GeneralObject
 	{
 		public IEntityObjectList<Appointment> AppointmentPatient { get { return GetRelatedList<Appointment>(); } }
@@ -24,6 +25,8 @@ namespace cyviRix.Prm.BusinessObject
 		public ListServiceSite ServiceSite { get { return GetRelated<ListServiceSite>(); } set { SetRelated(value); } }
 		public string UserDefinedXml { get { return Get<string>(); } set { Set(value); } }
 		public IEntityObjectList<Visit> VisitPatient { get { return GetRelatedList<Visit>(); } }
+		[EntityColumn("PersonUid")]
+		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
 
 		public static class PropertyNames
 		{

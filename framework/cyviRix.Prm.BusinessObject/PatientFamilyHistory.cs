@@ -15,7 +15,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string Notes { get { return Get<string>(); } set { Set(value); } }
 		public Guid PatientFamilyHistoryUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
-		public DateTime RecordDateTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public NeoDate RecordDateTime { get { return Get<NeoDate>(); } set { Set(value); } }
 		public Guid VisitUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 

@@ -14,7 +14,7 @@ namespace cyviRix.Prm.BusinessObject
 		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
 		public PatientFamilyHistory PatientFamilyHistory { get { return GetRelated<PatientFamilyHistory>(); } set { SetRelated(value); } }
 		public Guid PatientFamilyHistoryUid { get { return Get<Guid>(); } set { Set(value); } }
-		public DateTime RecordDateTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public NeoDate RecordDateTime { get { return Get<NeoDate>(); } set { Set(value); } }
 	}
 
 	public class PatientFamilyHistoryDiseaseFactory : ObjectFactoryView<PatientFamilyHistoryDisease>

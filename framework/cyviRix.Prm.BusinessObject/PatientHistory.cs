@@ -9,7 +9,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class PatientHistory : GeneralObject
 	{
-		public DateTime ActiveDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public NeoDate ActiveDate { get { return Get<NeoDate>(); } set { Set(value); } }
 		public Guid ActiveStateUid { get { return Get<Guid>(); } set { Set(value); } }
 		public int HistoryGroupDisplayOrder { get { return Get<int>(); } set { Set(value); } }
 		public string HistoryGroupName { get { return Get<string>(); } set { Set(value); } }

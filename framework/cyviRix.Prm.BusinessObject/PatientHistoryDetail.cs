@@ -19,7 +19,7 @@ namespace cyviRix.Prm.BusinessObject
 		public int QuestionDisplayOrder { get { return Get<int>(); } set { Set(value); } }
 		public string QuestionName { get { return Get<string>(); } set { Set(value); } }
 		public Guid QuestionUid { get { return Get<Guid>(); } set { Set(value); } }
-		public DateTime RecordDateTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public NeoDate RecordDateTime { get { return Get<NeoDate>(); } set { Set(value); } }
 	}
 
 	public class PatientHistoryDetailFactory : ObjectFactoryView<PatientHistoryDetail>

@@ -18,10 +18,13 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid PatientProcedureHistoryUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
 		public DateTime PerformDate { get { return Get<DateTime>(); } set { Set(value); } }
-		public string PerformTimeFrame { get { return Get<string>(); } set { Set(value); } }
+		public TimeFrame PerformTimeFrame { get { return GetRelated<TimeFrame>(); } set { SetRelated(value); } }
 		public Guid ProcedureHistoryTermUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid ProcedureUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string TermName { get { return Get<string>(); } set { Set(value); } }
+		public Guid VisitUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid LastModifiedByUid { get { return Get<Guid>(); } set { Set(value); } }
+		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
 	}
 
 	public class PatientProcedureHistoryFactory : ObjectFactoryView<PatientProcedureHistory>

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Neo.Core;
 using Neo.Framework;
+using System.Linq;
 
 namespace cyviRix.Prm.BusinessObject
 {
@@ -62,7 +63,19 @@ namespace cyviRix.Prm.BusinessObject
 
 	public class Person : PersonBase
 	{
+		/// <summary>The person's employer on the date: the employment whose start/end dates include it (open ends count), else null.</summary>
+		public PersonEmployer GetEmployer(DateTime date)
+		{
+			return PersonEmployerPerson.FirstOrDefault(e =>
+				(e.StartDateNull == null || e.StartDateNull.Value <= date) && (e.EndDateNull == null || e.EndDateNull.Value >= date));
+		}
 
+		/// <summary>True when the patient has consented to sharing with the integration partner (an active, not revoked consent row).</summary>
+		public bool HasConsented(ListIntegrationPartner integrationPartner)
+		{
+			return integrationPartner != null && new RelHL7PartnerPatientConsentFactory(Context).FindFirst(
+				"PatientUid = {0} AND IntegrationPartnerUid = {1} AND IsConsented = 1", PersonUid, integrationPartner.IntegrationPartnerUid) != null;
+		}
 	}
 
 	public class PersonFactory : ObjectFactoryView<Person>

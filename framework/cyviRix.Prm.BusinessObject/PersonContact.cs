@@ -11,6 +11,7 @@ namespace cyviRix.Prm.BusinessObject
 	{
 		public Guid ContactPersonUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Person ContactPerson { get { return GetRelated<Person>(); } set { SetRelated(value); } }
+		public ListRelationship Relationship { get { return GetRelated<ListRelationship>(); } set { SetRelated(value); } }
 
 		public static class PropertyNames
 		{

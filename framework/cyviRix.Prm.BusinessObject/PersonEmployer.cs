@@ -13,6 +13,9 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid EmployerUid { get { return Get<Guid>(); } set { Set(value); } }
 		public ListEmploymentStatus EmploymentStatus { get { return GetRelated<ListEmploymentStatus>(); } set { SetRelated(value); } }
 		public Person Person { get { return GetRelated<Person>(); } set { SetRelated(value); } }
+		public DateTime? StartDateNull { get { return Get<DateTime?>(); } set { Set(value); } }
+		public DateTime? EndDateNull { get { return Get<DateTime?>(); } set { Set(value); } }
+		public Guid PersonEmployerUid { get { return Get<Guid>(); } set { Set(value); } }
 
 		public static class PropertyNames
 		{

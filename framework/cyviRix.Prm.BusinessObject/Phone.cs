@@ -17,7 +17,23 @@ namespace cyviRix.Prm.BusinessObject
 
 	public class Phone : PhoneBase
 	{
+		/// <summary>Sets the phone's type (uid and name); null clears it.</summary>
+		public void SetPhoneType(ListPhoneType phoneType)
+		{
+			PhoneTypeUid = phoneType == null ? Guid.Empty : phoneType.PhoneTypeUid;
+			PhoneType = phoneType == null ? null : phoneType.Name;
+		}
 
+		public void SetPhoneType(ObjectContext objectContext, Guid phoneTypeUid)
+		{
+			SetPhoneType(new ListPhoneTypeFactory(objectContext).FindObject(phoneTypeUid));
+		}
+
+		/// <summary>Sets the active phone type of that name or external id; none found clears the type.</summary>
+		public void SetPhoneType(ObjectContext objectContext, string phoneType)
+		{
+			SetPhoneType(new ListPhoneTypeFactory(objectContext).FindFirst("(Name = {0} OR ExternalID = {0}) AND Inactive = 0", phoneType));
+		}
 	}
 
 	public class PhoneFactory : ObjectFactoryView<Phone>

@@ -18,6 +18,15 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid RxReportRdlUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid ScheduleIIRxReportRdlUid { get { return Get<Guid>(); } set { Set(value); } }
 		public bool? StatementsByFinancialCenterNull { get { return Get<bool?>(); } set { Set(value); } }
+
+		/// <summary>The practice's settings row (the first one); none gives null, or an exception when throwIfMissing.</summary>
+		public static PracticeSettings GetPracticeSettings(ObjectContext objectContext, bool throwIfMissing)
+		{
+			IEntityObjectList<PracticeSettings> settings = new PracticeSettingsFactory(objectContext).FindAllObjects();
+			if (settings.Count == 0 && throwIfMissing)
+				throw new InvalidOperationException("No PracticeSettings row is defined.");
+			return settings.Count == 0 ? null : settings[0];
+		}
 	}
 
 	public class PracticeSettingsFactory : ObjectFactoryView<PracticeSettings>

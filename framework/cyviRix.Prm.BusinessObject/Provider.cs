@@ -7,10 +7,11 @@ namespace cyviRix.Prm.BusinessObject
 	/// <summary>
 	/// Provider (business object, written from its callers).
 	/// </summary>
+	[EntityKey("PersonUid")]
 	public class Provider : GeneralObject
 	{
 		public Guid ClinicCenterUid { get { return Get<Guid>(); } set { Set(value); } }
-		public string DefaultReviewer { get { return Get<string>(); } set { Set(value); } }
+		public Provider DefaultReviewer { get { return GetRelated<Provider>(); } set { SetRelated(value); } }
 		public Guid DefaultReviewerUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string ExternalID { get { return Get<string>(); } set { Set(value); } }
 		public bool Inactive { get { return Get<bool>(); } set { Set(value); } }
@@ -18,12 +19,9 @@ namespace cyviRix.Prm.BusinessObject
 		public Person Person { get { return GetRelated<Person>(); } set { SetRelated(value); } }
 		public Guid PersonUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid RxReportRdlUid { get { return Get<Guid>(); } set { Set(value); } }
-		public Address address { get { return GetRelated<Address>(); } set { SetRelated(value); } }
-		public string clinic { get { return Get<string>(); } set { Set(value); } }
-		public string firstName { get { return Get<string>(); } set { Set(value); } }
-		public string lastName { get { return Get<string>(); } set { Set(value); } }
-		public string phone { get { return Get<string>(); } set { Set(value); } }
-		public string providerId { get { return Get<string>(); } set { Set(value); } }
+		public string UPIN { get { return Get<string>(); } set { Set(value); } }
+		[EntityColumn("PersonUid")]
+		public Guid ProviderUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class ProviderFactory : ObjectFactoryView<Provider>

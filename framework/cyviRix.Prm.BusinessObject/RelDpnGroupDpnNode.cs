@@ -21,7 +21,7 @@ namespace cyviRix.Prm.BusinessObject
 		public bool IsNodeLeaf { get { return Get<bool>(); } set { Set(value); } }
 		public string Name { get { return Get<string>(); } set { Set(value); } }
 		public int NodeLevel { get { return Get<int>(); } set { Set(value); } }
-		public string ParentRelDpnGroupDpnNode { get { return Get<string>(); } set { Set(value); } }
+		public RelDpnGroupDpnNode ParentRelDpnGroupDpnNode { get { return GetRelated<RelDpnGroupDpnNode>(); } set { SetRelated(value); } }
 		public bool PreSelected { get { return Get<bool>(); } set { Set(value); } }
 		public Guid RelDpnGroupDpnNodeUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string SnomedConceptID { get { return Get<string>(); } set { Set(value); } }

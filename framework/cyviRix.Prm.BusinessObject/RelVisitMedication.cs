@@ -19,6 +19,7 @@ namespace cyviRix.Prm.BusinessObject
 		public ePAStatuss ePAStatus { get { return Get<ePAStatuss>(); } set { Set(value); } }
 		public string eRxStatus { get { return Get<string>(); } set { Set(value); } }
 		public Guid eRxStatusUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string ePAStatusNote { get { return Get<string>(); } set { Set(value); } }
 
 		public enum Statuss
 		{
@@ -29,6 +30,20 @@ namespace cyviRix.Prm.BusinessObject
 		{
 			ePASent = 1,
 			ePAError = 2
+		}
+
+		/// <summary>Records the ePA status of the prescription and its note.</summary>
+		public void SetStatus(Statuss status, string note)
+		{
+			ePAStatus = (ePAStatuss)(int)status;
+			ePAStatusNote = note;
+		}
+
+		/// <summary>Gives the prescription the next fulfillment sequential number (one above the highest used).</summary>
+		public void SetUniqueID()
+		{
+			object max = Context.ExecuteScalar("SELECT MAX(FulfillmentSequentialNumber) FROM RelVisitMedication", null);
+			FulfillmentSequentialNumber = (max == null || max == DBNull.Value ? 0 : Convert.ToInt32(max)) + 1;
 		}
 	}
 

@@ -13,7 +13,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string ObjectName { get { return Get<string>(); } set { Set(value); } }
 		public Guid ObjectUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid UserGroupUid { get { return Get<Guid>(); } set { Set(value); } }
-		public int Permission { get { return Get<int>(); } set { Set(value); } }
+		public SecurityMask Permission { get { return new SecurityMask(Get<int>()); } set { Set(value.Value); } }
 	}
 
 	public class SecurityUserGroupFactory : ObjectFactoryView<SecurityUserGroup>

@@ -10,9 +10,7 @@ namespace cyviRix.Prm.BusinessObject
 	public class StatementBatch : GeneralObject
 	{
 		public Guid StatementActionUid { get { return Get<Guid>(); } set { Set(value); } }
-		public IEntityObjectList<StatementBatch> StatementBatchDetailStatementBatch { get { return GetRelatedList<StatementBatch>(); } }
-		public Guid AccountResponsiblePartyUid { get { return Get<Guid>(); } set { Set(value); } }
-		public Guid FinancialCenterUid { get { return Get<Guid>(); } set { Set(value); } }
+		public IEntityObjectList<StatementBatchDetail> StatementBatchDetailStatementBatch { get { return GetRelatedList<StatementBatchDetail>(); } }
 	}
 
 	public class StatementBatchFactory : ObjectFactoryView<StatementBatch>

@@ -9,8 +9,8 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class TimeFrame : GeneralObject
 	{
-		public ListAnswer Answer { get { return GetRelated<ListAnswer>(); } set { SetRelated(value); } }
-		public DateTime FuzzyDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public string Answer { get { return Get<string>(); } set { Set(value); } }
+		public DateTime? FuzzyDate { get { return Get<DateTime?>(); } set { Set(value); } }
 		public Guid TimeFrameUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string Value { get { return Get<string>(); } set { Set(value); } }
 	}

@@ -18,6 +18,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string RawMessage { get { return Get<string>(); } set { Set(value); } }
 		public Guid TransmissionDataUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string TransmissionType { get { return Get<string>(); } set { Set(value); } }
+		public DateTime TransmissionReceivedDate { get { return Get<DateTime>(); } set { Set(value); } }
 	}
 
 	public class TransmissionDataFactory : ObjectFactoryView<TransmissionData>

@@ -7,6 +7,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// <summary>
 	/// ViewPatientCareManagementReviewAcceptedWithNoSuperbill (business object, written from its callers).
 	/// </summary>
+	[EntityKey("PatientCareManagementReviewUid")]
 	public class ViewPatientCareManagementReviewAcceptedWithNoSuperbill : GeneralObject
 	{
 		public int ApprovedMinutes { get { return Get<int>(); } set { Set(value); } }
@@ -16,6 +17,9 @@ namespace cyviRix.Prm.BusinessObject
 		public string LogMonth { get { return Get<string>(); } set { Set(value); } }
 		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid ProviderUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string CareType { get { return Get<string>(); } set { Set(value); } }
+		public Guid CareTypeUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid PatientCareManagementReviewUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class ViewPatientCareManagementReviewAcceptedWithNoSuperbillFactory : ObjectFactoryView<ViewPatientCareManagementReviewAcceptedWithNoSuperbill>

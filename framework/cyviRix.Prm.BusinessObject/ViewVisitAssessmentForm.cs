@@ -1,6 +1,7 @@
 using System;
 using Neo.Core;
 using Neo.Framework;
+using System.Xml;
 
 namespace cyviRix.Prm.BusinessObject
 {
@@ -9,7 +10,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class ViewVisitAssessmentForm : GeneralObject
 	{
-
+		public XmlDocument XmlData { get { var xml = new XmlDocument(); string text = Get<string>(); if (!string.IsNullOrEmpty(text)) xml.LoadXml(text); return xml; } }
 	}
 
 	public class ViewVisitAssessmentFormFactory : ObjectFactoryView<ViewVisitAssessmentForm>

@@ -35,7 +35,7 @@ namespace cyviRix.Prm.BusinessObject
 		public ListServiceSite ServiceSite { get { return GetRelated<ListServiceSite>(); } set { SetRelated(value); } }
 		public Guid ServiceSiteUid { get { return Get<Guid>(); } set { Set(value); } }
 		public bool SuperbillRequired { get { return Get<bool>(); } set { Set(value); } }
-		public VisitComplexity VisitComplexityVisit { get { return GetRelatedList<VisitComplexity>().FirstOrDefault(); } }
+		public VisitComplexity VisitComplexityVisit { get { return GetRelatedList<VisitComplexity>().FirstOrDefault(); } set { value.VisitUid = VisitUid; } }
 		public NeoDate VisitDate { get { return Get<NeoDate>(); } set { Set(value); } }
 		public IEntityObjectList<VisitProcedure> VisitProcedureVisit { get { return GetRelatedList<VisitProcedure>(); } }
 		public Guid VisitTypeUid { get { return Get<Guid>(); } set { Set(value); } }

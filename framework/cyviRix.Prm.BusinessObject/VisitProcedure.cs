@@ -28,6 +28,13 @@ namespace cyviRix.Prm.BusinessObject
 		public Visit Visit { get { return GetRelated<Visit>(); } set { SetRelated(value); } }
 		public Guid VisitProcedureUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid VisitUid { get { return Get<Guid>(); } set { Set(value); } }
+
+		/// <summary>Points the visit procedure at the list procedure and copies its code.</summary>
+		public void SetProcedure(ListProcedure procedure)
+		{
+			Procedure = procedure;
+			Code = procedure.Code;
+		}
 	}
 
 	public class VisitProcedureFactory : ObjectFactoryView<VisitProcedure>

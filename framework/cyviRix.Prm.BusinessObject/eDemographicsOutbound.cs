@@ -14,6 +14,8 @@ namespace cyviRix.Prm.BusinessObject
 		public DateTime TransmitDate { get { return Get<DateTime>(); } set { Set(value); } }
 		public string TransmitStatus { get { return Get<string>(); } set { Set(value); } }
 		public int TransmitStatusID { get { return Get<int>(); } set { Set(value); } }
+		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string ResponseXML { get { return Get<string>(); } set { Set(value); } }
 
 		public enum enumTransmitStatus
 		{

@@ -57,5 +57,7 @@ namespace Neo.Core
 		{
 			return dateTime.HasValue ? new NeoDate(dateTime.Value) : default(NeoDate);
 		}
+
+		public static explicit operator DateTime(NeoDate date) { return date.DateTime; }
 	}
 }
