@@ -65,6 +65,9 @@ CREATE TABLE Appointment (
 
 CREATE TABLE AR_Ledger (
   AR_LedgerUid CHAR(36) NOT NULL PRIMARY KEY,
+  Payment VARCHAR(255) NULL,
+  Distribution VARCHAR(255) NULL,
+  Adjustment VARCHAR(255) NULL,
   LedgerType VARCHAR(255) NULL,
   ARBatchUid CHAR(36) NULL,
   AR_TransactionUid CHAR(36) NULL,
@@ -91,12 +94,6 @@ CREATE TABLE AR_Transaction (
   SuperbillUid CHAR(36) NULL,
   DepositUid CHAR(36) NULL,
   TransactionDate DATETIME NULL
-);
-
-CREATE TABLE AR_ViewSuperbillAggregate (
-  AR_ViewSuperbillAggregateUid CHAR(36) NOT NULL PRIMARY KEY,
-  UnAssignedLiabilityBalance DECIMAL(19,4) NULL,
-  SuperbillUid CHAR(36) NULL
 );
 
 CREATE TABLE ARBatch (
@@ -150,8 +147,8 @@ CREATE TABLE ClaimFormatValue (
   ClaimFormatValueUid CHAR(36) NOT NULL PRIMARY KEY,
   ProviderUid CHAR(36) NULL,
   Value VARCHAR(255) NULL,
-  ClaimFormatValueType VARCHAR(255) NULL,
-  ClaimFormatValueTypeUid CHAR(36) NULL
+  ClaimFormatValueTypeUid CHAR(36) NULL,
+  ClaimFormatValueType VARCHAR(255) NULL
 );
 
 CREATE TABLE Corporation (
@@ -292,8 +289,8 @@ CREATE TABLE FinancialCenter (
 
 CREATE TABLE HL7ActionTypeObject (
   HL7ActionTypeObjectUid CHAR(36) NOT NULL PRIMARY KEY,
-  ActionType VARCHAR(255) NULL,
   HL7PartnerMessageUid CHAR(36) NULL,
+  ActionType VARCHAR(255) NULL,
   LastModifiedByUid CHAR(36) NULL,
   MessageContextXML LONGTEXT NULL,
   ObjectType VARCHAR(255) NULL,
@@ -311,6 +308,7 @@ CREATE TABLE HL7IdMap (
 
 CREATE TABLE HL7Message (
   HL7MessageUid CHAR(36) NOT NULL PRIMARY KEY,
+  RetryTime DATETIME NULL,
   HL7PartnerMessageUid CHAR(36) NULL,
   LastModifiedByUid CHAR(36) NULL,
   LastModifiedDate DATETIME NULL,
@@ -323,7 +321,6 @@ CREATE TABLE HL7Message (
   ProviderUid CHAR(36) NULL,
   RawMessage LONGTEXT NULL,
   RetryMinutes INT NULL,
-  RetryTime DATETIME NULL,
   ServiceSiteUid CHAR(36) NULL,
   Status INT NULL,
   XmlMessage LONGTEXT NULL
@@ -331,22 +328,12 @@ CREATE TABLE HL7Message (
 
 CREATE TABLE HL7MessageError (
   HL7MessageErrorUid CHAR(36) NOT NULL PRIMARY KEY,
+  HL7MessageUid CHAR(36) NULL,
   Error VARCHAR(255) NULL,
   ErrorCode INT NULL,
   ErrorStatus BIGINT NULL,
-  HL7MessageUid CHAR(36) NULL,
   LastModifiedDate DATETIME NULL,
-  HL7ActionTypeObjectUid CHAR(36) NULL,
   ActionTypeObjectUid CHAR(36) NULL
-);
-
-CREATE TABLE HL7MessagesView (
-  HL7MessagesViewUid CHAR(36) NOT NULL PRIMARY KEY,
-  FieldMappingTable LONGTEXT NULL,
-  HL7MessageUid CHAR(36) NULL,
-  Name VARCHAR(255) NULL,
-  XmlMessage LONGTEXT NULL,
-  MessageType VARCHAR(255) NULL
 );
 
 CREATE TABLE HL7MessageTracking (
@@ -428,17 +415,17 @@ CREATE TABLE ImmzCPII (
 
 CREATE TABLE InsuranceCarrier (
   InsuranceCarrierUid CHAR(36) NOT NULL PRIMARY KEY,
-  CorporationUid CHAR(36) NULL,
-  ExternalID VARCHAR(255) NULL
+  ExternalID VARCHAR(255) NULL,
+  CorporationUid CHAR(36) NULL
 );
 
 CREATE TABLE InsurancePlan (
   InsurancePlanUid CHAR(36) NOT NULL PRIMARY KEY,
+  PayerTypologySourceUid CHAR(36) NULL,
   ExternalID VARCHAR(255) NULL,
   InsuranceCarrierUid CHAR(36) NULL,
   Name VARCHAR(255) NULL,
   NoNetwork TINYINT(1) NULL,
-  PayerTypologySourceUid CHAR(36) NULL,
   UseCarrierAmountAllowedFeeSchedule TINYINT(1) NULL,
   UseCarrierCodeValidation TINYINT(1) NULL,
   UseCarrierElectronicClaimFormat TINYINT(1) NULL,
@@ -449,7 +436,9 @@ CREATE TABLE InsurancePlan (
 );
 
 CREATE TABLE InterfaceMessageStructure (
-  InterfaceMessageStructureUid CHAR(36) NOT NULL PRIMARY KEY
+  InterfaceMessageStructureUid CHAR(36) NOT NULL PRIMARY KEY,
+  FieldXPath VARCHAR(255) NULL,
+  HL7PartnerMessageUid CHAR(36) NULL
 );
 
 CREATE TABLE LaboratoryLocation (
@@ -488,8 +477,8 @@ CREATE TABLE ListAppointmentStatus (
 
 CREATE TABLE ListAppointmentType (
   ListAppointmentTypeUid CHAR(36) NOT NULL PRIMARY KEY,
-  ExternalID VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  ExternalID VARCHAR(255) NULL
 );
 
 CREATE TABLE ListAttachmentHandler (
@@ -501,8 +490,8 @@ CREATE TABLE ListAttachmentHandler (
 
 CREATE TABLE ListAttachmentType (
   AttachmentTypeUid CHAR(36) NOT NULL PRIMARY KEY,
-  DisplayTypeID INT NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  DisplayTypeID INT NULL
 );
 
 CREATE TABLE ListCalendar (
@@ -635,8 +624,8 @@ CREATE TABLE ListFaxServer (
 
 CREATE TABLE ListFilter (
   FilterUid CHAR(36) NOT NULL PRIMARY KEY,
-  ReportParameters VARCHAR(255) NULL,
   ExternalID VARCHAR(255) NULL,
+  ReportParameters VARCHAR(255) NULL,
   Type VARCHAR(255) NULL,
   MaxRows INT NULL,
   AllowMaintenance TINYINT(1) NULL,
@@ -731,9 +720,9 @@ CREATE TABLE ListLOINC (
 CREATE TABLE ListMaritalStatus (
   ListMaritalStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  ANSICode VARCHAR(255) NULL
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ListMedication (
@@ -802,9 +791,9 @@ CREATE TABLE ListObservationOrder (
 CREATE TABLE ListPatientClass (
   PatientClassUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  ANSICode VARCHAR(255) NULL
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ListPatientStatus (
@@ -880,9 +869,9 @@ CREATE TABLE ListProcedurePanel (
 CREATE TABLE ListProductParameter (
   ListProductParameterUid CHAR(36) NOT NULL PRIMARY KEY,
   GuidValue CHAR(36) NULL,
+  ParameterName VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL,
   IntegerValue INT NULL,
-  ParameterName VARCHAR(255) NULL,
   StringValue VARCHAR(255) NULL,
   XMLValue LONGTEXT NULL,
   BoolValue VARCHAR(255) NULL
@@ -890,10 +879,10 @@ CREATE TABLE ListProductParameter (
 
 CREATE TABLE ListQuestion (
   QuestionUid CHAR(36) NOT NULL PRIMARY KEY,
+  ExternalID VARCHAR(255) NULL,
   AnswerGroupUid CHAR(36) NULL,
   DescriptionUid CHAR(36) NULL,
   DisplayOrder INT NULL,
-  ExternalID VARCHAR(255) NULL,
   HistoryGroupUid CHAR(36) NULL,
   Name VARCHAR(255) NULL,
   SnomedConceptID VARCHAR(255) NULL,
@@ -904,17 +893,17 @@ CREATE TABLE ListQuestion (
 CREATE TABLE ListRace (
   RaceUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  ANSICode VARCHAR(255) NULL
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ListRelationship (
   RelationshipUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  ANSICode VARCHAR(255) NULL
+  ANSICode VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ListReport (
@@ -1066,6 +1055,7 @@ CREATE TABLE MasterSnomedDescription (
 
 CREATE TABLE MedicationSIG (
   MedicationSIGUid CHAR(36) NOT NULL PRIMARY KEY,
+  RXNORMCode VARCHAR(255) NULL,
   CreatedDateTime DATETIME NULL,
   DiscontinueReasonUid CHAR(36) NULL,
   DiscontinueRecordDate DATETIME NULL,
@@ -1080,7 +1070,6 @@ CREATE TABLE MedicationSIG (
   OverallStartDate DATETIME NULL,
   OverallStopDate DATETIME NULL,
   ProviderUid CHAR(36) NULL,
-  RXNORMCode VARCHAR(255) NULL,
   SIGQuantityUnitOfMeasureUid CHAR(36) NULL,
   ScheduleEPCS VARCHAR(255) NULL,
   Strength VARCHAR(255) NULL,
@@ -1109,40 +1098,6 @@ CREATE TABLE MessageNote (
   LastModifiedDate DATETIME NULL,
   MessageUid CHAR(36) NULL,
   Note LONGTEXT NULL
-);
-
-CREATE TABLE MessagesToConsume (
-  HL7MessageUid CHAR(36) NOT NULL PRIMARY KEY,
-  HL7PartnerUid CHAR(36) NULL,
-  HL7PartnerMessageUid CHAR(36) NULL,
-  MessageEvent VARCHAR(255) NULL,
-  MessageType VARCHAR(255) NULL,
-  MessageXmlDefinitionUid CHAR(36) NULL,
-  ProcessorAQN VARCHAR(255) NULL,
-  XmlMessage LONGTEXT NULL,
-  Status INT NULL,
-  LastModifiedDate DATETIME NULL
-);
-
-CREATE TABLE MessagesToGenerate (
-  MessagesToGenerateUid CHAR(36) NOT NULL PRIMARY KEY,
-  ActionType VARCHAR(255) NULL,
-  HL7ActionTypeObjectUid CHAR(36) NULL,
-  HL7PartnerMessageUid CHAR(36) NULL,
-  MessageContextXML LONGTEXT NULL,
-  MessageXmlDefinitionUid CHAR(36) NULL,
-  ObjectType VARCHAR(255) NULL,
-  ObjectUid CHAR(36) NULL
-);
-
-CREATE TABLE MessagesToSend (
-  MessagesToSendUid CHAR(36) NOT NULL PRIMARY KEY,
-  HL7MessageUid CHAR(36) NULL,
-  HL7PartnerMessageUid CHAR(36) NULL,
-  MessageControlID INT NULL,
-  RawMessage LONGTEXT NULL,
-  XmlMessage LONGTEXT NULL,
-  Status VARCHAR(255) NULL
 );
 
 CREATE TABLE MessageTransmission (
@@ -1208,9 +1163,9 @@ CREATE TABLE ObservationOrder (
   UrgentTypeID INT NULL,
   VisitUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
+  IsDelete TINYINT(1) NULL,
   Inactive TINYINT(1) NULL,
-  ApproveDate DATETIME NULL,
-  IsDelete TINYINT(1) NULL
+  ApproveDate DATETIME NULL
 );
 
 CREATE TABLE ObservationValue (
@@ -1247,8 +1202,8 @@ CREATE TABLE Patient (
   PersonUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL,
-  LastModifiedDate DATETIME NULL,
   MedicalRecordNumber VARCHAR(255) NULL,
+  LastModifiedDate DATETIME NULL,
   PatientClassUid CHAR(36) NULL,
   ProviderUid CHAR(36) NULL,
   ServiceSiteUid CHAR(36) NULL,
@@ -1416,16 +1371,16 @@ CREATE TABLE Person (
 
 CREATE TABLE PersonContact (
   PersonContactUid CHAR(36) NOT NULL PRIMARY KEY,
+  PersonUid CHAR(36) NULL,
   ContactPersonUid CHAR(36) NULL,
-  RelationshipUid CHAR(36) NULL,
-  PersonUid CHAR(36) NULL
+  RelationshipUid CHAR(36) NULL
 );
 
 CREATE TABLE PersonEmployer (
   PersonEmployerUid CHAR(36) NOT NULL PRIMARY KEY,
+  PersonUid CHAR(36) NULL,
   EmployerUid CHAR(36) NULL,
   EmploymentStatusUid CHAR(36) NULL,
-  PersonUid CHAR(36) NULL,
   StartDate DATETIME NULL,
   EndDate DATETIME NULL
 );
@@ -1669,9 +1624,9 @@ CREATE TABLE Remark (
   RemarkTypeUid CHAR(36) NULL,
   SchedulingType TINYINT(1) NULL,
   OwnerUid CHAR(36) NULL,
-  RemarkType VARCHAR(255) NULL,
+  Owner VARCHAR(255) NULL,
   CreatedByUid CHAR(36) NULL,
-  Owner VARCHAR(255) NULL
+  RemarkType VARCHAR(255) NULL
 );
 
 CREATE TABLE RemarkType (
@@ -1752,6 +1707,7 @@ CREATE TABLE TimeFrame (
 
 CREATE TABLE TransmissionConfiguration (
   TransmissionConfigurationUid CHAR(36) NOT NULL PRIMARY KEY,
+  TransmissionType VARCHAR(255) NULL,
   AdditionalConfigurationXML LONGTEXT NULL,
   AdditionalOutboundXML LONGTEXT NULL,
   AutoQueueLastRun DATETIME NULL,
@@ -1761,8 +1717,7 @@ CREATE TABLE TransmissionConfiguration (
   IntegrationPartnerUid CHAR(36) NULL,
   RegistrationURL VARCHAR(255) NULL,
   TestMode TINYINT(1) NULL,
-  TestRegistrationURL VARCHAR(255) NULL,
-  TransmissionType VARCHAR(255) NULL
+  TestRegistrationURL VARCHAR(255) NULL
 );
 
 CREATE TABLE TransmissionData (
@@ -1781,6 +1736,10 @@ CREATE TABLE TransmissionData (
 
 CREATE TABLE TransmissionOutbound (
   TransmissionOutboundUid CHAR(36) NOT NULL PRIMARY KEY,
+  RawMessage LONGTEXT NULL,
+  TransmissionControlXML LONGTEXT NULL,
+  EnqueuedTimestamp DATETIME NULL,
+  Status INT NULL,
   Description LONGTEXT NULL,
   ForeignObjectUid CHAR(36) NULL,
   LastError VARCHAR(255) NULL,
@@ -1788,10 +1747,7 @@ CREATE TABLE TransmissionOutbound (
   NextSendAttempt DATETIME NULL,
   NumberOfTransmissionAttempts INT NULL,
   PatientUid CHAR(36) NULL,
-  RawMessage LONGTEXT NULL,
-  Status INT NULL,
   SuccessfulTransmissionTimestamp DATETIME NULL,
-  TransmissionControlXML LONGTEXT NULL,
   TransmissionType VARCHAR(255) NULL
 );
 
@@ -1799,27 +1755,6 @@ CREATE TABLE UserGroupMember (
   UserGroupMemberUid CHAR(36) NOT NULL PRIMARY KEY,
   MemberUserUid CHAR(36) NULL,
   UserGroupUid CHAR(36) NULL
-);
-
-CREATE TABLE ViewFindPatient (
-  ViewFindPatientUid CHAR(36) NOT NULL PRIMARY KEY,
-  Birthdate DATETIME NULL,
-  FullName VARCHAR(255) NULL,
-  PersonUid CHAR(36) NULL,
-  Inactive TINYINT(1) NULL,
-  ExternalID VARCHAR(255) NULL,
-  LastName VARCHAR(255) NULL,
-  FirstName VARCHAR(255) NULL,
-  PhoneNumber INT NULL,
-  SocialSecurityNumber INT NULL
-);
-
-CREATE TABLE ViewFindProvider (
-  ViewFindProviderUid CHAR(36) NOT NULL PRIMARY KEY,
-  ExternalID VARCHAR(255) NULL,
-  FirstName VARCHAR(255) NULL,
-  LastName VARCHAR(255) NULL,
-  MiddleName VARCHAR(255) NULL
 );
 
 CREATE TABLE ViewFindRosSystemSymptom (
@@ -1835,17 +1770,6 @@ CREATE TABLE ViewMasterProcedure (
   ViewMasterProcedureUid CHAR(36) NOT NULL PRIMARY KEY,
   MasterProcedureUid CHAR(36) NULL,
   Code VARCHAR(255) NULL
-);
-
-CREATE TABLE ViewProvider (
-  ViewProviderUid CHAR(36) NOT NULL PRIMARY KEY,
-  FirstName VARCHAR(255) NULL,
-  IsActiveUser INT NULL,
-  LastName VARCHAR(255) NULL,
-  PersonUid CHAR(36) NULL,
-  MiddleName VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  ExternalID VARCHAR(255) NULL
 );
 
 CREATE TABLE ViewStatementResponsiblePartyStringDates (
@@ -1879,9 +1803,9 @@ CREATE TABLE ViewTransmissionData_ToProcess (
 
 CREATE TABLE ViewTransmissionOutbound (
   ViewTransmissionOutboundUid CHAR(36) NOT NULL PRIMARY KEY,
+  TransmissionOutboundUid CHAR(36) NULL,
   CorepointDataExportGeneratorAQN VARCHAR(255) NULL,
   CorepointSenderAQN VARCHAR(255) NULL,
-  TransmissionOutboundUid CHAR(36) NULL,
   TransmissionType VARCHAR(255) NULL
 );
 
@@ -1966,8 +1890,8 @@ CREATE TABLE VisitProcedure (
   UserDefinedProcedureNoteXml LONGTEXT NULL,
   UserDefinedTemplateUid CHAR(36) NULL,
   VisitUid CHAR(36) NULL,
-  IsEM TINYINT(1) NULL,
-  IsDelete TINYINT(1) NULL
+  IsDelete TINYINT(1) NULL,
+  IsEM TINYINT(1) NULL
 );
 
 CREATE TABLE VisitProcedureDiagnosis (
@@ -2007,9 +1931,58 @@ ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS CPODate DATETIME NULL;
 ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS CPOApproved TINYINT(1) NULL;
 ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS CPOMinutes INT NULL;
 ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS LastModifiedDate DATETIME NULL;
+ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Settings LONGTEXT NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS PersonUid CHAR(36) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Login VARCHAR(255) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS ExternalID VARCHAR(255) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS UserSettingUid CHAR(36) NULL;
-ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Settings LONGTEXT NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS SID INT NULL;
+
+-- Received messages with the processor their partner message is consumed by (MessageProcessor reads it).
+CREATE OR REPLACE VIEW MessagesToConsume AS
+SELECT m.HL7MessageUid, m.Status, m.LastModifiedDate, m.XmlMessage, m.HL7PartnerMessageUid, pm.HL7PartnerUid,
+  pm.MessageType, pm.MessageEvent, x.MessageXmlDefinitionUid, x.ProcessorAQN
+FROM HL7Message m
+  JOIN HL7PartnerMessage pm ON pm.HL7PartnerMessageUid = m.HL7PartnerMessageUid
+  LEFT JOIN MessageXmlDefinition x ON x.HL7PartnerMessageUid = m.HL7PartnerMessageUid;
+
+-- Action type objects waiting for an outbound message, with the definition that generates it.
+CREATE OR REPLACE VIEW MessagesToGenerate AS
+SELECT ato.HL7ActionTypeObjectUid, ato.ActionType, ato.ObjectType, ato.ObjectUid, ato.MessageContextXML,
+  ato.HL7PartnerMessageUid, x.MessageXmlDefinitionUid
+FROM HL7ActionTypeObject ato
+  JOIN MessageXmlDefinition x ON x.HL7PartnerMessageUid = ato.HL7PartnerMessageUid;
+
+-- Outbound messages for the transmitters.
+CREATE OR REPLACE VIEW MessagesToSend AS
+SELECT m.HL7MessageUid, m.HL7PartnerMessageUid, m.MessageControlID, m.RawMessage, m.XmlMessage, m.Status
+FROM HL7Message m;
+
+CREATE OR REPLACE VIEW HL7MessagesView AS
+SELECT m.HL7MessageUid, m.XmlMessage, p.Name, pm.MessageType, pm.FieldMappingTable
+FROM HL7Message m
+  JOIN HL7PartnerMessage pm ON pm.HL7PartnerMessageUid = m.HL7PartnerMessageUid
+  JOIN HL7Partner p ON p.HL7PartnerUid = pm.HL7PartnerUid;
+
+CREATE OR REPLACE VIEW ViewFindPatient AS
+SELECT pe.PersonUid, pe.Birthdate, pe.FullName, pe.LastName, pe.FirstName, pe.SocialSecurityNumber, pt.Inactive,
+  pt.ExternalID, ph.PhoneNumber
+FROM Patient pt
+  JOIN Person pe ON pe.PersonUid = pt.PersonUid
+  LEFT JOIN Phone ph ON ph.PhoneUid = pe.Phone1Uid;
+
+CREATE OR REPLACE VIEW ViewProvider AS
+SELECT pr.PersonUid, pe.FirstName, pe.LastName, pe.MiddleName, pr.Inactive, pr.ExternalID,
+  CASE WHEN EXISTS (SELECT 1 FROM UserPRM u WHERE u.PersonUid = pr.PersonUid) THEN 1 ELSE 0 END AS IsActiveUser
+FROM Provider pr
+  JOIN Person pe ON pe.PersonUid = pr.PersonUid;
+
+CREATE OR REPLACE VIEW ViewFindProvider AS
+SELECT pr.PersonUid, pr.ExternalID, pe.FirstName, pe.LastName, pe.MiddleName
+FROM Provider pr
+  JOIN Person pe ON pe.PersonUid = pr.PersonUid;
+
+-- A superbill's patient liability not yet distributed (distributions lower PatientBalance).
+CREATE OR REPLACE VIEW AR_ViewSuperbillAggregate AS
+SELECT s.SuperbillUid, s.PatientBalance AS UnAssignedLiabilityBalance
+FROM Superbill s;

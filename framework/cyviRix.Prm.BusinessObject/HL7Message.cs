@@ -54,7 +54,7 @@ namespace cyviRix.Prm.BusinessObject
 				text += Environment.NewLine + inner.Message;
 			HL7MessageError error = new HL7MessageErrorFactory(Context).CreateObject();
 			error.HL7MessageUid = HL7MessageUid;
-			error.HL7ActionTypeObjectUid = hl7ActionTypeObjectUid;
+			error.ActionTypeObjectUid = hl7ActionTypeObjectUid;
 			error.Error = text;
 			error.ErrorStatus = (long)status;
 			error.LastModifiedDate = DateTime.UtcNow;

@@ -16,7 +16,7 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid HL7MessageErrorUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid HL7MessageUid { get { return Get<Guid>(); } set { Set(value); } }
 		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
-		public Guid HL7ActionTypeObjectUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid ActionTypeObjectUid { get { return Get<Guid>(); } set { Set(value); } }
 
 		public static class PropertyNames
 		{

@@ -7,6 +7,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// <summary>
 	/// HL7MessagesView (business object, written from its callers).
 	/// </summary>
+	[EntityKey("HL7MessageUid")]
 	public class HL7MessagesView : GeneralObject
 	{
 		public string FieldMappingTable { get { return Get<string>(); } set { Set(value); } }

@@ -7,6 +7,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// <summary>
 	/// MessagesToGenerate (business object, written from its callers).
 	/// </summary>
+	[EntityKey("HL7ActionTypeObjectUid")]
 	public class MessagesToGenerate : GeneralObject
 	{
 		public string ActionType { get { return Get<string>(); } set { Set(value); } }

@@ -7,9 +7,10 @@ namespace cyviRix.Prm.BusinessObject
 	/// <summary>
 	/// ViewFindPatient (business object, written from its callers).
 	/// </summary>
+	[EntityKey("PersonUid")]
 	public class ViewFindPatient : GeneralObject
 	{
-		public DateTime Birthdate { get { return Get<DateTime>(); } set { Set(value); } }
+		public NeoDate Birthdate { get { return Get<NeoDate>(); } set { Set(value); } }
 		public string FullName { get { return Get<string>(); } set { Set(value); } }
 		public Guid PersonUid { get { return Get<Guid>(); } set { Set(value); } }
 	}

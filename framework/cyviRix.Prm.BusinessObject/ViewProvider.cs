@@ -7,6 +7,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// <summary>
 	/// ViewProvider (business object, written from its callers).
 	/// </summary>
+	[EntityKey("PersonUid")]
 	public class ViewProvider : GeneralObject
 	{
 		public string FirstName { get { return Get<string>(); } set { Set(value); } }
