@@ -17,7 +17,7 @@ namespace cyviRix.Prm.BusinessObject
 		public DateTime InactiveDate { get { return Get<DateTime>(); } set { Set(value); } }
 		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
 		public string Notes { get { return Get<string>(); } set { Set(value); } }
-		public DateTime OriginCreateTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public NeoDate OriginCreateTime { get { return Get<NeoDate>(); } set { Set(value); } }
 		public IEntityObjectList<PatientHistoryDetail> PatientHistoryDetailPatientHistory { get { return GetRelatedList<PatientHistoryDetail>(); } }
 		public Guid PatientHistoryUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
