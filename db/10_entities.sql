@@ -147,8 +147,8 @@ CREATE TABLE ClaimFormatValue (
   ClaimFormatValueUid CHAR(36) NOT NULL PRIMARY KEY,
   ProviderUid CHAR(36) NULL,
   Value VARCHAR(255) NULL,
-  ClaimFormatValueTypeUid CHAR(36) NULL,
-  ClaimFormatValueType VARCHAR(255) NULL
+  ClaimFormatValueType VARCHAR(255) NULL,
+  ClaimFormatValueTypeUid CHAR(36) NULL
 );
 
 CREATE TABLE Corporation (
@@ -515,8 +515,8 @@ CREATE TABLE ListClaimClearingHouse (
 
 CREATE TABLE ListClaimFormatValueType (
   ClaimFormatValueTypeUid CHAR(36) NOT NULL PRIMARY KEY,
-  Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListClinicalNoteType (
@@ -720,8 +720,8 @@ CREATE TABLE ListLOINC (
 CREATE TABLE ListMaritalStatus (
   ListMaritalStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL
 );
 
@@ -754,8 +754,8 @@ CREATE TABLE ListMessageUrgency (
 CREATE TABLE ListMisc (
   ListMiscUid CHAR(36) NOT NULL PRIMARY KEY,
   Val VARCHAR(255) NULL,
-  ListType VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  ListType VARCHAR(255) NULL
 );
 
 CREATE TABLE ListNegationReason (
@@ -791,8 +791,8 @@ CREATE TABLE ListObservationOrder (
 CREATE TABLE ListPatientClass (
   PatientClassUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL
 );
 
@@ -837,8 +837,8 @@ CREATE TABLE ListProcedure (
   ShortDescription LONGTEXT NULL,
   SnomedConceptID VARCHAR(255) NULL,
   UserDefined INT NULL,
-  MasterProcedureUid CHAR(36) NULL,
-  LaboratoryUid CHAR(36) NULL
+  LaboratoryUid CHAR(36) NULL,
+  MasterProcedureUid CHAR(36) NULL
 );
 
 CREATE TABLE ListProcedureGroup (
@@ -893,8 +893,8 @@ CREATE TABLE ListQuestion (
 CREATE TABLE ListRace (
   RaceUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL
 );
 
@@ -1163,9 +1163,9 @@ CREATE TABLE ObservationOrder (
   UrgentTypeID INT NULL,
   VisitUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
+  ApproveDate DATETIME NULL,
   IsDelete TINYINT(1) NULL,
-  Inactive TINYINT(1) NULL,
-  ApproveDate DATETIME NULL
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ObservationValue (
@@ -1254,7 +1254,7 @@ CREATE TABLE PatientHistory (
   InactiveDate DATETIME NULL,
   LastModifiedDate DATETIME NULL,
   Notes LONGTEXT NULL,
-  OriginCreateTime DATETIME NULL,
+  OriginCreateTime DATE NULL,
   PatientUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
   VisitUid CHAR(36) NULL
@@ -1624,8 +1624,8 @@ CREATE TABLE Remark (
   RemarkTypeUid CHAR(36) NULL,
   SchedulingType TINYINT(1) NULL,
   OwnerUid CHAR(36) NULL,
-  Owner VARCHAR(255) NULL,
   CreatedByUid CHAR(36) NULL,
+  Owner VARCHAR(255) NULL,
   RemarkType VARCHAR(255) NULL
 );
 
