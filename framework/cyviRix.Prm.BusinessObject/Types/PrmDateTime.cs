@@ -39,6 +39,23 @@ namespace cyviRix.Framework.Types
 
         public override string ToString() { return hasValue ? value.ToString() : string.Empty; }
 
+        public override bool Equals(object obj) { return obj is PrmDateTime && ((PrmDateTime)obj).hasValue == hasValue && ((PrmDateTime)obj).value == value; }
+
+        public override int GetHashCode() { return hasValue ? value.GetHashCode() : 0; }
+
+        /// <summary>Compared with null, a PrmDateTime without a value is null.</summary>
+        public static bool operator ==(PrmDateTime dateTime, object other) { return other == null ? !dateTime.hasValue : dateTime.Equals(other); }
+
+        public static bool operator !=(PrmDateTime dateTime, object other) { return !(dateTime == other); }
+
+        public override bool Equals(object obj) { return obj is PrmDateTime && this == (PrmDateTime)obj; }
+
+        public override int GetHashCode() { return hasValue ? value.GetHashCode() : 0; }
+
+        public static bool operator ==(PrmDateTime a, PrmDateTime b) { return a.hasValue == b.hasValue && a.value == b.value; }
+
+        public static bool operator !=(PrmDateTime a, PrmDateTime b) { return !(a == b); }
+
         public static implicit operator PrmDateTime(DateTime dateTime) { return new PrmDateTime(dateTime); }
 
         public static implicit operator DateTime(PrmDateTime dateTime) { return dateTime.value; }
