@@ -48,14 +48,6 @@ namespace cyviRix.Framework.Types
 
         public static bool operator !=(PrmDateTime dateTime, object other) { return !(dateTime == other); }
 
-        public override bool Equals(object obj) { return obj is PrmDateTime && this == (PrmDateTime)obj; }
-
-        public override int GetHashCode() { return hasValue ? value.GetHashCode() : 0; }
-
-        public static bool operator ==(PrmDateTime a, PrmDateTime b) { return a.hasValue == b.hasValue && a.value == b.value; }
-
-        public static bool operator !=(PrmDateTime a, PrmDateTime b) { return !(a == b); }
-
         public static implicit operator PrmDateTime(DateTime dateTime) { return new PrmDateTime(dateTime); }
 
         public static implicit operator DateTime(PrmDateTime dateTime) { return dateTime.value; }
