@@ -147,8 +147,8 @@ CREATE TABLE ClaimFormatValue (
   ClaimFormatValueUid CHAR(36) NOT NULL PRIMARY KEY,
   ProviderUid CHAR(36) NULL,
   Value VARCHAR(255) NULL,
-  ClaimFormatValueType VARCHAR(255) NULL,
-  ClaimFormatValueTypeUid CHAR(36) NULL
+  ClaimFormatValueTypeUid CHAR(36) NULL,
+  ClaimFormatValueType VARCHAR(255) NULL
 );
 
 CREATE TABLE Corporation (
@@ -218,7 +218,7 @@ CREATE TABLE ErrorReport (
 
 CREATE TABLE eRxOutbound (
   eRxOutboundUid CHAR(36) NOT NULL PRIMARY KEY,
-  Pharmacy VARCHAR(255) NULL,
+  PharmacyUid CHAR(36) NULL,
   Processed TINYINT(1) NULL,
   RelVisitMedicationUid CHAR(36) NULL,
   SendResponse LONGTEXT NULL,
@@ -370,6 +370,8 @@ CREATE TABLE HL7PartnerMessage (
   Notes LONGTEXT NULL,
   Receive TINYINT(1) NULL,
   SendFunction VARCHAR(255) NULL,
+  ProcessorAQN VARCHAR(255) NULL,
+  FindTableMappingXml LONGTEXT NULL,
   Inactive TINYINT(1) NULL
 );
 
@@ -471,8 +473,8 @@ CREATE TABLE ListAnswerGroup (
 CREATE TABLE ListAppointmentStatus (
   ListAppointmentStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  ExternalID VARCHAR(255) NULL
+  ExternalID VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ListAppointmentType (
@@ -527,6 +529,8 @@ CREATE TABLE ListClinicalNoteType (
 
 CREATE TABLE ListCQM (
   CQMUid CHAR(36) NOT NULL PRIMARY KEY,
+  Name VARCHAR(255) NULL,
+  MeasureUID VARCHAR(255) NULL,
   CMS VARCHAR(255) NULL
 );
 
@@ -600,8 +604,8 @@ CREATE TABLE ListEthnicity (
   EthnicityUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   ANSICode VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListFaxCoverSheet (
@@ -645,8 +649,8 @@ CREATE TABLE ListGender (
   ListGenderUid CHAR(36) NOT NULL PRIMARY KEY,
   ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  ExternalID VARCHAR(255) NULL
+  ExternalID VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ListHistoryGroup (
@@ -692,8 +696,8 @@ CREATE TABLE ListIntegrationPartner (
 CREATE TABLE ListLaboratory (
   LaboratoryUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  ExternalID VARCHAR(255) NULL
+  ExternalID VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ListLaboratoryOrder (
@@ -720,13 +724,13 @@ CREATE TABLE ListLOINC (
 CREATE TABLE ListMaritalStatus (
   ListMaritalStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
   ANSICode VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListMedication (
-  ListMedicationUid CHAR(36) NOT NULL PRIMARY KEY,
+  MedicationUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
   RxNorm VARCHAR(255) NULL,
   Strength VARCHAR(255) NULL,
@@ -754,8 +758,8 @@ CREATE TABLE ListMessageUrgency (
 CREATE TABLE ListMisc (
   ListMiscUid CHAR(36) NOT NULL PRIMARY KEY,
   Val VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
-  ListType VARCHAR(255) NULL
+  ListType VARCHAR(255) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListNegationReason (
@@ -791,9 +795,9 @@ CREATE TABLE ListObservationOrder (
 CREATE TABLE ListPatientClass (
   PatientClassUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
   ANSICode VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListPatientStatus (
@@ -804,11 +808,17 @@ CREATE TABLE ListPatientStatus (
 
 CREATE TABLE ListPayerTypologySource (
   PayerTypologySourceUid CHAR(36) NOT NULL PRIMARY KEY,
-  Code VARCHAR(255) NULL
+  Code VARCHAR(255) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListPaymentType (
   PaymentTypeUid CHAR(36) NOT NULL PRIMARY KEY,
+  Name VARCHAR(255) NULL
+);
+
+CREATE TABLE ListPharmacy (
+  PharmacyUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL
 );
 
@@ -837,8 +847,8 @@ CREATE TABLE ListProcedure (
   ShortDescription LONGTEXT NULL,
   SnomedConceptID VARCHAR(255) NULL,
   UserDefined INT NULL,
-  LaboratoryUid CHAR(36) NULL,
-  MasterProcedureUid CHAR(36) NULL
+  MasterProcedureUid CHAR(36) NULL,
+  LaboratoryUid CHAR(36) NULL
 );
 
 CREATE TABLE ListProcedureGroup (
@@ -893,9 +903,9 @@ CREATE TABLE ListQuestion (
 CREATE TABLE ListRace (
   RaceUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
   ANSICode VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListRelationship (
@@ -1116,23 +1126,14 @@ CREATE TABLE MessageVaccineAdministration (
   Note LONGTEXT NULL
 );
 
-CREATE TABLE MessageXmlDefinition (
-  MessageXmlDefinitionUid CHAR(36) NOT NULL PRIMARY KEY,
-  FieldMappingTable LONGTEXT NULL,
-  FindTableMappingXml LONGTEXT NULL,
-  HL7PartnerMessageUid CHAR(36) NULL,
-  HL7PartnerUid CHAR(36) NULL,
-  MessageEvent VARCHAR(255) NULL,
-  MessageType VARCHAR(255) NULL,
-  ProcessorAQN VARCHAR(255) NULL
-);
-
 CREATE TABLE MU2_InterfaceDataMapping (
   MU2_InterfaceDataMappingUid CHAR(36) NOT NULL PRIMARY KEY,
   CCDCode VARCHAR(255) NULL,
   DataElementName VARCHAR(255) NULL,
   PRMCode VARCHAR(255) NULL,
-  Rootid VARCHAR(255) NULL
+  Rootid VARCHAR(255) NULL,
+  TopicIndicator VARCHAR(255) NULL,
+  CQMVersion VARCHAR(255) NULL
 );
 
 CREATE TABLE ObservationOrder (
@@ -1149,7 +1150,7 @@ CREATE TABLE ObservationOrder (
   LastModifiedDate DATETIME NULL,
   Notes LONGTEXT NULL,
   ObservationUid CHAR(36) NULL,
-  OrderDate DATETIME NULL,
+  OrderDate DATE NULL,
   OrderDateTime DATETIME NULL,
   OrderProviderUid CHAR(36) NULL,
   PatientUid CHAR(36) NULL,
@@ -1164,8 +1165,8 @@ CREATE TABLE ObservationOrder (
   VisitUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
   ApproveDate DATETIME NULL,
-  IsDelete TINYINT(1) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  IsDelete TINYINT(1) NULL
 );
 
 CREATE TABLE ObservationValue (
@@ -1226,7 +1227,7 @@ CREATE TABLE PatientCareManagementLog (
 
 CREATE TABLE PatientFamilyHistory (
   PatientFamilyHistoryUid CHAR(36) NOT NULL PRIMARY KEY,
-  ActiveDate DATETIME NULL,
+  ActiveDate DATE NULL,
   HxRelationshipUid CHAR(36) NULL,
   LastModifiedDate DATETIME NULL,
   Notes LONGTEXT NULL,
@@ -1237,7 +1238,7 @@ CREATE TABLE PatientFamilyHistory (
 
 CREATE TABLE PatientFamilyHistoryDisease (
   PatientFamilyHistoryDiseaseUid CHAR(36) NOT NULL PRIMARY KEY,
-  ActiveDate DATETIME NULL,
+  ActiveDate DATE NULL,
   DiseaseUid CHAR(36) NULL,
   LastModifiedDate DATETIME NULL,
   PatientFamilyHistoryUid CHAR(36) NULL,
@@ -1624,8 +1625,8 @@ CREATE TABLE Remark (
   RemarkTypeUid CHAR(36) NULL,
   SchedulingType TINYINT(1) NULL,
   OwnerUid CHAR(36) NULL,
-  CreatedByUid CHAR(36) NULL,
   Owner VARCHAR(255) NULL,
+  CreatedByUid CHAR(36) NULL,
   RemarkType VARCHAR(255) NULL
 );
 
@@ -1781,40 +1782,6 @@ CREATE TABLE ViewStatementResponsiblePartyStringDatesbyFinancialCenter (
   FinancialCenterUid CHAR(36) NULL
 );
 
-CREATE TABLE ViewTransmission_AutoDownload (
-  ViewTransmission_AutoDownloadUid CHAR(36) NOT NULL PRIMARY KEY,
-  TransmissionConfigurationUid CHAR(36) NULL,
-  TransmissionType VARCHAR(255) NULL
-);
-
-CREATE TABLE ViewTransmission_AutoQueue (
-  ViewTransmission_AutoQueueUid CHAR(36) NOT NULL PRIMARY KEY,
-  OutboundQueueGeneratorAQN VARCHAR(255) NULL,
-  TransmissionConfigurationUid CHAR(36) NULL
-);
-
-CREATE TABLE ViewTransmissionData_ToProcess (
-  ViewTransmissionData_ToProcessUid CHAR(36) NOT NULL PRIMARY KEY,
-  CorepointDownloadProcessorAQN VARCHAR(255) NULL,
-  TransmissionConfigurationUid CHAR(36) NULL,
-  TransmissionDataUid CHAR(36) NULL,
-  TransmissionType VARCHAR(255) NULL
-);
-
-CREATE TABLE ViewTransmissionOutbound (
-  ViewTransmissionOutboundUid CHAR(36) NOT NULL PRIMARY KEY,
-  TransmissionOutboundUid CHAR(36) NULL,
-  CorepointDataExportGeneratorAQN VARCHAR(255) NULL,
-  CorepointSenderAQN VARCHAR(255) NULL,
-  TransmissionType VARCHAR(255) NULL
-);
-
-CREATE TABLE ViewTransmissionOutbound_ReadyToSend (
-  ViewTransmissionOutbound_ReadyToSendUid CHAR(36) NOT NULL PRIMARY KEY,
-  TransmissionOutboundUid CHAR(36) NULL,
-  TransmissionType VARCHAR(255) NULL
-);
-
 CREATE TABLE ViewVisitAssessmentForm (
   ViewVisitAssessmentFormUid CHAR(36) NOT NULL PRIMARY KEY,
   XmlData LONGTEXT NULL,
@@ -1890,8 +1857,8 @@ CREATE TABLE VisitProcedure (
   UserDefinedProcedureNoteXml LONGTEXT NULL,
   UserDefinedTemplateUid CHAR(36) NULL,
   VisitUid CHAR(36) NULL,
-  IsDelete TINYINT(1) NULL,
-  IsEM TINYINT(1) NULL
+  IsEM TINYINT(1) NULL,
+  IsDelete TINYINT(1) NULL
 );
 
 CREATE TABLE VisitProcedureDiagnosis (
@@ -1936,22 +1903,27 @@ ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS PersonUid CHAR(36) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Login VARCHAR(255) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS ExternalID VARCHAR(255) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS UserSettingUid CHAR(36) NULL;
+ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Inactive TINYINT(1) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS SID INT NULL;
+
+-- A partner message's definition: its field mapping and the processor that consumes or generates it.
+CREATE OR REPLACE VIEW MessageXmlDefinition AS
+SELECT pm.HL7PartnerMessageUid AS MessageXmlDefinitionUid, pm.FieldMappingTable, pm.FindTableMappingXml,
+  pm.HL7PartnerMessageUid, pm.HL7PartnerUid, pm.MessageEvent, pm.MessageType, pm.ProcessorAQN
+FROM HL7PartnerMessage pm;
 
 -- Received messages with the processor their partner message is consumed by (MessageProcessor reads it).
 CREATE OR REPLACE VIEW MessagesToConsume AS
 SELECT m.HL7MessageUid, m.Status, m.LastModifiedDate, m.XmlMessage, m.HL7PartnerMessageUid, pm.HL7PartnerUid,
-  pm.MessageType, pm.MessageEvent, x.MessageXmlDefinitionUid, x.ProcessorAQN
+  pm.MessageType, pm.MessageEvent, m.HL7PartnerMessageUid AS MessageXmlDefinitionUid, pm.ProcessorAQN
 FROM HL7Message m
-  JOIN HL7PartnerMessage pm ON pm.HL7PartnerMessageUid = m.HL7PartnerMessageUid
-  LEFT JOIN MessageXmlDefinition x ON x.HL7PartnerMessageUid = m.HL7PartnerMessageUid;
+  JOIN HL7PartnerMessage pm ON pm.HL7PartnerMessageUid = m.HL7PartnerMessageUid;
 
--- Action type objects waiting for an outbound message, with the definition that generates it.
+-- Action type objects waiting for an outbound message (a failed one stays, flagged ProcessingError, and is tried again).
 CREATE OR REPLACE VIEW MessagesToGenerate AS
-SELECT ato.HL7ActionTypeObjectUid, ato.ActionType, ato.ObjectType, ato.ObjectUid, ato.MessageContextXML,
-  ato.HL7PartnerMessageUid, x.MessageXmlDefinitionUid
-FROM HL7ActionTypeObject ato
-  JOIN MessageXmlDefinition x ON x.HL7PartnerMessageUid = ato.HL7PartnerMessageUid;
+SELECT a.HL7ActionTypeObjectUid, a.ActionType, a.ObjectType, a.ObjectUid, a.MessageContextXML, a.HL7PartnerMessageUid,
+  a.HL7PartnerMessageUid AS MessageXmlDefinitionUid
+FROM HL7ActionTypeObject a;
 
 -- Outbound messages for the transmitters.
 CREATE OR REPLACE VIEW MessagesToSend AS
@@ -1966,14 +1938,14 @@ FROM HL7Message m
 
 CREATE OR REPLACE VIEW ViewFindPatient AS
 SELECT pe.PersonUid, pe.Birthdate, pe.FullName, pe.LastName, pe.FirstName, pe.SocialSecurityNumber, pt.Inactive,
-  pt.ExternalID, ph.PhoneNumber
+  pt.ExternalID, pt.MedicalRecordNumber, ph.PhoneNumber
 FROM Patient pt
   JOIN Person pe ON pe.PersonUid = pt.PersonUid
   LEFT JOIN Phone ph ON ph.PhoneUid = pe.Phone1Uid;
 
 CREATE OR REPLACE VIEW ViewProvider AS
 SELECT pr.PersonUid, pe.FirstName, pe.LastName, pe.MiddleName, pr.Inactive, pr.ExternalID,
-  CASE WHEN EXISTS (SELECT 1 FROM UserPRM u WHERE u.PersonUid = pr.PersonUid) THEN 1 ELSE 0 END AS IsActiveUser
+  CASE WHEN EXISTS (SELECT 1 FROM UserPRM u WHERE u.PersonUid = pr.PersonUid AND COALESCE(u.Inactive, 0) = 0) THEN 1 ELSE 0 END AS IsActiveUser
 FROM Provider pr
   JOIN Person pe ON pe.PersonUid = pr.PersonUid;
 

@@ -9,6 +9,14 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class AddressBase : GeneralObject
 	{
+		protected AddressBase()
+		{
+		}
+
+		protected AddressBase(ObjectContext context) : base(context)
+		{
+		}
+
 		public string Address1 { get { return Get<string>(); } set { Set(value); } }
 		public string Address2 { get { return Get<string>(); } set { Set(value); } }
 		public string City { get { return Get<string>(); } set { Set(value); } }
@@ -20,7 +28,15 @@ namespace cyviRix.Prm.BusinessObject
 
 	public class Address : AddressBase
 	{
+		public Address()
+		{
+		}
 
+		/// <summary>A new address in the owner's context, set as the owner's address property (Person.Address1 ...).</summary>
+		public Address(IEntityObject owner, string propertyName) : base(((GeneralObject)owner).Context)
+		{
+			((GeneralObject)owner).SetProperty(propertyName, this);
+		}
 	}
 
 	public class AddressFactory : ObjectFactoryView<Address>

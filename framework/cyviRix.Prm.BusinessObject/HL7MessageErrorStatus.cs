@@ -2,7 +2,7 @@ namespace cyviRix.Prm.BusinessObject
 {
 	/// <summary>
 	/// HL7MessageError.ErrorStatus / ErrorCode values and the processing kinds the code names (business object constants,
-	/// written from their callers).
+	/// written from their callers; 121 is the code the other processors write for "Error while processing").
 	/// </summary>
 	public static class HL7MessageErrorStatus
 	{
@@ -11,12 +11,12 @@ namespace cyviRix.Prm.BusinessObject
 
 	public enum HL7MessageErrorCode : short
 	{
-		ErrorWhileProcessing = 1
+		ErrorWhileProcessing = 121
 	}
 
 	public enum HL7MessagesConsumeErrorCode
 	{
-		SF_GenericAssemblyError = 1
+		SF_GenericAssemblyError = 121
 	}
 
 	public enum HL7ProcessingMessageType

@@ -18,6 +18,8 @@ namespace cyviRix.Prm.BusinessObject
 		public string Notes { get { return Get<string>(); } set { Set(value); } }
 		public bool Receive { get { return Get<bool>(); } set { Set(value); } }
 		public string SendFunction { get { return Get<string>(); } set { Set(value); } }
+		public string ProcessorAQN { get { return Get<string>(); } set { Set(value); } }
+		public string FindTableMappingXml { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class HL7PartnerMessage : HL7PartnerMessageBase

@@ -9,7 +9,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class ListAppointmentStatus : GeneralObject
 	{
-
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListAppointmentStatusFactory : ObjectFactoryView<ListAppointmentStatus>

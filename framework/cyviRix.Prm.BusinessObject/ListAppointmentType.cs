@@ -9,7 +9,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class ListAppointmentType : GeneralObject
 	{
-
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListAppointmentTypeFactory : ObjectFactoryView<ListAppointmentType>

@@ -10,6 +10,9 @@ namespace cyviRix.Prm.BusinessObject
 	public class ListCQM : GeneralObject
 	{
 		public Guid CQMUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
+		public string MeasureUID { get { return Get<string>(); } set { Set(value); } }
+		public string CMS { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListCQMFactory : ObjectFactoryView<ListCQM>

@@ -18,6 +18,7 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid SecurityGroupUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string Criteria { get { return Get<string>(); } set { Set(value); } }
 		public Guid FilterUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 
 		public static class Fields
 		{

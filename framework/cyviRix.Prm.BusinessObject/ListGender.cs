@@ -10,6 +10,7 @@ namespace cyviRix.Prm.BusinessObject
 	public class ListGenderBase : GeneralObject
 	{
 		public string ANSICode { get { return Get<string>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListGender : ListGenderBase

@@ -10,6 +10,7 @@ namespace cyviRix.Prm.BusinessObject
 	public class ListLanguage : GeneralObject
 	{
 		public string ExternalID { get { return Get<string>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListLanguageFactory : ObjectFactoryView<ListLanguage>

@@ -15,6 +15,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string StrengthUnits { get { return Get<string>(); } set { Set(value); } }
 		public string descdisplay { get { return Get<string>(); } set { Set(value); } }
 		public int medid { get { return Get<int>(); } set { Set(value); } }
+		public Guid MedicationUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class ListMedicationFactory : ObjectFactoryView<ListMedication>

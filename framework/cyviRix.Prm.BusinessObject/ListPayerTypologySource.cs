@@ -11,6 +11,7 @@ namespace cyviRix.Prm.BusinessObject
 	{
 		public string Code { get { return Get<string>(); } set { Set(value); } }
 		public Guid PayerTypologySourceUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 
 		public static class Fields
 		{

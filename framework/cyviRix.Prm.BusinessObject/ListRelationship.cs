@@ -11,6 +11,7 @@ namespace cyviRix.Prm.BusinessObject
 	{
 		public Guid RelationshipUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string ExternalID { get { return Get<string>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListRelationshipFactory : ObjectFactoryView<ListRelationship>

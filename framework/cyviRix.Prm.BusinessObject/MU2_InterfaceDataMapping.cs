@@ -13,6 +13,9 @@ namespace cyviRix.Prm.BusinessObject
 		public string DataElementName { get { return Get<string>(); } set { Set(value); } }
 		public string PRMCode { get { return Get<string>(); } set { Set(value); } }
 		public string Rootid { get { return Get<string>(); } set { Set(value); } }
+		public string TopicIndicator { get { return Get<string>(); } set { Set(value); } }
+		public string CQMVersion { get { return Get<string>(); } set { Set(value); } }
+		public Guid MU2_InterfaceDataMappingUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class MU2_InterfaceDataMappingFactory : ObjectFactoryView<MU2_InterfaceDataMapping>

@@ -7,6 +7,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// <summary>
 	/// MessageXmlDefinition (business object, written from its callers).
 	/// </summary>
+	[EntityKey("MessageXmlDefinitionUid")]
 	public class MessageXmlDefinitionBase : GeneralObject
 	{
 		public const string FieldMappingTableProperty = "FieldMappingTable";
@@ -18,6 +19,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string MessageEvent { get { return Get<string>(); } set { Set(value); } }
 		public string MessageType { get { return Get<string>(); } set { Set(value); } }
 		public string ProcessorAQN { get { return Get<string>(); } set { Set(value); } }
+		public Guid MessageXmlDefinitionUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class MessageXmlDefinition : MessageXmlDefinitionBase

@@ -1,6 +1,7 @@
 using System;
 using Neo.Core;
 using Neo.Framework;
+using cyviRix.Framework.Types;
 
 namespace cyviRix.Prm.BusinessObject
 {
@@ -15,7 +16,7 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid AttachmentTypeUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string CyvirixAccessionNumber { get { return Get<string>(); } set { Set(value); } }
 		public bool ElectronicResult { get { return Get<bool>(); } set { Set(value); } }
-		public DateTime ExtractDateTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public PrmDateTime ExtractDateTime { get { DateTime? value = Get<DateTime?>(); return value.HasValue ? new PrmDateTime(value.Value) : default(PrmDateTime); } set { Set(value.HasValue ? (DateTime?)value.Value : null); } }
 		public string LabAccessionNumber { get { return Get<string>(); } set { Set(value); } }
 		public ListLaboratory Laboratory { get { return GetRelated<ListLaboratory>(); } set { SetRelated(value); } }
 		public ListLaboratoryOrder LaboratoryOrder { get { return GetRelated<ListLaboratoryOrder>(); } set { SetRelated(value); } }
@@ -26,14 +27,14 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid ObservationOrderUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid ObservationUid { get { return Get<Guid>(); } set { Set(value); } }
 		public IEntityObjectList<ObservationValue> ObservationValueObservationOrder { get { return GetRelatedList<ObservationValue>(); } }
-		public DateTime OrderDate { get { return Get<DateTime>(); } set { Set(value); } }
-		public DateTime? OrderDateTime { get { return Get<DateTime?>(); } set { Set(value); } }
+		public NeoDate OrderDate { get { return Get<NeoDate>(); } set { Set(value); } }
+		public PrmDateTime OrderDateTime { get { DateTime? value = Get<DateTime?>(); return value.HasValue ? new PrmDateTime(value.Value) : default(PrmDateTime); } set { Set(value.HasValue ? (DateTime?)value.Value : null); } }
 		public Provider OrderProvider { get { return GetRelated<Provider>(); } set { SetRelated(value); } }
 		public Guid OrderProviderUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid PatientUid { get { return Get<Guid>(); } set { Set(value); } }
-		public DateTime ReceiveDateTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public PrmDateTime ReceiveDateTime { get { DateTime? value = Get<DateTime?>(); return value.HasValue ? new PrmDateTime(value.Value) : default(PrmDateTime); } set { Set(value.HasValue ? (DateTime?)value.Value : null); } }
 		public DateTime ResultDate { get { return Get<DateTime>(); } set { Set(value); } }
-		public DateTime ResultDateTime { get { return Get<DateTime>(); } set { Set(value); } }
+		public PrmDateTime ResultDateTime { get { DateTime? value = Get<DateTime?>(); return value.HasValue ? new PrmDateTime(value.Value) : default(PrmDateTime); } set { Set(value.HasValue ? (DateTime?)value.Value : null); } }
 		public string ResultStatusCode { get { return Get<string>(); } set { Set(value); } }
 		public int ResultStatusID { get { return Get<int>(); } set { Set(value); } }
 		public string Technician { get { return Get<string>(); } set { Set(value); } }

@@ -1,6 +1,7 @@
 using System;
 using Neo.Core;
 using Neo.Framework;
+using System.Data;
 
 namespace cyviRix.Prm.BusinessObject
 {
@@ -18,7 +19,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string MedicalRecordNumber { get { return Get<string>(); } set { Set(value); } }
 		public ListPatientClass PatientClass { get { return GetRelated<ListPatientClass>(); } set { SetRelated(value); } }
 		public IEntityObjectList<PatientHistory> PatientHistoryPatient { get { return GetRelatedList<PatientHistory>(); } }
-		public Person Person { get { return GetRelated<Person>(); } set { SetRelated(value); } }
+		public Person Person { get { Person person = GetRelated<Person>(); if (person == null && RowState == DataRowState.Added) person = new PersonFactory(Context).CreateObject(PersonUid); return person; } set { SetRelated(value); } }
 		public Guid PersonUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Provider Provider { get { return GetRelated<Provider>(); } set { SetRelated(value); } }
 		public Guid ProviderUid { get { return Get<Guid>(); } set { Set(value); } }

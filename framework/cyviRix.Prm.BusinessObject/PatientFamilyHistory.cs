@@ -9,7 +9,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class PatientFamilyHistory : GeneralObject
 	{
-		public DateTime ActiveDate { get { return Get<DateTime>(); } set { Set(value); } }
+		public NeoDate ActiveDate { get { return Get<NeoDate>(); } set { Set(value); } }
 		public Guid HxRelationshipUid { get { return Get<Guid>(); } set { Set(value); } }
 		public DateTime LastModifiedDate { get { return Get<DateTime>(); } set { Set(value); } }
 		public string Notes { get { return Get<string>(); } set { Set(value); } }

@@ -18,7 +18,7 @@ namespace cyviRix.Prm.BusinessObject
 		{
 			Pending = 0,
 			Transmitted = 2,
-			TransmissionError = 3
+			TransmissionError = 500
 		}
 	}
 

@@ -22,6 +22,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string TransmissionControlXML { get { return Get<string>(); } set { Set(value); } }
 		public Guid TransmissionOutboundUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string TransmissionType { get { return Get<string>(); } set { Set(value); } }
+		public DateTime EnqueuedTimestamp { get { return Get<DateTime>(); } set { Set(value); } }
 
 		public static class Columns
 		{
@@ -39,7 +40,7 @@ namespace cyviRix.Prm.BusinessObject
 			Pending = 0,
 			Enqueued = 1,
 			Transmitted = 2,
-			TransmissionError = 3
+			TransmissionError = 500
 		}
 	}
 

@@ -18,6 +18,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string ExternalID { get { return Get<string>(); } set { Set(value); } }
 		public Guid UserSettingUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string Settings { get { return Get<string>(); } set { Set(value); } }
+		public bool Inactive { get { return Get<bool>(); } set { Set(value); } }
 	}
 
 	public class UserPRM : UserPRMBase

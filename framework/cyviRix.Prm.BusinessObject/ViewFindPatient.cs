@@ -13,6 +13,9 @@ namespace cyviRix.Prm.BusinessObject
 		public NeoDate Birthdate { get { return Get<NeoDate>(); } set { Set(value); } }
 		public string FullName { get { return Get<string>(); } set { Set(value); } }
 		public Guid PersonUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string MedicalRecordNumber { get { return Get<string>(); } set { Set(value); } }
+		public string SocialSecurityNumber { get { return Get<string>(); } set { Set(value); } }
+		public string PhoneNumber { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ViewFindPatientFactory : ObjectFactoryView<ViewFindPatient>

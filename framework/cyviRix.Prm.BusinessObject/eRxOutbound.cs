@@ -9,7 +9,7 @@ namespace cyviRix.Prm.BusinessObject
 	/// </summary>
 	public class eRxOutbound : GeneralObject
 	{
-		public string Pharmacy { get { return Get<string>(); } set { Set(value); } }
+		public ListPharmacy Pharmacy { get { return GetRelated<ListPharmacy>(); } set { SetRelated(value); } }
 		public bool Processed { get { return Get<bool>(); } set { Set(value); } }
 		public RelVisitMedication RelVisitMedication { get { return GetRelated<RelVisitMedication>(); } set { SetRelated(value); } }
 		public Guid RelVisitMedicationUid { get { return Get<Guid>(); } set { Set(value); } }

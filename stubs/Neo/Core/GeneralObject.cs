@@ -32,6 +32,16 @@ namespace Neo.Core
 		internal bool deleted;
 		private Dictionary<string, object> relationLists;
 
+		protected GeneralObject()
+		{
+		}
+
+		/// <summary>A new object of this class in the context, as CreateObject makes it (an entity constructed by the code).</summary>
+		protected GeneralObject(ObjectContext context)
+		{
+			context.Create(context.MapOf(GetType()), null, this);
+		}
+
 		public ObjectContext Context { get { return context; } }
 
 		public DataRow Row { get { return row; } }

@@ -121,9 +121,9 @@ namespace Neo.Core
 			return Register(store, row, key);
 		}
 
-		private GeneralObject Register(Store store, DataRow row, object key)
+		private GeneralObject Register(Store store, DataRow row, object key, GeneralObject entity = null)
 		{
-			var entity = (GeneralObject)Activator.CreateInstance(store.Map.ObjectType, true);
+			entity = entity ?? (GeneralObject)Activator.CreateInstance(store.Map.ObjectType, true);
 			entity.map = store.Map;
 			entity.context = this;
 			entity.row = row;
@@ -346,7 +346,7 @@ namespace Neo.Core
 
 		// ---- changing ----
 
-		internal GeneralObject Create(TableMap map, object key)
+		internal GeneralObject Create(TableMap map, object key, GeneralObject entity = null)
 		{
 			Store store = StoreOf(map);
 			key = NormalizeKey(store, key ?? Guid.NewGuid());
@@ -355,7 +355,7 @@ namespace Neo.Core
 			DataRow row = store.Table.NewRow();
 			row[map.KeyColumn] = key;
 			store.Table.Rows.Add(row);
-			GeneralObject entity = Register(store, row, key);
+			entity = Register(store, row, key, entity);
 			created.Add(entity);
 			return entity;
 		}
