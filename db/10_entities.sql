@@ -40,8 +40,7 @@ CREATE TABLE Address (
   City VARCHAR(255) NULL,
   Country VARCHAR(255) NULL,
   State VARCHAR(255) NULL,
-  Zip VARCHAR(255) NULL,
-  FullAddress VARCHAR(255) NULL
+  Zip VARCHAR(255) NULL
 );
 
 CREATE TABLE Appointment (
@@ -473,8 +472,8 @@ CREATE TABLE ListAnswerGroup (
 CREATE TABLE ListAppointmentStatus (
   ListAppointmentStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  ExternalID VARCHAR(255) NULL
 );
 
 CREATE TABLE ListAppointmentType (
@@ -649,8 +648,8 @@ CREATE TABLE ListGender (
   ListGenderUid CHAR(36) NOT NULL PRIMARY KEY,
   ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  ExternalID VARCHAR(255) NULL
 );
 
 CREATE TABLE ListHistoryGroup (
@@ -696,8 +695,8 @@ CREATE TABLE ListIntegrationPartner (
 CREATE TABLE ListLaboratory (
   LaboratoryUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  ExternalID VARCHAR(255) NULL
 );
 
 CREATE TABLE ListLaboratoryOrder (
@@ -711,8 +710,8 @@ CREATE TABLE ListLanguage (
   ListLanguageUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  Code VARCHAR(255) NULL
+  Code VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL
 );
 
 CREATE TABLE ListLOINC (
@@ -724,9 +723,9 @@ CREATE TABLE ListLOINC (
 CREATE TABLE ListMaritalStatus (
   ListMaritalStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  ANSICode VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL
 );
 
 CREATE TABLE ListMedication (
@@ -795,9 +794,9 @@ CREATE TABLE ListObservationOrder (
 CREATE TABLE ListPatientClass (
   PatientClassUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  ANSICode VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL
 );
 
 CREATE TABLE ListPatientStatus (
@@ -903,17 +902,17 @@ CREATE TABLE ListQuestion (
 CREATE TABLE ListRace (
   RaceUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  ANSICode VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL
 );
 
 CREATE TABLE ListRelationship (
   RelationshipUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  ANSICode VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL,
+  ANSICode VARCHAR(255) NULL
 );
 
 CREATE TABLE ListReport (
@@ -1164,9 +1163,9 @@ CREATE TABLE ObservationOrder (
   UrgentTypeID INT NULL,
   VisitUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
-  ApproveDate DATETIME NULL,
+  IsDelete TINYINT(1) NULL,
   Inactive TINYINT(1) NULL,
-  IsDelete TINYINT(1) NULL
+  ApproveDate DATETIME NULL
 );
 
 CREATE TABLE ObservationValue (
@@ -1625,8 +1624,8 @@ CREATE TABLE Remark (
   RemarkTypeUid CHAR(36) NULL,
   SchedulingType TINYINT(1) NULL,
   OwnerUid CHAR(36) NULL,
-  Owner VARCHAR(255) NULL,
   CreatedByUid CHAR(36) NULL,
+  Owner VARCHAR(255) NULL,
   RemarkType VARCHAR(255) NULL
 );
 
@@ -1857,8 +1856,8 @@ CREATE TABLE VisitProcedure (
   UserDefinedProcedureNoteXml LONGTEXT NULL,
   UserDefinedTemplateUid CHAR(36) NULL,
   VisitUid CHAR(36) NULL,
-  IsEM TINYINT(1) NULL,
-  IsDelete TINYINT(1) NULL
+  IsDelete TINYINT(1) NULL,
+  IsEM TINYINT(1) NULL
 );
 
 CREATE TABLE VisitProcedureDiagnosis (

@@ -1,6 +1,7 @@
 using System;
 using Neo.Core;
 using Neo.Framework;
+using System.Linq;
 
 namespace cyviRix.Prm.BusinessObject
 {
@@ -23,7 +24,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string Country { get { return Get<string>(); } set { Set(value); } }
 		public string State { get { return Get<string>(); } set { Set(value); } }
 		public string Zip { get { return Get<string>(); } set { Set(value); } }
-		public string FullAddress { get { return Get<string>(); } set { Set(value); } }
+		public string FullAddress { get { string text = string.Join(", ", new[] { Address1, Address2, City, State, Zip, Country }.Where(s => !string.IsNullOrWhiteSpace(s))); return text.Length == 0 ? null : text; } }
 	}
 
 	public class Address : AddressBase

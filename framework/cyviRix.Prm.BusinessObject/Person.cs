@@ -14,8 +14,8 @@ namespace cyviRix.Prm.BusinessObject
 		public const string PersonUidProperty = "PersonUid";
 
 		public IEntityObjectList<Account> AccountPerson { get { return GetRelatedList<Account>(); } }
-		public Address Address1 { get { return GetRelated<Address>(); } set { SetRelated(value); } }
-		public Address Address2 { get { return GetRelated<Address>(); } set { SetRelated(value); } }
+		public Address Address1 { get { return GetRelated<Address>() ?? (Address1 = new AddressFactory(Context).CreateObject()); } set { SetRelated(value); } }
+		public Address Address2 { get { return GetRelated<Address>() ?? (Address2 = new AddressFactory(Context).CreateObject()); } set { SetRelated(value); } }
 		public string AkaFirstName { get { return Get<string>(); } set { Set(value); } }
 		public string AkaLastName { get { return Get<string>(); } set { Set(value); } }
 		public DateTime BirthTime { get { return Get<DateTime>(); } set { Set(value); } }
@@ -41,10 +41,10 @@ namespace cyviRix.Prm.BusinessObject
 		public IEntityObjectList<PersonContact> PersonContactPerson { get { return GetRelatedList<PersonContact>(); } }
 		public IEntityObjectList<PersonEmployer> PersonEmployerPerson { get { return GetRelatedList<PersonEmployer>(); } }
 		public Guid PersonUid { get { return Get<Guid>(); } set { Set(value); } }
-		public Phone Phone1 { get { return GetRelated<Phone>(); } set { SetRelated(value); } }
-		public Phone Phone2 { get { return GetRelated<Phone>(); } set { SetRelated(value); } }
-		public Phone Phone3 { get { return GetRelated<Phone>(); } set { SetRelated(value); } }
-		public Phone Phone4 { get { return GetRelated<Phone>(); } set { SetRelated(value); } }
+		public Phone Phone1 { get { return GetRelated<Phone>() ?? (Phone1 = new PhoneFactory(Context).CreateObject()); } set { SetRelated(value); } }
+		public Phone Phone2 { get { return GetRelated<Phone>() ?? (Phone2 = new PhoneFactory(Context).CreateObject()); } set { SetRelated(value); } }
+		public Phone Phone3 { get { return GetRelated<Phone>() ?? (Phone3 = new PhoneFactory(Context).CreateObject()); } set { SetRelated(value); } }
+		public Phone Phone4 { get { return GetRelated<Phone>() ?? (Phone4 = new PhoneFactory(Context).CreateObject()); } set { SetRelated(value); } }
 		public string Prefix { get { return Get<string>(); } set { Set(value); } }
 		public ListEthnicity PrimaryEthnicity { get { return GetRelated<ListEthnicity>(); } set { SetRelated(value); } }
 		public ListRace PrimaryRace { get { return GetRelated<ListRace>(); } set { SetRelated(value); } }
