@@ -1,0 +1,68 @@
+-- The outbound-transmission (Corepoint "DralanoVault") jobs: the settings of a transmission configuration that only
+-- its views read, the views the sender, queuing and download jobs select from, the sender's ready-to-send procedure,
+-- and the audit log the fax transmitters write through cyviRix.Framework.Audit.Auditing.
+
+ALTER TABLE TransmissionConfiguration
+  ADD COLUMN IF NOT EXISTS Description VARCHAR(255) NULL,
+  ADD COLUMN IF NOT EXISTS AutoQueue TINYINT(1) NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS AutoSend TINYINT(1) NOT NULL DEFAULT 1,
+  ADD COLUMN IF NOT EXISTS AutoDownload TINYINT(1) NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS AutoProcessDownloads TINYINT(1) NOT NULL DEFAULT 0,
+  ADD COLUMN IF NOT EXISTS OutboundQueueGeneratorAQN VARCHAR(255) NULL,
+  ADD COLUMN IF NOT EXISTS CorepointSenderAQN VARCHAR(255) NULL,
+  ADD COLUMN IF NOT EXISTS CorepointDataExportGeneratorAQN VARCHAR(255) NULL,
+  ADD COLUMN IF NOT EXISTS CorepointDownloadProcessorAQN VARCHAR(255) NULL;
+
+ALTER TABLE TransmissionOutbound
+  ADD COLUMN IF NOT EXISTS EnqueuedTimestamp DATETIME NULL DEFAULT CURRENT_TIMESTAMP;
+
+-- Each outbound message with the sender and exporter of its transmission type.
+CREATE OR REPLACE VIEW ViewTransmissionOutbound AS
+SELECT o.TransmissionOutboundUid, o.TransmissionType, o.Status, c.TransmissionConfigurationUid,
+       c.CorepointSenderAQN, c.CorepointDataExportGeneratorAQN
+FROM TransmissionOutbound o LEFT JOIN TransmissionConfiguration c ON c.TransmissionType = o.TransmissionType;
+
+-- The messages not yet transmitted (TransmissionOutbound.Statuss.Transmitted = 2), with their configuration's AutoSend.
+CREATE OR REPLACE VIEW ViewTransmissionOutbound_ReadyToSend AS
+SELECT o.TransmissionOutboundUid, o.TransmissionType, o.Status, o.NextSendAttempt, o.EnqueuedTimestamp,
+       COALESCE(c.AutoSend, 1) AS AutoSend
+FROM TransmissionOutbound o LEFT JOIN TransmissionConfiguration c ON c.TransmissionType = o.TransmissionType
+WHERE o.Status <> 2;
+
+CREATE OR REPLACE VIEW ViewTransmission_AutoQueue AS
+SELECT TransmissionConfigurationUid, TransmissionType, Description, AutoQueue, OutboundQueueGeneratorAQN, AutoQueueLastRun
+FROM TransmissionConfiguration;
+
+CREATE OR REPLACE VIEW ViewTransmission_AutoDownload AS
+SELECT TransmissionConfigurationUid, TransmissionType, Description, AutoDownload
+FROM TransmissionConfiguration;
+
+-- Downloads not yet processed, with the download processor of their transmission type.
+CREATE OR REPLACE VIEW ViewTransmissionData_ToProcess AS
+SELECT d.TransmissionDataUid, d.TransmissionType, d.TransmissionReceivedDate, c.TransmissionConfigurationUid,
+       c.AutoProcessDownloads, c.CorepointDownloadProcessorAQN
+FROM TransmissionData d JOIN TransmissionConfiguration c ON c.TransmissionType = d.TransmissionType
+WHERE d.MessageProcessed = 0;
+
+DELIMITER //
+-- The messages the sender job sends now: new (Pending = 0) and enqueued (1) ones, and failed ones (TransmissionError
+-- = 500) whose next attempt is due, of configurations that send automatically; by status, oldest first.
+CREATE PROCEDURE LoadViewTransmissionOutbound_ReadyToSend()
+BEGIN
+  SELECT TransmissionOutboundUid, TransmissionType, Status, NextSendAttempt, EnqueuedTimestamp, AutoSend
+  FROM ViewTransmissionOutbound_ReadyToSend
+  WHERE AutoSend = 1 AND (Status IN (0, 1) OR (Status = 500 AND NextSendAttempt <= NOW()))
+  ORDER BY Status, EnqueuedTimestamp;
+END //
+DELIMITER ;
+
+CREATE TABLE IF NOT EXISTS AuditLog (
+  AuditLogUid CHAR(36) NOT NULL PRIMARY KEY,
+  AuditDate DATETIME NOT NULL,
+  MachineName VARCHAR(255) NULL,
+  Description LONGTEXT NULL,
+  AuditAction VARCHAR(50) NULL,
+  PatientUid CHAR(36) NULL,
+  Details LONGTEXT NULL,
+  UserUid CHAR(36) NULL
+);
