@@ -18,7 +18,6 @@ using System.Text;
 using System.Web.UI.WebControls;
 using System.Windows.Forms;
 using System.Xml;
-using Table = cyviRix.Prm.BusinessObject.Table;
 using Visit = cyviRix.Prm.BusinessObject.Visit;
 using SystemGuid = cyviRix.Prm.BusinessObject.SystemGuid;
 
