@@ -100,17 +100,16 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			SetAddressField(objectContext, person, "Address1", GetAddress("PID", "Person.Address1", xMessage, xField), _bDeleteEmptyFields);
 			TrackAddressChange(objectContext, patient, oldAddress1, oldAddress2);
 
-			string homePhone = GetPhoneNumber(MappedValue(xField, "PID", "Person.Phone1.PhoneNumber", xMessage), xField, "//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Phone1.PhoneNumber']");
-			if (!string.IsNullOrEmpty(homePhone) && homePhone != "0")
+			foreach (string phoneField in new[] { "Phone1", "Phone2" })
 			{
-				person.Phone1.SetPhoneType(objectContext, SystemGuid.PhoneType_Home);
-				person.Phone1.PhoneNumber = homePhone;
-			}
-			string workPhone = GetPhoneNumber(MappedValue(xField, "PID", "Person.Phone2.PhoneNumber", xMessage), xField, "//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Phone2.PhoneNumber']");
-			if (!string.IsNullOrEmpty(workPhone) && workPhone != "0")
-			{
-				person.Phone2.SetPhoneType(objectContext, SystemGuid.PhoneType_Work);
-				person.Phone2.PhoneNumber = workPhone;
+				string xPath = "//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person." + phoneField + ".PhoneNumber']";
+				string phone = MappedValue(xField, "PID", "Person." + phoneField + ".PhoneNumber", xMessage);
+				string number = phone == "" ? "" : GetPhoneNumber(phone, xField, xPath);
+				if (number == "" || number == "0")
+					continue;
+				Phone dbPhone = (Phone)person.GetProperty(phoneField);
+				dbPhone.SetPhoneType(objectContext, GetPhoneType(phone, xField, xPath));
+				dbPhone.PhoneNumber = number;
 			}
 			patient.LastModifiedDate = person.LastModifiedDate = DateTime.UtcNow;
 
