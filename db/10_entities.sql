@@ -1,13 +1,13 @@
 -- Tables of the business objects the interface engine uses (db/01_schema.sql holds the job engine's): one per entity,
 -- columns from the entity properties and from the columns the code's qualifiers name; views where the entity is a
--- plain selection over them (at the end).
+-- plain selection over them (at the end). Flags default to 0, as the qualifiers "Inactive = 0" expect of rows that never set them.
 
 CREATE TABLE Account (
   AccountUid CHAR(36) NOT NULL PRIMARY KEY,
   AccountResponsiblePartyUid CHAR(36) NULL,
   ResponsiblePartyRelationshipUid CHAR(36) NULL,
   PersonUid CHAR(36) NULL,
-  IsMain TINYINT(1) NULL
+  IsMain TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE AccountInsurance (
@@ -80,11 +80,12 @@ CREATE TABLE AR_LedgerDetail (
   AR_LedgerUid CHAR(36) NULL,
   DepositUid CHAR(36) NULL,
   SuperbillProcedureUid CHAR(36) NULL,
-  IsCredit TINYINT(1) NULL,
+  IsCredit TINYINT(1) NULL DEFAULT 0,
   Amount DECIMAL(19,4) NULL,
   PostingDate DATE NULL,
   TypeUid CHAR(36) NULL,
-  RelatedLedgerDetailUid CHAR(36) NULL
+  RelatedLedgerDetailUid CHAR(36) NULL,
+  PaymentLedgerDetailUid CHAR(36) NULL
 );
 
 CREATE TABLE AR_Transaction (
@@ -101,7 +102,7 @@ CREATE TABLE ARBatch (
   Description LONGTEXT NULL,
   BatchDate DATE NULL,
   OwnerUid CHAR(36) NULL,
-  IsSystemBatch TINYINT(1) NULL,
+  IsSystemBatch TINYINT(1) NULL DEFAULT 0,
   LastModifiedDate DATETIME NULL
 );
 
@@ -218,10 +219,10 @@ CREATE TABLE ErrorReport (
 CREATE TABLE eRxOutbound (
   eRxOutboundUid CHAR(36) NOT NULL PRIMARY KEY,
   PharmacyUid CHAR(36) NULL,
-  Processed TINYINT(1) NULL,
+  Processed TINYINT(1) NULL DEFAULT 0,
   RelVisitMedicationUid CHAR(36) NULL,
   SendResponse LONGTEXT NULL,
-  Successful TINYINT(1) NULL,
+  Successful TINYINT(1) NULL DEFAULT 0,
   VisitUid CHAR(36) NULL
 );
 
@@ -259,7 +260,7 @@ CREATE TABLE FaxQueue (
   StatusID INT NULL,
   Subject VARCHAR(255) NULL,
   SubmitTime DATETIME NULL,
-  Submitted TINYINT(1) NULL,
+  Submitted TINYINT(1) NULL DEFAULT 0,
   TransactionID DECIMAL(19,4) NULL,
   TrialsPerformed INT NULL,
   Units DECIMAL(19,4) NULL,
@@ -283,7 +284,7 @@ CREATE TABLE FDB_DrugName (
 CREATE TABLE FinancialCenter (
   FinancialCenterUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE HL7ActionTypeObject (
@@ -294,7 +295,7 @@ CREATE TABLE HL7ActionTypeObject (
   MessageContextXML LONGTEXT NULL,
   ObjectType VARCHAR(255) NULL,
   ObjectUid CHAR(36) NULL,
-  ProcessingError TINYINT(1) NULL
+  ProcessingError TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE HL7IdMap (
@@ -352,12 +353,12 @@ CREATE TABLE HL7Partner (
   Name VARCHAR(255) NULL,
   ReceiveMessageDirectory VARCHAR(255) NULL,
   RestTabXML LONGTEXT NULL,
-  SendAck TINYINT(1) NULL,
+  SendAck TINYINT(1) NULL DEFAULT 0,
   SendMessageDirectory VARCHAR(255) NULL,
-  TestMode TINYINT(1) NULL,
+  TestMode TINYINT(1) NULL DEFAULT 0,
   TranslatorAQN VARCHAR(255) NULL,
   TransmissionSettings LONGTEXT NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE HL7PartnerMessage (
@@ -367,11 +368,11 @@ CREATE TABLE HL7PartnerMessage (
   MessageEvent VARCHAR(255) NULL,
   MessageType VARCHAR(255) NULL,
   Notes LONGTEXT NULL,
-  Receive TINYINT(1) NULL,
+  Receive TINYINT(1) NULL DEFAULT 0,
   SendFunction VARCHAR(255) NULL,
   ProcessorAQN VARCHAR(255) NULL,
   FindTableMappingXml LONGTEXT NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE HospitalRound (
@@ -393,7 +394,7 @@ CREATE TABLE ImmunizationHistory (
   ImmzRefusalUid CHAR(36) NULL,
   LastModifiedByUid CHAR(36) NULL,
   PatientUid CHAR(36) NULL,
-  PatientRefused TINYINT(1) NULL,
+  PatientRefused TINYINT(1) NULL DEFAULT 0,
   TypeofVaccineUid CHAR(36) NULL,
   VFCEligibilityUid CHAR(36) NULL,
   VaccineDose VARCHAR(255) NULL,
@@ -405,7 +406,7 @@ CREATE TABLE ImmunizationHistory (
   VaccineUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
   VisitUid CHAR(36) NULL,
-  IsDelete TINYINT(1) NULL
+  IsDelete TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ImmzCPII (
@@ -426,14 +427,14 @@ CREATE TABLE InsurancePlan (
   ExternalID VARCHAR(255) NULL,
   InsuranceCarrierUid CHAR(36) NULL,
   Name VARCHAR(255) NULL,
-  NoNetwork TINYINT(1) NULL,
-  UseCarrierAmountAllowedFeeSchedule TINYINT(1) NULL,
-  UseCarrierCodeValidation TINYINT(1) NULL,
-  UseCarrierElectronicClaimFormat TINYINT(1) NULL,
-  UseCarrierFeeSchedule TINYINT(1) NULL,
-  UseCarrierPaperClaimFormat TINYINT(1) NULL,
-  UseInsuranceCarrierAccountType TINYINT(1) NULL,
-  UserCarrierReferralRequired TINYINT(1) NULL
+  NoNetwork TINYINT(1) NULL DEFAULT 0,
+  UseCarrierAmountAllowedFeeSchedule TINYINT(1) NULL DEFAULT 0,
+  UseCarrierCodeValidation TINYINT(1) NULL DEFAULT 0,
+  UseCarrierElectronicClaimFormat TINYINT(1) NULL DEFAULT 0,
+  UseCarrierFeeSchedule TINYINT(1) NULL DEFAULT 0,
+  UseCarrierPaperClaimFormat TINYINT(1) NULL DEFAULT 0,
+  UseInsuranceCarrierAccountType TINYINT(1) NULL DEFAULT 0,
+  UserCarrierReferralRequired TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE InterfaceMessageStructure (
@@ -446,7 +447,7 @@ CREATE TABLE LaboratoryLocation (
   LaboratoryLocationUid CHAR(36) NOT NULL PRIMARY KEY,
   Address1Uid CHAR(36) NULL,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   LaboratoryUid CHAR(36) NULL,
   Name VARCHAR(255) NULL,
   UserDefined INT NULL
@@ -472,7 +473,7 @@ CREATE TABLE ListAnswerGroup (
 CREATE TABLE ListAppointmentStatus (
   ListAppointmentStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   ExternalID VARCHAR(255) NULL
 );
 
@@ -516,8 +517,8 @@ CREATE TABLE ListClaimClearingHouse (
 
 CREATE TABLE ListClaimFormatValueType (
   ClaimFormatValueTypeUid CHAR(36) NOT NULL PRIMARY KEY,
-  Inactive TINYINT(1) NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListClinicalNoteType (
@@ -578,11 +579,11 @@ CREATE TABLE ListDpnGroup (
 
 CREATE TABLE ListDpnNode (
   DpnNodeUid CHAR(36) NOT NULL PRIMARY KEY,
-  AllowsBilaterality TINYINT(1) NULL,
+  AllowsBilaterality TINYINT(1) NULL DEFAULT 0,
   DisplayOrder INT NULL,
-  IsPlan TINYINT(1) NULL,
+  IsPlan TINYINT(1) NULL DEFAULT 0,
   Name VARCHAR(255) NULL,
-  ExcludeFromReport TINYINT(1) NULL,
+  ExcludeFromReport TINYINT(1) NULL DEFAULT 0,
   FindUid CHAR(36) NULL,
   FindTableUid CHAR(36) NULL
 );
@@ -603,8 +604,8 @@ CREATE TABLE ListEthnicity (
   EthnicityUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   ANSICode VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListFaxCoverSheet (
@@ -622,7 +623,7 @@ CREATE TABLE ListFaxServer (
   Password VARCHAR(255) NULL,
   ServiceURL VARCHAR(255) NULL,
   UserName VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListFilter (
@@ -631,8 +632,8 @@ CREATE TABLE ListFilter (
   ReportParameters VARCHAR(255) NULL,
   Type VARCHAR(255) NULL,
   MaxRows INT NULL,
-  AllowMaintenance TINYINT(1) NULL,
-  HasSecurity TINYINT(1) NULL,
+  AllowMaintenance TINYINT(1) NULL DEFAULT 0,
+  HasSecurity TINYINT(1) NULL DEFAULT 0,
   SecurityGroupUid CHAR(36) NULL,
   Criteria LONGTEXT NULL,
   Name VARCHAR(255) NULL
@@ -648,7 +649,7 @@ CREATE TABLE ListGender (
   ListGenderUid CHAR(36) NOT NULL PRIMARY KEY,
   ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   ExternalID VARCHAR(255) NULL
 );
 
@@ -687,15 +688,15 @@ CREATE TABLE ListImmzReminderRecall (
 CREATE TABLE ListIntegrationPartner (
   IntegrationPartnerUid CHAR(36) NOT NULL PRIMARY KEY,
   AdditionalOutboundXML LONGTEXT NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   Name VARCHAR(255) NULL,
-  TestMode TINYINT(1) NULL
+  TestMode TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListLaboratory (
   LaboratoryUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   ExternalID VARCHAR(255) NULL
 );
 
@@ -711,7 +712,7 @@ CREATE TABLE ListLanguage (
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
   Code VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListLOINC (
@@ -723,8 +724,8 @@ CREATE TABLE ListLOINC (
 CREATE TABLE ListMaritalStatus (
   ListMaritalStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
   Name VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   ANSICode VARCHAR(255) NULL
 );
 
@@ -757,8 +758,8 @@ CREATE TABLE ListMessageUrgency (
 CREATE TABLE ListMisc (
   ListMiscUid CHAR(36) NOT NULL PRIMARY KEY,
   Val VARCHAR(255) NULL,
-  ListType VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL
+  Name VARCHAR(255) NULL,
+  ListType VARCHAR(255) NULL
 );
 
 CREATE TABLE ListNegationReason (
@@ -775,7 +776,7 @@ CREATE TABLE ListObservation (
   LaboratoryOrderUid CHAR(36) NULL,
   Name VARCHAR(255) NULL,
   ObservationTypeID INT NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListObservationItem (
@@ -794,8 +795,8 @@ CREATE TABLE ListObservationOrder (
 CREATE TABLE ListPatientClass (
   PatientClassUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
   Name VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   ANSICode VARCHAR(255) NULL
 );
 
@@ -825,7 +826,7 @@ CREATE TABLE ListPhoneType (
   PhoneTypeUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListProcedure (
@@ -833,9 +834,9 @@ CREATE TABLE ListProcedure (
   Code VARCHAR(255) NULL,
   DescriptionUid CHAR(36) NULL,
   ExternalID VARCHAR(255) NULL,
-  GenerateObservationOrder TINYINT(1) NULL,
-  Inactive TINYINT(1) NULL,
-  IsEM TINYINT(1) NULL,
+  GenerateObservationOrder TINYINT(1) NULL DEFAULT 0,
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  IsEM TINYINT(1) NULL DEFAULT 0,
   LOINCUid CHAR(36) NULL,
   LastModifiedDate DATETIME NULL,
   LongDescription LONGTEXT NULL,
@@ -879,7 +880,7 @@ CREATE TABLE ListProductParameter (
   ListProductParameterUid CHAR(36) NOT NULL PRIMARY KEY,
   GuidValue CHAR(36) NULL,
   ParameterName VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   IntegerValue INT NULL,
   StringValue VARCHAR(255) NULL,
   XMLValue LONGTEXT NULL,
@@ -895,15 +896,15 @@ CREATE TABLE ListQuestion (
   HistoryGroupUid CHAR(36) NULL,
   Name VARCHAR(255) NULL,
   SnomedConceptID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  Header VARCHAR(255) NULL
+  Header VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListRace (
   RaceUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
   Name VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   ANSICode VARCHAR(255) NULL
 );
 
@@ -911,7 +912,7 @@ CREATE TABLE ListRelationship (
   RelationshipUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   ANSICode VARCHAR(255) NULL
 );
 
@@ -932,8 +933,8 @@ CREATE TABLE ListServiceSite (
   AddressUid CHAR(36) NULL,
   ExternalID VARCHAR(255) NULL,
   FinancialCenterUid CHAR(36) NULL,
-  Inactive TINYINT(1) NULL,
-  InternalSite TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  InternalSite TINYINT(1) NULL DEFAULT 0,
   Name VARCHAR(255) NULL,
   ServiceSiteTypeUid CHAR(36) NULL
 );
@@ -942,7 +943,7 @@ CREATE TABLE ListServiceSiteType (
   ServiceSiteTypeUid CHAR(36) NOT NULL PRIMARY KEY,
   ANSICode VARCHAR(255) NULL,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   Name VARCHAR(255) NULL,
   UserDefined INT NULL
 );
@@ -963,11 +964,11 @@ CREATE TABLE ListSystem (
 
 CREATE TABLE ListTimeFrame (
   TimeFrameUid CHAR(36) NOT NULL PRIMARY KEY,
-  AddToDate TINYINT(1) NULL,
+  AddToDate TINYINT(1) NULL DEFAULT 0,
   DefaultValue INT NULL,
   Name VARCHAR(255) NULL,
   TimespanUnitType VARCHAR(255) NULL,
-  UseBirthDate TINYINT(1) NULL
+  UseBirthDate TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListTypeofVaccine (
@@ -992,7 +993,7 @@ CREATE TABLE ListUserDefinedData (
   UserDefinedDataUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListUserDefinedTemplate (
@@ -1049,7 +1050,7 @@ CREATE TABLE MapSource (
   MapSourceUid CHAR(36) NOT NULL PRIMARY KEY,
   Notes LONGTEXT NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   FindTableFromUid CHAR(36) NULL,
   FindTableToUid CHAR(36) NULL
 );
@@ -1074,7 +1075,7 @@ CREATE TABLE MedicationSIG (
   FDB_MEDID VARCHAR(255) NULL,
   FDB_MNID VARCHAR(255) NULL,
   FullTextSIG VARCHAR(255) NULL,
-  IsAdministered TINYINT(1) NULL,
+  IsAdministered TINYINT(1) NULL DEFAULT 0,
   Name VARCHAR(255) NULL,
   OverallStartDate DATETIME NULL,
   OverallStopDate DATETIME NULL,
@@ -1087,10 +1088,10 @@ CREATE TABLE MedicationSIG (
 
 CREATE TABLE MessageAA (
   MessageUid CHAR(36) NOT NULL PRIMARY KEY,
-  Approved TINYINT(1) NULL,
+  Approved TINYINT(1) NULL DEFAULT 0,
   LastModifiedDate DATETIME NULL,
   Notes LONGTEXT NULL,
-  Rejected TINYINT(1) NULL,
+  Rejected TINYINT(1) NULL DEFAULT 0,
   RelAttachmentGroupUid CHAR(36) NULL
 );
 
@@ -1116,7 +1117,7 @@ CREATE TABLE MessageTransmission (
   TransmissionSettings LONGTEXT NULL,
   OutboundFilePrefix VARCHAR(255) NULL,
   OutboundFileSuffix VARCHAR(255) NULL,
-  TestMode TINYINT(1) NULL
+  TestMode TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE MessageVaccineAdministration (
@@ -1141,7 +1142,7 @@ CREATE TABLE ObservationOrder (
   AbnormalFlagCode VARCHAR(255) NULL,
   AttachmentTypeUid CHAR(36) NULL,
   CyvirixAccessionNumber VARCHAR(255) NULL,
-  ElectronicResult TINYINT(1) NULL,
+  ElectronicResult TINYINT(1) NULL DEFAULT 0,
   ExtractDateTime DATETIME NULL,
   LabAccessionNumber VARCHAR(255) NULL,
   LaboratoryUid CHAR(36) NULL,
@@ -1163,8 +1164,8 @@ CREATE TABLE ObservationOrder (
   UrgentTypeID INT NULL,
   VisitUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
-  IsDelete TINYINT(1) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  IsDelete TINYINT(1) NULL DEFAULT 0,
   ApproveDate DATETIME NULL
 );
 
@@ -1195,13 +1196,13 @@ CREATE TABLE ObservationValue (
   StringMax VARCHAR(255) NULL,
   StringMin VARCHAR(255) NULL,
   VisitUid CHAR(36) NULL,
-  IsVitals TINYINT(1) NULL
+  IsVitals TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE Patient (
   PersonUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   MedicalRecordNumber VARCHAR(255) NULL,
   LastModifiedDate DATETIME NULL,
   PatientClassUid CHAR(36) NULL,
@@ -1213,15 +1214,15 @@ CREATE TABLE Patient (
 CREATE TABLE PatientCareManagementLog (
   PatientCareManagementLogUid CHAR(36) NOT NULL PRIMARY KEY,
   IntegrationPartnerUid CHAR(36) NULL,
-  IsCCM TINYINT(1) NULL,
-  IsCPO TINYINT(1) NULL,
+  IsCCM TINYINT(1) NULL DEFAULT 0,
+  IsCPO TINYINT(1) NULL DEFAULT 0,
   LastModifiedDate DATETIME NULL,
   LogDate DATETIME NULL,
   LogMinutes INT NULL,
   LoggedFromMessageUid CHAR(36) NULL,
   PatientUid CHAR(36) NULL,
   ProviderUid CHAR(36) NULL,
-  Received TINYINT(1) NULL
+  Received TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE PatientFamilyHistory (
@@ -1264,7 +1265,7 @@ CREATE TABLE PatientHistoryDetail (
   PatientHistoryDetailUid CHAR(36) NOT NULL PRIMARY KEY,
   AnswerUid CHAR(36) NULL,
   AnswerName VARCHAR(255) NULL,
-  Denies TINYINT(1) NULL,
+  Denies TINYINT(1) NULL DEFAULT 0,
   LastModifiedDate DATETIME NULL,
   PatientHistoryUid CHAR(36) NULL,
   QuestionDisplayOrder INT NULL,
@@ -1315,7 +1316,7 @@ CREATE TABLE PatientProcedureHistory (
   GroupingUid CHAR(36) NULL,
   HistoryGroupUid CHAR(36) NULL,
   InactiveDate DATETIME NULL,
-  IsCurrentHistoryRow TINYINT(1) NULL,
+  IsCurrentHistoryRow TINYINT(1) NULL DEFAULT 0,
   PatientUid CHAR(36) NULL,
   PerformDate DATETIME NULL,
   PerformTimeFrameUid CHAR(36) NULL,
@@ -1348,9 +1349,9 @@ CREATE TABLE Person (
   FirstName VARCHAR(255) NULL,
   FullName VARCHAR(255) NULL,
   GenderUid CHAR(36) NULL,
-  Hispanic TINYINT(1) NULL,
-  Inactive TINYINT(1) NULL,
-  IsPediatric TINYINT(1) NULL,
+  Hispanic TINYINT(1) NULL DEFAULT 0,
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  IsPediatric TINYINT(1) NULL DEFAULT 0,
   LanguageUid CHAR(36) NULL,
   LastModifiedDate DATETIME NULL,
   LastName VARCHAR(255) NULL,
@@ -1400,7 +1401,7 @@ CREATE TABLE PersonInsurancePlan (
 CREATE TABLE Phone (
   PhoneUid CHAR(36) NOT NULL PRIMARY KEY,
   PhoneNumber VARCHAR(255) NULL,
-  IsComplete TINYINT(1) NULL,
+  IsComplete TINYINT(1) NULL DEFAULT 0,
   PhoneType VARCHAR(255) NULL,
   PhoneTypeUid CHAR(36) NULL
 );
@@ -1415,7 +1416,7 @@ CREATE TABLE PracticeSettings (
   RouteDocumentFaxSendErrorToUserGroupUid CHAR(36) NULL,
   RxReportRdlUid CHAR(36) NULL,
   ScheduleIIRxReportRdlUid CHAR(36) NULL,
-  StatementsByFinancialCenter TINYINT(1) NULL
+  StatementsByFinancialCenter TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE Provider (
@@ -1423,8 +1424,8 @@ CREATE TABLE Provider (
   ClinicCenterUid CHAR(36) NULL,
   DefaultReviewerUid CHAR(36) NULL,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL,
-  IsBillingProvider TINYINT(1) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  IsBillingProvider TINYINT(1) NULL DEFAULT 0,
   RxReportRdlUid CHAR(36) NULL,
   UPIN VARCHAR(255) NULL,
   ProviderUid CHAR(36) NULL
@@ -1471,18 +1472,18 @@ CREATE TABLE RelChargeTicketDiagnosis (
 
 CREATE TABLE RelDpnGroupDpnNode (
   RelDpnGroupDpnNodeUid CHAR(36) NOT NULL PRIMARY KEY,
-  DefaultFlag TINYINT(1) NULL,
+  DefaultFlag TINYINT(1) NULL DEFAULT 0,
   DisplayOrder INT NULL,
   DpnGroupUid CHAR(36) NULL,
   DpnNodeUid CHAR(36) NULL,
   EffectiveConjunctor VARCHAR(255) NULL,
   EffectiveName VARCHAR(255) NULL,
   EffectiveNaturalLanguage VARCHAR(255) NULL,
-  IsNodeLeaf TINYINT(1) NULL,
+  IsNodeLeaf TINYINT(1) NULL DEFAULT 0,
   Name VARCHAR(255) NULL,
   NodeLevel INT NULL,
   ParentRelDpnGroupDpnNodeUid CHAR(36) NULL,
-  PreSelected TINYINT(1) NULL,
+  PreSelected TINYINT(1) NULL DEFAULT 0,
   SnomedConceptID VARCHAR(255) NULL,
   SnomedDescriptionUid CHAR(36) NULL
 );
@@ -1492,7 +1493,7 @@ CREATE TABLE RelHL7PartnerPatientConsent (
   PatientUid CHAR(36) NULL,
   IntegrationPartnerUid CHAR(36) NULL,
   HL7PartnerUid CHAR(36) NULL,
-  IsConsented TINYINT(1) NULL
+  IsConsented TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE RelHospitalRoundProvider (
@@ -1556,7 +1557,7 @@ CREATE TABLE RelPersonRace (
 CREATE TABLE RelProcedureDpn (
   RelProcedureDpnUid CHAR(36) NOT NULL PRIMARY KEY,
   DpnGroupUid CHAR(36) NULL,
-  ForResultingProcedures TINYINT(1) NULL,
+  ForResultingProcedures TINYINT(1) NULL DEFAULT 0,
   ProcedureUid CHAR(36) NULL,
   UserDefinedTemplateUid CHAR(36) NULL
 );
@@ -1603,7 +1604,7 @@ CREATE TABLE RelVaccineTypeofVaccine (
 
 CREATE TABLE RelVisitMedication (
   RelVisitMedicationUid CHAR(36) NOT NULL PRIMARY KEY,
-  CallingFromServer TINYINT(1) NULL,
+  CallingFromServer TINYINT(1) NULL DEFAULT 0,
   FulfillmentDateTime DATETIME NULL,
   FulfillmentSequentialNumber INT NULL,
   MedicationSIGUid CHAR(36) NULL,
@@ -1616,17 +1617,17 @@ CREATE TABLE RelVisitMedication (
 
 CREATE TABLE Remark (
   RemarkUid CHAR(36) NOT NULL PRIMARY KEY,
-  BillingType TINYINT(1) NULL,
+  BillingType TINYINT(1) NULL DEFAULT 0,
   CreatedDateTime DATETIME NULL,
-  DemographicType TINYINT(1) NULL,
+  DemographicType TINYINT(1) NULL DEFAULT 0,
   Message LONGTEXT NULL,
   OwnerType VARCHAR(255) NULL,
   RemarkTypeUid CHAR(36) NULL,
-  SchedulingType TINYINT(1) NULL,
+  SchedulingType TINYINT(1) NULL DEFAULT 0,
   OwnerUid CHAR(36) NULL,
-  CreatedByUid CHAR(36) NULL,
   Owner VARCHAR(255) NULL,
-  RemarkType VARCHAR(255) NULL
+  RemarkType VARCHAR(255) NULL,
+  CreatedByUid CHAR(36) NULL
 );
 
 CREATE TABLE RemarkType (
@@ -1716,7 +1717,7 @@ CREATE TABLE TransmissionConfiguration (
   CorepointMachineID VARCHAR(255) NULL,
   IntegrationPartnerUid CHAR(36) NULL,
   RegistrationURL VARCHAR(255) NULL,
-  TestMode TINYINT(1) NULL,
+  TestMode TINYINT(1) NULL DEFAULT 0,
   TestRegistrationURL VARCHAR(255) NULL
 );
 
@@ -1725,13 +1726,13 @@ CREATE TABLE TransmissionData (
   ClaimClearingHouseUid CHAR(36) NULL,
   DataContent LONGTEXT NULL,
   Filename VARCHAR(255) NULL,
-  IsError TINYINT(1) NULL,
+  IsError TINYINT(1) NULL DEFAULT 0,
   LastError VARCHAR(255) NULL,
-  MessageProcessed TINYINT(1) NULL,
+  MessageProcessed TINYINT(1) NULL DEFAULT 0,
   RawMessage LONGTEXT NULL,
   TransmissionType VARCHAR(255) NULL,
   TransmissionReceivedDate DATETIME NULL,
-  IsDownloadComplete TINYINT(1) NULL
+  IsDownloadComplete TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE TransmissionOutbound (
@@ -1797,7 +1798,7 @@ CREATE TABLE Visit (
   DefaultEndTime DATETIME NULL,
   DefaultStartTime DATETIME NULL,
   FinancialCenterUid CHAR(36) NULL,
-  IsCompleted TINYINT(1) NULL,
+  IsCompleted TINYINT(1) NULL DEFAULT 0,
   LastModifiedDate DATETIME NULL,
   PatientUid CHAR(36) NULL,
   PatientCaseUid CHAR(36) NULL,
@@ -1807,7 +1808,7 @@ CREATE TABLE Visit (
   ReferredByProviderUid CHAR(36) NULL,
   RenderingProviderUid CHAR(36) NULL,
   ServiceSiteUid CHAR(36) NULL,
-  SuperbillRequired TINYINT(1) NULL,
+  SuperbillRequired TINYINT(1) NULL DEFAULT 0,
   VisitDate DATE NULL,
   VisitTypeUid CHAR(36) NULL,
   CompletedDate DATETIME NULL
@@ -1845,7 +1846,7 @@ CREATE TABLE VisitProcedure (
   DisplayOrder INT NULL,
   DpnGroupUid CHAR(36) NULL,
   DpnXml LONGTEXT NULL,
-  IsPerformed TINYINT(1) NULL,
+  IsPerformed TINYINT(1) NULL DEFAULT 0,
   LastModifiedDate DATETIME NULL,
   Name VARCHAR(255) NULL,
   NegationReasonUid CHAR(36) NULL,
@@ -1856,8 +1857,8 @@ CREATE TABLE VisitProcedure (
   UserDefinedProcedureNoteXml LONGTEXT NULL,
   UserDefinedTemplateUid CHAR(36) NULL,
   VisitUid CHAR(36) NULL,
-  IsDelete TINYINT(1) NULL,
-  IsEM TINYINT(1) NULL
+  IsDelete TINYINT(1) NULL DEFAULT 0,
+  IsEM TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE VisitProcedureDiagnosis (
@@ -1870,15 +1871,15 @@ CREATE TABLE VisitProcedureDiagnosis (
 
 CREATE TABLE VisitRos (
   VisitRosUid CHAR(36) NOT NULL PRIMARY KEY,
-  AllNormalFlag TINYINT(1) NULL,
-  DenyFlag TINYINT(1) NULL,
+  AllNormalFlag TINYINT(1) NULL DEFAULT 0,
+  DenyFlag TINYINT(1) NULL DEFAULT 0,
   DisplayOrder INT NULL,
-  IsAddendum TINYINT(1) NULL,
-  IsDelete TINYINT(1) NULL,
-  IsPatientInput TINYINT(1) NULL,
+  IsAddendum TINYINT(1) NULL DEFAULT 0,
+  IsDelete TINYINT(1) NULL DEFAULT 0,
+  IsPatientInput TINYINT(1) NULL DEFAULT 0,
   LastModifiedDate DATETIME NULL,
-  NeedToReview TINYINT(1) NULL,
-  ProviderReviewed TINYINT(1) NULL,
+  NeedToReview TINYINT(1) NULL DEFAULT 0,
+  ProviderReviewed TINYINT(1) NULL DEFAULT 0,
   RosSymptomName VARCHAR(255) NULL,
   RosSymptomUid CHAR(36) NULL,
   RosSystemDisplayOrder INT NULL,
@@ -1894,7 +1895,7 @@ ALTER TABLE Message ADD COLUMN IF NOT EXISTS CompletedByUid CHAR(36) NULL;
 ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS MessageTaskUid CHAR(36) NULL;
 ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS CPOProviderUid CHAR(36) NULL;
 ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS CPODate DATETIME NULL;
-ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS CPOApproved TINYINT(1) NULL;
+ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS CPOApproved TINYINT(1) NULL DEFAULT 0;
 ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS CPOMinutes INT NULL;
 ALTER TABLE MessageTask ADD COLUMN IF NOT EXISTS LastModifiedDate DATETIME NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Settings LONGTEXT NULL;
@@ -1902,7 +1903,7 @@ ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS PersonUid CHAR(36) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Login VARCHAR(255) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS ExternalID VARCHAR(255) NULL;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS UserSettingUid CHAR(36) NULL;
-ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Inactive TINYINT(1) NULL;
+ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS Inactive TINYINT(1) NULL DEFAULT 0;
 ALTER TABLE UserPRM ADD COLUMN IF NOT EXISTS SID INT NULL;
 
 -- A partner message's definition: its field mapping and the processor that consumes or generates it.

@@ -86,7 +86,7 @@ namespace cyviRix.Prm.BusinessObject
 			credit.SuperbillProcedureUid = chargeDetail.SuperbillProcedureUid;
 			credit.RelatedLedgerDetailUid = chargeDetail.AR_LedgerDetailUid;
 			if (paymentDetail != null)
-				credit.DepositUid = paymentDetail.DepositUid;
+				credit.PaymentLedgerDetailUid = paymentDetail.AR_LedgerDetailUid;
 			SuperbillProcedure procedure = chargeDetail.SuperbillProcedure;
 			if (procedure != null)
 			{

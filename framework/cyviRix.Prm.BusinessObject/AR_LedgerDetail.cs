@@ -19,6 +19,7 @@ namespace cyviRix.Prm.BusinessObject
 		public NeoDate PostingDate { get { return Get<NeoDate>(); } set { Set(value); } }
 		public Guid TypeUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid RelatedLedgerDetailUid { get { return Get<Guid>(); } set { Set(value); } }
+		public Guid PaymentLedgerDetailUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
 	public class AR_LedgerDetailFactory : ObjectFactoryView<AR_LedgerDetail>

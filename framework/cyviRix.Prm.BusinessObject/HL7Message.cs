@@ -54,7 +54,8 @@ namespace cyviRix.Prm.BusinessObject
 				text += Environment.NewLine + inner.Message;
 			HL7MessageError error = new HL7MessageErrorFactory(Context).CreateObject();
 			error.HL7MessageUid = HL7MessageUid;
-			error.ActionTypeObjectUid = hl7ActionTypeObjectUid;
+			if (hl7ActionTypeObjectUid != Guid.Empty)
+				error.ActionTypeObjectUid = hl7ActionTypeObjectUid;
 			error.Error = text;
 			error.ErrorStatus = (long)status;
 			error.LastModifiedDate = DateTime.UtcNow;
