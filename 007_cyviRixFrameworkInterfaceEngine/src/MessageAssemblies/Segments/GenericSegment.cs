@@ -58,6 +58,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies.Segments
 
 		private static string FormatValue(object value)
 		{
+			if (value is NeoDate)
+				value = ((NeoDate)value).HasValue ? (object)((NeoDate)value).DateTime : null;
 			if (value is DateTime)
 			{
 				DateTime date = (DateTime)value;
