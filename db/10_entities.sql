@@ -200,7 +200,7 @@ CREATE TABLE eEnrollmentsOutbound (
 CREATE TABLE EligibilityRequest (
   EligibilityRequestUid CHAR(36) NOT NULL PRIMARY KEY,
   EligibilityStatusUid CHAR(36) NULL,
-  Error VARCHAR(255) NULL
+  Error LONGTEXT NULL
 );
 
 CREATE TABLE Employer (
@@ -329,7 +329,7 @@ CREATE TABLE HL7Message (
 CREATE TABLE HL7MessageError (
   HL7MessageErrorUid CHAR(36) NOT NULL PRIMARY KEY,
   HL7MessageUid CHAR(36) NULL,
-  Error VARCHAR(255) NULL,
+  Error LONGTEXT NULL,
   ErrorCode INT NULL,
   ErrorStatus BIGINT NULL,
   LastModifiedDate DATETIME NULL,
@@ -517,13 +517,13 @@ CREATE TABLE ListClaimClearingHouse (
 
 CREATE TABLE ListClaimFormatValueType (
   ClaimFormatValueTypeUid CHAR(36) NOT NULL PRIMARY KEY,
-  Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListClinicalNoteType (
   ClinicalNoteTypeUid CHAR(36) NOT NULL PRIMARY KEY,
-  LOINC VARCHAR(255) NULL,
+  LOINCUid CHAR(36) NULL,
   Name VARCHAR(255) NULL
 );
 
@@ -604,8 +604,8 @@ CREATE TABLE ListEthnicity (
   EthnicityUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   ANSICode VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListFaxCoverSheet (
@@ -711,8 +711,8 @@ CREATE TABLE ListLanguage (
   ListLanguageUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Code VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  Code VARCHAR(255) NULL
 );
 
 CREATE TABLE ListLOINC (
@@ -724,9 +724,9 @@ CREATE TABLE ListLOINC (
 CREATE TABLE ListMaritalStatus (
   ListMaritalStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
+  ANSICode VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL DEFAULT 0,
-  ANSICode VARCHAR(255) NULL
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListMedication (
@@ -758,8 +758,8 @@ CREATE TABLE ListMessageUrgency (
 CREATE TABLE ListMisc (
   ListMiscUid CHAR(36) NOT NULL PRIMARY KEY,
   Val VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
-  ListType VARCHAR(255) NULL
+  ListType VARCHAR(255) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListNegationReason (
@@ -795,9 +795,9 @@ CREATE TABLE ListObservationOrder (
 CREATE TABLE ListPatientClass (
   PatientClassUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL DEFAULT 0,
-  ANSICode VARCHAR(255) NULL
+  ANSICode VARCHAR(255) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListPatientStatus (
@@ -896,16 +896,16 @@ CREATE TABLE ListQuestion (
   HistoryGroupUid CHAR(36) NULL,
   Name VARCHAR(255) NULL,
   SnomedConceptID VARCHAR(255) NULL,
-  Header VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  Header VARCHAR(255) NULL
 );
 
 CREATE TABLE ListRace (
   RaceUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Name VARCHAR(255) NULL,
   Inactive TINYINT(1) NULL DEFAULT 0,
-  ANSICode VARCHAR(255) NULL
+  ANSICode VARCHAR(255) NULL,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListRelationship (
@@ -986,7 +986,8 @@ CREATE TABLE ListUserDefinedControl (
 );
 
 CREATE TABLE ListUserDefinedControlGroup (
-  UserDefinedControlGroupUid CHAR(36) NOT NULL PRIMARY KEY
+  UserDefinedControlGroupUid CHAR(36) NOT NULL PRIMARY KEY,
+  Name VARCHAR(255) NULL
 );
 
 CREATE TABLE ListUserDefinedData (
@@ -1165,8 +1166,8 @@ CREATE TABLE ObservationOrder (
   VisitUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
   Inactive TINYINT(1) NULL DEFAULT 0,
-  IsDelete TINYINT(1) NULL DEFAULT 0,
-  ApproveDate DATETIME NULL
+  ApproveDate DATETIME NULL,
+  IsDelete TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ObservationValue (
@@ -1591,7 +1592,6 @@ CREATE TABLE RelRosSystemSymptom (
 CREATE TABLE RelTypeofVaccineTypeofVaccineElement (
   RelTypeofVaccineTypeofVaccineElementUid CHAR(36) NOT NULL PRIMARY KEY,
   TypeofVaccineUid CHAR(36) NULL,
-  TypeofVaccineElement VARCHAR(255) NULL,
   TypeofVaccineElementUid CHAR(36) NULL,
   VaccineUid CHAR(36) NULL
 );
@@ -1626,8 +1626,8 @@ CREATE TABLE Remark (
   SchedulingType TINYINT(1) NULL DEFAULT 0,
   OwnerUid CHAR(36) NULL,
   Owner VARCHAR(255) NULL,
-  RemarkType VARCHAR(255) NULL,
-  CreatedByUid CHAR(36) NULL
+  CreatedByUid CHAR(36) NULL,
+  RemarkType VARCHAR(255) NULL
 );
 
 CREATE TABLE RemarkType (
@@ -1727,7 +1727,7 @@ CREATE TABLE TransmissionData (
   DataContent LONGTEXT NULL,
   Filename VARCHAR(255) NULL,
   IsError TINYINT(1) NULL DEFAULT 0,
-  LastError VARCHAR(255) NULL,
+  LastError LONGTEXT NULL,
   MessageProcessed TINYINT(1) NULL DEFAULT 0,
   RawMessage LONGTEXT NULL,
   TransmissionType VARCHAR(255) NULL,
@@ -1743,7 +1743,7 @@ CREATE TABLE TransmissionOutbound (
   Status INT NULL,
   Description LONGTEXT NULL,
   ForeignObjectUid CHAR(36) NULL,
-  LastError VARCHAR(255) NULL,
+  LastError LONGTEXT NULL,
   LastTransmissionAttempt DATETIME NULL,
   NextSendAttempt DATETIME NULL,
   NumberOfTransmissionAttempts INT NULL,
@@ -1857,8 +1857,8 @@ CREATE TABLE VisitProcedure (
   UserDefinedProcedureNoteXml LONGTEXT NULL,
   UserDefinedTemplateUid CHAR(36) NULL,
   VisitUid CHAR(36) NULL,
-  IsDelete TINYINT(1) NULL DEFAULT 0,
-  IsEM TINYINT(1) NULL DEFAULT 0
+  IsEM TINYINT(1) NULL DEFAULT 0,
+  IsDelete TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE VisitProcedureDiagnosis (

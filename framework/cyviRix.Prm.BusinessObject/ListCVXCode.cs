@@ -12,6 +12,7 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid CVXCodeUid { get { return Get<Guid>(); } set { Set(value); } }
 		public string CVXFullVaccineName { get { return Get<string>(); } set { Set(value); } }
 		public string CVXShortDesc { get { return Get<string>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListCVXCodeFactory : ObjectFactoryView<ListCVXCode>

@@ -10,7 +10,8 @@ namespace cyviRix.Prm.BusinessObject
 	public class ListClinicalNoteType : GeneralObject
 	{
 		public Guid ClinicalNoteTypeUid { get { return Get<Guid>(); } set { Set(value); } }
-		public string LOINC { get { return Get<string>(); } set { Set(value); } }
+		public ListLOINC LOINC { get { return GetRelated<ListLOINC>(); } set { SetRelated(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListClinicalNoteTypeFactory : ObjectFactoryView<ListClinicalNoteType>

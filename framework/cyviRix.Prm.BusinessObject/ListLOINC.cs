@@ -11,6 +11,7 @@ namespace cyviRix.Prm.BusinessObject
 	{
 		public string COMPONENT { get { return Get<string>(); } set { Set(value); } }
 		public Guid LOINCUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListLOINCFactory : ObjectFactoryView<ListLOINC>

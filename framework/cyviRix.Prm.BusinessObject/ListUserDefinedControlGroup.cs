@@ -10,6 +10,7 @@ namespace cyviRix.Prm.BusinessObject
 	public class ListUserDefinedControlGroup : GeneralObject
 	{
 		public Guid UserDefinedControlGroupUid { get { return Get<Guid>(); } set { Set(value); } }
+		public string Name { get { return Get<string>(); } set { Set(value); } }
 	}
 
 	public class ListUserDefinedControlGroupFactory : ObjectFactoryView<ListUserDefinedControlGroup>

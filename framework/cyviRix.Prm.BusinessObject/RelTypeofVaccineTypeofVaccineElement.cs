@@ -10,7 +10,7 @@ namespace cyviRix.Prm.BusinessObject
 	public class RelTypeofVaccineTypeofVaccineElement : GeneralObject
 	{
 		public ListTypeofVaccine TypeofVaccine { get { return GetRelated<ListTypeofVaccine>(); } set { SetRelated(value); } }
-		public string TypeofVaccineElement { get { return Get<string>(); } set { Set(value); } }
+		public ListTypeofVaccine TypeofVaccineElement { get { return GetRelated<ListTypeofVaccine>(); } set { SetRelated(value); } }
 		public Guid TypeofVaccineElementUid { get { return Get<Guid>(); } set { Set(value); } }
 	}
 
