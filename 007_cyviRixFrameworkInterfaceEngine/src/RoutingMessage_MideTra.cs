@@ -3,7 +3,6 @@ using cyviRix.Prm.BusinessObject;
 using System.Collections.Generic;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies;
 using System.Xml;
-using RestClients;
 using Newtonsoft.Json;
 using System.Security.AccessControl;
 using Neo.Framework;

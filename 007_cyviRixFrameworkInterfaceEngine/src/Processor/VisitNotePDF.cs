@@ -5,7 +5,6 @@ using Neo.Core;
 using Neo.Fox;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Framework.Interfaces;
-using RestClients;
 using FrameworkBO.FormattingTemplates;
 
 namespace cyviRix.Framework.InterfaceEngine.Processor
