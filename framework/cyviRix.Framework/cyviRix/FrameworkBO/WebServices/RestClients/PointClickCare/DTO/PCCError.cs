@@ -1,0 +1,11 @@
+namespace cyviRix.FrameworkBO.WebServices.RestClients.PointClickCare.DTO
+{
+    /// <summary>
+    /// One of the JSON objects of the PointClickCare client (missing framework class, written from its callers).
+    /// </summary>
+    public class PCCError
+    {
+        public string message { get; set; }
+        public string detail { get; set; }
+    }
+}
