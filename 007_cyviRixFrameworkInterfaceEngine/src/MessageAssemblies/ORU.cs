@@ -95,7 +95,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             value = ReadField("OBR", "ObservationOrder.ReceiveDate", obrNode);
             objOO.ReceiveDateTime = value != "" ? FormatToDateTime(value) : DateTime.Now;
             value = ReadField("OBR", "ObservationOrder.ResultDate", obrNode);
-            objOO.ResultDateTime = value != "" ? FormatToDateTime(value) : objOO.ReceiveDateTime;
+            objOO.ResultDateTime = value != "" ? FormatToDateTime(value) : (DateTime)objOO.ReceiveDateTime;
             string resultStatusCode = ReadField("OBR", "ObservationOrder.ResultStatusCode", obrNode);
             if (resultStatusCode != "")
                 objOO.ResultStatusCode = resultStatusCode;

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO.Compression;
 using System.Globalization;
-using Entity = cyviRix.Prm.BusinessObject.Entity;
 using cyviRix.Prm.BusinessObject;
 using Neo.Framework;
 using Neo.Core;

@@ -3,11 +3,9 @@ using log4net;
 using Neo.Core;
 using Neo.Database;
 using Neo.Framework;
-using FWO = cyviRix.Framework.Framework.Objects;
 using cyviRix.Framework.InterfaceEngine;
 
 using cyviRix.Prm.BusinessObject;
-using PM = cyviRix.Framework.Utilities;
 
 namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {

@@ -12,7 +12,6 @@ using System.Xml;
 using cyviRix.FrameworkBO.Util;
 using static ApplicationServer.Interfaces.GenericEDITransmissionInfo;
 using static cyviRix.Prm.BusinessObject.SystemGuid;
-using SystemGuid = ApplicationServer.Interfaces.SystemGuid;
 
 namespace cyviRix.Framework.InterfaceEngine.Transmission
 {

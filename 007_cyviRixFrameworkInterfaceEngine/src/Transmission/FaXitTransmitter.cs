@@ -18,8 +18,6 @@ using System.Text.RegularExpressions;
 using ApplicationServer.Interfaces;
 using RestClients;
 using FrameworkBO.Util.AttachmentHelper;
-using evaqyou = cyviRix.Framework.InterfaceEngine.TransportationFactory.EveryQQ;
-using eqTemplates = cyviRix.Framework.InterfaceEngine.Transmission.EQTemplates;
 using System.Xml.Linq;
 using cyviRix.Prm.BusinessObject.FileAccess;
 
