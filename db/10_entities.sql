@@ -261,7 +261,7 @@ CREATE TABLE FaxQueue (
   Subject VARCHAR(255) NULL,
   SubmitTime DATETIME NULL,
   Submitted TINYINT(1) NULL DEFAULT 0,
-  TransactionID DECIMAL(19,4) NULL,
+  TransactionID DECIMAL(19,0) NULL,
   TrialsPerformed INT NULL,
   Units DECIMAL(19,4) NULL,
   UserUid CHAR(36) NULL,
