@@ -147,8 +147,8 @@ CREATE TABLE ClaimFormatValue (
   ClaimFormatValueUid CHAR(36) NOT NULL PRIMARY KEY,
   ProviderUid CHAR(36) NULL,
   Value VARCHAR(255) NULL,
-  ClaimFormatValueTypeUid CHAR(36) NULL,
-  ClaimFormatValueType VARCHAR(255) NULL
+  ClaimFormatValueType VARCHAR(255) NULL,
+  ClaimFormatValueTypeUid CHAR(36) NULL
 );
 
 CREATE TABLE Corporation (
@@ -473,8 +473,8 @@ CREATE TABLE ListAnswerGroup (
 CREATE TABLE ListAppointmentStatus (
   ListAppointmentStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
-  ExternalID VARCHAR(255) NULL
+  ExternalID VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListAppointmentType (
@@ -649,8 +649,8 @@ CREATE TABLE ListGender (
   ListGenderUid CHAR(36) NOT NULL PRIMARY KEY,
   ANSICode VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
-  ExternalID VARCHAR(255) NULL
+  ExternalID VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListHistoryGroup (
@@ -696,8 +696,8 @@ CREATE TABLE ListIntegrationPartner (
 CREATE TABLE ListLaboratory (
   LaboratoryUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
-  ExternalID VARCHAR(255) NULL
+  ExternalID VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListLaboratoryOrder (
@@ -711,8 +711,8 @@ CREATE TABLE ListLanguage (
   ListLanguageUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
-  Code VARCHAR(255) NULL
+  Code VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListLOINC (
@@ -795,8 +795,8 @@ CREATE TABLE ListObservationOrder (
 CREATE TABLE ListPatientClass (
   PatientClassUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
   ANSICode VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   Name VARCHAR(255) NULL
 );
 
@@ -847,8 +847,8 @@ CREATE TABLE ListProcedure (
   ShortDescription LONGTEXT NULL,
   SnomedConceptID VARCHAR(255) NULL,
   UserDefined INT NULL,
-  MasterProcedureUid CHAR(36) NULL,
-  LaboratoryUid CHAR(36) NULL
+  LaboratoryUid CHAR(36) NULL,
+  MasterProcedureUid CHAR(36) NULL
 );
 
 CREATE TABLE ListProcedureGroup (
@@ -896,15 +896,15 @@ CREATE TABLE ListQuestion (
   HistoryGroupUid CHAR(36) NULL,
   Name VARCHAR(255) NULL,
   SnomedConceptID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
-  Header VARCHAR(255) NULL
+  Header VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListRace (
   RaceUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
   ANSICode VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   Name VARCHAR(255) NULL
 );
 
@@ -912,8 +912,8 @@ CREATE TABLE ListRelationship (
   RelationshipUid CHAR(36) NOT NULL PRIMARY KEY,
   ExternalID VARCHAR(255) NULL,
   Name VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
-  ANSICode VARCHAR(255) NULL
+  ANSICode VARCHAR(255) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListReport (
@@ -1165,8 +1165,8 @@ CREATE TABLE ObservationOrder (
   UrgentTypeID INT NULL,
   VisitUid CHAR(36) NULL,
   VisitProcedureUid CHAR(36) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0,
   ApproveDate DATETIME NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
   IsDelete TINYINT(1) NULL DEFAULT 0
 );
 
@@ -1625,8 +1625,8 @@ CREATE TABLE Remark (
   RemarkTypeUid CHAR(36) NULL,
   SchedulingType TINYINT(1) NULL DEFAULT 0,
   OwnerUid CHAR(36) NULL,
-  Owner VARCHAR(255) NULL,
   CreatedByUid CHAR(36) NULL,
+  Owner VARCHAR(255) NULL,
   RemarkType VARCHAR(255) NULL
 );
 
@@ -1857,8 +1857,8 @@ CREATE TABLE VisitProcedure (
   UserDefinedProcedureNoteXml LONGTEXT NULL,
   UserDefinedTemplateUid CHAR(36) NULL,
   VisitUid CHAR(36) NULL,
-  IsEM TINYINT(1) NULL DEFAULT 0,
-  IsDelete TINYINT(1) NULL DEFAULT 0
+  IsDelete TINYINT(1) NULL DEFAULT 0,
+  IsEM TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE VisitProcedureDiagnosis (
