@@ -66,3 +66,15 @@ CREATE TABLE IF NOT EXISTS AuditLog (
   Details LONGTEXT NULL,
   UserUid CHAR(36) NULL
 );
+
+-- The Corepoint jobs, scheduled every minute but inactive until a practice sets up its transmission configurations.
+INSERT INTO Job (JobUid, Name, AssemblyQualifiedName) VALUES
+  ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A01', 'DralanoVault Outbound Queuing', 'cyviRix.Framework.InterfaceEngine.DralanoVault.DralanoVaultOutboundQueuingJob, InterfaceEngine'),
+  ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A02', 'DralanoVault Sender', 'cyviRix.Framework.InterfaceEngine.DralanoVault.DralanoVaultSenderJob, InterfaceEngine'),
+  ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A03', 'DralanoVault Downloader', 'cyviRix.Framework.InterfaceEngine.DralanoVault.DralanoVaultDownloaderJob, InterfaceEngine');
+
+INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, JobRepeatFrom, JobRepeatInterval, MethodParams, Inactive) VALUES
+  ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B01', 'DralanoVault queuing every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A01', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1', NULL, 1),
+  ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B02', 'DralanoVault sender every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A02', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
+   '<MethodParametersData><MaxRows>100</MaxRows><TimeOutForLoopException>10</TimeOutForLoopException></MethodParametersData>', 1),
+  ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B03', 'DralanoVault downloader every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A03', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1', NULL, 1);
