@@ -474,7 +474,8 @@ CREATE TABLE ListAppointmentStatus (
   ListAppointmentStatusUid CHAR(36) NOT NULL PRIMARY KEY,
   Name VARCHAR(255) NULL,
   ExternalID VARCHAR(255) NULL,
-  Inactive TINYINT(1) NULL DEFAULT 0
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  ShowOnSchedule TINYINT(1) NULL DEFAULT 0
 );
 
 CREATE TABLE ListAppointmentType (
