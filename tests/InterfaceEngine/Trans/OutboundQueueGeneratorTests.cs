@@ -1,0 +1,54 @@
+using System;
+using cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses;
+using cyviRix.Tests.JobEngine;
+using Xunit;
+
+namespace cyviRix.Tests.InterfaceEngine.Trans
+{
+	/// <summary>
+	/// OutboundQueueGenerator as the engine runs its schedule: queues a CCD for each visit of an insured patient
+	/// completed since its last run, for the transmission configuration its parameters name.
+	/// </summary>
+	[Collection("Database")]
+	public class OutboundQueueGeneratorTests : IDisposable
+	{
+		private readonly Guid _partner = Guid.NewGuid(), _configuration = Guid.NewGuid(), _person = Guid.NewGuid(), _account = Guid.NewGuid(),
+			_period = Guid.NewGuid(), _plan = Guid.NewGuid(), _personPlan = Guid.NewGuid(), _insurance = Guid.NewGuid(), _visit = Guid.NewGuid();
+
+		public OutboundQueueGeneratorTests()
+		{
+			Engine.Reset();
+			TransJobs.Reset();
+			Engine.Sql("INSERT INTO ListIntegrationPartner (IntegrationPartnerUid, Name, Inactive) VALUES (@p0, 'Test CCD partner', 0);" +
+				" INSERT INTO TransmissionConfiguration (TransmissionConfigurationUid, TransmissionType, IntegrationPartnerUid) VALUES (@p1, 'TestCcd', @p0);" +
+				" INSERT INTO Person (PersonUid, FirstName, LastName, FullName) VALUES (@p2, 'Ann', 'Test', 'Ann Test'); INSERT INTO Patient (PersonUid, ExternalID) VALUES (@p2, 'TEST-CCD');" +
+				" INSERT INTO Account (AccountUid, PersonUid) VALUES (@p3, @p2); INSERT INTO AccountPeriod (AccountPeriodUid, AccountUid) VALUES (@p4, @p3);" +
+				" INSERT INTO InsurancePlan (InsurancePlanUid, Name) VALUES (@p5, 'Test Plan'); INSERT INTO PersonInsurancePlan (PersonInsurancePlanUid, InsurancePlanUid, PersonUid) VALUES (@p6, @p5, @p2);" +
+				" INSERT INTO AccountInsurance (AccountInsuranceUid, AccountPeriodUid, PersonInsurancePlanUid) VALUES (@p7, @p4, @p6);" +
+				" INSERT INTO Visit (VisitUid, PatientUid, PersonUid, AccountUid, VisitDate, CompletedDate) VALUES (@p8, @p2, @p2, @p3, CURDATE(), NOW() - INTERVAL 1 HOUR)",
+				_partner, _configuration, _person, _account, _period, _plan, _personPlan, _insurance, _visit);
+		}
+
+		public void Dispose()
+		{
+			TransJobs.Reset();
+			Engine.Sql("DELETE FROM Visit WHERE VisitUid = @p0; DELETE FROM AccountInsurance WHERE AccountInsuranceUid = @p1; DELETE FROM PersonInsurancePlan WHERE PersonInsurancePlanUid = @p2;" +
+				" DELETE FROM InsurancePlan WHERE InsurancePlanUid = @p3; DELETE FROM AccountPeriod WHERE AccountPeriodUid = @p4; DELETE FROM Account WHERE AccountUid = @p5;" +
+				" DELETE FROM Patient WHERE PersonUid = @p6; DELETE FROM Person WHERE PersonUid = @p6; DELETE FROM ListIntegrationPartner WHERE IntegrationPartnerUid = @p7",
+				_visit, _insurance, _personPlan, _plan, _period, _account, _person, _partner);
+			Engine.Reset();
+		}
+
+		[Fact]
+		public void QueuesACcdForTheCompletedVisitAndRecordsItsRun()
+		{
+			Guid schedule = Engine.AddSchedule(Engine.AddJob(typeof(OutboundQueueGenerator)), Guid.Empty, "1", inactive: true,
+				methodParams: "<Control Name=\"findPartnerMessage\" Guid=\"" + _configuration + "\"/>");
+
+			TransJobs.Run(typeof(OutboundQueueGenerator), jobScheduleUid: schedule);
+
+			Assert.Equal("CDA-CCD for patient Ann Test to TestCcd", Engine.Scalar("SELECT Description FROM TransmissionOutbound WHERE TransmissionType = 'TestCcd' AND Status = 0 AND ForeignObjectUid = @p0", _visit));
+			Assert.Contains("<LastQueueDateTime>", (string)Engine.Scalar("SELECT AdditionalOutboundXML FROM TransmissionConfiguration WHERE TransmissionConfigurationUid = @p0", _configuration));
+		}
+	}
+}
