@@ -637,7 +637,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                     dr["FacilityId"] = visit.ServiceSite.ExternalID;
                     // RecordStatus is "D" when the history has an InactiveDate, otherwise "A". It
                     // goes to RXA.21.
-                    if (ptHistory.InactiveDate != null)
+                    if (ptHistory.InactiveDate != DateTime.MinValue)
                         dr["RecordStatus"] = "D";
                     else
                         dr["RecordStatus"] = "A";
