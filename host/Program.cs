@@ -5,6 +5,7 @@ using System.Configuration;
 using System.Linq;
 using System.Threading;
 using cyviRix.Framework.Context;
+using cyviRix.Framework.InterfaceEngine;
 using cyviRix.Framework.Interfaces;
 using cyviRix.FrameworkBO.Util.DependencyResolver;
 using cyviRix.JobEngine.Jobs;
@@ -27,8 +28,7 @@ namespace cyviRix.JobEngine.Host
 				int.Parse(ConfigurationManager.AppSettings["AppServerPort"] ?? "8090"), ConfigurationManager.AppSettings["ServiceName"]);
 			PRMServerContext.CurrentMaster = new PRMServerContext(Environment.MachineName, ServerRuntimeContext.CurrentRuntimeContext.Port, dbContext);
 
-			// The interface engine's registry (InterfaceEngineRegistry, 007) is passed here once it builds.
-			using (CompositionRootFactory rootFactory = new CompositionRootFactory())
+			using (CompositionRootFactory rootFactory = new CompositionRootFactory(new InterfaceEngineRegistry()))
 			{
 				JobScheduler scheduler = new JobScheduler(rootFactory, new JobInstanceCreator(rootFactory.CreateJobCompositionRoot(dbContext)));
 				Exception failure = null;

@@ -1,0 +1,214 @@
+using System;
+using cyviRix.Framework.Context;
+using cyviRix.Framework.InterfaceEngine.Parser;
+using cyviRix.FrameworkBO.Util.DependencyResolver;
+using cyviRix.JobEngine.Jobs;
+using cyviRix.Prm.BusinessObject;
+using cyviRix.Tests.JobEngine;
+using Xunit;
+
+namespace cyviRix.Tests.InterfaceEngine.Core
+{
+	/// <summary>
+	/// Drives MessageProcessor as the job engine runs it (created from the seeded Job's AQN, then StartJob) over received
+	/// ADT messages that the interface engine's parser turned into XML, sent by a test partner whose mapping names ADT04.
+	/// </summary>
+	[Collection("Database")]
+	public class MessageProcessorTests
+	{
+		private static readonly Guid Partner = new Guid("C07E0000-0000-4000-8000-000000000001");
+		private static readonly Guid PartnerMessage = new Guid("C07E0000-0000-4000-8000-000000000002");
+		private static readonly Guid OutboundPartnerMessage = new Guid("C07E0000-0000-4000-8000-000000000003");
+		private const string ProcessorJob = "3B8C1E5A-6F2D-4C1B-9E7A-2D5F8A4C6B10";
+		private const string Adt04Processor = "cyviRix.Framework.InterfaceEngine.MessageAssemblies.ADT04, InterfaceEngine";
+
+		// The partner's field mapping for ADT04: FieldName first, XPath second.
+		private const string Mapping = "<ADT PartnerName='Test core partner' RequirePatientExternalIdMatch='False' IgnoreProviderNotFoundError='True'>" +
+			"<HL7Segment type='MSH'/><HL7Segment type='PID'>" +
+			"<HL7FieldMapping FieldName='Person.ExternalID' XPath='//PID.3.1'/>" +
+			"<HL7FieldMapping FieldName='Person.LastName' XPath='//PID.5.1'/>" +
+			"<HL7FieldMapping FieldName='Person.FirstName' XPath='//PID.5.2'/>" +
+			"<HL7FieldMapping FieldName='Person.Birthdate' XPath='//PID.7'/>" +
+			"<HL7FieldMapping FieldName='Person.Gender.ANSICode' XPath='//PID.8'/>" +
+			"<HL7FieldMapping FieldName='Person.Address1.Address1' XPath='//PID.11.1'/>" +
+			"<HL7FieldMapping FieldName='Person.Address1.City' XPath='//PID.11.3'/>" +
+			"<HL7FieldMapping FieldName='Person.Address1.State' XPath='//PID.11.4'/>" +
+			"<HL7FieldMapping FieldName='Person.Address1.Zip' XPath='//PID.11.5'/>" +
+			"<HL7FieldMapping FieldName='Person.Phone1.PhoneNumber' XPath='//PID.13.1' PhoneType='Home'/>" +
+			"</HL7Segment><HL7Segment type='PV1'><HL7FieldMapping FieldName='Patient.PatientClass.ANSICode' XPath='//PV1.2'/></HL7Segment></ADT>";
+
+		public MessageProcessorTests()
+		{
+			Engine.Sql("DELETE FROM HL7MessageError WHERE HL7MessageUid IN (SELECT HL7MessageUid FROM HL7Message WHERE HL7PartnerMessageUid IN (@p0, @p2));" +
+				" DELETE FROM HL7Message WHERE HL7PartnerMessageUid IN (@p0, @p2); DELETE FROM HL7ActionTypeObject WHERE HL7PartnerMessageUid = @p2;" +
+				" DELETE FROM Account WHERE PersonUid IN (SELECT PersonUid FROM Person WHERE LastName LIKE 'Tester%');" +
+				" DELETE FROM Address WHERE AddressUid IN (SELECT Address1Uid FROM Person WHERE LastName LIKE 'Tester%');" +
+				" DELETE FROM Phone WHERE PhoneUid IN (SELECT Phone1Uid FROM Person WHERE LastName LIKE 'Tester%');" +
+				" DELETE FROM Patient WHERE ExternalID LIKE 'T-%'; DELETE FROM Person WHERE LastName LIKE 'Tester%';" +
+				" DELETE FROM HL7PartnerMessage WHERE HL7PartnerMessageUid IN (@p0, @p2); DELETE FROM HL7Partner WHERE HL7PartnerUid = @p1;" +
+				" DELETE FROM ListGender WHERE Name = 'Test female'; DELETE FROM ListPatientClass WHERE Name = 'Test outpatient'",
+				PartnerMessage, Partner, OutboundPartnerMessage);
+			Engine.Sql("INSERT INTO HL7Partner (HL7PartnerUid, Name, ExternalId, Inactive) VALUES (@p0, 'Test core partner', 'TESTCORE', 0);" +
+				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
+				" VALUES (@p1, @p0, 'ADT', 'A04', 1, @p2, @p3, 0);" +
+				" INSERT INTO ListGender (ListGenderUid, ExternalID, ANSICode, Name, Inactive) VALUES (UUID(), 'TF', 'TF', 'Test female', 0);" +
+				" INSERT INTO ListPatientClass (PatientClassUid, ExternalID, ANSICode, Name, Inactive) VALUES (UUID(), 'TO', 'TO', 'Test outpatient', 0)",
+				Partner, PartnerMessage, Adt04Processor, Mapping);
+		}
+
+		private static string Adt04(string externalId, string gender = "TF", string phone = "5551234")
+		{
+			return "MSH|^~\\&|LAB|FAC|PRM|PRM|20240101||ADT^A04|1|P|2.3\rPID|1||" + externalId + "||Tester^Anna||19800512|" + gender +
+				"|||12 Elm St^^Springfield^IL^62701||" + phone + "\rPV1|1|TO\r";
+		}
+
+		/// <summary>
+		/// A received message as a listener stores it: the raw text and the XML the interface engine's parser makes of it.
+		/// </summary>
+		private static Guid Receive(string raw, bool withXml = true)
+		{
+			parser hl7Parser = new parser(raw, "ADT", "<MSH><PID><PV1/></PID></MSH>", "\r");
+			hl7Parser.callParseMsg(raw, "ADT");
+			Guid message = Guid.NewGuid();
+			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (@p0, @p1, @p2, @p3, @p4, NOW())",
+				message, PartnerMessage, raw, withXml ? hl7Parser.msgXML.OuterXml : null, (int)HL7MessageStatus.RECEIVED);
+			return message;
+		}
+
+		/// <summary>
+		/// One run of MessageProcessor, created by the job engine's JobInstanceCreator from the seeded Job's class.
+		/// </summary>
+		private static void RunMessageProcessor()
+		{
+			DBContext dbContext = DBContext.FromSettings();
+			using (CompositionRootFactory rootFactory = new CompositionRootFactory())
+			{
+				string aqn = (string)Engine.Scalar("SELECT AssemblyQualifiedName FROM Job WHERE JobUid = @p0", ProcessorJob);
+				new JobInstanceCreator(rootFactory.CreateJobCompositionRoot(dbContext)).CreateJobInstance(aqn).StartJob(null, dbContext, null);
+			}
+		}
+
+		private static object Status(Guid message)
+		{
+			return Engine.Scalar("SELECT Status FROM HL7Message WHERE HL7MessageUid = @p0", message);
+		}
+
+		private static string Error(Guid message)
+		{
+			return Convert.ToString(Engine.Scalar("SELECT GROUP_CONCAT(Error) FROM HL7MessageError WHERE HL7MessageUid = @p0", message));
+		}
+
+		[Fact]
+		public void A04ForANewPatientCreatesPatientAndPerson()
+		{
+			Guid message = Receive(Adt04("T-100"));
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Success, Status(message));
+			Assert.Equal("Tester|Anna|1980-05-12|TF|12 Elm St|Springfield|IL|62701|5551234|TO", Engine.Scalar(
+				"SELECT CONCAT_WS('|', pe.LastName, pe.FirstName, pe.Birthdate, g.ANSICode, a.Address1, a.City, a.State, a.Zip, ph.PhoneNumber, c.ExternalID)" +
+				" FROM Patient p JOIN Person pe ON pe.PersonUid = p.PersonUid LEFT JOIN ListGender g ON g.ListGenderUid = pe.GenderUid" +
+				" LEFT JOIN Address a ON a.AddressUid = pe.Address1Uid LEFT JOIN Phone ph ON ph.PhoneUid = pe.Phone1Uid" +
+				" LEFT JOIN ListPatientClass c ON c.PatientClassUid = p.PatientClassUid WHERE p.ExternalID = 'T-100'"));
+		}
+
+		[Fact]
+		public void TheSameMessageAgainFindsTheExistingPatient()
+		{
+			Receive(Adt04("T-200"));
+			RunMessageProcessor();
+			Guid again = Receive(Adt04("T-200", phone: "5559876"));
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Success, Status(again));
+			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-200'"));
+			Assert.Equal("5559876", Engine.Scalar("SELECT ph.PhoneNumber FROM Patient p JOIN Person pe ON pe.PersonUid = p.PersonUid" +
+				" JOIN Phone ph ON ph.PhoneUid = pe.Phone1Uid WHERE p.ExternalID = 'T-200'"));
+		}
+
+		[Fact]
+		public void AMessageWithoutXmlIsMarkedErrorWithItsRetryCleared()
+		{
+			Guid message = Receive(Adt04("T-300"), withXml: false);
+			Engine.Sql("UPDATE HL7Message SET RetryTime = NOW() WHERE HL7MessageUid = @p0", message);
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.ERROR, Status(message));
+			Assert.Equal(DBNull.Value, Engine.Scalar("SELECT RetryTime FROM HL7Message WHERE HL7MessageUid = @p0", message));
+			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-300'"));
+		}
+
+		[Theory]
+		[InlineData("cyviRix.Framework.InterfaceEngine.MessageAssemblies.NoSuchProcessor, InterfaceEngine", "Type not found: cyviRix.Framework.InterfaceEngine.MessageAssemblies.NoSuchProcessor")]
+		[InlineData("cyviRix.Framework.InterfaceEngine.LogError, InterfaceEngine", "Could not create processor")]
+		public void AProcessorThatCannotBeCreatedIsLoggedOnTheMessage(string processorAqn, string logged)
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage, processorAqn);
+			Guid message = Receive(Adt04("T-400"));
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.ERROR, Status(message));
+			Assert.Contains("Unexpected error", Error(message));
+			Assert.Contains(logged, Error(message));
+		}
+
+		[Fact]
+		public void APartnerNotSetToReceiveIsReportedAndNothingIsCreated()
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET Receive = 0 WHERE HL7PartnerMessageUid = @p0", PartnerMessage);
+			Guid message = Receive(Adt04("T-500"));
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Error, Status(message));
+			Assert.Contains("not set to Receive", Error(message));
+			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-500'"));
+		}
+
+		[Fact]
+		public void AnUnknownGenderStopsTheMessageWithTheListEditorHint()
+		{
+			Guid message = Receive(Adt04("T-600", gender: "ZZ"));
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Error, Status(message));
+			Assert.Contains("Gender with ExternalID 'ZZ'", Error(message));
+			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-600'"));
+		}
+
+		[Fact]
+		public void AnActionObjectIsGeneratedIntoTheMappedSegments()
+		{
+			Receive(Adt04("T-700"));
+			RunMessageProcessor();
+			Engine.Sql("INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
+				" VALUES (@p0, @p1, 'ADT', 'A04', 0, @p2, @p3, 0);" +
+				" INSERT INTO HL7ActionTypeObject (HL7ActionTypeObjectUid, HL7PartnerMessageUid, ActionType, ObjectType, ObjectUid)" +
+				" SELECT UUID(), @p0, 'UpdatePatient', 'Patient', PersonUid FROM Patient WHERE ExternalID = 'T-700'",
+				OutboundPartnerMessage, Partner, Adt04Processor, "<ADT><HL7Segment type='MSH'/><HL7Segment type='PID'>" +
+				"<HL7FieldMapping FieldName='Patient.ExternalID' XPath='//PID.3.1'/><HL7FieldMapping FieldName='Person.LastName' XPath='//PID.5.1'/>" +
+				"<HL7FieldMapping FieldName='Person.Birthdate' XPath='//PID.7'/></HL7Segment></ADT>");
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.SAVED, Engine.Scalar("SELECT Status FROM HL7Message WHERE HL7PartnerMessageUid = @p0", OutboundPartnerMessage));
+			Assert.Equal("<ADTA04><PID><PID.3 Type=\"Element\"><PID.3.1 Type=\"Sub Component\"><![CDATA[T-700]]></PID.3.1></PID.3>" +
+				"<PID.5 Type=\"Element\"><PID.5.1 Type=\"Sub Component\"><![CDATA[Tester]]></PID.5.1></PID.5><PID.7 Type=\"Element\"><![CDATA[19800512]]></PID.7></PID></ADTA04>",
+				Engine.Scalar("SELECT XmlMessage FROM HL7Message WHERE HL7PartnerMessageUid = @p0", OutboundPartnerMessage));
+			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM HL7ActionTypeObject WHERE HL7PartnerMessageUid = @p0", OutboundPartnerMessage));
+		}
+
+		[Fact]
+		public void TheLicenceCountThatGrantsNothingIsReported()
+		{
+			RunMessageProcessor();
+
+			Assert.NotEqual(0L, Engine.Scalar("SELECT COUNT(*) FROM ErrorReport WHERE Message = 'Interface Validation Failed'"));
+		}
+	}
+}
