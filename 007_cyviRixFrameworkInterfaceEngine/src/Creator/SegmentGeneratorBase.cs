@@ -17,8 +17,16 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
         protected readonly string STANDARD_DATE_ONLY_FORMAT = "yyyyMMdd";
 
         protected ObjectContext objectContext;
-        /// <summary>The result of the current stored procedure; the row-based RequiredFieldValidation reads it.</summary>
-        protected DataSet dsTable;
+        private DataSet _dsTable;
+        /// <summary>
+        /// The result of the current stored procedure; the row-based RequiredFieldValidation reads it. Never null: a
+        /// segment's finally block clears it even when that segment fetched nothing.
+        /// </summary>
+        protected DataSet dsTable
+        {
+            get { return _dsTable ?? (_dsTable = new DataSet()); }
+            set { _dsTable = value; }
+        }
         protected XmlDocument _fieldMapping = new XmlDocument();
         /// <summary>Index of the field that failed the last RequiredFieldValidation.</summary>
         protected int MissingField;
