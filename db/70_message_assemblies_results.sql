@@ -56,3 +56,14 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- The urgencies the result processors give the provider's result message.
+INSERT INTO ListMessageUrgency (MessageUrgencyUid, Name) VALUES
+  ('6A1F3C20-4B7E-4D15-9C2A-1E5B8D7F0A01', 'Routine'),
+  ('6A1F3C20-4B7E-4D15-9C2A-1E5B8D7F0A02', 'Abnormal Lab'),
+  ('6A1F3C20-4B7E-4D15-9C2A-1E5B8D7F0A03', 'Alert'),
+  ('6A1F3C20-4B7E-4D15-9C2A-1E5B8D7F0A04', 'Critical');
+
+-- The claim-format value type of a provider's NPI, by which the processors find a provider of a partner's id.
+INSERT INTO ListClaimFormatValueType (ClaimFormatValueTypeUid, Inactive, Name) VALUES
+  ('CE282F4E-A866-49BA-9636-C4BA0439E907', 0, 'Provider NPI');

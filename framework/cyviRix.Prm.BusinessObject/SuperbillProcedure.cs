@@ -15,6 +15,7 @@ namespace cyviRix.Prm.BusinessObject
 		public Superbill Superbill { get { return GetRelated<Superbill>(); } set { SetRelated(value); } }
 		public Guid SuperbillUid { get { return Get<Guid>(); } set { Set(value); } }
 		public Guid ProcedureUid { get { return Get<Guid>(); } set { Set(value); } }
+		public ListProcedure Procedure { get { return GetRelated<ListProcedure>(); } set { SetRelated(value); } }
 		public int Units { get { return Get<int>(); } set { Set(value); } }
 		public int DisplayOrder { get { return Get<int>(); } set { Set(value); } }
 

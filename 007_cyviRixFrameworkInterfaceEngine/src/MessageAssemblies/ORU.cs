@@ -228,6 +228,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             string code = ReadField("OBX", "ObservationValue.ObservationOrder.Observation.ExternalID", obxNode);
             string name = ReadField("OBX", "ObservationValue.ObservationOrder.Observation.Name", obxNode);
             string range = ReadField("OBX", "ObservationValue.ReferenceRange", obxNode);
+            string units = ReadField("OBX", "ObservationValue.ObservationItem.Measurement", obxNode);
             ListObservationItem item = null;
             foreach (RelObservationItemLaboratory link in new RelObservationItemLaboratoryFactory(objectContext).Find("LaboratoryUid = {0}", labUid))
             {
@@ -239,7 +240,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 item = new ListObservationItemFactory(objectContext).CreateObject();
                 item.ExternalID = code;
                 item.Name = name;
-                item.Measurement = ReadField("OBX", "ObservationValue.ObservationItem.Measurement", obxNode);
+                item.Measurement = units;
                 RelObservationItemLaboratory link = new RelObservationItemLaboratoryFactory(objectContext).CreateObject();
                 link.LaboratoryUid = labUid;
                 link.ObservationItemUid = item.ObservationItemUid;
@@ -261,6 +262,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             string displayOrder = ReadField("OBX", "ObservationValue.DisplayOrder", obxNode);
             objOV.DisplayOrder = displayOrder == "" ? 0 : int.Parse(displayOrder);
             objOV.ObservationValue = FormatRawMessageSpecialCharacters(ReadField("OBX", "ObservationValue.ObservationValue", obxNode), false);
+            objOV.MeasurementUnits = units;
             objOV.ReferenceRange = range;
             string flag = ReadField("OBX", "ObservationValue.AbnormalFlagCode", obxNode);
             objOV.AbnormalFlagCode = flag.Substring(0, Math.Min(2, flag.Length));

@@ -1,0 +1,226 @@
+using System;
+using cyviRix.Framework.Context;
+using cyviRix.Framework.InterfaceEngine.Parser;
+using cyviRix.FrameworkBO.Util.DependencyResolver;
+using cyviRix.JobEngine.Jobs;
+using cyviRix.Prm.BusinessObject;
+using cyviRix.Tests.JobEngine;
+using Xunit;
+
+namespace cyviRix.Tests.InterfaceEngine.Results
+{
+	/// <summary>
+	/// Received ORU^R01 lab results run through MessageProcessor as the job engine runs it, for a test laboratory whose
+	/// partner mapping names the generic ORU processor (or the radiology one).
+	/// </summary>
+	[Collection("Database")]
+	public class LabResultTests
+	{
+		internal static readonly Guid Partner = new Guid("A2A20000-0000-4000-8000-000000000001");
+		private static readonly Guid PartnerMessage = new Guid("A2A20000-0000-4000-8000-000000000002");
+		private static readonly Guid Laboratory = new Guid("A2A20000-0000-4000-8000-000000000003");
+		internal static readonly Guid Patient = new Guid("A2A20000-0000-4000-8000-000000000004");
+		internal static readonly Guid Doctor = new Guid("A2A20000-0000-4000-8000-000000000005");
+		private static readonly Guid Visit = new Guid("A2A20000-0000-4000-8000-000000000006");
+		private static readonly Guid Order = new Guid("A2A20000-0000-4000-8000-000000000007");
+		private const string ProcessorJob = "3B8C1E5A-6F2D-4C1B-9E7A-2D5F8A4C6B10";
+		private const string OruProcessor = "cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORU, InterfaceEngine";
+
+		private const string Mapping = "<ORU PartnerName='TESTLAB'{0}><HL7Segment type='MSH'/><HL7Segment type='PID'>" +
+			"<HL7FieldMapping FieldName='patient.ExternalId' XPath='//PID.3.1'/><HL7FieldMapping FieldName='person.LastName' XPath='//PID.5.1'/>" +
+			"<HL7FieldMapping FieldName='person.FirstName' XPath='//PID.5.2'/><HL7FieldMapping FieldName='person.Birthdate' XPath='//PID.7'/></HL7Segment>" +
+			"<HL7Segment type='OBR'><HL7FieldMapping FieldName='ObservationOrder.TrackingNum' XPath='//OBR.2.1'/>" +
+			"<HL7FieldMapping FieldName='ObservationOrder.LabAccessionNumber' XPath='//OBR.3.1'/>" +
+			"<HL7FieldMapping FieldName='ObservationOrder.Observation.ExternalID' XPath='//OBR.4.1'/>" +
+			"<HL7FieldMapping FieldName='ObservationOrder.Observation.Name' XPath='//OBR.4.2'/>" +
+			"<HL7FieldMapping FieldName='ObservationOrder.ExtractDate' XPath='//OBR.7'/>" +
+			"<HL7FieldMapping FieldName='ObservationOrder.OrderProvider.ExternalID' XPath='//OBR.16.1'/>" +
+			"<HL7FieldMapping FieldName='ObservationOrder.OrderProvider.Person.LastName' XPath='//OBR.16.2'/>" +
+			"<HL7FieldMapping FieldName='ObservationOrder.OrderProvider.Person.FirstName' XPath='//OBR.16.3'/>" +
+			"<HL7FieldMapping FieldName='ObservationOrder.ResultStatusCode' XPath='//OBR.25'/></HL7Segment>" +
+			"<HL7Segment type='OBX'><HL7FieldMapping FieldName='ObservationValue.ObservationOrder.Observation.ExternalID' XPath='//OBX.3.1'/>" +
+			"<HL7FieldMapping FieldName='ObservationValue.ObservationOrder.Observation.Name' XPath='//OBX.3.2'/>" +
+			"<HL7FieldMapping FieldName='ObservationValue.ObservationValue' XPath='//OBX.5'/>" +
+			"<HL7FieldMapping FieldName='ObservationValue.ObservationItem.Measurement' XPath='//OBX.6.1'/>" +
+			"<HL7FieldMapping FieldName='ObservationValue.ReferenceRange' XPath='//OBX.7'/>" +
+			"<HL7FieldMapping FieldName='ObservationValue.AbnormalFlagCode' XPath='//OBX.8'/>" +
+			"<HL7FieldMapping FieldName='ObservationValue.Notes' XPath='//NTE.3'/></HL7Segment></ORU>";
+
+		public LabResultTests()
+		{
+			Clear();
+			Engine.Sql("INSERT INTO HL7Partner (HL7PartnerUid, Name, ExternalId, Inactive) VALUES (@p0, 'Test results lab', 'TESTLAB', 0);" +
+				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
+				" VALUES (@p1, @p0, 'ORU', 'R01', 1, @p2, @p3, 0);" +
+				" INSERT INTO ListLaboratory (LaboratoryUid, Name, ExternalID, Inactive) VALUES (@p4, 'Test results lab', 'TESTLAB', 0)",
+				Partner, PartnerMessage, OruProcessor, string.Format(Mapping, ""), Laboratory);
+			AddPatientAndDoctor();
+			Engine.Sql("INSERT INTO Visit (VisitUid, PatientUid, ProviderUid, VisitDate) VALUES (@p0, @p1, @p2, '2024-03-01');" +
+				" INSERT INTO ObservationOrder (ObservationOrderUid, PatientUid, VisitUid, LaboratoryUid, OrderProviderUid, TrackingNum, ResultStatusID)" +
+				" VALUES (@p3, @p1, @p0, @p4, @p2, 'ORD-1', 2)", Visit, Patient, Doctor, Order, Laboratory);
+		}
+
+		/// <summary>Removes what these tests and the processors wrote for the test patient, lab and partner.</summary>
+		internal static void Clear()
+		{
+			Engine.Sql("DELETE FROM HL7MessageError WHERE HL7MessageUid IN (SELECT HL7MessageUid FROM HL7Message WHERE HL7PartnerMessageUid IN" +
+				" (SELECT HL7PartnerMessageUid FROM HL7PartnerMessage WHERE HL7PartnerUid = @p0));" +
+				" DELETE FROM HL7Message WHERE HL7PartnerMessageUid IN (SELECT HL7PartnerMessageUid FROM HL7PartnerMessage WHERE HL7PartnerUid = @p0);" +
+				" DELETE FROM HL7ActionTypeObject WHERE HL7PartnerMessageUid IN (SELECT HL7PartnerMessageUid FROM HL7PartnerMessage WHERE HL7PartnerUid = @p0);" +
+				" DELETE FROM HL7PartnerMessage WHERE HL7PartnerUid = @p0; DELETE FROM HL7Partner WHERE HL7PartnerUid = @p0;" +
+				" DELETE FROM MessageUser WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE PersonUid = @p1);" +
+				" DELETE FROM MessageHL7 WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE PersonUid = @p1);" +
+				" DELETE FROM MessageAA WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE PersonUid = @p1);" +
+				" DELETE FROM RelMessageHL7ObservationOrder WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE PersonUid = @p1);" +
+				" DELETE FROM Message WHERE PersonUid = @p1;" +
+				" DELETE FROM Attachment WHERE AttachmentGroupUid IN (SELECT AttachmentGroupUid FROM RelAttachmentGroup WHERE PersonUid = @p1);" +
+				" DELETE FROM AttachmentGroup WHERE AttachmentGroupUid IN (SELECT AttachmentGroupUid FROM RelAttachmentGroup WHERE PersonUid = @p1);" +
+				" DELETE FROM RelAttachmentGroup WHERE PersonUid = @p1;" +
+				" DELETE FROM ObservationValue WHERE ObservationOrderUid IN (SELECT ObservationOrderUid FROM ObservationOrder WHERE PatientUid = @p1);" +
+				" DELETE FROM ObservationOrder WHERE PatientUid = @p1;" +
+				" DELETE FROM ImmunizationHistory WHERE PatientUid = @p1;" +
+				" DELETE FROM VisitProcedure WHERE VisitUid IN (SELECT VisitUid FROM Visit WHERE PatientUid = @p1); DELETE FROM Visit WHERE PatientUid = @p1;" +
+				" DELETE FROM RelObservationItemLaboratory WHERE LaboratoryUid = @p2; DELETE FROM ListLaboratory WHERE LaboratoryUid = @p2;" +
+				" DELETE FROM UserPRM WHERE PersonUid = @p3; DELETE FROM Provider WHERE PersonUid = @p3;" +
+				" DELETE FROM Patient WHERE PersonUid = @p1; DELETE FROM Person WHERE PersonUid IN (@p1, @p3)",
+				Partner, Patient, Laboratory, Doctor);
+		}
+
+		/// <summary>The test patient Anna Results and Dr. Test Orderer (provider DOC-1, a user).</summary>
+		internal static void AddPatientAndDoctor()
+		{
+			Engine.Sql("INSERT INTO Person (PersonUid, LastName, FirstName, Birthdate, Inactive) VALUES (@p0, 'Results', 'Anna', '1980-05-12', 0), (@p1, 'Orderer', 'Test', '1970-01-01', 0);" +
+				" INSERT INTO Patient (PersonUid, ExternalID, MedicalRecordNumber, Inactive) VALUES (@p0, 'R-100', 'R-100', 0);" +
+				" INSERT INTO Provider (PersonUid, ExternalID, Inactive) VALUES (@p1, 'DOC-1', 0);" +
+				" INSERT INTO UserPRM (UserPRMUid, PersonUid, Login, Inactive) VALUES (UUID(), @p1, 'testorderer', 0)", Patient, Doctor);
+		}
+
+		/// <summary>A lab result message: OBR for tracking number ORD-1 (test CBC), two OBX results, one with a note.</summary>
+		private static string Oru(string trackingNumber = "ORD-1", string hemoglobin = "13.5")
+		{
+			return "MSH|^~\\&|LAB|TESTLAB|PRM|PRM|20240301||ORU^R01|1|P|2.3\r" +
+				"PID|1||R-100||Results^Anna||19800512|F\r" +
+				"OBR|1|" + trackingNumber + "|ACC-9|85025^CBC|||202403011000|||||||||DOC-1^Orderer^Test|||||||||F\r" +
+				"OBX|1|NM|718-7^Hemoglobin||" + hemoglobin + "|g/dL|12.0-16.0|N|||F\r" +
+				"OBX|2|NM|6690-2^WBC||11.2|10*3/uL|4.0-10.5|H|||F\r" +
+				"NTE|1||Repeat in a week\r";
+		}
+
+		internal static Guid Receive(Guid partnerMessage, string raw, string type, string structure)
+		{
+			parser hl7Parser = new parser(raw, type, structure, "\r");
+			hl7Parser.callParseMsg(raw, type);
+			Guid message = Guid.NewGuid();
+			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (@p0, @p1, @p2, @p3, @p4, NOW())",
+				message, partnerMessage, raw, hl7Parser.msgXML.OuterXml, (int)HL7MessageStatus.RECEIVED);
+			return message;
+		}
+
+		private static Guid ReceiveOru(string raw)
+		{
+			return Receive(PartnerMessage, raw, "ORU", "<MSH><PID><PV1/><OBR><NTE/><OBX><NTE/></OBX></OBR></PID></MSH>");
+		}
+
+		/// <summary>One run of MessageProcessor, created by the job engine's JobInstanceCreator from the seeded Job's class.</summary>
+		internal static void RunMessageProcessor()
+		{
+			DBContext dbContext = DBContext.FromSettings();
+			using (CompositionRootFactory rootFactory = new CompositionRootFactory())
+			{
+				string aqn = (string)Engine.Scalar("SELECT AssemblyQualifiedName FROM Job WHERE JobUid = @p0", ProcessorJob);
+				new JobInstanceCreator(rootFactory.CreateJobCompositionRoot(dbContext)).CreateJobInstance(aqn).StartJob(null, dbContext, null);
+			}
+		}
+
+		internal static object Status(Guid message)
+		{
+			return Engine.Scalar("SELECT Status FROM HL7Message WHERE HL7MessageUid = @p0", message);
+		}
+
+		private static string Values()
+		{
+			return Convert.ToString(Engine.Scalar("SELECT GROUP_CONCAT(CONCAT_WS('|', i.ExternalID, v.ObservationValue, v.MeasurementUnits, v.ReferenceRange, v.AbnormalFlagCode, TRIM(BOTH '\n' FROM v.Notes))" +
+				" ORDER BY i.ExternalID SEPARATOR ';') FROM ObservationValue v JOIN ListObservationItem i ON i.ObservationItemUid = v.ObservationItemUid" +
+				" JOIN ObservationOrder o ON o.ObservationOrderUid = v.ObservationOrderUid WHERE o.PatientUid = @p0", Patient));
+		}
+
+		[Fact]
+		public void AResultForAnOrderedTestStoresItsValuesAndNotifiesTheOrderingProvider()
+		{
+			Guid message = ReceiveOru(Oru());
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Status(message));
+			Assert.Equal("6690-2|11.2|10*3/uL|4.0-10.5|H|Repeat in a week;718-7|13.5|g/dL|12.0-16.0|N|", Values());
+			Assert.Equal("ACC-9|7|1", Engine.Scalar("SELECT CONCAT_WS('|', LabAccessionNumber, ResultStatusID, ElectronicResult) FROM ObservationOrder WHERE ObservationOrderUid = @p0", Order));
+			Assert.Equal("Result received from Test results lab. |" + Doctor, Engine.Scalar("SELECT CONCAT_WS('|', m.Header, u.UserUid) FROM Message m" +
+				" JOIN MessageUser u ON u.MessageUid = m.MessageUid JOIN RelMessageHL7ObservationOrder r ON r.MessageUid = m.MessageUid" +
+				" WHERE m.PersonUid = @p0 AND r.ObservationOrderUid = @p1", Patient, Order));
+		}
+		[Fact]
+		public void AResultForNoKnownOrderIsAnErrorOfTheMessage()
+		{
+			Guid message = ReceiveOru(Oru("ORD-9"));
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Failed_2, Status(message));
+			Assert.Contains("Could not find Observation for Laboratory : Test results lab, Tracking number ORD-9",
+				Convert.ToString(Engine.Scalar("SELECT Error FROM HL7MessageError WHERE HL7MessageUid = @p0", message)));
+			Assert.Equal("", Values());
+		}
+
+		[Fact]
+		public void AnUnsolicitedResultGetsALabVisitAndOrderForTheOrderingProvider()
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET FieldMappingTable = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
+				string.Format(Mapping, " ProcessUnsolicated='True'"));
+			Guid message = ReceiveOru(Oru("ORD-9"));
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Status(message));
+			Assert.Equal("2024-03-01|(85025) CBC|" + Doctor + "|7", Engine.Scalar("SELECT CONCAT_WS('|', v.VisitDate, vp.Name, o.OrderProviderUid, o.ResultStatusID)" +
+				" FROM ObservationOrder o JOIN Visit v ON v.VisitUid = o.VisitUid JOIN VisitProcedure vp ON vp.VisitProcedureUid = o.VisitProcedureUid" +
+				" WHERE o.PatientUid = @p0 AND o.TrackingNum = 'ORD-9'", Patient));
+			Assert.Equal(2L, Engine.Scalar("SELECT COUNT(*) FROM ObservationValue v JOIN ObservationOrder o ON o.ObservationOrderUid = v.ObservationOrderUid WHERE o.TrackingNum = 'ORD-9'"));
+		}
+
+		[Fact]
+		public void AResentResultUpdatesTheStoredValueInPlace()
+		{
+			ReceiveOru(Oru());
+			RunMessageProcessor();
+			Guid corrected = ReceiveOru(Oru(hemoglobin: "14.1"));
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Status(corrected));
+			Assert.StartsWith("6690-2|11.2|10*3/uL|4.0-10.5|H|Repeat in a week;718-7|14.1|", Values());
+			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM Message WHERE PersonUid = @p0", Patient));
+		}
+
+		[Fact]
+		public void ARadiologyReportIsFiledAsTheOrdersAttachmentForApproval()
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORUR01_Colstrip_Rad, InterfaceEngine");
+			Guid message = ReceiveOru("MSH|^~\\&|RAD|TESTLAB|PRM|PRM|20240301||ORU^R01|2|P|2.3\r" +
+				"PID|1||R-100||Results^Anna||19800512|F\r" +
+				"OBR|1|ORD-1|ACC-7|71045^Chest X-ray|||202403011000|||||||||DOC-1|||||||||F\r" +
+				"OBX|1|TX|71045^Chest X-ray||Lungs are clear.||||||F\r" +
+				"OBX|2|TX|71045^Chest X-ray||No acute findings.||||||F\r");
+
+			RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Status(message));
+			Assert.Equal("71045 - ACC-7|.rtf|{\\rtf1\\ansi\\deff0 Lungs are clear.\\par No acute findings.\\par }", Engine.Scalar(
+				"SELECT CONCAT_WS('|', g.Name, a.FileExtension, CAST(a.AttachmentData AS CHAR)) FROM RelAttachmentGroup r" +
+				" JOIN AttachmentGroup g ON g.AttachmentGroupUid = r.AttachmentGroupUid JOIN Attachment a ON a.AttachmentGroupUid = g.AttachmentGroupUid" +
+				" WHERE r.ObservationOrderUid = @p0", Order));
+			Assert.Equal("Radiology received from Test results lab|0|" + Doctor, Engine.Scalar("SELECT CONCAT_WS('|', m.Header, aa.Approved, u.UserUid)" +
+				" FROM MessageAA aa JOIN Message m ON m.MessageUid = aa.MessageUid JOIN MessageUser u ON u.MessageUid = m.MessageUid WHERE m.PersonUid = @p0", Patient));
+		}
+	}
+}
