@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using cyviRix.Prm.BusinessObject;
+using cyviRix.Tests.JobEngine;
+using Xunit;
+
+namespace cyviRix.Tests.InterfaceEngine.Jobs
+{
+	/// <summary>
+	/// The AdvancedMD jobs against a local HTTP server standing in for the partner's XML-RPC endpoint of their parameters.
+	/// </summary>
+	[Collection("Database")]
+	public class AdvancedMDListenerTests
+	{
+		private static readonly Guid PatientFeed = Guid.NewGuid();
+		private const string LoggedIn = "<PPMDResults><Results success=\"1\"><usercontext webserver=\"x\">TICKET-1</usercontext></Results></PPMDResults>";
+
+		private static string Control(string url, Guid patientFeed)
+		{
+			return "<Control PatientPartnerMessageUid=\"" + (patientFeed == Guid.Empty ? "" : patientFeed.ToString()) + "\" AppointmentPartnerMessageUid=\"\"" +
+				" UserName=\"front\" Password=\"secret\" Appname=\"PRM\" OfficeCode=\"991\" URL=\"" + url + "xmlrpc/processrequest.asp\"" +
+				" DateTime=\"1/1/2025\" CutoffDate=\"1/1/2025\"/>";
+		}
+
+		private static string Action(string body)
+		{
+			int start = body.IndexOf("action=\"") + 8;
+			return body.Substring(start, body.IndexOf('"', start) - start);
+		}
+
+		[Fact]
+		public void QueuesEachChangedPatientsDemographicsAsAnUnprocessedMessage()
+		{
+			Engine.Sql("DELETE FROM HL7Message; DELETE FROM HL7PartnerMessage WHERE HL7PartnerMessageUid = @p0;" +
+				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent) VALUES (@p0, UUID(), 'ADT', 'A08')", PatientFeed);
+			File.WriteAllText("ADTXML.xslt", "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:output omit-xml-declaration=\"yes\"/>" +
+				"<xsl:template match=\"/\"><ADTA08><xsl:copy-of select=\"//patientlist/patient\"/></ADTA08></xsl:template></xsl:stylesheet>");
+			try
+			{
+				using (JobRun.Server advancedMD = new JobRun.Server((path, body) =>
+				{
+					switch (Action(body))
+					{
+						case "login":
+							return LoggedIn;
+						case "getupdatedpatients":
+							return "<PPMDResults><Results success=\"1\" servertime=\"2/3/2025 10:00:00 AM\"><patientlist><patient id=\"pat12\" lastname=\"O'Neil\" firstname=\"Ann\"/></patientlist></Results></PPMDResults>";
+						default:
+							return "<PPMDResults><Results success=\"1\"><patientlist><patient id=\"pat12\" name=\"ONEIL,ANN\" dob=\"03/04/1950\" respparty=\"resp5\" insorder=\"1\"><insplanlist>" +
+								"<insplan id=\"ins1\" sequence=\"1\" carrier=\"car9\" begindate=\"01/01/2024\" enddate=\"\" subscriber=\"resp5\"/>" +
+								"<insplan id=\"ins2\" sequence=\"2\" carrier=\"car8\" begindate=\"\" enddate=\"\" subscriber=\"resp5\"/>" +
+								"<insplan id=\"ins3\" sequence=\"3\" carrier=\"car7\" begindate=\"\" enddate=\"\" subscriber=\"resp5\"/>" +
+								"</insplanlist></patient></patientlist><resppartylist><respparty id=\"resp5\" dob=\"\"/></resppartylist>" +
+								"<carrierlist><carrier id=\"car9\"/></carrierlist></Results></PPMDResults>";
+					}
+				}))
+				{
+					JobHistory run = JobRun.Run(JobRun.AdvancedMDListener, Control(advancedMD.Url, PatientFeed));
+
+					Assert.Equal(0, run.Status);
+					string requests = advancedMD.Requests.ToString();
+					// Names go into the demographics request without apostrophes; every call after the login carries the token.
+					Assert.Contains("patientid=\"pat12\" lastname=\"ONeil\" firstname=\"Ann\"", requests);
+					Assert.Contains("token=TICKET-1", requests);
+				}
+				string xml = (string)Engine.Scalar("SELECT XmlMessage FROM HL7Message WHERE HL7PartnerMessageUid = @p0 AND Status = @p1", PatientFeed, (int)HL7MessageStatus.Unprocessed);
+				Assert.StartsWith("<ADTA08><patient id=\"12\" name=\"Oneil,Ann\" dob=\"19500304000000\" respparty=\"5\"", xml);
+				// Only the plans of the insurance order stay (a plan removed while the list is read must not stop the rest).
+				Assert.Contains("<insplan id=\"1\" sequence=\"1\" carrier=\"9\" begindate=\"20240101\" enddate=\"\" subscriber=\"5\"", xml);
+				Assert.DoesNotContain("sequence=\"2\"", xml);
+				Assert.DoesNotContain("sequence=\"3\"", xml);
+				// The watermark is the service's clock.
+				Assert.Equal("2/3/2025 10:00:00 AM", Engine.Scalar("SELECT Notes FROM HL7PartnerMessage WHERE HL7PartnerMessageUid = @p0", PatientFeed));
+			}
+			finally
+			{
+				File.Delete("ADTXML.xslt");
+			}
+		}
+
+		[Fact]
+		public void ALoginSentToTheWrongServerIsSentAgainToTheServerTheFaultNames()
+		{
+			using (JobRun.Server advancedMD = new JobRun.Server((path, body) => LoggedIn))
+			using (JobRun.Server first = new JobRun.Server((path, body) =>
+				"<PPMDResults><Results success=\"0\"><usercontext webserver=\"" + advancedMD.Url.TrimEnd('/') + "\"/></Results>" +
+				"<Error><Fault><detail><code>-2147220476</code></detail></Fault></Error></PPMDResults>"))
+			{
+				JobHistory run = JobRun.Run(JobRun.AdvancedMDListener, Control(first.Url, Guid.Empty));
+
+				Assert.Equal(0, run.Status);
+				Assert.StartsWith("/xmlrpc/processrequest.asp", advancedMD.Requests.ToString());
+				Assert.Contains("username=\"front\" psw=\"secret\" officecode=\"991\" appname=\"PRM\"", advancedMD.Requests.ToString());
+			}
+		}
+
+		[Fact]
+		public void ARefusedLoginFailsTheRun()
+		{
+			using (JobRun.Server advancedMD = new JobRun.Server((path, body) =>
+				"<PPMDResults><Results success=\"0\"/><Error><Fault><detail><code>-2147220473</code><description>Invalid login</description></detail></Fault></Error></PPMDResults>"))
+			{
+				JobHistory run = JobRun.Run(JobRun.AdvancedMDListener, Control(advancedMD.Url, Guid.Empty));
+
+				Assert.Equal(1, run.Status);
+				Assert.Equal("Login failed to connect to the server. Please check the username and password", run.JobInfo);
+			}
+		}
+
+		[Fact]
+		public void LookUpDataListenerSyncsTheProcedureDiagnosisAndModifierLists()
+		{
+			Engine.Sql("DELETE FROM ListProcedure WHERE Code IN ('99213', '99214'); DELETE FROM ListDiagnosis WHERE DiagnosisCode9 = '250.00';" +
+				" DELETE FROM ListProcedureModifier WHERE Modifier = '25';" +
+				" INSERT INTO ListProcedure (ProcedureUid, Code, ExternalID, Inactive) VALUES (UUID(), '99213', 'old', 0)");
+			using (JobRun.Server advancedMD = new JobRun.Server((path, body) =>
+			{
+				switch (Action(body))
+				{
+					case "login": return LoggedIn;
+					case "lookupproccode": return "<PPMDResults><Results><proccodelist><proccode id=\"p1\" code=\"99213\" name=\"Office visit 15\"/><proccode id=\"p2\" code=\"99214\" name=\"Office visit 25\"/></proccodelist></Results></PPMDResults>";
+					case "lookupdiagcode": return "<PPMDResults><Results><diagcodelist><diagcode id=\"d1\" code=\"250.00\" name=\"Diabetes\"/></diagcodelist></Results></PPMDResults>";
+					default: return "<PPMDResults><Results><modcodelist><modcode id=\"m1\" code=\"25\" name=\"Significant E/M\"/></modcodelist></Results></PPMDResults>";
+				}
+			}))
+			{
+				JobHistory run = JobRun.Run(JobRun.AdvancedMDLookUpDataListener, Control(advancedMD.Url, Guid.Empty));
+
+				Assert.Equal(0, run.Status);
+			}
+			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ListProcedure WHERE Code = '99213' AND ExternalID = 'p1' AND ShortDescription = 'Office visit 15'"));
+			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ListProcedure WHERE Code = '99214' AND ExternalID = 'p2' AND ProcedureCodeTypeUid = '00000000-0000-0000-0000-000000000001'"));
+			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ListDiagnosis WHERE DiagnosisCode9 = '250.00' AND ExternalID = 'd1' AND LongDescription = 'Diabetes'"));
+			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ListProcedureModifier WHERE Modifier = '25' AND ANSICode = '25' AND ExternalID = 'm1'"));
+		}
+	}
+}
