@@ -44,6 +44,26 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 			}
 		}
 
+		/// <summary>The ADS partner's generator: its MSH names the visit's site, and ROL (which fetches nothing) follows it.</summary>
+		[Fact]
+		public void DftOfTheAdsPartner()
+		{
+			using (Outbound data = new Outbound())
+			{
+				Guid visit = data.Visit(data.Patient("PT0050"), data.Provider("PR3", "Ota"));
+				Guid site = data.Insert("ListServiceSite", "ServiceSiteUid", Guid.NewGuid(), "ExternalID", "SITE9");
+				Engine.Sql("UPDATE Visit SET ServiceSiteUid = @p0 WHERE VisitUid = @p1", site, visit);
+				data.Action(data.PartnerMessage("ADSDFT", "DFT", "P03", typeof(DFTP03), "<DFT><HL7Segment type=\"MSH\"/><HL7Segment type=\"ROL\"/></DFT>"),
+					visit, "Visit", "DFT");
+
+				Outbound.Run();
+
+				XmlDocument dft = Outbound.Generated(visit);
+				Assert.Equal("SITE9", dft.SelectSingleNode("/DFTP03/MSH/MSH.5").InnerText);
+				Assert.Equal("0050", dft.SelectSingleNode("/DFTP03/ROL/ROL.4/ROL.4.1").InnerText);
+			}
+		}
+
 		[Fact]
 		public void OrmLabOrderOfAVisitAndTheOrderMarkedSent()
 		{
