@@ -60,6 +60,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
         public void ConsumeMessage(ObjectContext objectContext, MessageXmlDefinition messageXmlDefinition, MessagesToConsume message)
         {
+            _objContext = objectContext;
             PersonFactory personFactory = new PersonFactory(objectContext);
             PatientFactory patientFactory = new PatientFactory(objectContext);
             ListGenderFactory GenderFactObj = new ListGenderFactory(objectContext);

@@ -14,14 +14,18 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         protected XmlDocument xMessage = new XmlDocument();
 
         /// <summary>
-        /// The patient named by the PID segment (external id, SSN), or null when none or several match.
+        /// The patient named by the PID segment (external id, SSN, names, birth date: the matching pairs of
+        /// ProcessorMessageBase.FindPatient), or null when none or several match.
         /// </summary>
         protected Patient FindPatient()
         {
             var targets = new PatientMatchTargets(new Dictionary<string, string>
             {
                 { "ExternalID", PIDValue("Patient.Person.ExternalID") },
-                { "SocialSecurityNumber", PIDValue("Patient.Person.SocialSecurityNumbe") }
+                { "SocialSecurityNumber", PIDValue("Patient.Person.SocialSecurityNumbe") },
+                { "LastName", PIDValue("Patient.Person.LastName") },
+                { "FirstName", PIDValue("Patient.Person.FirstName") },
+                { "BirthDate", PIDValue("Patient.Person.Birthdate") }
             });
             Patient patient;
             string errorMessage;
