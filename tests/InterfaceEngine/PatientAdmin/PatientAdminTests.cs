@@ -243,48 +243,29 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID IN ('M-320', 'M-321') AND Inactive = 0"));
 		}
 
-		[Fact]
-		public void S17CancelsThePatientsAppointmentWithTheReason()
+		/// <summary>SIUS17 finds the appointment among the PID patient's, SIUS15_Dravaza by its external id alone.</summary>
+		[Theory]
+		[InlineData("S17", (int)HL7MessageStatus.Complete)]
+		[InlineData("S15", (int)HL7MessageStatus.Consumed)]
+		public void ACancellationCancelsTheAppointmentWithTheReason(string trigger, int status)
 		{
 			AddAppointment(AddPatient("M-400"), "AP-400");
-			Guid message = ReceiveSiu(S17, "AP-400", "M-400", "Patient is ill");
+			Guid message = ReceiveSiu(trigger == "S17" ? S17 : S15, "AP-400", "M-400", "Patient is ill");
 
 			Inbound.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Complete, Inbound.Status(message));
+			Assert.Equal(status, Inbound.Status(message));
 			Assert.Equal("Cancelled|Patient is ill", Scalar("SELECT CONCAT_WS('|', s.Name, a.Reason) FROM Appointment a" +
 				" JOIN ListAppointmentStatus s ON s.ListAppointmentStatusUid = a.AppointmentStatusUid WHERE a.ExternalID = 'AP-400'"));
 		}
 
-		[Fact]
-		public void S17ForAnAppointmentTheMessagesPatientDoesNotHaveIsLogged()
+		[Theory]
+		[InlineData("S17")]
+		[InlineData("S15")]
+		public void ACancellationOfAnUnknownAppointmentIsLogged(string trigger)
 		{
 			AddAppointment(AddPatient("M-410"), "AP-410");
-			Guid message = ReceiveSiu(S17, "AP-499", "M-410", "");
-
-			Inbound.RunMessageProcessor();
-
-			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(message));
-			Assert.Contains("Appointment does not exist with the ExternalID 'AP-499'", Error(message));
-		}
-
-		[Fact]
-		public void S15CancelsTheAppointmentWithItsExternalId()
-		{
-			AddAppointment(AddPatient("M-420"), "AP-420");
-			Guid message = ReceiveSiu(S15, "AP-420", "M-420", "Moved away");
-
-			Inbound.RunMessageProcessor();
-
-			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(message));
-			Assert.Equal("Cancelled|Moved away", Scalar("SELECT CONCAT_WS('|', s.Name, a.Reason) FROM Appointment a" +
-				" JOIN ListAppointmentStatus s ON s.ListAppointmentStatusUid = a.AppointmentStatusUid WHERE a.ExternalID = 'AP-420'"));
-		}
-
-		[Fact]
-		public void S15ForAnUnknownAppointmentIsLogged()
-		{
-			Guid message = ReceiveSiu(S15, "AP-499", "M-499", "");
+			Guid message = ReceiveSiu(trigger == "S17" ? S17 : S15, "AP-499", "M-410", "");
 
 			Inbound.RunMessageProcessor();
 
