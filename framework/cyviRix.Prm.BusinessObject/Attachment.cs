@@ -26,7 +26,7 @@ namespace cyviRix.Prm.BusinessObject
 		public string FileNameWithExtension { get { return Get<string>(); } set { Set(value); } }
 		public string Name { get { return Get<string>(); } set { Set(value); } }
 		public string Notes { get { return Get<string>(); } set { Set(value); } }
-		public RawAttachment RawAttachment { get { return GetRelated<RawAttachment>(); } set { SetRelated(value); } }
+		public RawAttachment RawAttachment { get { RawAttachment raw = GetRelated<RawAttachment>(); if (raw == null && RowState == System.Data.DataRowState.Added) RawAttachment = raw = new RawAttachmentFactory(Context).CreateObject(); return raw; } set { SetRelated(value); } }
 		public RelAttachmentGroup RelAttachmentGroup { get { return GetRelated<RelAttachmentGroup>(); } set { SetRelated(value); } }
 		public byte[] ThumbnailAttachmentContent { get { return Get<byte[]>(); } set { Set(value); } }
 	}

@@ -508,7 +508,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 RelAttachmentGroup relAttachmentGroup = relAttachmentGroupFactory.FindFirst
 
-                    ("AttachmentGroup.Name = {0} And AttachmentGroup.AttachmentType.AttachmentTypeUid = {1} And Person.PersonUid = {2}", "Continuty of Care Record", listAttachmentType.AttachmentTypeUid, patient.PersonUid);
+                    ("AttachmentGroup.Name = {0} And AttachmentGroup.AttachmentType.AttachmentTypeUid = {1} And Person.PersonUid = {2}", "Continuity of Care Document", listAttachmentType.AttachmentTypeUid, patient.PersonUid);
 
                 // The first document for a patient creates the group, the person link and the
                 // attachment together. Later documents overwrite the content of the existing
@@ -561,7 +561,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                     Attachment _attachment = new AttachmentFactory(objectContext).FindFirst
 
-                       ("AttachmentType.AttachmentTypeUid = {0} And AttachmentGroup.AttachmentGroupUid = {1} And FileName = {2} And FileExtension = {3}", listAttachmentType.AttachmentTypeUid, relAttachmentGroup.AttachmentGroup.AttachmentGroupUid, "Continuty of Care Document", ".CCD");
+                       ("AttachmentType.AttachmentTypeUid = {0} And AttachmentGroup.AttachmentGroupUid = {1} And FileName = {2} And FileExtension = {3}", listAttachmentType.AttachmentTypeUid, relAttachmentGroup.AttachmentGroup.AttachmentGroupUid, "Continuity of Care Document", ".CCD");
 
                     _attachment.AttachmentContentSize = stageParams.Length;
 

@@ -53,7 +53,7 @@ namespace PQRSUtil.Cat1
                 new XElement(v3 + "component", new XElement(v3 + "section",
                     new XElement(v3 + "id", new XAttribute("root", arguments.CdaSectionUid.ToString())),
                     new XElement(v3 + "title", measureSetName))))));
-            result.Document = document.ToString();
+            result.Document = document.ToString(SaveOptions.DisableFormatting);
             return result;
         }
     }
