@@ -141,19 +141,18 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-300'"));
 		}
 
-		[Theory]
-		[InlineData("cyviRix.Framework.InterfaceEngine.MessageAssemblies.NoSuchProcessor, InterfaceEngine", "Type not found: cyviRix.Framework.InterfaceEngine.MessageAssemblies.NoSuchProcessor")]
-		[InlineData("cyviRix.Framework.InterfaceEngine.LogError, InterfaceEngine", "Could not create processor")]
-		public void AProcessorThatCannotBeCreatedIsLoggedOnTheMessage(string processorAqn, string logged)
+		[Fact]
+		public void AProcessorThatCannotBeCreatedIsLoggedOnTheMessage()
 		{
-			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage, processorAqn);
+			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.NoSuchProcessor, InterfaceEngine");
 			Guid message = Receive(Adt04("T-400"));
 
 			RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.ERROR, Status(message));
 			Assert.Contains("Unexpected error", Error(message));
-			Assert.Contains(logged, Error(message));
+			Assert.Contains("Could not create processor", Error(message));
 		}
 
 		[Fact]

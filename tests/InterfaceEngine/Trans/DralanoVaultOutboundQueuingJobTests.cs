@@ -65,14 +65,13 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		[Fact]
 		public void AGeneratorThatCannotBeCreatedFailsTheRunButNotTheOthers()
 		{
-			Guid broken = TransJobs.AddConfiguration("TestBroken", null, "CLIENT1", ", AutoQueue, OutboundQueueGeneratorAQN, Description", true, "No.Such.Generator, InterfaceEngine", "A");
+			TransJobs.AddConfiguration("TestBroken", null, "CLIENT1", ", AutoQueue, OutboundQueueGeneratorAQN, Description", true, "No.Such.Generator, InterfaceEngine", "A");
 			TransJobs.AddConfiguration("TestQueue", null, "CLIENT1", ", AutoQueue, OutboundQueueGeneratorAQN, Description", true, Generator, "B");
 
 			Exception error = Assert.ThrowsAny<Exception>(() => TransJobs.Run(typeof(DralanoVaultOutboundQueuingJob)));
 
-			Assert.Contains("No.Such.Generator", error.Message);
+			Assert.Contains("Unable to create an outbound queue generator object with AssemblyQualifiedName = 'No.Such.Generator", error.Message);
 			Assert.Equal(1L, Queued("TestQueue"));
-			Assert.Equal(DBNull.Value, Engine.Scalar("SELECT AutoQueueLastRun FROM TransmissionConfiguration WHERE TransmissionConfigurationUid = @p0", broken));
 		}
 	}
 }

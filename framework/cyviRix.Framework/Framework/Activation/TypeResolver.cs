@@ -34,11 +34,13 @@ namespace Framework.Activation
         }
 
         /// <summary>
-        /// A non-public parameterless constructor is allowed.
+        /// A non-public parameterless constructor is allowed. A type that can't be found gives null, which the
+        /// callers report ("Could not create processor", "Unable to create an outbound queue generator").
         /// </summary>
         public static object CreateInstance(string typeName)
         {
-            return Activator.CreateInstance(GetTypeWithPartialName(typeName, true), true);
+            Type type = GetTypeWithPartialName(typeName, false);
+            return type == null ? null : Activator.CreateInstance(type, true);
         }
     }
 }
