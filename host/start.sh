@@ -5,4 +5,5 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 bash db/setup.sh
 dotnet build host/cyviRix.JobEngine.Host.csproj -c Release -nologo -v q
+export MONO_IOMAP=all
 exec mono "host/bin${BUILD_SLOT:+.$BUILD_SLOT}/Release/net48/cyviRix.JobEngine.Host.exe" "$@"
