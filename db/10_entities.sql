@@ -1655,6 +1655,12 @@ CREATE TABLE SIGDetail (
   MedicationSIGUid CHAR(36) NULL
 );
 
+CREATE TABLE SMSReplyHistory (
+  SMSReplyHistoryUid CHAR(36) NOT NULL PRIMARY KEY,
+  ReplyXml LONGTEXT NULL,
+  CreatedDate DATETIME NULL
+);
+
 CREATE TABLE StatementBatch (
   StatementBatchUid CHAR(36) NOT NULL PRIMARY KEY,
   StatementActionUid CHAR(36) NULL

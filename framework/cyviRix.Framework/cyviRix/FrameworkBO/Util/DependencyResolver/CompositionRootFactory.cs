@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using ApplicationServer;
 using ApplicationServer.Interfaces;
 using cyviRix.Framework.Interfaces;
+using cyviRix.FrameworkBO.Services.SMSMessaging;
+using cyviRix.FrameworkBO.Services.SMSMessaging.Interfaces;
 using Neo.Core;
 using StructureMap;
 
@@ -10,7 +12,7 @@ namespace cyviRix.FrameworkBO.Util.DependencyResolver
 {
     /// <summary>
     /// The application server's composition roots (missing framework class, written from its callers): one StructureMap
-    /// container per database, holding that database (IDBContext, IAppServerDbContext), the root itself and the
+    /// container per database, holding that database (IDBContext, IAppServerDbContext), the SMS reply services, the root itself and the
     /// registries the server was given (e.g. the interface engine's).
     /// </summary>
     public class CompositionRootFactory : ICompositionRootFactory
@@ -44,6 +46,8 @@ namespace cyviRix.FrameworkBO.Util.DependencyResolver
             {
                 config.For<IDBContext>().Use(dbContext);
                 config.For<IAppServerDbContext>().Use(new AppServerDbContext(dbContext));
+                config.For<ISMSResponseProcessor>().Use<SMSResponseProcessor>();
+                config.For<ISMSReplyHistoryRepository>().Use<SMSReplyHistoryRepository>();
                 foreach (Registry registry in _registries)
                 {
                     config.AddRegistry(registry);
