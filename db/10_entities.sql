@@ -1943,8 +1943,9 @@ FROM HL7Message m
   JOIN HL7PartnerMessage pm ON pm.HL7PartnerMessageUid = m.HL7PartnerMessageUid
   JOIN HL7Partner p ON p.HL7PartnerUid = pm.HL7PartnerUid;
 
+-- Birth dates at noon, as the interface engine writes and searches them (ProcessorMessageBase.CleanBirthDate).
 CREATE OR REPLACE VIEW ViewFindPatient AS
-SELECT pe.PersonUid, pe.Birthdate, pe.FullName, pe.LastName, pe.FirstName, pe.SocialSecurityNumber, pt.Inactive,
+SELECT pe.PersonUid, TIMESTAMP(pe.Birthdate, '12:00:00') AS Birthdate, pe.FullName, pe.LastName, pe.FirstName, pe.SocialSecurityNumber, pt.Inactive,
   pt.ExternalID, pt.MedicalRecordNumber, ph.PhoneNumber
 FROM Patient pt
   JOIN Person pe ON pe.PersonUid = pt.PersonUid

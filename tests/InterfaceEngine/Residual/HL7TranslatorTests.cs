@@ -28,24 +28,36 @@ namespace cyviRix.Tests.InterfaceEngine.Residual
 			return (IInterfaceTranslator)TypeResolver.CreateInstance(Aqn);
 		}
 
+		/// <summary>A received message encoded by the translator, stored for a test ADT04 partner and consumed by the message processor.</summary>
+		private static TranslatorMessage ReceiveA04(Outbound data, string raw, ref string parseError)
+		{
+			Guid partnerMessage = data.PartnerMessage("TESTHL7", "ADT", "A04", typeof(ADT04),
+				"<ADT PartnerName='Test HL7' RequirePatientExternalIdMatch='False' IgnoreProviderNotFoundError='True'><HL7Segment type='PID'>" +
+				"<HL7FieldMapping FieldName='Person.ExternalID' XPath='//PID.3.1'/><HL7FieldMapping FieldName='Person.LastName' XPath='//PID.5.1'/>" +
+				"<HL7FieldMapping FieldName='Person.FirstName' XPath='//PID.5.2'/><HL7FieldMapping FieldName='Person.Birthdate' XPath='//PID.7'/></HL7Segment></ADT>");
+			Engine.Sql("UPDATE HL7PartnerMessage SET Receive = 1 WHERE HL7PartnerMessageUid = @p0", partnerMessage);
+			data.Insert("ListPatientClass", "PatientClassUid", Guid.NewGuid(), "ExternalID", "O", "ANSICode", "O", "Name", "Outpatient", "Inactive", 0);
+
+			TranslatorMessage msg = Translator().Encode(null, raw, ref parseError);
+			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (UUID(), @p0, @p1, @p2, @p3, NOW())",
+				partnerMessage, raw, msg.Output, (int)HL7MessageStatus.RECEIVED);
+			Outbound.Run();
+			return msg;
+		}
+
+		private static string Adt04(string externalId)
+		{
+			return "MSH|^~\\&|LAB|FAC|PRM|PRM|20240101||ADT^A04|1|P|2.3\rPID|1||" + externalId + "||Translated^Tina||19750203|F\rPV1|1|O\r";
+		}
+
 		[Fact]
 		public void AReceivedA04BecomesAPatient()
 		{
-			const string raw = "MSH|^~\\&|LAB|FAC|PRM|PRM|20240101||ADT^A04|1|P|2.3\rPID|1||HT-1||Translated^Tina||19750203|F\rPV1|1|O\r";
 			using (Outbound data = new Outbound())
 			{
-				Guid partnerMessage = data.PartnerMessage("TESTHL7", "ADT", "A04", typeof(ADT04),
-					"<ADT PartnerName='Test HL7' RequirePatientExternalIdMatch='False' IgnoreProviderNotFoundError='True'><HL7Segment type='PID'>" +
-					"<HL7FieldMapping FieldName='Person.ExternalID' XPath='//PID.3.1'/><HL7FieldMapping FieldName='Person.LastName' XPath='//PID.5.1'/>" +
-					"<HL7FieldMapping FieldName='Person.FirstName' XPath='//PID.5.2'/><HL7FieldMapping FieldName='Person.Birthdate' XPath='//PID.7'/></HL7Segment></ADT>");
-				Engine.Sql("UPDATE HL7PartnerMessage SET Receive = 1 WHERE HL7PartnerMessageUid = @p0", partnerMessage);
-				data.Insert("ListPatientClass", "PatientClassUid", Guid.NewGuid(), "ExternalID", "O", "ANSICode", "O", "Name", "Outpatient", "Inactive", 0);
 				string parseError = null;
 
-				TranslatorMessage msg = Translator().Encode(null, raw, ref parseError);
-				Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (UUID(), @p0, @p1, @p2, @p3, NOW())",
-					partnerMessage, raw, msg.Output, (int)HL7MessageStatus.RECEIVED);
-				Outbound.Run();
+				TranslatorMessage msg = ReceiveA04(data, Adt04("HT-1"), ref parseError);
 
 				Assert.Null(parseError);
 				Assert.Equal("ADT A04", msg.MessageType + " " + msg.MessageEvent);
@@ -53,6 +65,21 @@ namespace cyviRix.Tests.InterfaceEngine.Residual
 					" JOIN Person pe ON pe.PersonUid = p.PersonUid WHERE p.ExternalID = 'HT-1'"));
 				Engine.Sql("DELETE FROM Account WHERE PersonUid IN (SELECT PersonUid FROM Patient WHERE ExternalID = 'HT-1');" +
 					" DELETE FROM Person WHERE PersonUid IN (SELECT PersonUid FROM Patient WHERE ExternalID = 'HT-1'); DELETE FROM Patient WHERE ExternalID = 'HT-1'");
+			}
+		}
+
+		[Fact]
+		public void AnA04IsMatchedToTheStoredPatientByNamesAndBirthDate()
+		{
+			using (Outbound data = new Outbound())
+			{
+				Guid person = data.Person("Translated", "Tina", new DateTime(1975, 2, 3));
+				data.Insert("Patient", "PersonUid", person, "ExternalID", "HT-0", "Inactive", 0);
+				string parseError = null;
+
+				ReceiveA04(data, Adt04("HT-2"), ref parseError);
+
+				Assert.Equal(person.ToString(), Convert.ToString(Engine.Scalar("SELECT GROUP_CONCAT(PersonUid) FROM Person WHERE LastName = 'Translated'")));
 			}
 		}
 
