@@ -1108,9 +1108,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // rejected as well. Either way no condition is added.
                 if (birthdate > DateTime.MinValue && birthdate > DateTime.Parse("1/1/1753"))
                 {
-                    // The range is from midnight of the birth date up to, but not including, the
-                    // next midnight, so a stored birth date with any time of day on that day still
-                    // matches.
+                    // The range is from the cleaned birth date (noon, as CleanBirthDate writes it) up
+                    // to, but not including, noon of the next day, so stored birth dates must carry
+                    // noon too.
                     DateTime birthdayPlusOne = birthdate.AddDays(1); // AddDays(1) handles leap years, etc
                     qualifier.BeginGroupCondition(DynamicQualifier.ConjunctorType.ConjunctorAnd);
                     qualifier.AppendCondition(column, DynamicQualifier.ComparisonType.ComparisonGreaterThanOrEqualTo, birthdate);
