@@ -1,8 +1,7 @@
 using System;
 using System.Security.Cryptography.X509Certificates;
 using cyviRix.Framework.Interfaces;
-using cyviRix.Prm.BusinessObject;
-using Neo.Core;
+using cyviRix.FrameworkBO.Util;
 
 namespace ApplicationServer.Interfaces.Util
 {
@@ -24,11 +23,8 @@ namespace ApplicationServer.Interfaces.Util
         /// </summary>
         public X509Certificate2 GetClientCertificate()
         {
-            using (ObjectContext oc = _dbContext.GetObjectContext("CorepointCertificateUtil", true))
-            {
-                ListProductParameter parameter = new ListProductParameterFactory(oc).FindFirst("ParameterName = {0} AND Inactive = {1}", "CorepointClientCertificate", false);
-                return parameter == null || string.IsNullOrEmpty(parameter.StringValue) ? null : new X509Certificate2(Convert.FromBase64String(parameter.StringValue));
-            }
+            string certificate = GeneralUtil.GetConstantValue<string>(_dbContext, "CorepointClientCertificate", null, false);
+            return certificate == null ? null : new X509Certificate2(Convert.FromBase64String(certificate));
         }
     }
 }
