@@ -338,7 +338,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             return value == null ? string.Empty : System.Security.SecurityElement.Escape(value);
         }
 
-        private void ProcessTIFF(IDBContext dbContext, Guid patientUid, string sender, cyviRix.Prm.BusinessObject.Attachment attachment, string outputPath, ref string attachmentNodes)
+        private void ProcessTIFF(IDBContext dbContext, Guid patientUid, string sender, Prm.BusinessObject.Attachment attachment, string outputPath, ref string attachmentNodes)
         {
             FaxAttachment_TIFPage faxAttachmentTIF = new FaxAttachment_TIFPage(dbContext, patientUid, sender, attachment);
             if (faxAttachmentTIF.FaxImage != null)
@@ -359,7 +359,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             }
         }
 
-        private bool AttachmentRequiresTransformation(cyviRix.Prm.BusinessObject.Attachment att)
+        private bool AttachmentRequiresTransformation(Prm.BusinessObject.Attachment att)
         {
             // Only attachments whose handler prints through PrintAttachment_Ink need converting to
             // an image.
@@ -370,7 +370,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             return false;
         }
 
-        private byte[] TransformAttachment(cyviRix.Prm.BusinessObject.Attachment att, IDBContext dbContext, Guid patientUid, string sender)
+        private byte[] TransformAttachment(Prm.BusinessObject.Attachment att, IDBContext dbContext, Guid patientUid, string sender)
         {
             byte[] attData = null;
             {
@@ -419,7 +419,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 Guid attachmentUid = new Guid(parametersArray[i]);
                 try
                 {
-                    cyviRix.Prm.BusinessObject.Attachment att = attachmentFactory.FindObject(attachmentUid);
+                    Prm.BusinessObject.Attachment att = attachmentFactory.FindObject(attachmentUid);
 
                     byte[] fileContents = null;
                     // The raw content is preferred. The thumbnail is sent only when there is no
@@ -547,7 +547,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 for (int i = 0; i < parametersArray.Length; i++)
                 {
                     Guid attachmentUid = new Guid(parametersArray[i]);
-                    cyviRix.Prm.BusinessObject.Attachment att = attachmentFactory.FindObject(attachmentUid);
+                    Prm.BusinessObject.Attachment att = attachmentFactory.FindObject(attachmentUid);
                     // Only attachments that exist and have an AttachmentGroup add an entry.
                     // Entries are joined with ", ", and the trailing separator is trimmed.
                     if (att != null && att.AttachmentGroup != null)
