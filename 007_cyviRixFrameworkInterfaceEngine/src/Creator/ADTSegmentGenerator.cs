@@ -50,14 +50,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                                 missingFields += "DG1-->DiagnosisUid " + diagnosisUid + ", ";
                                 continue;
                             }
-                            result += OpenParentNode("DG1", "Segment");
-                            result += CreateNode("DG1.1", "Element", "numeric", (setId++).ToString());
-                            result += CreateNode("DG1.2", "Element");
-                            result += OpenParentNode("DG1.3", "Composite Element");
-                            result += CreateNode("DG1.3.1", "Sub Component", "string", diagnosis.DiagnosisCode9);
-                            result += CreateNode("DG1.3.2", "Sub Component", "string", diagnosis.Name);
-                            result += CloseParentNode("DG1.3");
-                            result += CloseParentNode("DG1");
+                            result += new ADTDiagnosis().Segment(setId++, diagnosis.DiagnosisCode9, diagnosis.Name);
                         }
                         break;
                     default:
