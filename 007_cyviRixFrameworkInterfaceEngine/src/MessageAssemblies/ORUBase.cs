@@ -44,8 +44,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 { "LastName", "person.LastName" }, { "FirstName", "person.FirstName" } };
             for (int i = 0; i < fields.GetLength(0); i++)
             {
-                targets.KeyValuePairs[fields[i, 0]] = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue(
-                    "//ORU/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = '" + fields[i, 1] + "']", xMapping), pidNode);
+                targets.KeyValuePairs[fields[i, 0]] = ReadMapped(xMapping, "PID", fields[i, 1], pidNode);
             }
 
             Patient patient;
