@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Neo.Core;
 using Neo.Framework;
-using System.Linq;
 
 namespace cyviRix.Prm.BusinessObject
 {
