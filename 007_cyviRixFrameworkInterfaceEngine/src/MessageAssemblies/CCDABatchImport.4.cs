@@ -3,6 +3,7 @@ using System.Xml;
 using System.Xml.Linq;
 using Neo.Core;
 using cyviRix.Prm.BusinessObject;
+using cyviRix.Prm.BusinessObject.NonEntityObjects.Clinical;
 using cyviRix.Framework.InterfaceEngine.CCDAUtil;
 using cyviRix.Framework.InterfaceEngine.MessageAssemblies.Helpers;
 
@@ -206,13 +207,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
         private static void AddProblem(ObjectContext objectContext, Guid patientUid, Guid diagnosisUid, Guid visitUid, DateTime recordDate)
         {
-            if (new PatientProblemDiagnosisHistoryFactory(objectContext).FindFirst("PatientUid = {0} AND DiseaseUid = {1}", patientUid, diagnosisUid) != null)
-                return;
-            PatientProblemDiagnosisHistory problem = new PatientProblemDiagnosisHistoryFactory(objectContext).CreateObject();
-            problem.PatientUid = patientUid;
-            problem.DiseaseUid = diagnosisUid;
-            problem.VisitUid = visitUid;
-            problem.RecordDateTime = recordDate;
+            if (new PatientProblemDiagnosisHistoryFactory(objectContext).FindFirst("PatientUid = {0} AND DiseaseUid = {1}", patientUid, diagnosisUid) == null)
+                new ProblemDiagnosisUtility(patientUid, visitUid, recordDate, objectContext, null).AddProblemDiagnosis(diagnosisUid);
         }
 
         /// <summary>
