@@ -63,9 +63,7 @@ namespace cyviRix.Tests.JobEngine
 		/// </summary>
 		public static void Run(double seconds)
 		{
-			DBContext dbContext = DBContext.FromSettings();
-			ServerRuntimeContext.CurrentRuntimeContext = new ServerRuntimeContext(Environment.MachineName, 8090, "cyviRix Job Engine tests");
-			PRMServerContext.CurrentMaster = new PRMServerContext(Environment.MachineName, 8090, dbContext);
+			DBContext dbContext = Database();
 			using (CompositionRootFactory rootFactory = new CompositionRootFactory())
 			{
 				JobScheduler scheduler = new JobScheduler(rootFactory, new JobInstanceCreator(rootFactory.CreateJobCompositionRoot(dbContext)));
@@ -78,6 +76,15 @@ namespace cyviRix.Tests.JobEngine
 					Thread.Sleep(100);
 				}
 			}
+		}
+
+		/// <summary>The database, made the server's as host/Program.cs does.</summary>
+		public static DBContext Database()
+		{
+			DBContext dbContext = DBContext.FromSettings();
+			ServerRuntimeContext.CurrentRuntimeContext = new ServerRuntimeContext(Environment.MachineName, 8090, "cyviRix tests");
+			PRMServerContext.CurrentMaster = new PRMServerContext(Environment.MachineName, 8090, dbContext);
+			return dbContext;
 		}
 
 		public static void Sql(string sql, params object[] values)
@@ -94,6 +101,11 @@ namespace cyviRix.Tests.JobEngine
 			{
 				return Command(connection, sql, values).ExecuteScalar();
 			}
+		}
+
+		public static long Count(string sql, params object[] values)
+		{
+			return Convert.ToInt64(Scalar(sql, values));
 		}
 
 		private static MySqlConnection Open()

@@ -17,11 +17,6 @@ namespace cyviRix.Tests.JobEngine
 			Engine.Reset();
 		}
 
-		private static long Count(string sql, params object[] values)
-		{
-			return Convert.ToInt64(Engine.Scalar(sql, values));
-		}
-
 		[Fact]
 		public void SampleScheduleRunsJobExampleEveryFewSeconds()
 		{
@@ -29,12 +24,12 @@ namespace cyviRix.Tests.JobEngine
 
 			Engine.Run(7.5);
 
-			Assert.True(Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 0 AND JobInfo = 'Success'", Engine.JobExampleSchedule) >= 2);
-			Assert.Equal(0L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status <> 0", Engine.JobExampleSchedule));
+			Assert.True(Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 0 AND JobInfo = 'Success'", Engine.JobExampleSchedule) >= 2);
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status <> 0", Engine.JobExampleSchedule));
 			// RunImmediately is one-shot; the engine has claimed the database and closed its own history row.
-			Assert.Equal(0L, Count("SELECT COUNT(*) FROM JobSchedule WHERE JobScheduleUid = @p0 AND RunImmediately = 1", Engine.JobExampleSchedule));
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM JobSchedule WHERE JobScheduleUid = @p0 AND RunImmediately = 1", Engine.JobExampleSchedule));
 			Assert.Equal(Environment.MachineName, Engine.Scalar("SELECT AppServerName FROM ListAppServer WHERE Type = 'JobEngine'"));
-			Assert.Equal(1L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND JobInfo LIKE 'Job engine has been stopped on:%'", SystemGuid.JobScheduler));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND JobInfo LIKE 'Job engine has been stopped on:%'", SystemGuid.JobScheduler));
 		}
 
 		[Fact]
@@ -44,7 +39,7 @@ namespace cyviRix.Tests.JobEngine
 
 			Engine.Run(6);
 
-			Assert.Equal(1L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 0", schedule));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 0", schedule));
 		}
 
 		[Fact]
@@ -60,14 +55,14 @@ namespace cyviRix.Tests.JobEngine
 
 			Engine.Run(3);
 
-			Assert.Equal(1L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 1 AND JobInfo LIKE @p1",
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 1 AND JobInfo LIKE @p1",
 				schedule, "Exception thrown by Job: Test schedule Message: " + FailingJob.Failure + "%"));
 			object message = Engine.Scalar("SELECT MessageUid FROM Message WHERE MessageTypeUid = @p0 AND MessageSubTypeUid = @p1",
 				SystemGuid.TaskMessageType, SystemGuid.JobEngineSubMessageType);
 			Assert.NotNull(message);
 			Assert.Contains(FailingJob.Failure, (string)Engine.Scalar("SELECT Note FROM MessageTask WHERE MessageUid = @p0", message));
-			Assert.Equal(1L, Count("SELECT COUNT(*) FROM MessageUser WHERE MessageUid = @p0 AND UserUid = @p1", message, user));
-			Assert.Equal(1L, Count("SELECT COUNT(*) FROM MessageUser WHERE MessageUid = @p0 AND UserGroupUid = @p1", message, group));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM MessageUser WHERE MessageUid = @p0 AND UserUid = @p1", message, user));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM MessageUser WHERE MessageUid = @p0 AND UserGroupUid = @p1", message, group));
 		}
 
 		[Fact]
@@ -79,9 +74,9 @@ namespace cyviRix.Tests.JobEngine
 
 			Engine.Run(6);
 
-			Assert.True(Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0", first) > 0);
-			Assert.True(Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0", second) > 0);
-			Assert.Equal(0L, Count("SELECT COUNT(*) FROM JobHistory a JOIN JobHistory b ON a.JobScheduleUid = @p0 AND b.JobScheduleUid = @p1" +
+			Assert.True(Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0", first) > 0);
+			Assert.True(Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0", second) > 0);
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM JobHistory a JOIN JobHistory b ON a.JobScheduleUid = @p0 AND b.JobScheduleUid = @p1" +
 				" WHERE a.DateStarted < b.DateEnded AND b.DateStarted < a.DateEnded", first, second));
 		}
 
@@ -93,7 +88,7 @@ namespace cyviRix.Tests.JobEngine
 
 			Engine.Run(3);
 
-			Assert.Equal(0L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid IN (@p0, @p1)", inactiveSchedule, inactiveJobSchedule));
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid IN (@p0, @p1)", inactiveSchedule, inactiveJobSchedule));
 		}
 
 		[Fact]
@@ -106,7 +101,7 @@ namespace cyviRix.Tests.JobEngine
 
 			Assert.Equal("<Control Name='MaxRows' Value='5'/>", InjectedJob.LastParams);
 			Assert.Equal(Environment.GetEnvironmentVariable("CYVIRIX_DB_NAME") ?? "cyvirix_prm", InjectedJob.LastDatabase);
-			Assert.Equal(1L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 0", schedule));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 0", schedule));
 		}
 
 		[Fact]
@@ -117,10 +112,10 @@ namespace cyviRix.Tests.JobEngine
 
 			Engine.Run(5);
 
-			Assert.Equal(1L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 1 AND NeedNotification = 1" +
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 1 AND NeedNotification = 1" +
 				" AND JobInfo LIKE '%the expected version is 10.9.0.0'", SystemGuid.JobScheduler));
-			Assert.Equal(0L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0", Engine.JobExampleSchedule));
-			Assert.Equal(0L, Count("SELECT COUNT(*) FROM ListAppServer"));
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0", Engine.JobExampleSchedule));
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM ListAppServer"));
 		}
 
 		[Fact]
@@ -130,9 +125,9 @@ namespace cyviRix.Tests.JobEngine
 
 			Engine.Run(5);
 
-			Assert.Equal(1L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 1" +
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 1" +
 				" AND JobInfo LIKE 'A duplicate job engine was not allowed to start.%OTHERSERVER:8090::127.0.0.1::prm%'", SystemGuid.JobScheduler));
-			Assert.Equal(0L, Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 0", SystemGuid.JobScheduler));
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = 0", SystemGuid.JobScheduler));
 		}
 	}
 }

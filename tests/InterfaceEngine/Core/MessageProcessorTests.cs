@@ -1,8 +1,4 @@
 using System;
-using cyviRix.Framework.Context;
-using cyviRix.Framework.InterfaceEngine.Parser;
-using cyviRix.FrameworkBO.Util.DependencyResolver;
-using cyviRix.JobEngine.Jobs;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Tests.JobEngine;
 using Xunit;
@@ -10,8 +6,8 @@ using Xunit;
 namespace cyviRix.Tests.InterfaceEngine.Core
 {
 	/// <summary>
-	/// Drives MessageProcessor as the job engine runs it (created from the seeded Job's AQN, then StartJob) over received
-	/// ADT messages that the interface engine's parser turned into XML, sent by a test partner whose mapping names ADT04.
+	/// Drives MessageProcessor as the job engine runs it over received ADT messages that the interface engine's parser
+	/// turned into XML, sent by a test partner whose mapping names ADT04.
 	/// </summary>
 	[Collection("Database")]
 	public class MessageProcessorTests
@@ -19,7 +15,6 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		private static readonly Guid Partner = new Guid("C07E0000-0000-4000-8000-000000000001");
 		private static readonly Guid PartnerMessage = new Guid("C07E0000-0000-4000-8000-000000000002");
 		private static readonly Guid OutboundPartnerMessage = new Guid("C07E0000-0000-4000-8000-000000000003");
-		private const string ProcessorJob = "3B8C1E5A-6F2D-4C1B-9E7A-2D5F8A4C6B10";
 		private const string Adt04Processor = "cyviRix.Framework.InterfaceEngine.MessageAssemblies.ADT04, InterfaceEngine";
 
 		// The partner's field mapping for ADT04: FieldName first, XPath second.
@@ -62,40 +57,9 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 				"|||12 Elm St^^Springfield^IL^62701||" + phone + "\rPV1|1|TO\r";
 		}
 
-		/// <summary>
-		/// A received message as a listener stores it: the raw text and the XML the interface engine's parser makes of it.
-		/// </summary>
-		private static Guid Receive(string raw, bool withXml = true)
+		private static Guid Receive(string raw)
 		{
-			parser hl7Parser = new parser(raw, "ADT", "<MSH><PID><PV1/></PID></MSH>", "\r");
-			hl7Parser.callParseMsg(raw, "ADT");
-			Guid message = Guid.NewGuid();
-			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (@p0, @p1, @p2, @p3, @p4, NOW())",
-				message, PartnerMessage, raw, withXml ? hl7Parser.msgXML.OuterXml : null, (int)HL7MessageStatus.RECEIVED);
-			return message;
-		}
-
-		/// <summary>
-		/// One run of MessageProcessor, created by the job engine's JobInstanceCreator from the seeded Job's class.
-		/// </summary>
-		private static void RunMessageProcessor()
-		{
-			DBContext dbContext = DBContext.FromSettings();
-			using (CompositionRootFactory rootFactory = new CompositionRootFactory())
-			{
-				string aqn = (string)Engine.Scalar("SELECT AssemblyQualifiedName FROM Job WHERE JobUid = @p0", ProcessorJob);
-				new JobInstanceCreator(rootFactory.CreateJobCompositionRoot(dbContext)).CreateJobInstance(aqn).StartJob(null, dbContext, null);
-			}
-		}
-
-		private static object Status(Guid message)
-		{
-			return Engine.Scalar("SELECT Status FROM HL7Message WHERE HL7MessageUid = @p0", message);
-		}
-
-		private static string Error(Guid message)
-		{
-			return Convert.ToString(Engine.Scalar("SELECT GROUP_CONCAT(Error) FROM HL7MessageError WHERE HL7MessageUid = @p0", message));
+			return Inbound.Receive(PartnerMessage, raw, "ADT", "<MSH><PID><PV1/></PID></MSH>");
 		}
 
 		[Fact]
@@ -103,9 +67,9 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		{
 			Guid message = Receive(Adt04("T-100"));
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Success, Status(message));
+			Assert.Equal((int)HL7MessageStatus.Success, Inbound.Status(message));
 			Assert.Equal("Tester|Anna|1980-05-12|TF|12 Elm St|Springfield|IL|62701|5551234|TO", Engine.Scalar(
 				"SELECT CONCAT_WS('|', pe.LastName, pe.FirstName, pe.Birthdate, g.ANSICode, a.Address1, a.City, a.State, a.Zip, ph.PhoneNumber, c.ExternalID)" +
 				" FROM Patient p JOIN Person pe ON pe.PersonUid = p.PersonUid LEFT JOIN ListGender g ON g.ListGenderUid = pe.GenderUid" +
@@ -117,12 +81,12 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		public void TheSameMessageAgainFindsTheExistingPatient()
 		{
 			Receive(Adt04("T-200"));
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 			Guid again = Receive(Adt04("T-200", phone: "5559876"));
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Success, Status(again));
+			Assert.Equal((int)HL7MessageStatus.Success, Inbound.Status(again));
 			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-200'"));
 			Assert.Equal("5559876", Engine.Scalar("SELECT ph.PhoneNumber FROM Patient p JOIN Person pe ON pe.PersonUid = p.PersonUid" +
 				" JOIN Phone ph ON ph.PhoneUid = pe.Phone1Uid WHERE p.ExternalID = 'T-200'"));
@@ -131,12 +95,12 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		[Fact]
 		public void AMessageWithoutXmlIsMarkedErrorWithItsRetryCleared()
 		{
-			Guid message = Receive(Adt04("T-300"), withXml: false);
-			Engine.Sql("UPDATE HL7Message SET RetryTime = NOW() WHERE HL7MessageUid = @p0", message);
+			Guid message = Receive(Adt04("T-300"));
+			Engine.Sql("UPDATE HL7Message SET XmlMessage = NULL, RetryTime = NOW() WHERE HL7MessageUid = @p0", message);
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.ERROR, Status(message));
+			Assert.Equal((int)HL7MessageStatus.ERROR, Inbound.Status(message));
 			Assert.Equal(DBNull.Value, Engine.Scalar("SELECT RetryTime FROM HL7Message WHERE HL7MessageUid = @p0", message));
 			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-300'"));
 		}
@@ -148,11 +112,11 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.NoSuchProcessor, InterfaceEngine");
 			Guid message = Receive(Adt04("T-400"));
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.ERROR, Status(message));
-			Assert.Contains("Unexpected error", Error(message));
-			Assert.Contains("Could not create processor", Error(message));
+			Assert.Equal((int)HL7MessageStatus.ERROR, Inbound.Status(message));
+			Assert.Contains("Unexpected error", Inbound.Error(message));
+			Assert.Contains("Could not create processor", Inbound.Error(message));
 		}
 
 		[Fact]
@@ -161,10 +125,10 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 			Engine.Sql("UPDATE HL7PartnerMessage SET Receive = 0 WHERE HL7PartnerMessageUid = @p0", PartnerMessage);
 			Guid message = Receive(Adt04("T-500"));
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Error, Status(message));
-			Assert.Contains("not set to Receive", Error(message));
+			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(message));
+			Assert.Contains("not set to Receive", Inbound.Error(message));
 			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-500'"));
 		}
 
@@ -173,10 +137,10 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		{
 			Guid message = Receive(Adt04("T-600", gender: "ZZ"));
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Error, Status(message));
-			Assert.Contains("Gender with ExternalID 'ZZ'", Error(message));
+			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(message));
+			Assert.Contains("Gender with ExternalID 'ZZ'", Inbound.Error(message));
 			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'T-600'"));
 		}
 
@@ -184,7 +148,7 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		public void AnActionObjectIsGeneratedIntoTheMappedSegments()
 		{
 			Receive(Adt04("T-700"));
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 			Engine.Sql("INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
 				" VALUES (@p0, @p1, 'ADT', 'A04', 0, @p2, @p3, 0);" +
 				" INSERT INTO HL7ActionTypeObject (HL7ActionTypeObjectUid, HL7PartnerMessageUid, ActionType, ObjectType, ObjectUid)" +
@@ -193,7 +157,7 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 				"<HL7FieldMapping FieldName='Patient.ExternalID' XPath='//PID.3.1'/><HL7FieldMapping FieldName='Person.LastName' XPath='//PID.5.1'/>" +
 				"<HL7FieldMapping FieldName='Person.Birthdate' XPath='//PID.7'/></HL7Segment></ADT>");
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.SAVED, Engine.Scalar("SELECT Status FROM HL7Message WHERE HL7PartnerMessageUid = @p0", OutboundPartnerMessage));
 			Assert.Equal("<ADTA04><PID><PID.3 Type=\"Element\"><PID.3.1 Type=\"Sub Component\"><![CDATA[T-700]]></PID.3.1></PID.3>" +
@@ -205,7 +169,7 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		[Fact]
 		public void TheLicenceCountThatGrantsNothingIsReported()
 		{
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.NotEqual(0L, Engine.Scalar("SELECT COUNT(*) FROM ErrorReport WHERE Message = 'Interface Validation Failed'"));
 		}

@@ -29,7 +29,7 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 					"<DFT><HL7Segment type=\"PID\"/><HL7Segment type=\"PV1\"/><HL7Segment type=\"FT1\"/></DFT>");
 				Guid action = data.Action(message, visit, "Visit", "DFT");
 
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 
 				Assert.Equal((int)HL7MessageStatus.SAVED, Convert.ToInt32(Engine.Scalar("SELECT Status FROM HL7Message WHERE OriginalObjectUid = @p0", visit)));
 				XmlDocument dft = Outbound.Generated(visit);
@@ -56,7 +56,7 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 				data.Action(data.PartnerMessage("ADSDFT", "DFT", "P03", typeof(DFTP03), "<DFT><HL7Segment type=\"MSH\"/><HL7Segment type=\"ROL\"/></DFT>"),
 					visit, "Visit", "DFT");
 
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 
 				XmlDocument dft = Outbound.Generated(visit);
 				Assert.Equal("SITE9", dft.SelectSingleNode("/DFTP03/MSH/MSH.5").InnerText);
@@ -74,7 +74,7 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 				Guid action = data.Action(data.PartnerMessage("TESTLAB", "ORM", "O01", typeof(ORM),
 					"<ORM><HL7Segment type=\"PID\"/><HL7Segment type=\"ORC\"/><HL7Segment type=\"OBR\"/></ORM>"), visit, "Lab Order", "ORM");
 
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 
 				XmlDocument orm = Outbound.Generated(visit);
 				Assert.Equal("Roe", orm.SelectSingleNode("/ORM/PID/PID.5/PID.5.1").InnerText);
@@ -105,7 +105,7 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 					"<HL7Segment type=\"DG1\"/><HL7Segment type=\"OBX\"/></ModularADT>");
 				data.Action(message, visit, "Visit", "SyndromicSurveillance");
 
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 
 				XmlDocument adt = Outbound.Generated(visit);
 				Assert.Equal("", adt.SelectSingleNode("/ADTA04/PID/PID.2").InnerText);
@@ -133,7 +133,7 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 					"<ADT><HL7Segment type=\"PID\"><HL7FieldMapping FieldName=\"ExternalID\" XPath=\"PID.3.1\"/></HL7Segment><HL7Segment type=\"DG1\"/></ADT>");
 				data.Action(message, patient, "Patient", "DiagnosisExport", "<DiagnosisList><DiagnosisUid>" + diagnosis + "</DiagnosisUid></DiagnosisList>");
 
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 
 				XmlDocument adt = Outbound.Generated(patient);
 				Assert.Equal("PT0045", adt.SelectSingleNode("/ADTA08/PID/PID.3/PID.3.1").InnerText);
@@ -160,7 +160,7 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 				Guid message = data.PartnerMessage("TESTVXU", "VXU", "V04", typeof(AdtModular), "<VXU><HL7Segment type=\"RXA\"/></VXU>");
 				data.Action(message, visit, "Visit", "SyndromicSurveillance");
 
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 
 				XmlDocument vxu = Outbound.Generated(visit);
 				Assert.Equal("05", vxu.SelectSingleNode("/VXUV04/RXA/RXA.5/RXA.5.1").InnerText);
@@ -197,7 +197,7 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 					"<ModularADT><HL7Segment type=\"PV1\"><HL7FieldMapping FieldName=\"Patient.Person.MiddleName\" XPath=\"PV1.2\" Required=\"True\"/></HL7Segment></ModularADT>"),
 					adtVisit, "Visit", "SyndromicSurveillance");
 
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 
 				Assert.Contains("Required field -LastName is missing in PID Segment", Outbound.Error(orm));
 				Assert.Equal(1, Convert.ToInt32(Engine.Scalar("SELECT ResultStatusID FROM ObservationOrder WHERE ObservationOrderUid = @p0", order)));
@@ -217,7 +217,7 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 				Guid action = data.Action(data.PartnerMessage("TESTDX", "ADT", "A08", typeof(ADTPatientDxExport), "<ADT><HL7Segment type=\"DG1\"/></ADT>"),
 					patient, "Patient", "DiagnosisExport", "<DiagnosisList><DiagnosisUid>" + unknown + "</DiagnosisUid></DiagnosisList>");
 
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 
 				Assert.Contains("Missing Required Fields for the Patient ExternalID :PT0049 for HL7Partner Test TESTDX DG1-->DiagnosisUid " + unknown, Outbound.Error(action));
 			}

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using cyviRix.Framework.Context;
-using cyviRix.Framework.InterfaceEngine;
 using cyviRix.Tests.JobEngine;
 
 namespace cyviRix.Tests.InterfaceEngine.Creator
@@ -17,8 +15,6 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 		public const string Assembly = ", InterfaceEngine";
 		private readonly List<KeyValuePair<string, Guid>> rows = new List<KeyValuePair<string, Guid>>();
 		private readonly List<Guid> partnerMessages = new List<Guid>();
-
-		public static DBContext DbContext { get { return DBContext.FromSettings(); } }
 
 		/// <summary>Inserts a row: the first pair is the key.</summary>
 		public Guid Insert(string table, params object[] columnValues)
@@ -82,12 +78,6 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 		{
 			return Insert("HL7ActionTypeObject", "HL7ActionTypeObjectUid", Guid.NewGuid(), "HL7PartnerMessageUid", partnerMessage, "ObjectUid", objectUid,
 				"ObjectType", objectType, "ActionType", actionType, "MessageContextXML", contextXml);
-		}
-
-		/// <summary>The interface engine's message processor job, run once: it generates the messages of the actions.</summary>
-		public static void Run()
-		{
-			new MessageProcessor().StartJob(null, DbContext, "");
 		}
 
 		/// <summary>The XML of the message generated for the object.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Tests.JobEngine;
 using Xunit;
@@ -22,10 +23,14 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 				" DateTime=\"1/1/2025\" CutoffDate=\"1/1/2025\"/>";
 		}
 
-		private static string Action(string body)
+		/// <summary>AdvancedMD's service: status 200 with the text respond gives for the request's action.</summary>
+		private static PartnerServer AdvancedMD(Func<string, string> respond)
 		{
-			int start = body.IndexOf("action=\"") + 8;
-			return body.Substring(start, body.IndexOf('"', start) - start);
+			return new PartnerServer(r =>
+			{
+				int start = r.Body.IndexOf("action=\"") + 8;
+				return Tuple.Create(200, respond(r.Body.Substring(start, r.Body.IndexOf('"', start) - start)));
+			});
 		}
 
 		[Fact]
@@ -37,9 +42,9 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 				"<xsl:template match=\"/\"><ADTA08><xsl:copy-of select=\"//patientlist/patient\"/></ADTA08></xsl:template></xsl:stylesheet>");
 			try
 			{
-				using (JobRun.Server advancedMD = new JobRun.Server((path, body) =>
+				using (PartnerServer advancedMD = AdvancedMD(action =>
 				{
-					switch (Action(body))
+					switch (action)
 					{
 						case "login":
 							return LoggedIn;
@@ -58,10 +63,9 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 					JobHistory run = JobRun.Run(JobRun.AdvancedMDListener, Control(advancedMD.Url, PatientFeed));
 
 					Assert.Equal(0, run.Status);
-					string requests = advancedMD.Requests.ToString();
 					// Names go into the demographics request without apostrophes; every call after the login carries the token.
-					Assert.Contains("patientid=\"pat12\" lastname=\"ONeil\" firstname=\"Ann\"", requests);
-					Assert.Contains("token=TICKET-1", requests);
+					Assert.Contains(advancedMD.Requests, r => r.Body.Contains("patientid=\"pat12\" lastname=\"ONeil\" firstname=\"Ann\""));
+					Assert.Contains("token=TICKET-1", advancedMD.Requests.Select(r => r.Headers["Cookie"]));
 				}
 				string xml = (string)Engine.Scalar("SELECT XmlMessage FROM HL7Message WHERE HL7PartnerMessageUid = @p0 AND Status = @p1", PatientFeed, (int)HL7MessageStatus.Unprocessed);
 				Assert.StartsWith("<ADTA08><patient id=\"12\" name=\"Oneil,Ann\" dob=\"19500304000000\" respparty=\"5\"", xml);
@@ -81,23 +85,23 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 		[Fact]
 		public void ALoginSentToTheWrongServerIsSentAgainToTheServerTheFaultNames()
 		{
-			using (JobRun.Server advancedMD = new JobRun.Server((path, body) => LoggedIn))
-			using (JobRun.Server first = new JobRun.Server((path, body) =>
+			using (PartnerServer advancedMD = AdvancedMD(action => LoggedIn))
+			using (PartnerServer first = AdvancedMD(action =>
 				"<PPMDResults><Results success=\"0\"><usercontext webserver=\"" + advancedMD.Url.TrimEnd('/') + "\"/></Results>" +
 				"<Error><Fault><detail><code>-2147220476</code></detail></Fault></Error></PPMDResults>"))
 			{
 				JobHistory run = JobRun.Run(JobRun.AdvancedMDListener, Control(first.Url, Guid.Empty));
 
 				Assert.Equal(0, run.Status);
-				Assert.StartsWith("/xmlrpc/processrequest.asp", advancedMD.Requests.ToString());
-				Assert.Contains("username=\"front\" psw=\"secret\" officecode=\"991\" appname=\"PRM\"", advancedMD.Requests.ToString());
+				Assert.Equal("/xmlrpc/processrequest.asp", advancedMD.Requests[0].Path);
+				Assert.Contains(advancedMD.Requests, r => r.Body.Contains("username=\"front\" psw=\"secret\" officecode=\"991\" appname=\"PRM\""));
 			}
 		}
 
 		[Fact]
 		public void ARefusedLoginFailsTheRun()
 		{
-			using (JobRun.Server advancedMD = new JobRun.Server((path, body) =>
+			using (PartnerServer advancedMD = AdvancedMD(action =>
 				"<PPMDResults><Results success=\"0\"/><Error><Fault><detail><code>-2147220473</code><description>Invalid login</description></detail></Fault></Error></PPMDResults>"))
 			{
 				JobHistory run = JobRun.Run(JobRun.AdvancedMDListener, Control(advancedMD.Url, Guid.Empty));
@@ -113,9 +117,9 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 			Engine.Sql("DELETE FROM ListProcedure WHERE Code IN ('99213', '99214'); DELETE FROM ListDiagnosis WHERE DiagnosisCode9 = '250.00';" +
 				" DELETE FROM ListProcedureModifier WHERE Modifier = '25';" +
 				" INSERT INTO ListProcedure (ProcedureUid, Code, ExternalID, Inactive) VALUES (UUID(), '99213', 'old', 0)");
-			using (JobRun.Server advancedMD = new JobRun.Server((path, body) =>
+			using (PartnerServer advancedMD = AdvancedMD(action =>
 			{
-				switch (Action(body))
+				switch (action)
 				{
 					case "login": return LoggedIn;
 					case "lookupproccode": return "<PPMDResults><Results><proccodelist><proccode id=\"p1\" code=\"99213\" name=\"Office visit 15\"/><proccode id=\"p2\" code=\"99214\" name=\"Office visit 25\"/></proccodelist></Results></PPMDResults>";
@@ -128,10 +132,10 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 
 				Assert.Equal(0, run.Status);
 			}
-			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ListProcedure WHERE Code = '99213' AND ExternalID = 'p1' AND ShortDescription = 'Office visit 15'"));
-			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ListProcedure WHERE Code = '99214' AND ExternalID = 'p2' AND ProcedureCodeTypeUid = '00000000-0000-0000-0000-000000000001'"));
-			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ListDiagnosis WHERE DiagnosisCode9 = '250.00' AND ExternalID = 'd1' AND LongDescription = 'Diabetes'"));
-			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ListProcedureModifier WHERE Modifier = '25' AND ANSICode = '25' AND ExternalID = 'm1'"));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ListProcedure WHERE Code = '99213' AND ExternalID = 'p1' AND ShortDescription = 'Office visit 15'"));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ListProcedure WHERE Code = '99214' AND ExternalID = 'p2' AND ProcedureCodeTypeUid = '00000000-0000-0000-0000-000000000001'"));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ListDiagnosis WHERE DiagnosisCode9 = '250.00' AND ExternalID = 'd1' AND LongDescription = 'Diabetes'"));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ListProcedureModifier WHERE Modifier = '25' AND ANSICode = '25' AND ExternalID = 'm1'"));
 		}
 	}
 }

@@ -51,8 +51,8 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 
 			JobRun.Run(JobRun.CheckFaxStatus);
 
-			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM ErrorReport WHERE Message LIKE 'CheckFaxStatus failed%'"));
-			Assert.Equal(1L, JobRun.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = @p1 AND JobInfo LIKE '%failed.'",
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ErrorReport WHERE Message LIKE 'CheckFaxStatus failed%'"));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = @p1 AND JobInfo LIKE '%failed.'",
 				JobRun.CheckFaxStatus, (short)JobHistoryStatus.Error));
 		}
 	}

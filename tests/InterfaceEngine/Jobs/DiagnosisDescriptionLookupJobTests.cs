@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security;
 using System.Text.RegularExpressions;
 using cyviRix.Prm.BusinessObject;
@@ -14,14 +15,14 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 		private const string NotFound = "DIAGNOSIS DESCRIPTION NOT FOUND";
 
 		/// <summary>The IMO terminology service: a SOAP reply with the titles known for the queried ICD-10 code.</summary>
-		private static JobRun.Server Imo(Dictionary<string, string> titles)
+		private static PartnerServer Imo(Dictionary<string, string> titles)
 		{
-			return new JobRun.Server((path, body) =>
+			return new PartnerServer(r =>
 			{
-				string code = Regex.Match(body, "ICD10CM_CODE=\"([^\"]*)\"").Groups[1].Value;
+				string code = Regex.Match(r.Body, "ICD10CM_CODE=\"([^\"]*)\"").Groups[1].Value;
 				string items = titles.ContainsKey(code) ? "<item ICD10CM_CODE=\"" + code + "\" ICD10CM_TITLE=\"" + titles[code] + "\"/>" : "";
-				return "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><QueryIMOResponse xmlns=\"http://tempuri.org/\">" +
-					"<QueryIMOResult>" + SecurityElement.Escape("<items>" + items + "</items>") + "</QueryIMOResult></QueryIMOResponse></s:Body></s:Envelope>";
+				return Tuple.Create(200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><QueryIMOResponse xmlns=\"http://tempuri.org/\">" +
+					"<QueryIMOResult>" + SecurityElement.Escape("<items>" + items + "</items>") + "</QueryIMOResult></QueryIMOResponse></s:Body></s:Envelope>");
 			});
 		}
 
@@ -46,7 +47,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 		[Fact]
 		public void FillsBlankDescriptionsFromOtherRowsThenFromImoElseMarksThemNotFound()
 		{
-			using (JobRun.Server imo = Imo(new Dictionary<string, string> { { "B20", "HIV disease" }, { "C30.0", "Malignant neoplasm of nasal cavity" } }))
+			using (PartnerServer imo = Imo(new Dictionary<string, string> { { "B20", "HIV disease" }, { "C30.0", "Malignant neoplasm of nasal cavity" } }))
 			{
 				Rows(imo.Url, "A00.0", "Cholera", "A00.0", "", "B20", null, "Z99.9", "", "C30.0", NotFound, "C30.0", "");
 
@@ -59,9 +60,9 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 				// A row marked not found is no description to copy: the blank one goes to IMO.
 				Assert.Equal(new[] { NotFound, "Malignant neoplasm of nasal cavity" }, Descriptions("C30.0"));
 				// The registered URL without ".svc" gets the service's path; the customer number goes with each query.
-				Assert.Contains("/IMOService/MOServiceInterface.svc", imo.Requests.ToString());
-				Assert.Contains("CustomerNumber=\"C-17\"", imo.Requests.ToString());
-				Assert.DoesNotContain("A00.0", imo.Requests.ToString());
+				Assert.Contains("/IMOService/MOServiceInterface.svc", imo.Requests.Select(r => r.Path));
+				Assert.Contains(imo.Requests, r => r.Body.Contains("CustomerNumber=\"C-17\""));
+				Assert.DoesNotContain(imo.Requests, r => r.Body.Contains("A00.0"));
 			}
 		}
 

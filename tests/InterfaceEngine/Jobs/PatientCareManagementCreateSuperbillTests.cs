@@ -51,7 +51,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 			Assert.Equal("99490x1,99439x2", Codes("2025-02"));
 
 			Assert.Equal("CCM: Patients=0 Superbills=0", Run(false));
-			Assert.Equal(2L, JobRun.Count("SELECT COUNT(*) FROM Superbill WHERE PatientUid = @p0", Patient));
+			Assert.Equal(2L, Engine.Count("SELECT COUNT(*) FROM Superbill WHERE PatientUid = @p0", Patient));
 		}
 
 		[Fact]
@@ -70,7 +70,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 			Setup(false, 45);
 
 			Assert.Contains("CCM: Failed to create default AR Batch", Run(false));
-			Assert.Equal(0L, JobRun.Count("SELECT COUNT(*) FROM Superbill"));
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM Superbill"));
 		}
 	}
 }

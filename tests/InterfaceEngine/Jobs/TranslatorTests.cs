@@ -43,7 +43,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 				"<xsl:template match=\"/\"><CCR><xsl:value-of select=\"//Body\"/></CCR></xsl:template></xsl:stylesheet>");
 			try
 			{
-				using (ObjectContext objectContext = JobRun.Database().GetObjectContext("test"))
+				using (ObjectContext objectContext = Engine.Database().GetObjectContext("test"))
 				{
 					MessagesToSend toSend = new MessagesToSendFactory(objectContext).FindObject(message);
 

@@ -2,7 +2,6 @@ using System;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Tests.JobEngine;
 using Xunit;
-using Inbound = cyviRix.Tests.InterfaceEngine.Results.LabResultTests;
 
 namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 {
@@ -112,11 +111,6 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 				"||Admin^Anna||19800512\rNTE|1|Appointment Notes|" + reason + "\r", "SIU", SiuStructure);
 		}
 
-		private static string Error(Guid message)
-		{
-			return Convert.ToString(Engine.Scalar("SELECT GROUP_CONCAT(Error) FROM HL7MessageError WHERE HL7MessageUid = @p0", message));
-		}
-
 		private static object Scalar(string sql, params object[] values)
 		{
 			return Engine.Scalar(sql, values);
@@ -128,7 +122,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			Guid patient = AddPatient("M-100");
 			Guid message = ReceiveAdt(A23, Pid("M-100", "Adminova^Anna", "19800513") + "PV1|1|MO\r");
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
 			Assert.Equal("Adminova|1980-05-13|MO", Scalar("SELECT CONCAT_WS('|', pe.LastName, pe.Birthdate, c.ExternalID) FROM Person pe JOIN Patient p ON p.PersonUid = pe.PersonUid" +
@@ -141,7 +135,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		{
 			Guid message = ReceiveAdt(A23, Pid("M-110", "Adminnew^Bert", "19700101", "") + "PV1|1|MO\r");
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Success, Inbound.Status(message));
 			Assert.Equal("Adminnew|Bert", Scalar("SELECT CONCAT_WS('|', pe.LastName, pe.FirstName) FROM Patient p JOIN Person pe ON pe.PersonUid = p.PersonUid WHERE p.ExternalID = 'M-110'"));
@@ -155,7 +149,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 				patient, Guid.NewGuid());
 			Guid message = ReceiveAdt(A23, Pid("M-120", "Admin^Anna") + "PV1|1|MO\rIN1|1|MPLAN-1|||||||||||||||M18|||||||||||||||||||MEM-77\r");
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
 			Assert.Equal("MEM-77|1|Self", Scalar("SELECT CONCAT_WS('|', pip.PlanMemberID, ai.DisplayOrder, r.Name) FROM PersonInsurancePlan pip" +
@@ -169,10 +163,10 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			Guid patient = AddPatient("M-130");
 			Guid message = ReceiveAdt(A23, Pid("M-130", "Adminchanged^Anna") + "PV1|1|MO\rIN1|1|NOPLAN\r");
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(message));
-			Assert.Contains("Insurance plan not found. With ExternalID or Name :NOPLAN", Error(message));
+			Assert.Contains("Insurance plan not found. With ExternalID or Name :NOPLAN", Inbound.Error(message));
 			Assert.Equal("Admin", Scalar("SELECT LastName FROM Person WHERE PersonUid = @p0", patient));
 		}
 
@@ -184,7 +178,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			AddAppointment(merged, "AP-201");
 			Guid message = ReceiveAdt(A18, Pid("M-200", "Admin^Anna") + "MRG|M-201\r");
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
 			Assert.Equal(true, Scalar("SELECT Inactive FROM Patient WHERE PersonUid = @p0", merged));
@@ -197,10 +191,10 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			AddPatient("M-210");
 			Guid message = ReceiveAdt(A18, Pid("M-210", "Admin^Anna") + "MRG|M-299\r");
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(message));
-			Assert.Contains("that the patient with ExternalID 'M-299' exists", Error(message));
+			Assert.Contains("that the patient with ExternalID 'M-299' exists", Inbound.Error(message));
 			Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'M-210' AND Inactive = 1"));
 		}
 
@@ -210,7 +204,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			Guid patient = AddPatient("M-300");
 			Guid message = ReceiveAdt(A29, Pid("M-300", "Admin^Anna"));
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(message));
 			Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM Person WHERE PersonUid = @p0", patient));
@@ -223,7 +217,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			AddAppointment(patient, "AP-310");
 			Guid message = ReceiveAdt(A29, Pid("M-310", "Admin^Anna"));
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(message));
 			Assert.Equal(true, Scalar("SELECT Inactive FROM Patient WHERE PersonUid = @p0", patient));
@@ -236,10 +230,10 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			AddPatient("M-321", "Anne", "523-45-8901");
 			Guid message = ReceiveAdt(A29, Pid("", "Admin^Anna", "19800512", "523-45-8901"));
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(message));
-			Assert.Contains("multiple patients exists", Error(message));
+			Assert.Contains("multiple patients exists", Inbound.Error(message));
 			Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID IN ('M-320', 'M-321') AND Inactive = 0"));
 		}
 
@@ -252,7 +246,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			AddAppointment(AddPatient("M-400"), "AP-400");
 			Guid message = ReceiveSiu(trigger == "S17" ? S17 : S15, "AP-400", "M-400", "Patient is ill");
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal(status, Inbound.Status(message));
 			Assert.Equal("Cancelled|Patient is ill", Scalar("SELECT CONCAT_WS('|', s.Name, a.Reason) FROM Appointment a" +
@@ -267,10 +261,10 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			AddAppointment(AddPatient("M-410"), "AP-410");
 			Guid message = ReceiveSiu(trigger == "S17" ? S17 : S15, "AP-499", "M-410", "");
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(message));
-			Assert.Contains("Appointment does not exist with the ExternalID 'AP-499'", Error(message));
+			Assert.Contains("Appointment does not exist with the ExternalID 'AP-499'", Inbound.Error(message));
 		}
 
 		[Fact]
@@ -282,7 +276,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 				message, Csv, "Last,First,Born,SSN,Flag\rAdmincsv,Carl,19750101,444556666,eligible\rAdmin,Dora,19800512,555667777,inactive",
 				(int)HL7MessageStatus.RECEIVED);
 
-			Inbound.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.Success, Inbound.Status(message));
 			Assert.Equal("Carl|1975-01-01|444-55-6666", Scalar("SELECT CONCAT_WS('|', pe.FirstName, pe.Birthdate, pe.SocialSecurityNumber) FROM Patient p" +

@@ -41,7 +41,7 @@ namespace cyviRix.Tests.InterfaceEngine.Residual
 			TranslatorMessage msg = Translator().Encode(null, raw, ref parseError);
 			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (UUID(), @p0, @p1, @p2, @p3, NOW())",
 				partnerMessage, raw, msg.Output, (int)HL7MessageStatus.RECEIVED);
-			Outbound.Run();
+			JobRun.RunMessageProcessor();
 			return msg;
 		}
 
@@ -112,7 +112,7 @@ namespace cyviRix.Tests.InterfaceEngine.Residual
 				Guid message = data.PartnerMessage("TESTDX2", "ADT", "A08", typeof(ADTPatientDxExport),
 					"<ADT><HL7Segment type=\"PID\"><HL7FieldMapping FieldName=\"ExternalID\" XPath=\"PID.3.1\"/></HL7Segment><HL7Segment type=\"DG1\"/></ADT>");
 				data.Action(message, patient, "Patient", "DiagnosisExport", "<DiagnosisList><DiagnosisUid>" + diagnosis + "</DiagnosisUid></DiagnosisList>");
-				Outbound.Run();
+				JobRun.RunMessageProcessor();
 				Guid transmission = data.Insert("MessageTransmission", "MessageTransmissionUid", Guid.NewGuid(), "TranslatorAQN", Aqn,
 					"TransmissionSettings", "<settings OutboundPath=\"" + folder + "\"/>", "OutboundFilePrefix", "ADT", "OutboundFileSuffix", ".hl7");
 				Engine.Sql("UPDATE HL7Message SET MessageControlID = 77 WHERE OriginalObjectUid = @p0", patient);

@@ -40,7 +40,7 @@ namespace cyviRix.Tests.InterfaceEngine.Residual
 					typeof(TextingSMSCorepointDownloadProcessor).FullName + ", InterfaceEngine");
 
 				// A reply that is no XML fails its download, and the run reports it.
-				Exception failure = Record.Exception(() => TransJobs.Run(typeof(DralanoVaultDownloaderJob)));
+				Exception failure = Record.Exception(() => JobRun.Start(typeof(DralanoVaultDownloaderJob)));
 
 				Assert.Equal(recorded, failure == null);
 				Assert.Equal(recorded ? Reply : null, Engine.Scalar("SELECT ReplyXml FROM SMSReplyHistory"));

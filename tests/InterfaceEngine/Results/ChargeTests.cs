@@ -42,7 +42,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		[Fact]
 		public void AVisitsChargesAreSentAsOneFT1PerProcedureAndMarkedAsSent()
 		{
-			LabResultTests.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			string xml = Convert.ToString(Engine.Scalar("SELECT XmlMessage FROM HL7Message WHERE HL7PartnerMessageUid = @p0 AND Status = @p1", DftMessage, (int)HL7MessageStatus.SAVED));
 			Assert.StartsWith("<DFTP03>", xml);

@@ -52,15 +52,15 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		public void AVisitIsGeneratedIntoACcdAboutItsPatientThatComesBackAsTheirAttachment()
 		{
 			Engine.Sql("INSERT INTO HL7ActionTypeObject (HL7ActionTypeObjectUid, HL7PartnerMessageUid, ActionType, ObjectType, ObjectUid) VALUES (UUID(), @p0, 'CCD', 'Visit', @p1)", CcdOut, Visit);
-			LabResultTests.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 			string document = Convert.ToString(Engine.Scalar("SELECT XmlMessage FROM HL7Message WHERE HL7PartnerMessageUid = @p0", CcdOut));
 			Assert.Contains("<recordTarget><patientRole><id root=\"" + LabResultTests.Patient.ToString().ToLower() + "\" extension=\"R-100\" /><patient><name><given>Anna</given><family>Results</family></name>", document);
 			Assert.Contains("<birthTime value=\"19800512\" />", document);
 
 			Guid received = ReceiveDocument(CcdIn, document);
-			LabResultTests.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Consumed, LabResultTests.Status(received));
+			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(received));
 			Assert.Equal("Continuity of Care Document|.CCD|" + document.Length, Engine.Scalar("SELECT CONCAT_WS('|', g.Name, a.FileExtension, a.AttachmentContentSize)" +
 				" FROM RelAttachmentGroup r JOIN AttachmentGroup g ON g.AttachmentGroupUid = r.AttachmentGroupUid JOIN Attachment a ON a.AttachmentGroupUid = g.AttachmentGroupUid" +
 				" WHERE r.PersonUid = @p0", LabResultTests.Patient));
@@ -77,9 +77,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				"<value code=\"8517006\" codeSystem=\"2.16.840.1.113883.6.96\" displayName=\"Ex-smoker\"/></observation></entry></section></component>" +
 				"</structuredBody></component></ClinicalDocument>");
 
-			LabResultTests.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Consumed, LabResultTests.Status(received));
+			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(received));
 			Assert.Equal("T10.9|Test hypertension|2024-02-15 00:00:00", Engine.Scalar("SELECT CONCAT_WS('|', d.Code, d.Name, h.RecordDateTime)" +
 				" FROM PatientProblemDiagnosisHistory h JOIN ListDiagnosis d ON d.DiagnosisUid = h.DiseaseUid WHERE h.PatientUid = @p0", LabResultTests.Patient));
 			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM PatientHistory WHERE PatientUid = @p0", LabResultTests.Patient));
@@ -97,9 +97,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				"<value code=\"T10.9\" codeSystem=\"2.16.840.1.113883.6.90\" displayName=\"Test hypertension\"/></observation></entryRelationship></act></entry></section></component>" +
 				"</structuredBody></component></ClinicalDocument>");
 
-			LabResultTests.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.ProcessedCompleted, LabResultTests.Status(received));
+			Assert.Equal((int)HL7MessageStatus.ProcessedCompleted, Inbound.Status(received));
 			Assert.Equal("T10.9|2024-02-15 00:00:00", Engine.Scalar("SELECT CONCAT_WS('|', d.Code, h.RecordDateTime)" +
 				" FROM PatientProblemDiagnosisHistory h JOIN ListDiagnosis d ON d.DiagnosisUid = h.DiseaseUid WHERE h.PatientUid = @p0", LabResultTests.Patient));
 			Assert.Equal("QRDA Document_Results_Anna", Engine.Scalar("SELECT a.FileName FROM RelAttachmentGroup r JOIN Attachment a ON a.AttachmentGroupUid = r.AttachmentGroupUid WHERE r.PersonUid = @p0", LabResultTests.Patient));

@@ -58,7 +58,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				"ORC|RE||VC-77\r" +
 				"RXA|0|1|" + administered + "|" + administered + "|08^Hep B^CVX|1|||||||||LOT-42|20250131|^Test maker\r" +
 				"RXR|TIM^Intramuscular\r";
-			return LabResultTests.Receive(VxuMessage, raw, "VXU", "<MSH><PID><ORC/><RXA/><RXR/><OBX/></PID></MSH>");
+			return Inbound.Receive(VxuMessage, raw, "VXU", "<MSH><PID><ORC/><RXA/><RXR/><OBX/></PID></MSH>");
 		}
 
 		[Fact]
@@ -66,9 +66,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		{
 			Guid message = ReceiveVxu("20240301103000");
 
-			LabResultTests.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Consumed, LabResultTests.Status(message));
+			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(message));
 			Assert.Equal("LOT-42|2025-01-31|Test intramuscular", Engine.Scalar("SELECT CONCAT_WS('|', i.VaccineLotNo, i.ExpirationDate, r.Name)" +
 				" FROM ImmunizationHistory i LEFT JOIN ListVaccineRoute r ON r.ListVaccineRouteUid = i.VaccineRouteUid WHERE i.ImmunizationHistoryUid = @p0", Immunization));
 		}
@@ -78,9 +78,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		{
 			Guid message = ReceiveVxu("20240310103000");
 
-			LabResultTests.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Inerror, LabResultTests.Status(message));
+			Assert.Equal((int)HL7MessageStatus.Inerror, Inbound.Status(message));
 			Assert.Contains("The patient does not have vaccine administered on 20240310103000",
 				Convert.ToString(Engine.Scalar("SELECT Error FROM HL7MessageError WHERE HL7MessageUid = @p0", message)));
 			Assert.Equal("LOT-0", Engine.Scalar("SELECT VaccineLotNo FROM ImmunizationHistory WHERE ImmunizationHistoryUid = @p0", Immunization));
@@ -92,7 +92,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			Engine.Sql("INSERT INTO HL7ActionTypeObject (HL7ActionTypeObjectUid, HL7PartnerMessageUid, ActionType, ObjectType, ObjectUid)" +
 				" VALUES (UUID(), @p0, 'VaxCareORM', 'ImmunizationHistory', @p1)", OrmMessage, Immunization);
 
-			LabResultTests.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
 			Assert.Equal((int)HL7MessageStatus.SAVED + "|<ORMO01><PID Type=\"Segment\"><PID.1 Type=\"Element\"/><PID.2 Type=\"Element\"/>" +
 				"<PID.3 Type=\"Composite Element\"><PID.3.1 Type=\"Sub Component\"><![CDATA[R-100]]></PID.3.1></PID.3><PID.4 Type=\"Element\"/>" +

@@ -1,8 +1,4 @@
 using System;
-using cyviRix.Framework.Context;
-using cyviRix.Framework.InterfaceEngine.Parser;
-using cyviRix.FrameworkBO.Util.DependencyResolver;
-using cyviRix.JobEngine.Jobs;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Tests.JobEngine;
 using Xunit;
@@ -23,7 +19,6 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		internal static readonly Guid Doctor = new Guid("A2A20000-0000-4000-8000-000000000005");
 		private static readonly Guid Visit = new Guid("A2A20000-0000-4000-8000-000000000006");
 		private static readonly Guid Order = new Guid("A2A20000-0000-4000-8000-000000000007");
-		private const string ProcessorJob = "3B8C1E5A-6F2D-4C1B-9E7A-2D5F8A4C6B10";
 		private const string OruProcessor = "cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORU, InterfaceEngine";
 
 		private const string Mapping = "<ORU PartnerName='TESTLAB'{0}><HL7Segment type='MSH'/><HL7Segment type='PID'>" +
@@ -106,35 +101,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				"NTE|1||Repeat in a week\r";
 		}
 
-		internal static Guid Receive(Guid partnerMessage, string raw, string type, string structure)
-		{
-			parser hl7Parser = new parser(raw, type, structure, "\r");
-			hl7Parser.callParseMsg(raw, type);
-			Guid message = Guid.NewGuid();
-			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (@p0, @p1, @p2, @p3, @p4, NOW())",
-				message, partnerMessage, raw, hl7Parser.msgXML.OuterXml, (int)HL7MessageStatus.RECEIVED);
-			return message;
-		}
-
 		private static Guid ReceiveOru(string raw)
 		{
-			return Receive(PartnerMessage, raw, "ORU", "<MSH><PID><PV1/><OBR><NTE/><OBX><NTE/></OBX></OBR></PID></MSH>");
-		}
-
-		/// <summary>One run of MessageProcessor, created by the job engine's JobInstanceCreator from the seeded Job's class.</summary>
-		internal static void RunMessageProcessor()
-		{
-			DBContext dbContext = DBContext.FromSettings();
-			using (CompositionRootFactory rootFactory = new CompositionRootFactory())
-			{
-				string aqn = (string)Engine.Scalar("SELECT AssemblyQualifiedName FROM Job WHERE JobUid = @p0", ProcessorJob);
-				new JobInstanceCreator(rootFactory.CreateJobCompositionRoot(dbContext)).CreateJobInstance(aqn).StartJob(null, dbContext, null);
-			}
-		}
-
-		internal static object Status(Guid message)
-		{
-			return Engine.Scalar("SELECT Status FROM HL7Message WHERE HL7MessageUid = @p0", message);
+			return Inbound.Receive(PartnerMessage, raw, "ORU", "<MSH><PID><PV1/><OBR><NTE/><OBX><NTE/></OBX></OBR></PID></MSH>");
 		}
 
 		private static string Values()
@@ -149,9 +118,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		{
 			Guid message = ReceiveOru(Oru());
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Processed, Status(message));
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
 			Assert.Equal("6690-2|11.2|10*3/uL|4.0-10.5|H|Repeat in a week;718-7|13.5|g/dL|12.0-16.0|N|", Values());
 			Assert.Equal("ACC-9|7|1", Engine.Scalar("SELECT CONCAT_WS('|', LabAccessionNumber, ResultStatusID, ElectronicResult) FROM ObservationOrder WHERE ObservationOrderUid = @p0", Order));
 			Assert.Equal("Result received from Test results lab. |" + Doctor, Engine.Scalar("SELECT CONCAT_WS('|', m.Header, u.UserUid) FROM Message m" +
@@ -163,9 +132,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		{
 			Guid message = ReceiveOru(Oru("ORD-9"));
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Failed_2, Status(message));
+			Assert.Equal((int)HL7MessageStatus.Failed_2, Inbound.Status(message));
 			Assert.Contains("Could not find Observation for Laboratory : Test results lab, Tracking number ORD-9",
 				Convert.ToString(Engine.Scalar("SELECT Error FROM HL7MessageError WHERE HL7MessageUid = @p0", message)));
 			Assert.Equal("", Values());
@@ -178,9 +147,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				string.Format(Mapping, " ProcessUnsolicated='True'"));
 			Guid message = ReceiveOru(Oru("ORD-9"));
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Processed, Status(message));
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
 			Assert.Equal("2024-03-01|(85025) CBC|" + Doctor + "|7", Engine.Scalar("SELECT CONCAT_WS('|', v.VisitDate, vp.Name, o.OrderProviderUid, o.ResultStatusID)" +
 				" FROM ObservationOrder o JOIN Visit v ON v.VisitUid = o.VisitUid JOIN VisitProcedure vp ON vp.VisitProcedureUid = o.VisitProcedureUid" +
 				" WHERE o.PatientUid = @p0 AND o.TrackingNum = 'ORD-9'", Patient));
@@ -191,12 +160,12 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		public void AResentResultUpdatesTheStoredValueInPlace()
 		{
 			ReceiveOru(Oru());
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 			Guid corrected = ReceiveOru(Oru(hemoglobin: "14.1"));
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Processed, Status(corrected));
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(corrected));
 			Assert.StartsWith("6690-2|11.2|10*3/uL|4.0-10.5|H|Repeat in a week;718-7|14.1|", Values());
 			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM Message WHERE PersonUid = @p0", Patient));
 		}
@@ -212,9 +181,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				"OBX|1|TX|71045^Chest X-ray||Lungs are clear.||||||F\r" +
 				"OBX|2|TX|71045^Chest X-ray||No acute findings.||||||F\r");
 
-			RunMessageProcessor();
+			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Processed, Status(message));
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
 			Assert.Equal("71045 - ACC-7|.rtf|{\\rtf1\\ansi\\deff0 Lungs are clear.\\par No acute findings.\\par }", Engine.Scalar(
 				"SELECT CONCAT_WS('|', g.Name, a.FileExtension, CAST(a.AttachmentData AS CHAR)) FROM RelAttachmentGroup r" +
 				" JOIN AttachmentGroup g ON g.AttachmentGroupUid = r.AttachmentGroupUid JOIN Attachment a ON a.AttachmentGroupUid = g.AttachmentGroupUid" +

@@ -53,7 +53,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		{
 			using (PartnerServer interFax = InterFax(0))
 			{
-				TransJobs.Run(typeof(CheckFaxStatus));
+				JobRun.Start(typeof(CheckFaxStatus));
 
 				PartnerServer.Request query = Assert.Single(interFax.Requests);
 				Assert.Contains("http://www.interfax.cc/FaxQuery", query.Headers["SOAPAction"]);
@@ -75,7 +75,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		{
 			using (InterFax(3))
 			{
-				TransJobs.Run(typeof(CheckFaxStatus));
+				JobRun.Start(typeof(CheckFaxStatus));
 
 				Assert.Equal(3, Convert.ToInt32(Fax("StatusID")));
 				Assert.Equal("Failed to send document fax", Engine.Scalar("SELECT Header FROM Message WHERE MessageSubTypeUid = @p0", SystemGuid.DocumentFaxErrorSubMessageType));

@@ -47,7 +47,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			{
 				Guid outbound = Queue(circleLink, true);
 
-				TransJobs.Run(typeof(DralanoVaultSenderJob));
+				JobRun.Start(typeof(DralanoVaultSenderJob));
 
 				PartnerServer.Request export = Assert.Single(circleLink.Requests);
 				Assert.Equal("/ccd", export.Path);
@@ -64,7 +64,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			{
 				Guid outbound = Queue(circleLink, false);
 
-				Assert.ThrowsAny<Exception>(() => TransJobs.Run(typeof(DralanoVaultSenderJob)));
+				Assert.ThrowsAny<Exception>(() => JobRun.Start(typeof(DralanoVaultSenderJob)));
 
 				Assert.Empty(circleLink.Requests);
 				Assert.Contains("Missing patient consent", (string)Engine.Scalar("SELECT LastError FROM TransmissionOutbound WHERE TransmissionOutboundUid = @p0", outbound));

@@ -50,7 +50,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			{
 				TransJobs.AddConfiguration("TestDownload", mailbox.Url, "CLIENT1", ", AutoDownload, AutoProcessDownloads, CorepointDownloadProcessorAQN", true, true, EnrollmentProcessor);
 
-				TransJobs.Run(typeof(DralanoVaultDownloaderJob));
+				JobRun.Start(typeof(DralanoVaultDownloaderJob));
 
 				Assert.Equal(new[] { "/Receive", "/Acknowledge" }, mailbox.Requests.Select(r => r.Path).ToArray());
 				Assert.Equal("?TransmissionType=TestDownload&Id=7", mailbox.Requests[1].Query);
@@ -67,7 +67,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			{
 				TransJobs.AddConfiguration("TestDownload", mailbox.Url, "CLIENT1", ", AutoDownload, AutoProcessDownloads, CorepointDownloadProcessorAQN", true, true, EnrollmentProcessor);
 
-				Exception error = Assert.ThrowsAny<Exception>(() => TransJobs.Run(typeof(DralanoVaultDownloaderJob)));
+				Exception error = Assert.ThrowsAny<Exception>(() => JobRun.Start(typeof(DralanoVaultDownloaderJob)));
 
 				Assert.Contains("An unknown Transmission Type has been received", Convert.ToString(Engine.Scalar("SELECT LastError FROM TransmissionData WHERE TransmissionType = 'TestDownload' AND IsError = 1 AND MessageProcessed = 1")));
 				Assert.Equal("Sent", Engine.Scalar("SELECT TransmitStatus FROM eEnrollmentsOutbound WHERE eEnrollmentsOutboundUid = @p0", _request));
@@ -82,7 +82,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				TransJobs.AddConfiguration("TestDownload", mailbox.Url, "CLIENT1", ", AutoDownload, AutoProcessDownloads, CorepointDownloadProcessorAQN", true, true, EnrollmentProcessor);
 
 				// A ProcessingException fails the download alone, not the run.
-				TransJobs.Run(typeof(DralanoVaultDownloaderJob));
+				JobRun.Start(typeof(DralanoVaultDownloaderJob));
 
 				Assert.Contains("no patient with external ID 'TEST-EXT-NONE'", Convert.ToString(Engine.Scalar("SELECT LastError FROM TransmissionData WHERE TransmissionType = 'TestDownload' AND IsError = 1")));
 			}

@@ -55,7 +55,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			Guid queuing = TransJobs.AddConfiguration("TestQueue", null, "CLIENT1", ", AutoQueue, OutboundQueueGeneratorAQN", true, Generator);
 			TransJobs.AddConfiguration("TestManual", null, "CLIENT1", ", AutoQueue, OutboundQueueGeneratorAQN", false, Generator);
 
-			TransJobs.Run(typeof(DralanoVaultOutboundQueuingJob));
+			JobRun.Start(typeof(DralanoVaultOutboundQueuingJob));
 
 			Assert.Equal(1L, Queued("TestQueue"));
 			Assert.Equal(0L, Queued("TestManual"));
@@ -68,7 +68,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			TransJobs.AddConfiguration("TestBroken", null, "CLIENT1", ", AutoQueue, OutboundQueueGeneratorAQN, Description", true, "No.Such.Generator, InterfaceEngine", "A");
 			TransJobs.AddConfiguration("TestQueue", null, "CLIENT1", ", AutoQueue, OutboundQueueGeneratorAQN, Description", true, Generator, "B");
 
-			Exception error = Assert.ThrowsAny<Exception>(() => TransJobs.Run(typeof(DralanoVaultOutboundQueuingJob)));
+			Exception error = Assert.ThrowsAny<Exception>(() => JobRun.Start(typeof(DralanoVaultOutboundQueuingJob)));
 
 			Assert.Contains("Unable to create an outbound queue generator object with AssemblyQualifiedName = 'No.Such.Generator", error.Message);
 			Assert.Equal(1L, Queued("TestQueue"));

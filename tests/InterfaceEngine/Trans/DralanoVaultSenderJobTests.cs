@@ -38,7 +38,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				TransJobs.AddConfiguration("TestSend", mailbox.Url);
 				Guid outbound = TransJobs.AddOutbound("TestSend", "<Message>1</Message>");
 
-				TransJobs.Run(typeof(DralanoVaultSenderJob));
+				JobRun.Start(typeof(DralanoVaultSenderJob));
 
 				PartnerServer.Request send = Assert.Single(mailbox.Requests);
 				Assert.Equal("/Send", send.Path);
@@ -58,7 +58,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				TransJobs.AddConfiguration("TestRefused", mailbox.Url);
 				Guid outbound = TransJobs.AddOutbound("TestRefused", "<Message>2</Message>");
 
-				Exception error = Assert.ThrowsAny<Exception>(() => TransJobs.Run(typeof(DralanoVaultSenderJob)));
+				Exception error = Assert.ThrowsAny<Exception>(() => JobRun.Start(typeof(DralanoVaultSenderJob)));
 
 				Assert.Contains("Transmission to Corepoint mailbox failed", error.Message);
 				Assert.Equal(TransmissionError, Convert.ToInt32(Outbound("Status", outbound)));
@@ -66,7 +66,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				Assert.True((DateTime)Outbound("NextSendAttempt", outbound) > DateTime.Now.AddSeconds(30));
 
 				// The first retry waits a minute: a second run sends nothing.
-				TransJobs.Run(typeof(DralanoVaultSenderJob));
+				JobRun.Start(typeof(DralanoVaultSenderJob));
 				Assert.Single(mailbox.Requests);
 			}
 		}
@@ -84,7 +84,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 					Guid configuration = TransJobs.AddConfiguration("TestMailbox", mailbox.Url, null, ", IntegrationPartnerUid", partner);
 					TransJobs.AddOutbound("TestMailbox", "<Message>3</Message>");
 
-					TransJobs.Run(typeof(DralanoVaultSenderJob));
+					JobRun.Start(typeof(DralanoVaultSenderJob));
 
 					Assert.Equal(new[] { "/CreateMailbox", "/Send" }, mailbox.Requests.Select(r => r.Path).ToArray());
 					Assert.Contains("<TransmissionType>TestMailbox</TransmissionType>", mailbox.Requests[0].Body);
@@ -109,7 +109,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				Guid appointment = Guid.NewGuid();
 				Engine.Sql("UPDATE TransmissionOutbound SET ForeignObjectUid = @p1, Description = 'Document request' WHERE TransmissionOutboundUid = @p0", outbound, appointment);
 
-				TransJobs.Run(typeof(DralanoVaultSenderJob));
+				JobRun.Start(typeof(DralanoVaultSenderJob));
 
 				string sent = Assert.Single(mailbox.Requests).Body;
 				Assert.Contains("<ForeignObjectUid>" + appointment + "</ForeignObjectUid>", sent);
@@ -128,7 +128,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				Guid erx = TransJobs.AddOutbound("TestErx", "<Rx/>");
 				Guid other = TransJobs.AddOutbound("TestOther", "<Other/>");
 
-				TransJobs.Run(typeof(ERxCorepointSenderJob), "<Params><TransmissionType>TestErx</TransmissionType></Params>");
+				JobRun.Start(typeof(ERxCorepointSenderJob), "<Params><TransmissionType>TestErx</TransmissionType></Params>");
 
 				Assert.Equal("<Rx/>", Assert.Single(mailbox.Requests).Body);
 				Assert.Equal(Transmitted, Convert.ToInt32(Outbound("Status", erx)));

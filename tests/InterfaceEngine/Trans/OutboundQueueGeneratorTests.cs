@@ -45,7 +45,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			Guid schedule = Engine.AddSchedule(Engine.AddJob(typeof(OutboundQueueGenerator)), Guid.Empty, "1", inactive: true,
 				methodParams: "<Control Name=\"findPartnerMessage\" Guid=\"" + _configuration + "\"/>");
 
-			TransJobs.Run(typeof(OutboundQueueGenerator), jobScheduleUid: schedule);
+			JobRun.Start(typeof(OutboundQueueGenerator), jobScheduleUid: schedule);
 
 			Assert.Equal("CDA-CCD for patient Ann Test to TestCcd", Engine.Scalar("SELECT Description FROM TransmissionOutbound WHERE TransmissionType = 'TestCcd' AND Status = 0 AND ForeignObjectUid = @p0", _visit));
 			Assert.Contains("<LastQueueDateTime>", (string)Engine.Scalar("SELECT AdditionalOutboundXML FROM TransmissionConfiguration WHERE TransmissionConfigurationUid = @p0", _configuration));

@@ -1,34 +1,14 @@
 using System;
-using cyviRix.Framework.Context;
-using cyviRix.Framework.InterfaceEngine;
-using cyviRix.FrameworkBO.Util.DependencyResolver;
-using cyviRix.JobEngine.Jobs;
-using cyviRix.Prm.BusinessObject;
 using cyviRix.Tests.JobEngine;
-using Neo.Core;
 
 namespace cyviRix.Tests.InterfaceEngine.Trans
 {
 	/// <summary>
-	/// Runs an interface-engine job as the engine does (JobInstanceCreator over a composition root holding the
-	/// interface engine's registry) against the database of the CYVIRIX_DB_* variables, and seeds and clears the
-	/// transmission rows of these tests (transmission types starting "Test").
+	/// Seeds and clears the transmission rows of these tests (transmission types starting "Test") in the database of the
+	/// CYVIRIX_DB_* variables.
 	/// </summary>
 	internal static class TransJobs
 	{
-		public static void Run(Type jobType, string methodParams = null, Guid? jobScheduleUid = null)
-		{
-			DBContext dbContext = DBContext.FromSettings();
-			using (CompositionRootFactory rootFactory = new CompositionRootFactory(new InterfaceEngineRegistry()))
-			using (ObjectContext oc = dbContext.GetObjectContext("TransJobs.Run", false))
-			{
-				var job = new JobInstanceCreator(rootFactory.CreateJobCompositionRoot(dbContext)).CreateJobInstance(jobType.FullName + ", " + jobType.Assembly.GetName().Name);
-				JobHistory history = new JobHistoryFactory(oc).CreateObject();
-				history.JobScheduleUid = jobScheduleUid ?? Guid.NewGuid();
-				job.StartJob(history, dbContext, methodParams);
-			}
-		}
-
 		public static void Reset()
 		{
 			Engine.Sql("DELETE FROM TransmissionOutbound WHERE TransmissionType LIKE 'Test%'; DELETE FROM TransmissionData WHERE TransmissionType LIKE 'Test%';" +

@@ -6,11 +6,11 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
-namespace cyviRix.Tests.InterfaceEngine.Trans
+namespace cyviRix.Tests.InterfaceEngine
 {
 	/// <summary>
-	/// A partner's service played on 127.0.0.1 (the Corepoint mailbox, the fax service): records each request and
-	/// answers it with the status and text the test's handler gives.
+	/// A partner's service played on 127.0.0.1 (the Corepoint mailbox, the fax service, IMO, AdvancedMD): records each
+	/// request and answers it with the status and text the test's handler gives.
 	/// </summary>
 	internal sealed class PartnerServer : IDisposable
 	{
@@ -73,7 +73,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				Tuple<int, string> answer = _handler(request);
 				byte[] body = Encoding.UTF8.GetBytes(answer.Item2 ?? string.Empty);
 				context.Response.StatusCode = answer.Item1;
-				context.Response.ContentType = answer.Item2 != null && answer.Item2.StartsWith("<soap") ? "text/xml; charset=utf-8" : "text/plain; charset=utf-8";
+				context.Response.ContentType = answer.Item2 != null && answer.Item2.StartsWith("<") ? "text/xml; charset=utf-8" : "text/plain; charset=utf-8";
 				context.Response.OutputStream.Write(body, 0, body.Length);
 				context.Response.Close();
 			}
