@@ -99,26 +99,32 @@ namespace Neo.Core
 
 		// ---- loading ----
 
-		/// <summary>The context's object for a row, made from the row when the context does not hold it yet.</summary>
-		private GeneralObject Merge(Store store, IList<string> names, IList<object> values)
+		/// <summary>The context's object for a row read from the database, made from the row when the context does not hold it yet.</summary>
+		private GeneralObject Merge(Store store, DataRow source)
 		{
-			int keyIndex = names.ToList().FindIndex(n => string.Equals(n, store.Map.KeyColumn, StringComparison.OrdinalIgnoreCase));
-			if (keyIndex < 0)
+			DataColumn keyColumn = source.Table.Columns[store.Map.KeyColumn];
+			if (keyColumn == null)
 				throw new ColumnMismatchException("The rows read for " + store.Map.TableName + " lack its key column " + store.Map.KeyColumn);
-			object key = NormalizeKey(store, values[keyIndex]);
+			object key = NormalizeKey(store, source[keyColumn]);
 			GeneralObject entity;
 			if (store.ByKey.TryGetValue(key, out entity))
 				return entity;
 			DataRow row = store.Table.NewRow();
-			for (int i = 0; i < names.Count; i++)
-			{
-				DataColumn column = store.Table.Columns[names[i]];
-				if (column != null)
-					row[column] = ObjectHelper.ToColumnValue(values[i], column.DataType);
-			}
+			Copy(source, row);
 			store.Table.Rows.Add(row);
 			row.AcceptChanges();
 			return Register(store, row, key);
+		}
+
+		/// <summary>Copies the values of a row read from the database into the same-named columns of an entity's row.</summary>
+		private static void Copy(DataRow source, DataRow row)
+		{
+			foreach (DataColumn c in source.Table.Columns)
+			{
+				DataColumn column = row.Table.Columns[c.ColumnName];
+				if (column != null)
+					row[column] = ObjectHelper.ToColumnValue(source[c], column.DataType);
+			}
 		}
 
 		private GeneralObject Register(Store store, DataRow row, object key, GeneralObject entity = null)
@@ -133,30 +139,28 @@ namespace Neo.Core
 			return entity;
 		}
 
-		private List<GeneralObject> Query(Store store, MySqlCommand command)
+		private DataTable Read(MySqlCommand command)
 		{
-			var result = new List<GeneralObject>();
+			var table = new DataTable();
 			using (MySqlConnection connection = dataStore.Open())
+			using (var adapter = new MySqlDataAdapter(command))
 			{
 				command.Connection = connection;
-				using (MySqlDataReader reader = command.ExecuteReader())
-				{
-					var names = Enumerable.Range(0, reader.FieldCount).Select(reader.GetName).ToList();
-					while (reader.Read())
-					{
-						var values = new object[reader.FieldCount];
-						reader.GetValues(values);
-						result.Add(Merge(store, names, values));
-					}
-				}
+				adapter.Fill(table);
 			}
-			return result;
+			return table;
+		}
+
+		private static MySqlCommand KeyCommand(TableMap map, object key)
+		{
+			var command = new MySqlCommand("SELECT * FROM `" + map.TableName + "` WHERE `" + map.KeyColumn + "` = @key");
+			command.Parameters.AddWithValue("@key", key);
+			return command;
 		}
 
 		private List<GeneralObject> MergeTable(Store store, DataTable table)
 		{
-			var names = table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToList();
-			return table.Rows.Cast<DataRow>().Select(r => Merge(store, names, r.ItemArray)).ToList();
+			return table.Rows.Cast<DataRow>().Select(r => Merge(store, r)).ToList();
 		}
 
 		/// <summary>The entity type a result set of a procedure holds: one whose key is the first column and whose table has
@@ -236,7 +240,7 @@ namespace Neo.Core
 				if (limit > 0 && (sortInSql || sort == null || sort.Length == 0))
 					sql += " LIMIT " + limit;
 				command.CommandText = sql;
-				fetched = Query(store, command);
+				fetched = MergeTable(store, Read(command));
 			}
 			IEnumerable<GeneralObject> result;
 			if (qualifier != null && qualifier.HasRawSql)
@@ -271,9 +275,7 @@ namespace Neo.Core
 				return entity.deleted ? null : entity;
 			if (IsLoaded(map))
 				return null;
-			var command = new MySqlCommand("SELECT * FROM `" + map.TableName + "` WHERE `" + map.KeyColumn + "` = @key");
-			command.Parameters.AddWithValue("@key", key);
-			return Query(store, command).FirstOrDefault();
+			return MergeTable(store, Read(KeyCommand(map, key))).FirstOrDefault();
 		}
 
 		internal static T Unique<T>(IEnumerable<T> found, string qualifier)
@@ -378,20 +380,9 @@ namespace Neo.Core
 
 		internal void Reload(GeneralObject entity)
 		{
-			var command = new MySqlCommand("SELECT * FROM `" + entity.map.TableName + "` WHERE `" + entity.map.KeyColumn + "` = @key");
-			command.Parameters.AddWithValue("@key", entity.KeyValue);
-			using (MySqlConnection connection = dataStore.Open())
-			{
-				command.Connection = connection;
-				using (MySqlDataReader reader = command.ExecuteReader())
-					if (reader.Read())
-						for (int i = 0; i < reader.FieldCount; i++)
-						{
-							DataColumn column = entity.row.Table.Columns[reader.GetName(i)];
-							if (column != null)
-								entity.row[column] = ObjectHelper.ToColumnValue(reader.GetValue(i), column.DataType);
-						}
-			}
+			DataTable table = Read(KeyCommand(entity.map, entity.KeyValue));
+			if (table.Rows.Count > 0)
+				Copy(table.Rows[0], entity.row);
 			entity.row.AcceptChanges();
 			entity.deleted = false;
 			Version++;
