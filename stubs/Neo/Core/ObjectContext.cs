@@ -69,9 +69,6 @@ namespace Neo.Core
 		/// <summary>When set, every entity type counts as loaded: finds are answered from memory only.</summary>
 		public bool MarkAllAsLoaded { get; set; }
 
-		/// <summary>Set by NoAudit; the stand-in writes no audit rows either way.</summary>
-		public bool AuditDisabled { get; private set; }
-
 		internal IEnumerable<Store> Stores { get { return stores.Values; } }
 
 		private void Reset()
@@ -309,18 +306,20 @@ namespace Neo.Core
 		/// <summary>The object of a table by key (Guid or object[]); rules: ThrowException throws when there is none.</summary>
 		public IEntityObject GetObjectFromTable(string tableName, object primaryKey, object unused, LoadRules rules)
 		{
-			GeneralObject entity = FindByKey((TableMap)EntityMapFactory.GetMap(tableName), primaryKey);
-			if (entity == null && (rules & LoadRules.ThrowException) != 0)
-				throw new InvalidOperationException("No " + tableName + " with key " + primaryKey);
-			return entity;
+			return GetObjectFromTable((TableMap)EntityMapFactory.GetMap(tableName), primaryKey, rules);
 		}
 
 		public T GetObjectFromTable<T>(object primaryKey, LoadRules rules = LoadRules.ObjectFirst) where T : GeneralObject
 		{
-			GeneralObject entity = FindByKey(MapOf(typeof(T)), primaryKey);
+			return (T)GetObjectFromTable(MapOf(typeof(T)), primaryKey, rules);
+		}
+
+		private GeneralObject GetObjectFromTable(TableMap map, object primaryKey, LoadRules rules)
+		{
+			GeneralObject entity = FindByKey(map, primaryKey);
 			if (entity == null && (rules & LoadRules.ThrowException) != 0)
-				throw new InvalidOperationException("No " + typeof(T).Name + " with key " + primaryKey);
-			return (T)entity;
+				throw new InvalidOperationException("No " + map.ObjectType.Name + " with key " + primaryKey);
+			return entity;
 		}
 
 		/// <summary>Runs a procedure and loads every result set it returns; the list holds the first set's objects.</summary>
@@ -504,9 +503,9 @@ namespace Neo.Core
 					row.RejectChanges();
 		}
 
+		/// <summary>Turns auditing off for this context; the stand-in writes no audit rows either way.</summary>
 		public void NoAudit()
 		{
-			AuditDisabled = true;
 		}
 
 		// ---- commands ----
