@@ -118,8 +118,8 @@ namespace Neo.Core
 			{
 				if (actual == DBNull.Value)
 					actual = null;
-				object expected = Value is GeneralObject ? ((GeneralObject)Value).KeyValue : Value;
-				if (Op == Op.IsNull || expected == null || (expected is NeoDate && !((NeoDate)expected).HasValue))
+				object expected = ObjectHelper.ToParameterValue(Value);
+				if (Op == Op.IsNull || expected == DBNull.Value)
 				{
 					if (Op == Op.Eq || Op == Op.IsNull)
 						return actual == null;
