@@ -51,12 +51,12 @@ namespace Neo.Framework
 		/// <summary>The one matching object or null; more than one throws.</summary>
 		public T FindUnique(string filterExpression, params object[] filterValues)
 		{
-			return (T)ObjectContext.Unique(Context.Fetch(typeof(T), filterExpression, filterValues), filterExpression);
+			return Context.FindUnique<T>(filterExpression, filterValues);
 		}
 
 		public new IEntityObjectList<T> Find(string filterExpression, params object[] filterValues)
 		{
-			return new EntityObjectList<T>(Context.Fetch(typeof(T), filterExpression, filterValues).Cast<T>());
+			return Context.Find<T>(filterExpression, filterValues);
 		}
 
 		public IEntityObjectList<T> Find(FetchSpecification fetchSpecification)
