@@ -73,11 +73,19 @@ CREATE TABLE JobNotification (
 );
 
 CREATE TABLE UserPRM (
-  UserPRMUid CHAR(36) NOT NULL PRIMARY KEY
+  UserPRMUid CHAR(36) NOT NULL PRIMARY KEY,
+  Settings LONGTEXT NULL,
+  PersonUid CHAR(36) NULL,
+  Login VARCHAR(255) NULL,
+  ExternalID VARCHAR(255) NULL,
+  UserSettingUid CHAR(36) NULL,
+  Inactive TINYINT(1) NULL DEFAULT 0,
+  SID INT NULL
 );
 
 CREATE TABLE ListUserGroup (
-  ListUserGroupUid CHAR(36) NOT NULL PRIMARY KEY
+  ListUserGroupUid CHAR(36) NOT NULL PRIMARY KEY,
+  Name VARCHAR(255) NULL
 );
 
 -- The single job engine instance allowed per database (Type 'JobEngine').
@@ -105,12 +113,19 @@ CREATE TABLE Message (
   Header VARCHAR(255) NULL,
   CreatedDateTime DATETIME NULL,
   DateCompleted DATETIME NULL,
-  LastModifiedDate DATETIME NULL
+  LastModifiedDate DATETIME NULL,
+  CreatedDate DATETIME NULL,
+  CompletedByUid CHAR(36) NULL
 );
 
 CREATE TABLE MessageTask (
   MessageUid CHAR(36) NOT NULL PRIMARY KEY,
-  Note TEXT NULL
+  Note TEXT NULL,
+  CPOProviderUid CHAR(36) NULL,
+  CPODate DATETIME NULL,
+  CPOApproved TINYINT(1) NULL DEFAULT 0,
+  CPOMinutes INT NULL,
+  LastModifiedDate DATETIME NULL
 );
 
 CREATE TABLE MessageUser (

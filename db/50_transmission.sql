@@ -1,20 +1,6 @@
--- The outbound-transmission (Corepoint "DralanoVault") jobs: the settings of a transmission configuration that only
--- its views read, the views the sender, queuing and download jobs select from, the sender's ready-to-send procedure,
--- and the audit log the fax transmitters write through cyviRix.Framework.Audit.Auditing.
-
-ALTER TABLE TransmissionConfiguration
-  ADD COLUMN IF NOT EXISTS Description VARCHAR(255) NULL,
-  ADD COLUMN IF NOT EXISTS AutoQueue TINYINT(1) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS AutoSend TINYINT(1) NOT NULL DEFAULT 1,
-  ADD COLUMN IF NOT EXISTS AutoDownload TINYINT(1) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS AutoProcessDownloads TINYINT(1) NOT NULL DEFAULT 0,
-  ADD COLUMN IF NOT EXISTS OutboundQueueGeneratorAQN VARCHAR(255) NULL,
-  ADD COLUMN IF NOT EXISTS CorepointSenderAQN VARCHAR(255) NULL,
-  ADD COLUMN IF NOT EXISTS CorepointDataExportGeneratorAQN VARCHAR(255) NULL,
-  ADD COLUMN IF NOT EXISTS CorepointDownloadProcessorAQN VARCHAR(255) NULL;
-
-ALTER TABLE TransmissionOutbound
-  ADD COLUMN IF NOT EXISTS EnqueuedTimestamp DATETIME NULL DEFAULT CURRENT_TIMESTAMP;
+-- The outbound-transmission (Corepoint "DralanoVault") jobs: the views the sender, queuing and download jobs select from
+-- (the configuration settings only they read are in TransmissionConfiguration, 10_entities.sql), the sender's
+-- ready-to-send procedure, and the audit log the fax transmitters write through cyviRix.Framework.Audit.Auditing.
 
 -- Each outbound message with the sender and exporter of its transmission type.
 CREATE OR REPLACE VIEW ViewTransmissionOutbound AS
