@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using cyviRix.Framework.InterfaceEngine;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Tests.JobEngine;
 using Xunit;
@@ -8,8 +7,8 @@ using Xunit;
 namespace cyviRix.Tests.InterfaceEngine.Trans
 {
 	/// <summary>
-	/// CheckFaxStatus as the engine runs it, with the InterFax transmitter of the active fax server row, against a local
-	/// stand-in of the InterFax SOAP service at the row's ServiceURL.
+	/// CheckFaxStatus as its schedule runs it, with the transmitter of the active fax server row: InterFax against a local
+	/// stand-in of its SOAP service at the row's ServiceURL, or a class that is no fax transmitter.
 	/// </summary>
 	[Collection("Database")]
 	public class CheckFaxStatusTests : IDisposable
@@ -25,6 +24,13 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				_faxServer, _fax, SystemGuid.DocumentFaxErrorSubMessageType);
 		}
 
+		/// <summary>The only active fax server: its transmitter class and service; the earlier error reports and runs removed.</summary>
+		private void FaxServer(string aqn, string url)
+		{
+			Engine.Sql("DELETE FROM ListFaxServer; DELETE FROM ErrorReport; DELETE FROM JobHistory;" +
+				" INSERT INTO ListFaxServer (FaxServerUid, AQN, ServiceURL, UserName, Password, Inactive) VALUES (@p0, @p1, @p2, 'faxuser', 'faxpassword', 0)", _faxServer, aqn, url);
+		}
+
 		/// <summary>
 		/// The fax service answers FaxQuery with the fax's status (0 sent, above 0 an error code).
 		/// </summary>
@@ -36,10 +42,9 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				"<RemoteCSID>TESTCSID</RemoteCSID><PagesSent>3</PagesSent><Status>" + status + "</Status><Duration>40</Duration><PagesSubmitted>3</PagesSubmitted>" +
 				"<Units>1</Units><CostPerUnit>0.1</CostPerUnit><RetriesToPerform>0</RetriesToPerform><TrialsPerformed>1</TrialsPerformed></FaxItemEx></FaxQueryResult>" +
 				"<ResultCode>0</ResultCode></FaxQueryResponse></soap:Body></soap:Envelope>"));
-			Engine.Sql("DELETE FROM ListFaxServer; INSERT INTO ListFaxServer (FaxServerUid, AQN, ServiceURL, UserName, Password, Inactive) VALUES (@p0, @p1, @p2, 'faxuser', 'faxpassword', 0);" +
-				" INSERT INTO FaxQueue (FaxQueueUid, PatientUid, Submitted, TransactionID, StatusID, ServicedBy, FaxType, FaxSubType, FaxReceipientName, Parameters)" +
-				" VALUES (@p3, @p3, 1, 101, -1, 'InterFax', 'Doc', 'ReferringProvider', 'Dr Test', '')",
-				_faxServer, "cyviRix.Framework.InterfaceEngine.Transmission.InterFaxTransmitter, InterfaceEngine", server.Url, _fax);
+			FaxServer("cyviRix.Framework.InterfaceEngine.Transmission.InterFaxTransmitter, InterfaceEngine", server.Url);
+			Engine.Sql("INSERT INTO FaxQueue (FaxQueueUid, PatientUid, Submitted, TransactionID, StatusID, ServicedBy, FaxType, FaxSubType, FaxReceipientName, Parameters)" +
+				" VALUES (@p0, @p0, 1, 101, -1, 'InterFax', 'Doc', 'ReferringProvider', 'Dr Test', '')", _fax);
 			return server;
 		}
 
@@ -53,8 +58,9 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		{
 			using (PartnerServer interFax = InterFax(0))
 			{
-				JobRun.Start(typeof(CheckFaxStatus));
+				JobHistory run = JobRun.Run(JobRun.CheckFaxStatus);
 
+				Assert.Equal(0, run.Status);
 				PartnerServer.Request query = Assert.Single(interFax.Requests);
 				Assert.Contains("http://www.interfax.cc/FaxQuery", query.Headers["SOAPAction"]);
 				Assert.Contains("<Username>faxuser</Username>", query.Body);
@@ -75,12 +81,24 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		{
 			using (InterFax(3))
 			{
-				JobRun.Start(typeof(CheckFaxStatus));
+				JobRun.Run(JobRun.CheckFaxStatus);
 
 				Assert.Equal(3, Convert.ToInt32(Fax("StatusID")));
 				Assert.Equal("Failed to send document fax", Engine.Scalar("SELECT Header FROM Message WHERE MessageSubTypeUid = @p0", SystemGuid.DocumentFaxErrorSubMessageType));
 				Assert.Contains("to 'the referring provider Dr Test'", (string)Engine.Scalar("SELECT t.Note FROM MessageTask t JOIN Message m ON m.MessageUid = t.MessageUid WHERE m.MessageSubTypeUid = @p0", SystemGuid.DocumentFaxErrorSubMessageType));
 			}
+		}
+
+		[Fact]
+		public void ATransmitterThatIsNoFaxIsReportedOnTheFaxSchedule()
+		{
+			FaxServer(typeof(object).AssemblyQualifiedName, null);
+
+			JobRun.Run(JobRun.CheckFaxStatus);
+
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ErrorReport WHERE Message LIKE 'CheckFaxStatus failed%'"));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM JobHistory WHERE JobScheduleUid = @p0 AND Status = @p1 AND JobInfo LIKE '%failed.'",
+				JobRun.CheckFaxStatus, (short)JobHistoryStatus.Error));
 		}
 	}
 }
