@@ -18,7 +18,8 @@ namespace cyviRix.Prm.BusinessObject
 		public bool Rejected { get { return Get<bool>(); } set { Set(value); } }
 		public Guid RelAttachmentGroupUid { get { return Get<Guid>(); } set { Set(value); } }
 
-		public static readonly Guid MessageType = new Guid("5C1E4A0B-7D2F-4E8A-9B61-0A3F2D7C8E12");
+		/// <summary>The attachment approval message type, one uid with SystemGuid.AAMessageType.</summary>
+		public static readonly Guid MessageType = SystemGuid.AAMessageType;
 	}
 
 	public class MessageAAFactory : ObjectFactoryView<MessageAA>
