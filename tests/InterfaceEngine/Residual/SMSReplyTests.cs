@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using cyviRix.Framework.InterfaceEngine.DralanoVault;
 using cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses;
 using cyviRix.Tests.InterfaceEngine.Trans;
@@ -33,8 +32,7 @@ namespace cyviRix.Tests.InterfaceEngine.Residual
 		[InlineData("YES", false)]
 		public void ADownloadedReplyIsRecordedInTheHistory(string reply, bool recorded)
 		{
-			using (PartnerServer mailbox = new PartnerServer(r => Tuple.Create(200, r.Path != "/Receive" ? "" :
-				"<Messages><Message Id=\"9\" Filename=\"reply.xml\">" + Convert.ToBase64String(Encoding.UTF8.GetBytes(reply)) + "</Message></Messages>")))
+			using (PartnerServer mailbox = TransJobs.Mailbox("reply.xml", reply))
 			{
 				TransJobs.AddConfiguration("TestSMS", mailbox.Url, "CLIENT1", ", AutoDownload, AutoProcessDownloads, CorepointDownloadProcessorAQN", true, true,
 					typeof(TextingSMSCorepointDownloadProcessor).FullName + ", InterfaceEngine");

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using cyviRix.Framework.InterfaceEngine.DralanoVault;
 using cyviRix.Tests.JobEngine;
 using Xunit;
@@ -37,16 +36,10 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				"<ParsedContent>Enrollment accepted</ParsedContent><Filename>enroll.xml</Filename><TransmitStatus>" + status + "</TransmitStatus><RequestID>TEST-EXT-1</RequestID></Response>";
 		}
 
-		private static PartnerServer Mailbox(string message)
-		{
-			return new PartnerServer(r => Tuple.Create(200, r.Path != "/Receive" ? "" :
-				"<Messages><Message Id=\"7\" Filename=\"enroll.xml\">" + Convert.ToBase64String(Encoding.UTF8.GetBytes(message)) + "</Message></Messages>"));
-		}
-
 		[Fact]
 		public void DownloadsTheMailboxAndRecordsTheResponseOnThePatientsRequest()
 		{
-			using (PartnerServer mailbox = Mailbox(Response("ENROLL_TEST", "3")))
+			using (PartnerServer mailbox = TransJobs.Mailbox("enroll.xml", Response("ENROLL_TEST", "3")))
 			{
 				TransJobs.AddConfiguration("TestDownload", mailbox.Url, "CLIENT1", ", AutoDownload, AutoProcessDownloads, CorepointDownloadProcessorAQN", true, true, EnrollmentProcessor);
 
@@ -63,7 +56,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		[Fact]
 		public void AResponseOfAnUnknownTypeIsKeptAsAnError()
 		{
-			using (PartnerServer mailbox = Mailbox(Response("UNKNOWN_TEST", "3")))
+			using (PartnerServer mailbox = TransJobs.Mailbox("enroll.xml", Response("UNKNOWN_TEST", "3")))
 			{
 				TransJobs.AddConfiguration("TestDownload", mailbox.Url, "CLIENT1", ", AutoDownload, AutoProcessDownloads, CorepointDownloadProcessorAQN", true, true, EnrollmentProcessor);
 
@@ -77,7 +70,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		[Fact]
 		public void AResponseForAPatientWithoutARequestIsAnExpectedFailure()
 		{
-			using (PartnerServer mailbox = Mailbox(Response("ENROLL_TEST", "3").Replace("TEST-EXT-1", "TEST-EXT-NONE")))
+			using (PartnerServer mailbox = TransJobs.Mailbox("enroll.xml", Response("ENROLL_TEST", "3").Replace("TEST-EXT-1", "TEST-EXT-NONE")))
 			{
 				TransJobs.AddConfiguration("TestDownload", mailbox.Url, "CLIENT1", ", AutoDownload, AutoProcessDownloads, CorepointDownloadProcessorAQN", true, true, EnrollmentProcessor);
 

@@ -1,11 +1,12 @@
 using System;
+using System.Text;
 using cyviRix.Tests.JobEngine;
 
 namespace cyviRix.Tests.InterfaceEngine.Trans
 {
 	/// <summary>
 	/// Seeds and clears the transmission rows of these tests (transmission types starting "Test") in the database of the
-	/// CYVIRIX_DB_* variables.
+	/// CYVIRIX_DB_* variables, and plays the Corepoint mailbox they download from.
 	/// </summary>
 	internal static class TransJobs
 	{
@@ -35,6 +36,13 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			Engine.Sql("INSERT INTO TransmissionOutbound (TransmissionOutboundUid, TransmissionType, RawMessage, Status, NumberOfTransmissionAttempts, EnqueuedTimestamp, NextSendAttempt)" +
 				" VALUES (@p0, @p1, @p2, @p3, 0, NOW(), NOW())", uid, transmissionType, rawMessage, status);
 			return uid;
+		}
+
+		/// <summary>A Corepoint mailbox holding one message (Id 7) of this file; its other calls get an empty answer.</summary>
+		public static PartnerServer Mailbox(string filename, string message)
+		{
+			return new PartnerServer(r => Tuple.Create(200, r.Path != "/Receive" ? "" :
+				"<Messages><Message Id=\"7\" Filename=\"" + filename + "\">" + Convert.ToBase64String(Encoding.UTF8.GetBytes(message)) + "</Message></Messages>"));
 		}
 
 		private static string Placeholders(int first, int count)
