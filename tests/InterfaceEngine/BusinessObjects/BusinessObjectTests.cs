@@ -55,7 +55,7 @@ namespace cyviRix.Tests.InterfaceEngine.BusinessObjects
 				message.GenerateATOError(HL7MessageStatus.VALIDATED, new Exception("generation"), atoUid);
 				context.SaveChanges();
 			}
-			Assert.Equal((int)HL7MessageStatus.VALIDATED, Convert.ToInt32(Engine.Scalar("SELECT Status FROM HL7Message WHERE HL7MessageUid = @p0", messageUid)));
+			Assert.Equal((int)HL7MessageStatus.VALIDATED, Inbound.Status(messageUid));
 			Assert.Equal("outer" + Environment.NewLine + "inner", Engine.Scalar("SELECT Error FROM HL7MessageError WHERE HL7MessageUid = @p0 AND ActionTypeObjectUid IS NULL", messageUid));
 			Assert.Equal("generation", Engine.Scalar("SELECT Error FROM HL7MessageError WHERE ActionTypeObjectUid = @p0", atoUid));
 		}

@@ -58,7 +58,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 			JobHistory run = JobRun.Run(JobRun.ERAMessageProcessor);
 
 			Assert.Equal(new[] { "<ERA>835</ERA>" }, RecordingEraProcessor.Consumed);
-			Assert.Equal((long)HL7MessageStatus.ProcessorError, Engine.Count("SELECT Status FROM HL7Message WHERE HL7MessageUid = @p0", unknown));
+			Assert.Equal((int)HL7MessageStatus.ProcessorError, Inbound.Status(unknown));
 			Assert.Equal(0, run.Status);
 			// The remittance rules engine (eRARules) is a stand-in: it accepts an 835 interchange, posting nothing, and refuses other content.
 			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM TransmissionData WHERE TransmissionDataUid = @p0 AND MessageProcessed = 1 AND IsError = 0", remittance));

@@ -46,11 +46,6 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 			return message;
 		}
 
-		private static long Status(Guid message)
-		{
-			return Engine.Count("SELECT Status FROM HL7Message WHERE HL7MessageUid = @p0", message);
-		}
-
 		[Fact]
 		public void RoutingQueuesAResultForThePartnerOfItsCptCodesProcedureGroup()
 		{
@@ -68,10 +63,10 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 
 			JobRun.Run(MessageProcessor);
 
-			Assert.Equal((long)HL7MessageStatus.Success, Status(routed));
+			Assert.Equal((int)HL7MessageStatus.Success, Inbound.Status(routed));
 			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM HL7Message WHERE HL7PartnerMessageUid = @p0 AND Status = @p1 AND XmlMessage = @p2 AND RawMessage = 'raw'",
 				chemistry, (int)HL7MessageStatus.InProcess, result));
-			Assert.Equal((long)HL7MessageStatus.Error, Status(unknownCode));
+			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(unknownCode));
 			Assert.Contains("Invalid CPT Code '99999'", (string)Engine.Scalar("SELECT Error FROM HL7MessageError WHERE HL7MessageUid = @p0", unknownCode));
 		}
 
@@ -98,7 +93,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM Deposit WHERE Amount = 5 AND PaymentTypeUid = '4f1f3c2e-8d0a-4a37-9e0b-1c5a7d2e3b01'"));
 			Assert.Equal(2L, Engine.Count("SELECT COUNT(*) FROM Deposit"));
 			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM PatientPartnerTransaction WHERE SuperbillUid = @p0 AND TransactionUid = @p1", superbill, transaction));
-			Assert.Equal((long)HL7MessageStatus.MESSAGE_ERROR, Status(file));
+			Assert.Equal((int)HL7MessageStatus.MESSAGE_ERROR, Inbound.Status(file));
 			string error = (string)Engine.Scalar("SELECT Error FROM HL7MessageError WHERE HL7MessageUid = @p0", file);
 			Assert.Contains("Row:\t 2 Z999,,10.00,CASH,", error);
 			Assert.Contains("No patient matches the row.", error);
