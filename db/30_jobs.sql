@@ -55,9 +55,11 @@ FROM PatientCareManagementReview r JOIN ListCareType t ON t.CareTypeUid = r.Care
 WHERE r.Accepted = 1 AND NOT EXISTS (SELECT 1 FROM Superbill s WHERE s.PatientUid = r.PatientUid
   AND s.CareTypeUid = r.CareTypeUid AND s.CareManagementLogMonth = r.LogMonth);
 
--- Payment types of Processor/CSV/Constants/CSVPaymentMethod.cs.
+-- Payment types of Processor/CSV/Constants/CSVPaymentMethod.cs and of ClearGageCSVProcessor (its fixed uids, ACH, and
+-- SystemGuid.PaymentTypePureAdjustmentUid for discounts).
 INSERT INTO ListPaymentType (PaymentTypeUid, Name) VALUES
-  ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B01', 'Cash'), ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B02', 'Check'),
-  ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B03', 'Credit Card'), ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B04', 'Visa'),
-  ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B05', 'Mastercard'), ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B06', 'Discover'),
-  ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B07', 'American Express');
+  ('40814717-1DA2-47F4-B137-C7E685DD944B', 'Cash'), ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B02', 'Check'),
+  ('95145AD5-0373-4CDD-90D5-7E3601C83680', 'Credit Card'), ('0B47F0A6-B8FE-4F1F-AEC0-769F26F87873', 'Visa'),
+  ('9EA4C67F-27F7-41A3-B247-58DD712E5DA3', 'Mastercard'), ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B06', 'Discover'),
+  ('5E0BE267-BCCF-4FED-B68A-3ADCD61C098C', 'American Express'), ('71728EC1-173C-45F2-AE99-C8515904F230', 'ACH'),
+  ('D65CE417-5886-51A5-9572-C36E3D4AAC4B', 'Pure Adjustment');

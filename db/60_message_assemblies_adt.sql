@@ -55,3 +55,7 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- The patient class ADT04 gives a registered patient whose PV1 names none (outpatient, "O").
+INSERT INTO ListPatientClass (PatientClassUid, ExternalID, ANSICode, Name, Inactive) VALUES
+  ('5C7E2A91-3D4B-4F60-8A1C-9B2D6E0F4A11', 'O', 'O', 'Outpatient', 0);

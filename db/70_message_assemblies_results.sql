@@ -67,3 +67,14 @@ INSERT INTO ListMessageUrgency (MessageUrgencyUid, Name) VALUES
 -- The claim-format value type of a provider's NPI, by which the processors find a provider of a partner's id.
 INSERT INTO ListClaimFormatValueType (ClaimFormatValueTypeUid, Inactive, Name) VALUES
   ('CE282F4E-A866-49BA-9636-C4BA0439E907', 0, 'Provider NPI');
+
+-- The type of the attachment-approval messages (SystemGuid.AAMessageType; ORU_UnipathPDF finds it by name).
+INSERT INTO ListMessageType (MessageTypeUid, Name) VALUES
+  ('4C79E82A-6DE1-5D91-B12A-DA8DC58312EA', 'Attachment Approval');
+
+-- The built-in vital-sign items (SystemGuid.Vital_*) that the C-CDA import stores vital signs under.
+INSERT INTO ListObservationItem (ObservationItemUid, Name) VALUES
+  ('2799C1BE-EBFA-5E63-8285-FEABDEDC243A', 'Temperature'), ('100906E0-AA7F-5F02-9694-F256FE9A2CD7', 'Blood Pressure'),
+  ('9C732B3C-6FBB-53E5-A623-179729185961', 'Heart Rate'), ('151EE4CB-A9DE-5C58-AECE-5B0A92BA48A4', 'Height'),
+  ('CB9AB511-C33D-506B-8E19-74CAE303559D', 'Weight'), ('1CD83946-297F-5C67-B958-61CCFDC4D9BB', 'BMI'),
+  ('125AB3EF-54EE-5A8F-9488-377503A7BD91', 'Respiratory Rate');

@@ -90,7 +90,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 			// A check against the superbill and a cash payment found by the patient's id; the repeated transaction is skipped,
 			// the unknown patient is the message's error.
 			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM Deposit WHERE Amount = 25 AND PaymentTypeUid = '4f1f3c2e-8d0a-4a37-9e0b-1c5a7d2e3b02'"));
-			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM Deposit WHERE Amount = 5 AND PaymentTypeUid = '4f1f3c2e-8d0a-4a37-9e0b-1c5a7d2e3b01'"));
+			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM Deposit WHERE Amount = 5 AND PaymentTypeUid = '40814717-1da2-47f4-b137-c7e685dd944b'"));
 			Assert.Equal(2L, Engine.Count("SELECT COUNT(*) FROM Deposit"));
 			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM PatientPartnerTransaction WHERE SuperbillUid = @p0 AND TransactionUid = @p1", superbill, transaction));
 			Assert.Equal((int)HL7MessageStatus.MESSAGE_ERROR, Inbound.Status(file));
