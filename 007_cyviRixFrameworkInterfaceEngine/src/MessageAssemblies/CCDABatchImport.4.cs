@@ -213,7 +213,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
         /// <summary>
         /// A vital sign (the observation under the entry, by its LOINC code) as a value of the built-in
-        /// vital item, on the patient's visit of that day when there is one.
+        /// vital item, in an observation order of the patient and of the patient's visit of that day
+        /// when there is one.
         /// </summary>
         protected void CreateVitals(ObjectContext objectContext, XmlNode entryNode, XmlNamespaceManager nsmgr, Guid personUid, Guid providerUid)
         {
@@ -227,7 +228,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             ObservationValue observationValue = new ObservationValueFactory(objectContext).CreateObject();
             observationValue.ObservationItem = item;
             observationValue.Name = item.Name;
-            observationValue.VisitUid = visit != null ? visit.VisitUid : Guid.Empty;
+            observationValue.ObservationOrder = new ObservationOrderFactory(objectContext).CreateObject();
+            observationValue.ObservationOrder.PatientUid = personUid;
+            if (visit != null)
+                observationValue.VisitUid = observationValue.ObservationOrder.VisitUid = visit.VisitUid;
             observationValue.ObservationValue = Attribute(value, ".", "value", nsmgr);
             observationValue.MeasurementUnits = Attribute(value, ".", "unit", nsmgr);
             observationValue.DateTimeValue = date;

@@ -31,7 +31,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
 				" VALUES (@p1, @p0, 'CCD', 'OUT', 0, @p4, '<CCD/>', 0), (@p2, @p0, 'CCD', 'IN', 1, @p4, '<CCD/>', 0)," +
 				" (@p3, @p0, 'CCDA', 'IN', 1, 'cyviRix.Framework.InterfaceEngine.MessageAssemblies.CCDABatchImport, InterfaceEngine'," +
-				" '<CCDA><section name=\"Problems\" include=\"true\"/><section name=\"SocialHistory\" include=\"false\"/></CCDA>', 0)," +
+				" '<CCDA><section name=\"Problems\" include=\"true\"/><section name=\"VitalSigns\" include=\"true\"/><section name=\"SocialHistory\" include=\"false\"/></CCDA>', 0)," +
 				" (@p5, @p0, 'QRDA', 'IN', 1, 'cyviRix.Framework.InterfaceEngine.MessageAssemblies.ProcessQRDA, InterfaceEngine', '<QRDA/>', 0)",
 				LabResultTests.Partner, CcdOut, CcdIn, CcdaIn, Ccd, QrdaIn);
 			LabResultTests.AddPatientAndDoctor();
@@ -67,12 +67,14 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		}
 
 		[Fact]
-		public void ACcdaProblemGoesOnThePatientsProblemListAndExcludedSectionsAreSkipped()
+		public void ACcdaProblemAndVitalSignGoOnThePatientsChartAndExcludedSectionsAreSkipped()
 		{
 			Guid received = ReceiveDocument(CcdaIn, "<ClinicalDocument xmlns=\"urn:hl7-org:v3\">" + RecordTarget +
 				"<component><structuredBody><component><section><code code=\"11450-4\"/><entry><act><entryRelationship><observation>" +
 				"<effectiveTime><low value=\"20240215\"/></effectiveTime><value code=\"T10.9\" codeSystem=\"2.16.840.1.113883.6.90\" displayName=\"Test hypertension\"/>" +
 				"</observation></entryRelationship></act></entry></section></component>" +
+				"<component><section><code code=\"8716-3\"/><entry><organizer><component><observation><code code=\"8867-4\"/><effectiveTime value=\"20240301\"/>" +
+				"<value value=\"72\" unit=\"/min\"/></observation></component></organizer></entry></section></component>" +
 				"<component><section><code code=\"29762-2\"/><entry><observation><code code=\"72166-2\" displayName=\"Tobacco smoking status\"/>" +
 				"<value code=\"8517006\" codeSystem=\"2.16.840.1.113883.6.96\" displayName=\"Ex-smoker\"/></observation></entry></section></component>" +
 				"</structuredBody></component></ClinicalDocument>");
@@ -82,6 +84,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(received));
 			Assert.Equal("T10.9|Test hypertension|2024-02-15 00:00:00", Engine.Scalar("SELECT CONCAT_WS('|', d.Code, d.Name, h.RecordDateTime)" +
 				" FROM PatientProblemDiagnosisHistory h JOIN ListDiagnosis d ON d.DiagnosisUid = h.DiseaseUid WHERE h.PatientUid = @p0", LabResultTests.Patient));
+			// The vital sign is the patient's, on their visit of that day.
+			Assert.Equal("Heart Rate|72|/min", Engine.Scalar("SELECT CONCAT_WS('|', v.Name, v.ObservationValue, v.MeasurementUnits) FROM ObservationValue v" +
+				" JOIN ObservationOrder o ON o.ObservationOrderUid = v.ObservationOrderUid WHERE o.PatientUid = @p0 AND o.VisitUid = @p1 AND v.VisitUid = @p1", LabResultTests.Patient, Visit));
 			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM PatientHistory WHERE PatientUid = @p0", LabResultTests.Patient));
 		}
 		[Fact]
