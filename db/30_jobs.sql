@@ -63,3 +63,61 @@ INSERT INTO ListPaymentType (PaymentTypeUid, Name) VALUES
   ('9EA4C67F-27F7-41A3-B247-58DD712E5DA3', 'Mastercard'), ('4F1F3C2E-8D0A-4A37-9E0B-1C5A7D2E3B06', 'Discover'),
   ('5E0BE267-BCCF-4FED-B68A-3ADCD61C098C', 'American Express'), ('71728EC1-173C-45F2-AE99-C8515904F230', 'ACH'),
   ('D65CE417-5886-51A5-9572-C36E3D4AAC4B', 'Pure Adjustment');
+
+-- The partner jobs of 007's Transmission namespace, inactive until a practice sets up the partner (README): the
+-- CircleLink and Persivia care-management imports hourly, PointClickCare's visit documents and the delimited report
+-- nightly.
+INSERT INTO Job (JobUid, Name, AssemblyQualifiedName) VALUES
+  ('8F0148F2-1A2D-402D-9CC4-CE93D4527C8A', 'CircleLink CCM Batch Data', 'cyviRix.Framework.InterfaceEngine.Transmission.CircleLinkCCMGetBatchData, InterfaceEngine'),
+  ('E6FFBAF4-6405-4BE0-BFF8-1AD1C975F0D0', 'Persivia CCM Batch Data', 'cyviRix.Framework.InterfaceEngine.Transmission.PersiviaCCMGetBatchData, InterfaceEngine'),
+  ('840C9600-9095-495D-A60A-F8322C480307', 'PointClickCare Nightly', 'cyviRix.Framework.InterfaceEngine.Transmission.PointClickCareNightlyJob, InterfaceEngine'),
+  ('436B66E0-EBD5-42A3-9651-E8E4406DDB9D', 'Generic Send Delimited File', 'cyviRix.Framework.InterfaceEngine.Transmission.GenericSendDelimitedFile, InterfaceEngine');
+
+-- Daily time base C0F62C7D-... (03_seed.sql): hour, minute, weekdays only.
+INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, JobRepeatFrom, JobRepeatInterval, MethodParams, Inactive) VALUES
+  ('5AD285F9-F33A-4BF8-B15F-E1521B134251', 'CircleLink CCM batch data hourly', '8F0148F2-1A2D-402D-9CC4-CE93D4527C8A', 'A69F6306-F179-4183-A4CC-8797B4E1437F', NOW(), '0', NULL, 1),
+  ('6971206A-66C3-4152-91E9-3690B96FAF1B', 'Persivia CCM batch data hourly', 'E6FFBAF4-6405-4BE0-BFF8-1AD1C975F0D0', 'A69F6306-F179-4183-A4CC-8797B4E1437F', NOW(), '0', NULL, 1),
+  ('260625AB-06E5-423F-8999-D9AA2EE3ACF4', 'PointClickCare visit documents nightly', '840C9600-9095-495D-A60A-F8322C480307', 'C0F62C7D-C28A-496E-8056-365FD58D4E7E', NOW(), '2,0,0', NULL, 1),
+  ('F544B4B2-2D77-4F17-9371-3BA9D74FBB52', 'Generic send delimited file nightly', '436B66E0-EBD5-42A3-9651-E8E4406DDB9D', 'C0F62C7D-C28A-496E-8056-365FD58D4E7E', NOW(), '3,0,0',
+   '<Control Name="findPartnerMessage" Value="" Guid=""/><Control Name="findReport" Value=""/><Control Name="prmTextBoxFilter" Value=""/><Control Name="prmTextBoxDelimiter" Value="|"/>', 1);
+
+-- PointClickCareNightlyJob's record of each visit's last send (Sent, or the error of a failed send).
+CREATE TABLE PCCVisitSend (
+  VisitUid CHAR(36) NOT NULL PRIMARY KEY,
+  IsStrikeOut TINYINT(1) NOT NULL DEFAULT 0,
+  Sent TINYINT(1) NOT NULL DEFAULT 0,
+  ErrorMessage LONGTEXT NULL,
+  LastModifiedDate DATETIME NOT NULL
+);
+
+DELIMITER //
+-- The visits PointClickCareNightlyJob sends: completed visits at a service site that an active "Pointclickcare%" map
+-- source maps to a facility, not yet sent or whose last send failed.
+CREATE PROCEDURE cus_PCC_GetFailedVisitSends()
+BEGIN
+  SELECT v.VisitUid FROM Visit v
+  WHERE v.IsCompleted = 1 AND NOT EXISTS (SELECT 1 FROM PCCVisitSend s WHERE s.VisitUid = v.VisitUid AND s.Sent = 1)
+    AND EXISTS (SELECT 1 FROM MapItem i JOIN MapSource m ON m.MapSourceUid = i.MapSourceUid
+      WHERE m.Name LIKE 'Pointclickcare%' AND m.Inactive = 0 AND i.FindTableFromItemUid = v.ServiceSiteUid);
+END //
+
+-- A visit sent (IsStrikeOut 'True' or 'False', as the job passes it).
+CREATE PROCEDURE cus_PCC_UpsertVisitSend(IN visitUid CHAR(36), IN IsStrikeOut VARCHAR(5), IN errorMessage LONGTEXT)
+BEGIN
+  REPLACE INTO PCCVisitSend (VisitUid, IsStrikeOut, Sent, ErrorMessage, LastModifiedDate) VALUES (visitUid, IsStrikeOut = 'True', 1, errorMessage, NOW());
+END //
+
+-- A visit whose send failed, with the error.
+CREATE PROCEDURE cus_PCC_UpsertFailedVisitSend(IN visitUid CHAR(36), IN IsStrikeOut VARCHAR(5), IN errorMessage LONGTEXT)
+BEGIN
+  REPLACE INTO PCCVisitSend (VisitUid, IsStrikeOut, Sent, ErrorMessage, LastModifiedDate) VALUES (visitUid, IsStrikeOut = 'True', 0, errorMessage, NOW());
+END //
+
+-- GenericSendDelimitedFile's report as an outbound message of the partner message, waiting to be sent as the messages
+-- MessageProcessor generates do (Status SAVED = 7); the text is both the raw message and the one the translators read.
+CREATE PROCEDURE Cus_InsertDelimitedFileIntoHL7Message(IN HL7PartnerMessageUid CHAR(36), IN message LONGTEXT)
+BEGIN
+  INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate)
+  VALUES (UUID(), HL7PartnerMessageUid, message, message, 7, NOW());
+END //
+DELIMITER ;

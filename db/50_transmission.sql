@@ -64,3 +64,12 @@ INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, J
   ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B02', 'DralanoVault sender every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A02', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
    '<MethodParametersData><MaxRows>100</MaxRows><TimeOutForLoopException>10</TimeOutForLoopException></MethodParametersData>', 1),
   ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B03', 'DralanoVault downloader every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A03', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1', NULL, 1);
+
+-- The eRx sender: the Corepoint sender for the transmission types its MethodParams list (one TransmissionType element
+-- each), of configurations that do not send automatically (AutoSend 0).
+INSERT INTO Job (JobUid, Name, AssemblyQualifiedName) VALUES
+  ('40A548D0-D1BE-41B5-BF34-6544DDE4D997', 'eRx Corepoint Sender', 'cyviRix.Framework.InterfaceEngine.DralanoVault.ERxCorepointSenderJob, InterfaceEngine');
+
+INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, JobRepeatFrom, JobRepeatInterval, MethodParams, Inactive) VALUES
+  ('FCDA6782-381F-49C1-B23A-024E4EC58B7B', 'eRx Corepoint sender every minute', '40A548D0-D1BE-41B5-BF34-6544DDE4D997', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
+   '<MethodParametersData><MaxRows>100</MaxRows><TimeOutForLoopException>10</TimeOutForLoopException><TransmissionType></TransmissionType></MethodParametersData>', 1);
