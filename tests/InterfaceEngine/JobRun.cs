@@ -22,6 +22,10 @@ namespace cyviRix.Tests.InterfaceEngine
 		public static readonly Guid DiagnosisDescriptionLookup = new Guid("52DE14D5-7822-4D48-9ABF-C500200CB478");
 		public static readonly Guid ERAMessageProcessor = new Guid("3A781514-5D6E-4376-88EF-F7B86E1FBD44");
 		public static readonly Guid CareManagementSuperbills = new Guid("A5D00568-4CAC-438B-B0D9-1F856BE9815E");
+		public static readonly Guid CircleLinkCCMGetBatchData = new Guid("5AD285F9-F33A-4BF8-B15F-E1521B134251");
+		public static readonly Guid PersiviaCCMGetBatchData = new Guid("6971206A-66C3-4152-91E9-3690B96FAF1B");
+		public static readonly Guid PointClickCareNightlyJob = new Guid("260625AB-06E5-423F-8999-D9AA2EE3ACF4");
+		public static readonly Guid GenericSendDelimitedFile = new Guid("F544B4B2-2D77-4F17-9371-3BA9D74FBB52");
 
 		/// <summary>Runs the schedule's job (with these MethodParams when given) and returns its history row: Status, JobInfo.</summary>
 		public static JobHistory Run(Guid scheduleUid, string methodParams = null)
