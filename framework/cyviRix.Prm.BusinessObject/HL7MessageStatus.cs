@@ -2,7 +2,8 @@ namespace cyviRix.Prm.BusinessObject
 {
 	/// <summary>
 	/// HL7Message.Status values (business object enum, written from its callers). Names that differ only in case are the
-	/// same state; a received message waits at Received (= 0, the "Status = 0" the code queries for unsent messages).
+	/// same state; a received message waits at Received (= 0, the "Status = 0" the code queries for unsent messages), as do the
+	/// messages the code stores to be consumed next (a routed copy, InProcess; a CSV row's A04, A01).
 	/// </summary>
 	public enum HL7MessageStatus
 	{
@@ -15,7 +16,7 @@ namespace cyviRix.Prm.BusinessObject
 		ReadyForInterfaceEngine = 3,
 		QueuedForDBTransmission = 4,
 		Resend = 5,
-		InProcess = 6,
+		InProcess = Received,
 		SAVED = 7,
 		VALIDATED = 8,
 		Processed = 10,
@@ -33,7 +34,7 @@ namespace cyviRix.Prm.BusinessObject
 		HL7Sent = 22,
 		TransmissionOk = 23,
 		TransmissionSuccess = 24,
-		A01 = 25,
+		A01 = Received,
 		Error = 100,
 		ERROR = Error,
 		Inerror = 101,

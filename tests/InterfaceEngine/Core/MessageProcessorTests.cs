@@ -15,6 +15,7 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		private static readonly Guid Partner = new Guid("C07E0000-0000-4000-8000-000000000001");
 		private static readonly Guid PartnerMessage = new Guid("C07E0000-0000-4000-8000-000000000002");
 		private static readonly Guid OutboundPartnerMessage = new Guid("C07E0000-0000-4000-8000-000000000003");
+		private static readonly Guid CsvPartnerMessage = new Guid("C07E0000-0000-4000-8000-000000000004");
 		private const string Adt04Processor = "cyviRix.Framework.InterfaceEngine.MessageAssemblies.ADT04, InterfaceEngine";
 
 		// The partner's field mapping for ADT04: FieldName first, XPath second.
@@ -34,15 +35,15 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 
 		public MessageProcessorTests()
 		{
-			Engine.Sql("DELETE FROM HL7MessageError WHERE HL7MessageUid IN (SELECT HL7MessageUid FROM HL7Message WHERE HL7PartnerMessageUid IN (@p0, @p2));" +
-				" DELETE FROM HL7Message WHERE HL7PartnerMessageUid IN (@p0, @p2); DELETE FROM HL7ActionTypeObject WHERE HL7PartnerMessageUid = @p2;" +
+			Engine.Sql("DELETE FROM HL7MessageError WHERE HL7MessageUid IN (SELECT HL7MessageUid FROM HL7Message WHERE HL7PartnerMessageUid IN (@p0, @p2, @p3));" +
+				" DELETE FROM HL7Message WHERE HL7PartnerMessageUid IN (@p0, @p2, @p3); DELETE FROM HL7ActionTypeObject WHERE HL7PartnerMessageUid = @p2;" +
 				" DELETE FROM Account WHERE PersonUid IN (SELECT PersonUid FROM Person WHERE LastName LIKE 'Tester%');" +
 				" DELETE FROM Address WHERE AddressUid IN (SELECT Address1Uid FROM Person WHERE LastName LIKE 'Tester%');" +
 				" DELETE FROM Phone WHERE PhoneUid IN (SELECT Phone1Uid FROM Person WHERE LastName LIKE 'Tester%');" +
 				" DELETE FROM Patient WHERE ExternalID LIKE 'T-%'; DELETE FROM Person WHERE LastName LIKE 'Tester%';" +
-				" DELETE FROM HL7PartnerMessage WHERE HL7PartnerMessageUid IN (@p0, @p2); DELETE FROM HL7Partner WHERE HL7PartnerUid = @p1;" +
+				" DELETE FROM HL7PartnerMessage WHERE HL7PartnerMessageUid IN (@p0, @p2, @p3); DELETE FROM HL7Partner WHERE HL7PartnerUid = @p1;" +
 				" DELETE FROM ListGender WHERE Name = 'Test female'; DELETE FROM ListPatientClass WHERE Name = 'Test outpatient'",
-				PartnerMessage, Partner, OutboundPartnerMessage);
+				PartnerMessage, Partner, OutboundPartnerMessage, CsvPartnerMessage);
 			Engine.Sql("INSERT INTO HL7Partner (HL7PartnerUid, Name, ExternalId, Inactive) VALUES (@p0, 'Test core partner', 'TESTCORE', 0);" +
 				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
 				" VALUES (@p1, @p0, 'ADT', 'A04', 1, @p2, @p3, 0);" +
@@ -164,6 +165,24 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 				"<PID.5 Type=\"Element\"><PID.5.1 Type=\"Sub Component\"><![CDATA[Tester]]></PID.5.1></PID.5><PID.7 Type=\"Element\"><![CDATA[19800512]]></PID.7></PID></ADTA04>",
 				Engine.Scalar("SELECT XmlMessage FROM HL7Message WHERE HL7PartnerMessageUid = @p0", OutboundPartnerMessage));
 			Assert.Equal(0L, Engine.Scalar("SELECT COUNT(*) FROM HL7ActionTypeObject WHERE HL7PartnerMessageUid = @p0", OutboundPartnerMessage));
+		}
+
+		[Fact]
+		public void EachRowOfAnAdtLlcCsvFileBecomesAnA04ThatRegistersItsPatient()
+		{
+			Engine.Sql("INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
+				" VALUES (@p0, @p1, 'CSV', 'ADT', 1, 'cyviRix.Framework.InterfaceEngine.MessageAssemblies.ADTLLC_CSVADTProcessor, InterfaceEngine', @p2, 0);" +
+				" INSERT INTO ListPatientClass (PatientClassUid, ExternalID, ANSICode, Name, Inactive) VALUES (UUID(), 'O', 'O', 'Test outpatient', 0)",
+				CsvPartnerMessage, Partner, "<CSV Delimiter=',' HL7PartnerMessageUid='" + PartnerMessage + "'><Column Header='Id' HL7Field='PID.3.1'/>" +
+				"<Column Header='Last' HL7Field='PID.5.1'/><Column Header='First' HL7Field='PID.5.2'/><Column Header='Born' HL7Field='PID.7' DateFormatting='yyyyMMdd'/></CSV>");
+			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (UUID(), @p0, @p1, @p1, @p2, NOW())",
+				CsvPartnerMessage, "Id,Last,First,Born\nT-801,Tester,Carl,1975-01-01\nT-802,Tester,Dora,1980-05-12\n", (int)HL7MessageStatus.RECEIVED);
+
+			JobRun.RunMessageProcessor();
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal("T-801|Carl|1975-01-01,T-802|Dora|1980-05-12", Engine.Scalar("SELECT GROUP_CONCAT(CONCAT_WS('|', p.ExternalID, pe.FirstName, pe.Birthdate) ORDER BY p.ExternalID)" +
+				" FROM Patient p JOIN Person pe ON pe.PersonUid = p.PersonUid WHERE p.ExternalID IN ('T-801', 'T-802')"));
 		}
 
 		[Fact]

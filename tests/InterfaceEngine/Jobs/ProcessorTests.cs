@@ -65,7 +65,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 
 			Assert.Equal((int)HL7MessageStatus.Success, Inbound.Status(routed));
 			Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM HL7Message WHERE HL7PartnerMessageUid = @p0 AND Status = @p1 AND XmlMessage = @p2 AND RawMessage = 'raw'",
-				chemistry, (int)HL7MessageStatus.InProcess, result));
+				chemistry, (int)HL7MessageStatus.Received, result));
 			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(unknownCode));
 			Assert.Contains("Invalid CPT Code '99999'", (string)Engine.Scalar("SELECT Error FROM HL7MessageError WHERE HL7MessageUid = @p0", unknownCode));
 		}
