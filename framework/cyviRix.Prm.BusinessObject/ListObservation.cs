@@ -17,18 +17,22 @@ namespace cyviRix.Prm.BusinessObject
 		public Guid ObservationUid { get { return Get<Guid>(); } set { Set(value); } }
 		public IEntityObjectList<RelObservationObservationItem> RelObservationObservationItemObservation { get { return GetRelatedList<RelObservationObservationItem>(); } }
 
+		/// <summary>
+		/// The result processors create their reusable result templates under these names and search them as type 2 ("2 for
+		/// result"): one type.
+		/// </summary>
 		public enum ObservationTypeIDs
 		{
-			Template = 1,
+			Template = 2,
 			Result = 2,
 			Results = 2,
-			ResultDetail = 3,
-			LabResults = 4,
-			Lab = 5,
-			Laboratory = 5,
-			OrderedTest = 6,
-			CPT = 7,
-			Interface = 8
+			ResultDetail = 2,
+			LabResults = 2,
+			Lab = 2,
+			Laboratory = 2,
+			OrderedTest = 2,
+			CPT = 2,
+			Interface = 2
 		}
 	}
 

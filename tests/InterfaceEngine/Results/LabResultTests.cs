@@ -171,6 +171,22 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		}
 
 		[Fact]
+		public void APanelReceivedAgainReusesTheResultTemplateItCreated()
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORUR01_Galdavex, InterfaceEngine");
+			Engine.Sql("DELETE FROM RelObservationObservationItem; DELETE FROM ListObservation");
+			ReceiveOru(Oru());
+			JobRun.RunMessageProcessor();
+			Guid again = ReceiveOru(Oru(hemoglobin: "14.1"));
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(again));
+			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM ListObservation"));
+		}
+
+		[Fact]
 		public void ARadiologyReportIsFiledAsTheOrdersAttachmentForApproval()
 		{
 			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
