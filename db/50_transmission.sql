@@ -64,3 +64,12 @@ INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, J
   ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B02', 'DralanoVault sender every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A02', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
    '<MethodParametersData><MaxRows>100</MaxRows><TimeOutForLoopException>10</TimeOutForLoopException></MethodParametersData>', 1),
   ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B03', 'DralanoVault downloader every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A03', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1', NULL, 1);
+
+-- OutboundQueueGenerator as its own job: queues CCDs and document requests for the configuration its MethodParams name
+-- (findPartnerMessage's Guid, a TransmissionConfigurationUid); inactive until that is set.
+INSERT INTO Job (JobUid, Name, AssemblyQualifiedName) VALUES
+  ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A16', 'Outbound Queue Generator', 'cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses.OutboundQueueGenerator, InterfaceEngine');
+
+INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, JobRepeatFrom, JobRepeatInterval, MethodParams, Inactive) VALUES
+  ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B16', 'Outbound queue generator every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A16', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
+   '<Control Name="findPartnerMessage" Guid=""/>', 1);

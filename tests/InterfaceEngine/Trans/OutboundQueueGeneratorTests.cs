@@ -1,4 +1,5 @@
 using System;
+using cyviRix.Framework.InterfaceEngine.DralanoVault;
 using cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses;
 using cyviRix.Tests.JobEngine;
 using Xunit;
@@ -7,7 +8,8 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 {
 	/// <summary>
 	/// OutboundQueueGenerator as the engine runs its schedule: queues a CCD for each visit of an insured patient
-	/// completed since its last run, for the transmission configuration its parameters name.
+	/// completed since its last run, for the transmission configuration its parameters name, or that names it as the
+	/// outbound queuing job's generator.
 	/// </summary>
 	[Collection("Database")]
 	public class OutboundQueueGeneratorTests : IDisposable
@@ -49,6 +51,17 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 
 			Assert.Equal("CDA-CCD for patient Ann Test to TestCcd", Engine.Scalar("SELECT Description FROM TransmissionOutbound WHERE TransmissionType = 'TestCcd' AND Status = 0 AND ForeignObjectUid = @p0", _visit));
 			Assert.Contains("<LastQueueDateTime>", (string)Engine.Scalar("SELECT AdditionalOutboundXML FROM TransmissionConfiguration WHERE TransmissionConfigurationUid = @p0", _configuration));
+		}
+
+		[Fact]
+		public void TheOutboundQueuingJobRunsItForAConfigurationThatNamesIt()
+		{
+			Engine.Sql("UPDATE TransmissionConfiguration SET AutoQueue = 1, OutboundQueueGeneratorAQN = @p1 WHERE TransmissionConfigurationUid = @p0",
+				_configuration, typeof(OutboundQueueGenerator).FullName + ", InterfaceEngine");
+
+			JobRun.Start(typeof(DralanoVaultOutboundQueuingJob));
+
+			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM TransmissionOutbound WHERE TransmissionType = 'TestCcd' AND Status = 0 AND ForeignObjectUid = @p0", _visit));
 		}
 	}
 }

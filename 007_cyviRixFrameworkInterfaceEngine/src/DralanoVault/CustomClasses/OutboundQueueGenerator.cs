@@ -13,9 +13,9 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses
     /// <summary>
     /// Queues CCD documents for completed visits and approved orders, and document requests for
     /// upcoming appointments, for the one transmission configuration named in the schedule's method
-    /// params.
+    /// params, or, as the outbound queuing job's generator, for the configuration it is handed.
     /// </summary>
-    public class OutboundQueueGenerator : JobBase
+    public class OutboundQueueGenerator : JobBase, IOutboundQueueGenerator
     {
         public static string DOCUMENT_REQUEST_DESCRIPTION = "Document request";
 
@@ -57,6 +57,18 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses
                 GenerateOutboundQueuesForDownloadDocuments(dbContext, strMethodParams);
                 UpdateLastRunDateTime(dbContext);
             }
+        }
+
+        /// <summary>
+        /// The same steps for a configuration that names this class as its OutboundQueueGeneratorAQN.
+        /// </summary>
+        public void GenerateOutboundQueues(IDBContext dbContext, Guid transmissionConfigurationUid)
+        {
+            XmlDocument methodParams = new XmlDocument();
+            methodParams.LoadXml("<root><Control Name=\"findPartnerMessage\" Guid=\"" + transmissionConfigurationUid + "\"/></root>");
+            GenerateOutboundQueuesForRegisterDocument(dbContext, methodParams);
+            GenerateOutboundQueuesForDownloadDocuments(dbContext, methodParams);
+            UpdateLastRunDateTime(dbContext);
         }
 
         /// <summary>
