@@ -8,7 +8,8 @@ INSERT INTO Job (JobUid, Name, AssemblyQualifiedName) VALUES
   ('567AF8CB-0FB5-4C4D-A636-B2268469CF37', 'Check Fax Status', 'cyviRix.Framework.InterfaceEngine.CheckFaxStatus, InterfaceEngine'),
   ('C264A279-05DC-4C0D-95CA-9F722D5CC374', 'Diagnosis Description Lookup', 'cyviRix.Framework.InterfaceEngine.DiagnosisDescriptionLookupJob, InterfaceEngine'),
   ('259C5F83-AE77-400B-B171-CD4A0FE9E84D', 'ERA Message Processor', 'cyviRix.Framework.InterfaceEngine.ERAMessageProcessor, InterfaceEngine'),
-  ('3D33927A-F79E-4039-A9C0-6200BC6F9D94', 'Care Management Superbills', 'cyviRix.Framework.InterfaceEngine.PatientCareManagementCreateSuperbill, InterfaceEngine');
+  ('3D33927A-F79E-4039-A9C0-6200BC6F9D94', 'Care Management Superbills', 'cyviRix.Framework.InterfaceEngine.PatientCareManagementCreateSuperbill, InterfaceEngine'),
+  ('EFEC014D-A9FA-43B2-9E38-54B064C9AA24', 'Send Fax', 'cyviRix.Framework.InterfaceEngine.SendFax, InterfaceEngine');
 
 -- Time bases: Minutes 0898DE28-..., Hourly A69F6306-... (03_seed.sql). CheckFaxStatus's schedule has the uid its failure
 -- notices name (CheckFaxStatus.cs).
@@ -21,7 +22,8 @@ INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, J
   ('52DE14D5-7822-4D48-9ABF-C500200CB478', 'Diagnosis descriptions hourly', 'C264A279-05DC-4C0D-95CA-9F722D5CC374', 'A69F6306-F179-4183-A4CC-8797B4E1437F', NOW(), '0', NULL, 1),
   ('3A781514-5D6E-4376-88EF-F7B86E1FBD44', 'ERA messages every 10 minutes', '259C5F83-AE77-400B-B171-CD4A0FE9E84D', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '10', NULL, 1),
   ('A5D00568-4CAC-438B-B0D9-1F856BE9815E', 'Care management superbills hourly', '3D33927A-F79E-4039-A9C0-6200BC6F9D94', 'A69F6306-F179-4183-A4CC-8797B4E1437F', NOW(), '0',
-   '<Control Name="prmCheckBoxCCM" Value="true"/><Control Name="prmRadioButtonCCMStaffMinutes" Value="false"/><Control Name="prmCheckBoxCPO" Value="true"/><Control Name="prmCheckBoxBHI" Value="true"/><Control Name="prmCheckBoxAPCM" Value="true"/><Control Name="prmCheckBoxGUIDE" Value="true"/>', 1);
+   '<Control Name="prmCheckBoxCCM" Value="true"/><Control Name="prmRadioButtonCCMStaffMinutes" Value="false"/><Control Name="prmCheckBoxCPO" Value="true"/><Control Name="prmCheckBoxBHI" Value="true"/><Control Name="prmCheckBoxAPCM" Value="true"/><Control Name="prmCheckBoxGUIDE" Value="true"/>', 1),
+  ('B0A7C5E2-6F3D-4E8A-9C41-2D7E5F8A1B63', 'Send faxes every minute', 'EFEC014D-A9FA-43B2-9E38-54B064C9AA24', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1', NULL, 1);
 
 -- Care types (PatientCareManagementService.GetCareTypeUid).
 CREATE TABLE ListCareType (

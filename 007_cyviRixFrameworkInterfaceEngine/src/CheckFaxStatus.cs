@@ -34,17 +34,9 @@ namespace cyviRix.Framework.InterfaceEngine
                     ListFaxServerFactory listFaxServerCheckStatus = new ListFaxServerFactory(db);
                     ListFaxServer fs = listFaxServerCheckStatus.FindFirst("Inactive = {0}", false);
 
-                    // Default transmitter type, used when there is no active fax server or its AQN
-                    // is blank.
-                    string aqn = "cyviRix.Framework.InterfaceEngine.Transmission.InterFaxTransmitter, InterfaceEngine";
-                    if (fs != null && !string.IsNullOrEmpty(fs.AQN))
-                    {
-                        aqn = fs.AQN;
-                    }
-                    logger.Debug("Creating fax transmitter of type " + aqn);
                     // If the resolved type does not implement IInterfaceFax, fax is null. The call
                     // below then throws and the catch handles it.
-                    IInterfaceFax fax = TypeResolver.CreateInstance(aqn) as IInterfaceFax;
+                    IInterfaceFax fax = CreateTransmitter(fs);
 
                     fax.CheckFaxStatus(dbContext, db);
                 }
@@ -69,6 +61,22 @@ namespace cyviRix.Framework.InterfaceEngine
                 if (logger.IsInfoEnabled)
                     logger.Info("Finished CheckFaxStatus");
             }
+        }
+
+        /// <summary>
+        /// The fax server's transmitter (also SendFax's); null when its type is no IInterfaceFax.
+        /// </summary>
+        public static IInterfaceFax CreateTransmitter(ListFaxServer fs)
+        {
+            // Default transmitter type, used when there is no active fax server or its AQN
+            // is blank.
+            string aqn = "cyviRix.Framework.InterfaceEngine.Transmission.InterFaxTransmitter, InterfaceEngine";
+            if (fs != null && !string.IsNullOrEmpty(fs.AQN))
+            {
+                aqn = fs.AQN;
+            }
+            logger.Debug("Creating fax transmitter of type " + aqn);
+            return TypeResolver.CreateInstance(aqn) as IInterfaceFax;
         }
 
 

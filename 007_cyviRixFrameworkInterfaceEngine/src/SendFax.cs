@@ -9,10 +9,51 @@ using Neo.Core;
 namespace cyviRix.Framework.InterfaceEngine
 {
     /// <summary>
-    /// Failure reporting of the fax jobs (lost class; only its static helpers are called, written from CheckFaxStatus).
+    /// Job that sends the queued faxes not yet submitted through the transmitter of their fax server (the first active
+    /// one when the fax names none), and the failure reporting of the fax jobs (lost class, written from CheckFaxStatus).
     /// </summary>
-    public static class SendFax
+    public class SendFax : JobBase
     {
+        public override void StartJob(JobHistory eo
+                        , IDBContext dbContext
+                        , string sParams)
+        {
+            if (logger.IsInfoEnabled)
+                logger.Info("Starting SendFax Job");
+
+            using (ObjectContext db = dbContext.GetObjectContext("SendFax", true, null))
+            {
+                ListFaxServerFactory listFaxServerFactory = new ListFaxServerFactory(db);
+                foreach (FaxQueue fq in new FaxQueueFactory(db).Find("Submitted={0} and StatusID={1}", false, -1))
+                {
+                    try
+                    {
+                        ListFaxServer fs = fq.FaxServerUid != Guid.Empty ? listFaxServerFactory.FindObject(fq.FaxServerUid) : listFaxServerFactory.FindFirst("Inactive = {0}", false);
+                        IInterfaceFax fax = CheckFaxStatus.CreateTransmitter(fs);
+                        if (fq.FaxType == "Rx")
+                            fax.SendRxFax(fq, dbContext, db);
+                        else
+                            fax.SendDocumentFax(fq, dbContext, db);
+                        // The transmitters save only a successful send; their error paths leave it to the caller.
+                        db.SaveChanges(true);
+                    }
+                    catch (Exception ex)
+                    {
+                        LogException(dbContext, "SendFax", eo.JobScheduleUid, ex, logger);
+                        using (ObjectContext bdContext = dbContext.GetObjectContext("SendFax - Failed", true, null))
+                        {
+                            JobSchedule job = new JobScheduleFactory(bdContext).FindObject(eo.JobScheduleUid);
+                            JobFailureNotification(dbContext, job, logger);
+                            bdContext.SaveChanges(true);
+                        }
+                    }
+                }
+            }
+
+            if (logger.IsInfoEnabled)
+                logger.Info("Finished SendFax");
+        }
+
         /// <summary>
         /// Logs the failure and records it as an ErrorReport row.
         /// </summary>

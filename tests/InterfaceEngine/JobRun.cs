@@ -22,6 +22,7 @@ namespace cyviRix.Tests.InterfaceEngine
 		public static readonly Guid DiagnosisDescriptionLookup = new Guid("52DE14D5-7822-4D48-9ABF-C500200CB478");
 		public static readonly Guid ERAMessageProcessor = new Guid("3A781514-5D6E-4376-88EF-F7B86E1FBD44");
 		public static readonly Guid CareManagementSuperbills = new Guid("A5D00568-4CAC-438B-B0D9-1F856BE9815E");
+		public static readonly Guid SendFax = new Guid("B0A7C5E2-6F3D-4E8A-9C41-2D7E5F8A1B63");
 
 		/// <summary>Runs the schedule's job (with these MethodParams when given) and returns its history row: Status, JobInfo.</summary>
 		public static JobHistory Run(Guid scheduleUid, string methodParams = null)

@@ -7,8 +7,8 @@ using Xunit;
 namespace cyviRix.Tests.InterfaceEngine.Trans
 {
 	/// <summary>
-	/// CheckFaxStatus as its schedule runs it, with the transmitter of the active fax server row: InterFax against a local
-	/// stand-in of its SOAP service at the row's ServiceURL, or a class that is no fax transmitter.
+	/// CheckFaxStatus and SendFax as their schedules run them, with the transmitter of the active fax server row: InterFax
+	/// against a local stand-in of its SOAP service at the row's ServiceURL, or a class that is no fax transmitter.
 	/// </summary>
 	[Collection("Database")]
 	public class CheckFaxStatusTests : IDisposable
@@ -18,17 +18,17 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 
 		public void Dispose()
 		{
-			Engine.Sql("DELETE FROM ListFaxServer WHERE FaxServerUid = @p0; DELETE FROM FaxQueue WHERE FaxQueueUid = @p1; DELETE FROM AuditLog WHERE PatientUid = @p1;" +
+			Engine.Sql("DELETE FROM ListFaxServer WHERE FaxServerUid = @p0; DELETE FROM FaxQueue WHERE PatientUid = @p1; DELETE FROM AuditLog WHERE PatientUid = @p1;" +
 				" DELETE FROM MessageTask WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid = @p2);" +
 				" DELETE FROM MessageUser WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid = @p2); DELETE FROM Message WHERE MessageSubTypeUid = @p2",
 				_faxServer, _fax, SystemGuid.DocumentFaxErrorSubMessageType);
 		}
 
-		/// <summary>The only active fax server: its transmitter class and service; the earlier error reports and runs removed.</summary>
+		/// <summary>The only active fax server: its transmitter class, service and cover letter; the earlier error reports and runs removed.</summary>
 		private void FaxServer(string aqn, string url)
 		{
 			Engine.Sql("DELETE FROM ListFaxServer; DELETE FROM ErrorReport; DELETE FROM JobHistory;" +
-				" INSERT INTO ListFaxServer (FaxServerUid, AQN, ServiceURL, UserName, Password, Inactive) VALUES (@p0, @p1, @p2, 'faxuser', 'faxpassword', 0)", _faxServer, aqn, url);
+				" INSERT INTO ListFaxServer (FaxServerUid, AQN, ServiceURL, UserName, Password, DocData, DocType, Inactive) VALUES (@p0, @p1, @p2, 'faxuser', 'faxpassword', 'cover', '.pdf', 0)", _faxServer, aqn, url);
 		}
 
 		/// <summary>
@@ -86,6 +86,29 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				Assert.Equal(3, Convert.ToInt32(Fax("StatusID")));
 				Assert.Equal("Failed to send document fax", Engine.Scalar("SELECT Header FROM Message WHERE MessageSubTypeUid = @p0", SystemGuid.DocumentFaxErrorSubMessageType));
 				Assert.Contains("to 'the referring provider Dr Test'", (string)Engine.Scalar("SELECT t.Note FROM MessageTask t JOIN Message m ON m.MessageUid = t.MessageUid WHERE m.MessageSubTypeUid = @p0", SystemGuid.DocumentFaxErrorSubMessageType));
+			}
+		}
+
+		[Fact]
+		public void QueuedFaxesAreSubmittedAndOneThatFailsIsReportedWithoutStoppingTheNext()
+		{
+			using (PartnerServer interFax = new PartnerServer(r => Tuple.Create(200,
+				"<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><SendfaxEx_2Response xmlns=\"http://www.interfax.cc\">" +
+				"<SendfaxEx_2Result>202</SendfaxEx_2Result></SendfaxEx_2Response></soap:Body></soap:Envelope>")))
+			{
+				FaxServer("cyviRix.Framework.InterfaceEngine.Transmission.InterFaxTransmitter, InterfaceEngine", interFax.Url);
+				// The Rx fax, found first, names no prescription: its send throws. The document's attachment is missing: the
+				// cover letter goes alone.
+				Engine.Sql("INSERT INTO FaxQueue (FaxQueueUid, PatientUid, Submitted, StatusID, FaxType, FaxNumber, Parameters) VALUES" +
+					" ('00000000-0000-0000-0000-000000000013', @p0, 0, -1, 'Rx', '5550101', 'none'), (@p0, @p0, 0, -1, 'Doc', '5550102', @p0)", _fax);
+
+				JobRun.Run(JobRun.SendFax);
+
+				PartnerServer.Request send = Assert.Single(interFax.Requests);
+				Assert.Contains("http://www.interfax.cc/SendfaxEx_2", send.Headers["SOAPAction"]);
+				Assert.Contains("<FaxNumbers>5550102</FaxNumbers>", send.Body);
+				Assert.Equal(202, Convert.ToInt32(Fax("TransactionID")));
+				Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ErrorReport WHERE Message LIKE 'SendFax failed%'"));
 			}
 		}
 
