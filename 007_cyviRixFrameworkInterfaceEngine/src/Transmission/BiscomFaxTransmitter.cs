@@ -510,6 +510,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                 // StatusID 1 is not negative, so the failed entry is not polled again.
                 fq.StatusID = 1;
+
+                objectContext.SaveChanges(true);
               }
             }
           }
