@@ -26,6 +26,7 @@ namespace cyviRix.Tests.InterfaceEngine
 		public static readonly Guid PersiviaCCMGetBatchData = new Guid("6971206A-66C3-4152-91E9-3690B96FAF1B");
 		public static readonly Guid PointClickCareNightlyJob = new Guid("260625AB-06E5-423F-8999-D9AA2EE3ACF4");
 		public static readonly Guid GenericSendDelimitedFile = new Guid("F544B4B2-2D77-4F17-9371-3BA9D74FBB52");
+		public static readonly Guid SendFax = new Guid("B0A7C5E2-6F3D-4E8A-9C41-2D7E5F8A1B63");
 
 		/// <summary>Runs the schedule's job (with these MethodParams when given) and returns its history row: Status, JobInfo.</summary>
 		public static JobHistory Run(Guid scheduleUid, string methodParams = null)
