@@ -64,3 +64,23 @@ INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, J
   ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B02', 'DralanoVault sender every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A02', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
    '<MethodParametersData><MaxRows>100</MaxRows><TimeOutForLoopException>10</TimeOutForLoopException></MethodParametersData>', 1),
   ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B03', 'DralanoVault downloader every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A03', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1', NULL, 1);
+
+-- Each message gets its MessageControlID (MSH-10 and the file names of the transmitters) when it is stored, as the
+-- next number after the highest one, unless one is given.
+DELIMITER //
+CREATE TRIGGER HL7MessageControlID BEFORE INSERT ON HL7Message FOR EACH ROW
+BEGIN
+  IF COALESCE(NEW.MessageControlID, 0) = 0 THEN
+    SET NEW.MessageControlID = (SELECT COALESCE(MAX(MessageControlID), 0) + 1 FROM HL7Message);
+  END IF;
+END //
+DELIMITER ;
+
+-- The outbound message sender (Transmission.MessageTransmissionJob), every minute once its partner messages, transmission
+-- row and transmitter are set.
+INSERT INTO Job (JobUid, Name, AssemblyQualifiedName) VALUES
+  ('52985B8D-2366-48CD-A139-1D271BEAD2F5', 'Message Transmission', 'cyviRix.Framework.InterfaceEngine.Transmission.MessageTransmissionJob, InterfaceEngine');
+
+INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, JobRepeatFrom, JobRepeatInterval, MethodParams, Inactive) VALUES
+  ('82AAA981-FC37-4D09-814C-5AFBD1A99761', 'Message transmission every minute', '52985B8D-2366-48CD-A139-1D271BEAD2F5', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
+   '<Control PartnerMessageUids="" MessageTransmissionUid="" TransmitterAQN="cyviRix.Framework.InterfaceEngine.Transmission.GenericTransmitter, InterfaceEngine"/>', 1);
