@@ -13,7 +13,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission.eTactics
     /// Sends one message per call through clsEtFileTransfer. Settings are read again on every call,
     /// so the paths and credentials of the last call stay in the fields until the next one.
     /// </summary>
-    public class eTacticsTransmissionUserPassword : IInterfaceTransmission
+    public class eTacticsTransmissionUserPassword
     {
         #region  Member variables
 
