@@ -64,3 +64,15 @@ INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, J
   ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B02', 'DralanoVault sender every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A02', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
    '<MethodParametersData><MaxRows>100</MaxRows><TimeOutForLoopException>10</TimeOutForLoopException></MethodParametersData>', 1),
   ('6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1B03', 'DralanoVault downloader every minute', '6C1B0D4E-2F7A-4E59-9B0C-3D8E5A7F1A03', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1', NULL, 1);
+
+-- Receiving: the partner listener (its MethodParams name the partner, and an IWebServiceListener's AQN with the user
+-- name and password it signs in with) and the ActX results (their partner's RestTabXML holds its settings), inactive
+-- until a partner is set up.
+INSERT INTO Job (JobUid, Name, AssemblyQualifiedName) VALUES
+  ('F960698E-8414-406C-A196-C3344AEFD43A', 'HL7 Partner Listener', 'cyviRix.Framework.InterfaceEngine.Transmission.HL7PartnerListener, InterfaceEngine'),
+  ('4C67D2BF-22AC-436A-BFA1-7E0748B57873', 'ActX Receive ORU Results', 'cyviRix.Framework.InterfaceEngine.Transmission.ActXReceiveORUResults, InterfaceEngine');
+
+INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, JobRepeatFrom, JobRepeatInterval, MethodParams, Inactive) VALUES
+  ('8B388772-9787-4978-80E6-815F8AF2185B', 'HL7 partner listener every minute', 'F960698E-8414-406C-A196-C3344AEFD43A', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '1',
+   '<Control HL7PartnerUid="" WebServiceListenerAQN="" UserName="" Password=""/>', 1),
+  ('7605BDA2-395B-47EE-9B04-E0121FCFB083', 'ActX ORU results every 15 minutes', '4C67D2BF-22AC-436A-BFA1-7E0748B57873', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '15', NULL, 1);

@@ -70,14 +70,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                 HL7PartnerMessage partnerMessage = new HL7PartnerMessageFactory(oc).FindFirst("HL7PartnerUid = {0} AND MessageType = {1}", SystemGuid.ActXPartner, "ORU");
                 HL7MessageFactory factory = new HL7MessageFactory(oc);
-                string translatorAqn = hl7Partner.TranslatorAQN;
-                if (string.IsNullOrEmpty(translatorAqn))
-                {
-                    translatorAqn = "cyviRix.Framework.InterfaceEngine.HL7Translator, InterfaceEngine";
-                }
-                // Yields null if the type does not implement IInterfaceTranslator. Encode then
-                // throws on the first message.
-                IInterfaceTranslator obj = TypeResolver.CreateInstance(translatorAqn) as IInterfaceTranslator;
+                IInterfaceTranslator obj = Translator(hl7Partner);
                 TranslatorMessage msg;
                 msg.Output = null;
                 msg.MessageType = null;
@@ -86,23 +79,48 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                 foreach (string rawMsg in rawMessages)
                 {
-                    HL7Message hl7Message = factory.CreateObject();
-                    hl7Message.RawMessage = rawMsg;
+                    HL7Message hl7Message = Receive(factory, obj, hl7Partner, rawMsg, out msg, ref patientName);
                     // Requires an ORU HL7PartnerMessage row for the partner whenever any message
                     // arrives, or this throws.
                     hl7Message.HL7PartnerMessageUid = partnerMessage.HL7PartnerMessageUid;
-                    hl7Message.Status = HL7MessageStatus.Received;
-
-                    // Encode raw HL7 messages into XML
-                    msg = obj.Encode(hl7Partner, rawMsg, ref patientName);
-
-                    hl7Message.XmlMessage = msg.Output;
                 }
                 // All messages are saved together in one call. Nothing is saved when the partner
                 // row is missing.
                 oc.SaveChanges();
             }
             
+        }
+
+        /// <summary>
+        /// The partner's translator: its TranslatorAQN, by default the HL7 v2 one.
+        /// </summary>
+        internal static IInterfaceTranslator Translator(HL7Partner hl7Partner)
+        {
+            string translatorAqn = hl7Partner.TranslatorAQN;
+            if (string.IsNullOrEmpty(translatorAqn))
+            {
+                translatorAqn = "cyviRix.Framework.InterfaceEngine.HL7Translator, InterfaceEngine";
+            }
+            // Yields null if the type does not implement IInterfaceTranslator. Encode then
+            // throws on the first message.
+            return TypeResolver.CreateInstance(translatorAqn) as IInterfaceTranslator;
+        }
+
+        /// <summary>
+        /// A new received message of the raw text: Status Received and the XML the translator encodes (msg gives the
+        /// encoded type and event, parseError the translator's error).
+        /// </summary>
+        internal static HL7Message Receive(HL7MessageFactory factory, IInterfaceTranslator obj, HL7Partner hl7Partner, string rawMsg, out TranslatorMessage msg, ref string parseError)
+        {
+            HL7Message hl7Message = factory.CreateObject();
+            hl7Message.RawMessage = rawMsg;
+            hl7Message.Status = HL7MessageStatus.Received;
+
+            // Encode raw HL7 messages into XML
+            msg = obj.Encode(hl7Partner, rawMsg, ref parseError);
+
+            hl7Message.XmlMessage = msg.Output;
+            return hl7Message;
         }
     }
 }
