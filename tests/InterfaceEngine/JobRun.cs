@@ -22,6 +22,8 @@ namespace cyviRix.Tests.InterfaceEngine
 		public static readonly Guid DiagnosisDescriptionLookup = new Guid("52DE14D5-7822-4D48-9ABF-C500200CB478");
 		public static readonly Guid ERAMessageProcessor = new Guid("3A781514-5D6E-4376-88EF-F7B86E1FBD44");
 		public static readonly Guid CareManagementSuperbills = new Guid("A5D00568-4CAC-438B-B0D9-1F856BE9815E");
+		public static readonly Guid HL7PartnerListener = new Guid("8B388772-9787-4978-80E6-815F8AF2185B");
+		public static readonly Guid ActXReceiveORUResults = new Guid("7605BDA2-395B-47EE-9B04-E0121FCFB083");
 
 		/// <summary>Runs the schedule's job (with these MethodParams when given) and returns its history row: Status, JobInfo.</summary>
 		public static JobHistory Run(Guid scheduleUid, string methodParams = null)
