@@ -28,6 +28,8 @@ namespace cyviRix.Tests.InterfaceEngine
 		public static readonly Guid GenericSendDelimitedFile = new Guid("F544B4B2-2D77-4F17-9371-3BA9D74FBB52");
 		public static readonly Guid SendFax = new Guid("B0A7C5E2-6F3D-4E8A-9C41-2D7E5F8A1B63");
 		public static readonly Guid MessageTransmission = new Guid("82AAA981-FC37-4D09-814C-5AFBD1A99761");
+		public static readonly Guid HL7PartnerListener = new Guid("8B388772-9787-4978-80E6-815F8AF2185B");
+		public static readonly Guid ActXReceiveORUResults = new Guid("7605BDA2-395B-47EE-9B04-E0121FCFB083");
 
 		/// <summary>Runs the schedule's job (with these MethodParams when given) and returns its history row: Status, JobInfo.</summary>
 		public static JobHistory Run(Guid scheduleUid, string methodParams = null)
