@@ -27,7 +27,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			string attachFileName = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue(@"//ORU/HL7Segment[@type = 'OBR']/HL7FieldMapping[@FieldName = 'FileName']", xMapping), obrNode);
 
 			 
-				string attachFile = informationSource.ReceiveMessageDirectory.ToString() + "\\" + attachFileName;
+				string attachFile = informationSource.ReceiveMessageDirectory.ToString() + Path.DirectorySeparatorChar + attachFileName;
 
 				if (string.IsNullOrEmpty(attachFileName))
 				{
@@ -59,7 +59,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
 		private static bool IsInsideDirectory(string directory, string path)
 		{
-			string basePath = Path.GetFullPath(directory + "\\");
+			string basePath = Path.GetFullPath(directory + Path.DirectorySeparatorChar);
 			string fullPath = Path.GetFullPath(path);
 			return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
 		}

@@ -113,7 +113,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     HL7FreeText = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue']", xMapping), OBXNode);
                 }
             }
-            string pdfPath = objHL7Partner.ReceiveMessageDirectory.ToString() + "\\" + HL7FreeText;
+            string pdfPath = objHL7Partner.ReceiveMessageDirectory.ToString() + System.IO.Path.DirectorySeparatorChar + HL7FreeText;
 
             if (String.IsNullOrEmpty(HL7FreeText))
             {
@@ -147,10 +147,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// </summary>
         private static bool IsWithinDirectory(string baseDirectory, string path)
         {
-            string baseFullPath = System.IO.Path.GetFullPath(baseDirectory + "\\");
-            if (!baseFullPath.EndsWith("\\"))
+            string baseFullPath = System.IO.Path.GetFullPath(baseDirectory + System.IO.Path.DirectorySeparatorChar);
+            if (!baseFullPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
             {
-                baseFullPath += "\\";
+                baseFullPath += System.IO.Path.DirectorySeparatorChar;
             }
             string fullPath = System.IO.Path.GetFullPath(path);
             return fullPath.Length > baseFullPath.Length && fullPath.StartsWith(baseFullPath, StringComparison.OrdinalIgnoreCase);

@@ -19,7 +19,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             // The PDF file name comes from the OBR FileName field and is resolved against the
             // partner's receive directory.
             string HL7FreeText = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBR']/HL7FieldMapping[@FieldName = 'FileName']", xMapping), obrNode);
-            string pdfPath = objHL7Partner.ReceiveMessageDirectory.ToString() + "\\" + HL7FreeText;
+            string pdfPath = objHL7Partner.ReceiveMessageDirectory.ToString() + System.IO.Path.DirectorySeparatorChar + HL7FreeText;
 
             // Nothing is imported and no status changes unless the path stays inside the receive
             // directory.
@@ -132,10 +132,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// </summary>
         private static bool IsWithinDirectory(string baseDirectory, string path)
         {
-            string baseFullPath = System.IO.Path.GetFullPath(baseDirectory + "\\");
-            if (!baseFullPath.EndsWith("\\"))
+            string baseFullPath = System.IO.Path.GetFullPath(baseDirectory + System.IO.Path.DirectorySeparatorChar);
+            if (!baseFullPath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
             {
-                baseFullPath += "\\";
+                baseFullPath += System.IO.Path.DirectorySeparatorChar;
             }
             string fullPath = System.IO.Path.GetFullPath(path);
             return fullPath.Length > baseFullPath.Length && fullPath.StartsWith(baseFullPath, StringComparison.OrdinalIgnoreCase);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Tests.JobEngine;
 using Xunit;
@@ -190,6 +191,27 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" WHERE r.ObservationOrderUid = @p0", Order));
 			Assert.Equal("Radiology received from Test results lab|0|" + Doctor, Engine.Scalar("SELECT CONCAT_WS('|', m.Header, aa.Approved, u.UserUid)" +
 				" FROM MessageAA aa JOIN Message m ON m.MessageUid = aa.MessageUid JOIN MessageUser u ON u.MessageUid = m.MessageUid WHERE m.PersonUid = @p0", Patient));
+		}
+
+		[Fact]
+		public void APathologyPdfInThePartnersFolderIsFiledAsTheOrdersAttachment()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "unipath-" + Guid.NewGuid());
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "report1.pdf"), "%PDF-1.4 x");
+			Engine.Sql("UPDATE HL7Partner SET ReceiveMessageDirectory = @p1 WHERE HL7PartnerUid = @p0;" +
+				" UPDATE HL7PartnerMessage SET ProcessorAQN = @p3, FieldMappingTable = @p4 WHERE HL7PartnerMessageUid = @p2;" +
+				" INSERT IGNORE INTO ListMessageType (MessageTypeUid, Name) VALUES (@p5, 'Attachment Approval')", Partner, folder, PartnerMessage,
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORU_UnipathPDF, InterfaceEngine", string.Format(Mapping, "").Replace("</HL7Segment><HL7Segment type='OBX'>",
+				"<HL7FieldMapping FieldName='FileName' XPath='//OBR.19'/></HL7Segment><HL7Segment type='OBX'>"), MessageAA.MessageType);
+			Guid message = ReceiveOru(Oru().Replace("DOC-1^Orderer^Test|||", "DOC-1^Orderer^Test|||report1.pdf"));
+
+			JobRun.RunMessageProcessor();
+			Directory.Delete(folder, true);
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
+			Assert.Equal("report1.pdf|.pdf|%PDF-1.4 x", Engine.Scalar("SELECT CONCAT_WS('|', a.FileName, a.FileExtension, CAST(a.AttachmentData AS CHAR))" +
+				" FROM RelAttachmentGroup r JOIN Attachment a ON a.AttachmentGroupUid = r.AttachmentGroupUid WHERE r.ObservationOrderUid = @p0", Order));
 		}
 	}
 }
