@@ -48,13 +48,13 @@ namespace ChromeBrowser
 
                 browser.LoadError += async (sender, e) =>
                 {
+                    resultTaskSource.TrySetResult(false);
                     // We need to run off of the main thread after dispatching our
                     // task queue in the LoadError event so that the browser disposes
                     await Task.Run(() =>
                     {
                         browser?.Dispose();
                         browser = null;
-                        resultTaskSource.TrySetResult(false);
                     });
                 };
             });

@@ -173,6 +173,11 @@ namespace cyviRix.Tests.ChromeBrowser
                 Assert.True(await UiThread.Within(ChromeBrowserUtil.PreloadStartPage()));
                 Assert.True(server.Requests.ContainsKey("/index"));
             }
+            // The server is gone: a failed load reports false every time, never the loading-state change that follows it.
+            for (var i = 0; i < 20; i++)
+            {
+                Assert.False(await UiThread.Within(ChromeBrowserUtil.PreloadStartPage()));
+            }
         }
 
         [Fact]
