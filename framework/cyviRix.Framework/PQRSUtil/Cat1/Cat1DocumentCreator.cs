@@ -7,9 +7,9 @@ using cyviRix.Prm.BusinessObject;
 namespace PQRSUtil.Cat1
 {
     /// <summary>
-    /// Writes a CDA document (C-CDA CCD or QRDA Category I header) for a patient and visit (missing
-    /// product library class, written from its callers): the header with the patient's identifiers,
-    /// name, gender and birth date, the visit as encompassing encounter, and the document body.
+    /// A plain stand-in for the product's CDA/QRDA document library, which is not rebuilt: it writes a CDA
+    /// document (C-CDA CCD or QRDA Category I header) for a patient and visit with only the header (the patient's
+    /// identifiers, name, gender and birth date), the visit as encompassing encounter and one empty section.
     /// </summary>
     public class Cat1DocumentCreator
     {
