@@ -171,8 +171,7 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		public void EachRowOfAnAdtLlcCsvFileBecomesAnA04ThatRegistersItsPatient()
 		{
 			Engine.Sql("INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
-				" VALUES (@p0, @p1, 'CSV', 'ADT', 1, 'cyviRix.Framework.InterfaceEngine.MessageAssemblies.ADTLLC_CSVADTProcessor, InterfaceEngine', @p2, 0);" +
-				" INSERT INTO ListPatientClass (PatientClassUid, ExternalID, ANSICode, Name, Inactive) VALUES (UUID(), 'O', 'O', 'Test outpatient', 0)",
+				" VALUES (@p0, @p1, 'CSV', 'ADT', 1, 'cyviRix.Framework.InterfaceEngine.MessageAssemblies.ADTLLC_CSVADTProcessor, InterfaceEngine', @p2, 0)",
 				CsvPartnerMessage, Partner, "<CSV Delimiter=',' HL7PartnerMessageUid='" + PartnerMessage + "'><Column Header='Id' HL7Field='PID.3.1'/>" +
 				"<Column Header='Last' HL7Field='PID.5.1'/><Column Header='First' HL7Field='PID.5.2'/><Column Header='Born' HL7Field='PID.7' DateFormatting='yyyyMMdd'/></CSV>");
 			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (UUID(), @p0, @p1, @p1, @p2, NOW())",

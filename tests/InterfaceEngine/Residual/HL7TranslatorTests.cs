@@ -36,7 +36,6 @@ namespace cyviRix.Tests.InterfaceEngine.Residual
 				"<HL7FieldMapping FieldName='Person.ExternalID' XPath='//PID.3.1'/><HL7FieldMapping FieldName='Person.LastName' XPath='//PID.5.1'/>" +
 				"<HL7FieldMapping FieldName='Person.FirstName' XPath='//PID.5.2'/><HL7FieldMapping FieldName='Person.Birthdate' XPath='//PID.7'/></HL7Segment></ADT>");
 			Engine.Sql("UPDATE HL7PartnerMessage SET Receive = 1 WHERE HL7PartnerMessageUid = @p0", partnerMessage);
-			data.Insert("ListPatientClass", "PatientClassUid", Guid.NewGuid(), "ExternalID", "O", "ANSICode", "O", "Name", "Outpatient", "Inactive", 0);
 
 			TranslatorMessage msg = Translator().Encode(null, raw, ref parseError);
 			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (UUID(), @p0, @p1, @p2, @p3, NOW())",

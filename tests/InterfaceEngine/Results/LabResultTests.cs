@@ -209,18 +209,20 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" FROM MessageAA aa JOIN Message m ON m.MessageUid = aa.MessageUid JOIN MessageUser u ON u.MessageUid = m.MessageUid WHERE m.PersonUid = @p0", Patient));
 		}
 
-		[Fact]
-		public void APathologyPdfInThePartnersFolderIsFiledAsTheOrdersAttachment()
+		[Theory]
+		[InlineData("ORU_UnipathPDF", "</HL7Segment><HL7Segment type='OBX'>", "<HL7FieldMapping FieldName='FileName' XPath='//OBR.19'/></HL7Segment><HL7Segment type='OBX'>",
+			"DOC-1^Orderer^Test|||", "DOC-1^Orderer^Test|||report1.pdf")]
+		[InlineData("ORU_UltraLinq", "</HL7Segment></ORU>", "<HL7FieldMapping FieldName='ReportType' XPath='//OBX.2'/><HL7FieldMapping FieldName='ObservationValue' XPath='//OBX.5'/></HL7Segment></ORU>",
+			"NTE|1||Repeat in a week\r", "NTE|1||Repeat in a week\rOBX|3|RP|PDF^Report||report1.pdf||||||F\r")]
+		public void AReportPdfInThePartnersFolderIsFiledAsTheOrdersAttachment(string processor, string mappingAt, string mappingWith, string messageAt, string messageWith)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "unipath-" + Guid.NewGuid());
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(Path.Combine(folder, "report1.pdf"), "%PDF-1.4 x");
 			Engine.Sql("UPDATE HL7Partner SET ReceiveMessageDirectory = @p1 WHERE HL7PartnerUid = @p0;" +
-				" UPDATE HL7PartnerMessage SET ProcessorAQN = @p3, FieldMappingTable = @p4 WHERE HL7PartnerMessageUid = @p2;" +
-				" INSERT IGNORE INTO ListMessageType (MessageTypeUid, Name) VALUES (@p5, 'Attachment Approval')", Partner, folder, PartnerMessage,
-				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORU_UnipathPDF, InterfaceEngine", string.Format(Mapping, "").Replace("</HL7Segment><HL7Segment type='OBX'>",
-				"<HL7FieldMapping FieldName='FileName' XPath='//OBR.19'/></HL7Segment><HL7Segment type='OBX'>"), MessageAA.MessageType);
-			Guid message = ReceiveOru(Oru().Replace("DOC-1^Orderer^Test|||", "DOC-1^Orderer^Test|||report1.pdf"));
+				" UPDATE HL7PartnerMessage SET ProcessorAQN = @p3, FieldMappingTable = @p4 WHERE HL7PartnerMessageUid = @p2", Partner, folder, PartnerMessage,
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies." + processor + ", InterfaceEngine", string.Format(Mapping, "").Replace(mappingAt, mappingWith));
+			Guid message = ReceiveOru(Oru().Replace(messageAt, messageWith));
 
 			JobRun.RunMessageProcessor();
 			Directory.Delete(folder, true);

@@ -36,7 +36,6 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				object partner = Engine.Scalar("SELECT HL7PartnerUid FROM HL7PartnerMessage WHERE HL7PartnerMessageUid = @p0", partnerMessage);
 				Engine.Sql("UPDATE HL7PartnerMessage SET Receive = 1 WHERE HL7PartnerMessageUid = @p0; UPDATE HL7Partner SET ReceiveMessageDirectory = @p1 WHERE HL7PartnerUid = @p2",
 					partnerMessage, folder, partner);
-				data.Insert("ListPatientClass", "PatientClassUid", Guid.NewGuid(), "ExternalID", "O", "ANSICode", "O", "Name", "Outpatient", "Inactive", 0);
 
 				Assert.Equal(0, JobRun.Run(JobRun.HL7PartnerListener, "<Control HL7PartnerUid=\"" + partner + "\"/>").Status);
 				JobRun.RunMessageProcessor();

@@ -83,6 +83,10 @@ namespace Neo.Core.Util
 			var entity = value as GeneralObject;
 			if (entity != null)
 				return entity.KeyValue;
+			// A caller's own date type (e.g. a nullable date-time struct) goes as the DateTime it converts to.
+			var toDateTime = value.GetType().GetMethod("op_Implicit", new[] { value.GetType() });
+			if (toDateTime != null && toDateTime.ReturnType == typeof(DateTime))
+				return toDateTime.Invoke(null, new[] { value });
 			return value;
 		}
 	}
