@@ -87,6 +87,10 @@ INSERT INTO JobSchedule (JobScheduleUid, Name, JobUid, JobScheduleTimeBaseUid, J
    '<Control HL7PartnerUid="" WebServiceListenerAQN="" UserName="" Password=""/>', 1),
   ('7605BDA2-395B-47EE-9B04-E0121FCFB083', 'ActX ORU results every 15 minutes', '4C67D2BF-22AC-436A-BFA1-7E0748B57873', '0898DE28-7A7C-4C0A-B012-BA05460E5A47', NOW(), '15', NULL, 1);
 
+-- Every Job seeded by db/03-50 is told of a failed run to its JobNotification members, as Job Example (db/03_seed.sql).
+INSERT INTO ListJob (ListJobUid, JobUid, NotifyOnSuccess, NotifyOnFailure)
+SELECT UUID(), JobUid, 0, 1 FROM Job WHERE JobUid NOT IN (SELECT JobUid FROM ListJob);
+
 -- Each message gets its MessageControlID (MSH-10 and the file names of the transmitters) when it is stored, as the
 -- next number after the highest one, unless one is given.
 DELIMITER //

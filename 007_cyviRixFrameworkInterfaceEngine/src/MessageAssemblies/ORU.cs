@@ -438,7 +438,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
         /// <summary>
         /// Files the document at filePath under the order's attachment group (named after the file),
-        /// linked to the patient, visit and order. A file that can't be read sets errorFlag.
+        /// linked to the patient, visit and order. A file that can't be read throws "File Attachment failure - (reason)",
+        /// which ends the message in error with nothing attached.
         /// </summary>
         protected void Process_Attachment(ObjectContext objectContext, ObservationOrder objOO, ref FileInfo file, ref RelAttachmentGroup relAttachmentGroup, string fileName, string filePath)
         {
@@ -450,9 +451,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             }
             catch (Exception ex)
             {
-                errorFlag = true;
-                errorMessage += "File Attachment failure - " + ex.Message;
-                return;
+                throw new ApplicationException("File Attachment failure - " + ex.Message, ex);
             }
             AttachFile(objectContext, objOO, ref relAttachmentGroup, fileName, file.Extension, content);
         }

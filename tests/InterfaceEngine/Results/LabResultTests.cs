@@ -216,6 +216,27 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			"NTE|1||Repeat in a week\r", "NTE|1||Repeat in a week\rOBX|3|RP|PDF^Report||report1.pdf||||||F\r")]
 		public void AReportPdfInThePartnersFolderIsFiledAsTheOrdersAttachment(string processor, string mappingAt, string mappingWith, string messageAt, string messageWith)
 		{
+			Guid message = ReceiveReport(processor, mappingAt, mappingWith, messageAt, messageWith);
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
+			Assert.Equal("report1.pdf|.pdf|%PDF-1.4 x", Engine.Scalar("SELECT CONCAT_WS('|', a.FileName, a.FileExtension, CAST(a.AttachmentData AS CHAR))" +
+				" FROM RelAttachmentGroup r JOIN Attachment a ON a.AttachmentGroupUid = r.AttachmentGroupUid WHERE r.ObservationOrderUid = @p0", Order));
+		}
+
+		[Fact]
+		public void AReportPdfThatIsNotInThePartnersFolderEndsTheResultInErrorWithNothingAttached()
+		{
+			Guid message = ReceiveReport("ORU_UnipathPDF", "</HL7Segment><HL7Segment type='OBX'>",
+				"<HL7FieldMapping FieldName='FileName' XPath='//OBR.19'/></HL7Segment><HL7Segment type='OBX'>", "DOC-1^Orderer^Test|||", "DOC-1^Orderer^Test|||absent.pdf");
+
+			Assert.Equal((int)HL7MessageStatus.ERROR, Inbound.Status(message));
+			Assert.Contains("File Attachment failure - ", Inbound.Error(message));
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM RelAttachmentGroup WHERE ObservationOrderUid = @p0", Order));
+		}
+
+		/// <summary>The result, with the processor's mapping and message changes, received and processed with report1.pdf in the partner's folder.</summary>
+		private Guid ReceiveReport(string processor, string mappingAt, string mappingWith, string messageAt, string messageWith)
+		{
 			string folder = Path.Combine(Path.GetTempPath(), "unipath-" + Guid.NewGuid());
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(Path.Combine(folder, "report1.pdf"), "%PDF-1.4 x");
@@ -226,10 +247,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 
 			JobRun.RunMessageProcessor();
 			Directory.Delete(folder, true);
-
-			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
-			Assert.Equal("report1.pdf|.pdf|%PDF-1.4 x", Engine.Scalar("SELECT CONCAT_WS('|', a.FileName, a.FileExtension, CAST(a.AttachmentData AS CHAR))" +
-				" FROM RelAttachmentGroup r JOIN Attachment a ON a.AttachmentGroupUid = r.AttachmentGroupUid WHERE r.ObservationOrderUid = @p0", Order));
+			return message;
 		}
 	}
 }

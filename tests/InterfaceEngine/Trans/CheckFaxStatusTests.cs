@@ -19,9 +19,10 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		public void Dispose()
 		{
 			Engine.Sql("DELETE FROM ListFaxServer WHERE FaxServerUid = @p0; DELETE FROM FaxQueue WHERE PatientUid = @p1; DELETE FROM AuditLog WHERE PatientUid = @p1;" +
-				" DELETE FROM MessageTask WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid = @p2);" +
-				" DELETE FROM MessageUser WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid = @p2); DELETE FROM Message WHERE MessageSubTypeUid = @p2",
-				_faxServer, _fax, SystemGuid.DocumentFaxErrorSubMessageType);
+				" DELETE FROM MessageTask WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid IN (@p2, @p3));" +
+				" DELETE FROM MessageUser WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid IN (@p2, @p3));" +
+				" DELETE FROM Message WHERE MessageSubTypeUid IN (@p2, @p3); DELETE FROM JobNotification WHERE JobNotificationUid = @p1; DELETE FROM UserPRM WHERE UserPRMUid = @p1",
+				_faxServer, _fax, SystemGuid.DocumentFaxErrorSubMessageType, SystemGuid.JobEngineSubMessageType);
 		}
 
 		/// <summary>The only active fax server: its transmitter class, service and cover letter; the earlier error reports and runs removed.</summary>
@@ -100,7 +101,9 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				// The Rx fax, found first, names no prescription: its send throws. The document's attachment is missing: the
 				// cover letter goes alone.
 				Engine.Sql("INSERT INTO FaxQueue (FaxQueueUid, PatientUid, Submitted, StatusID, FaxType, FaxNumber, Parameters) VALUES" +
-					" ('00000000-0000-0000-0000-000000000013', @p0, 0, -1, 'Rx', '5550101', 'none'), (@p0, @p0, 0, -1, 'Doc', '5550102', @p0)", _fax);
+					" ('00000000-0000-0000-0000-000000000013', @p0, 0, -1, 'Rx', '5550101', 'none'), (@p0, @p0, 0, -1, 'Doc', '5550102', @p0);" +
+					" INSERT INTO UserPRM (UserPRMUid) VALUES (@p0); INSERT INTO JobNotification (JobNotificationUid, JobUid, MemberUserUid)" +
+					" SELECT @p0, JobUid, @p0 FROM JobSchedule WHERE JobScheduleUid = @p1", _fax, JobRun.SendFax);
 
 				JobRun.Run(JobRun.SendFax);
 
@@ -109,6 +112,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				Assert.Contains("<FaxNumbers>5550102</FaxNumbers>", send.Body);
 				Assert.Equal(202, Convert.ToInt32(Fax("TransactionID")));
 				Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ErrorReport WHERE Message LIKE 'SendFax failed%'"));
+				Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM MessageUser u JOIN MessageTask t ON t.MessageUid = u.MessageUid WHERE u.UserUid = @p0 AND t.Note LIKE '%failed.'", _fax));
 			}
 		}
 
