@@ -35,6 +35,8 @@ namespace CefSharp
         public event EventHandler<LoadingStateChangedEventArgs> LoadingStateChanged;
         public event EventHandler<LoadErrorEventArgs> LoadError;
 
+        public bool HasLoadHandlers { get { return LoadingStateChanged != null && LoadError != null; } }
+
         /// <summary>Creates the browser (once) and then loads the address it was given, as CEF does after creation.</summary>
         public void Create()
         {

@@ -1,5 +1,9 @@
-// Stand-in for CefSharp.OffScreen's ChromiumWebBrowser: the same engine without a window; the browser is created at once.
+// Stand-in for CefSharp.OffScreen's ChromiumWebBrowser: the same engine without a window. The browser is created
+// asynchronously, as the real engine's is: creation, and the first load of the address, wait until the creator has attached
+// its LoadingStateChanged and LoadError handlers (a second at most), so handlers attached right after the constructor see it.
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace CefSharp.OffScreen
 {
@@ -10,7 +14,7 @@ namespace CefSharp.OffScreen
         public ChromiumWebBrowser(string address = "")
         {
             core = new BrowserCore(this, address);
-            core.Create();
+            Task.Run(() => { SpinWait.SpinUntil(() => core.HasLoadHandlers, 1000); core.Create(); });
         }
 
         public IRequestHandler RequestHandler { get { return core.RequestHandler; } set { core.RequestHandler = value; } }
