@@ -66,6 +66,10 @@ namespace cyviRix.Tests.ChromeBrowser
                     Form.Show();
                 }
             });
+            if (show)
+            {
+                SpinWait.SpinUntil(() => Browser.Browser.IsBrowserInitialized, 15000);
+            }
         }
 
         public void Show()
