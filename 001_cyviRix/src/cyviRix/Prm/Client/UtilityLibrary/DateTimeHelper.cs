@@ -37,7 +37,7 @@ namespace cyviRix.Prm.Client.UtilityLibrary
 
         public static Int16 ConvertToMinutes(DateTime newDt)
         {
-            return Convert.ToInt16(DateTime.Parse(_dummyDate.ToString("d") + " " + newDt.ToString("hh:mm tt")).Subtract(_dummyDate).TotalMinutes);
+            return Convert.ToInt16(newDt.Hour * 60 + newDt.Minute);
         }
 
         static string _sortableShortDatePattern = GetSortableShortDatePattern();
