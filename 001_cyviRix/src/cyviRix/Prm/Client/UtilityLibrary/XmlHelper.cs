@@ -80,23 +80,23 @@ namespace cyviRix.Prm.Client.UtilityLibrary
             bool Replace = false;
             string strDst = strSrc;
             int iPos = 0;
-            int iPosTemp = 0;
+            int iPosTemp = 1;
             // A null or empty input is returned unchanged.
             if (strSrc != null && strSrc.Length > 0)
             {
                 while (!Replace)
                 {
                     string strReplace;
-                    // iPosTemp picks the entity being decoded: 0 &amp;, 1 &lt;, 2 &gt;, 3 &#37;, 4
-                    // &quot;. Each case repeats until no match remains, then resets iPos and moves
+                    // iPosTemp picks the entity being decoded: 1 &lt;, 2 &gt;, 3 &#37;, 4 &quot;,
+                    // 5 &amp;. Each case repeats until no match remains, then resets iPos and moves
                     // on to the next.
                     switch (iPosTemp)
                     {
-                        case 0:
+                        case 5:
                             strReplace = XmlHelper.XML_AMP;
-                            // The search resumes at the character just inserted. Because the
-                            // ampersand pass comes first, "&amp;lt;" first becomes "&lt;" and then
-                            // "<" in the next pass.
+                            // The search resumes after the character just inserted. Because the
+                            // ampersand pass comes last, "&amp;lt;" becomes "&lt;" and is not
+                            // decoded again.
                             iPos = strDst.IndexOf(strReplace, iPos);
                             if (iPos > -1)
                             {
@@ -106,6 +106,7 @@ namespace cyviRix.Prm.Client.UtilityLibrary
                                 // way.
                                 strDst = strDst.Remove(iPos, 5);
                                 strDst = strDst.Insert(iMove, ASCII_AMP);
+                                iPos++;
                             }
                             else
                             {
