@@ -4,11 +4,14 @@ using foxit.pdf;
 using cyviRix.Framework.Memory;
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 namespace Foxit.Common
 {
 	public abstract class FoxitServiceBase
 	{
+		private static readonly ConditionalWeakTable<PDFDoc, UnmanagedBuffer> documentBuffers = new ConditionalWeakTable<PDFDoc, UnmanagedBuffer>();
+
 		protected FoxitServiceBase()
 		{
 			if (!FoxitStatic.Initialized) { throw new Exception($"Foxit is NOT initialized"); }
@@ -22,15 +25,16 @@ namespace Foxit.Common
 		/// <param name="password">Byte array used as user or owner password. If document requires a password, this parameter cannot not be NULL or empty. param is optional, default value is <see langword="null"/>.</param>
 		public (ErrorCode, PDFDoc) TryLoad(byte[] byte_buffer, byte[] password = null)
 		{
-			// The unmanaged copy is freed when this block exits, so the returned PDFDoc must not
-			// read from it afterwards.
-			using (var unmanaged_buffer = new UnmanagedBuffer(byte_buffer))
+			// The unmanaged copy is kept alive for as long as the returned PDFDoc, which reads
+			// from it afterwards.
+			var unmanaged_buffer = new UnmanagedBuffer(byte_buffer);
 			{
 				PDFDoc pdfDoc = null;
 
 				try
 				{
 					pdfDoc = new PDFDoc(unmanaged_buffer.Pointer, (uint)unmanaged_buffer.Length);
+					documentBuffers.Add(pdfDoc, unmanaged_buffer);
 					var errorCode = pdfDoc.Load(password);
 
 					return (errorCode, pdfDoc);
@@ -40,6 +44,7 @@ namespace Foxit.Common
 					// Dispose only on an exception; a non-success ErrorCode still returns the
 					// document, and the caller owns it.
 					pdfDoc?.Dispose();
+					unmanaged_buffer.Dispose();
 					throw;
 				}
 			}

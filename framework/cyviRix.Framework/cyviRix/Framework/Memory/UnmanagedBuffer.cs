@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace cyviRix.Framework.Memory
 {
     /// <summary>
-    /// An unmanaged copy of a byte array, for native APIs that take a pointer and a length; freed on Dispose
+    /// An unmanaged copy of a byte array, for native APIs that take a pointer and a length; freed on Dispose or when collected
     /// (missing framework class, written from its callers).
     /// </summary>
     public sealed class UnmanagedBuffer : IDisposable
@@ -18,6 +18,11 @@ namespace cyviRix.Framework.Memory
             Length = data.Length;
             Pointer = Marshal.AllocHGlobal(Length);
             Marshal.Copy(data, 0, Pointer, Length);
+        }
+
+        ~UnmanagedBuffer()
+        {
+            Dispose();
         }
 
         public void Dispose()
