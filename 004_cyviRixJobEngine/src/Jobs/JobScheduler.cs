@@ -635,10 +635,9 @@ namespace cyviRix.JobEngine.Jobs
 					Logging.LogException(logger, "Failed to create the job schedule " + runningJobInfo.Name, ex);
 					runningJobInfo.JobCompleted(errorMessage, false);
 				}
-				// The task registered by BeginTaskwithCheck is ended before rethrowing, so a
+				// The task registered by BeginTaskwithCheck is ended, so a
 				// failed launch does not block later runs of this schedule.
 				TaskManager.EndTask(runningJobInfo.ID);
-				throw;
 			}
 		}
 
@@ -663,7 +662,14 @@ namespace cyviRix.JobEngine.Jobs
                var jobInstance = (IJobInstance)parms[0];
                runningJobInfo = (RunningJobInfo)parms[1];
 
-					Thread.CurrentThread.Name = jobInstance.GetType().FullName;
+					try
+					{
+						Thread.CurrentThread.Name = jobInstance.GetType().FullName;
+					}
+					catch (InvalidOperationException)
+					{
+						// A pool thread an earlier job already named keeps that name.
+					}
 
                if (logger.IsDebugEnabled)
                {
