@@ -33,6 +33,8 @@ namespace cyviRix.JobEngine.ScheduleTimer
 		protected object []		GetParameterList(MethodInfo Method, IParameterSetter Params)
 		{
 			this.ParamList.reset();
+			if (Params != null)
+				Params.reset();
 			object[] ret = ParamList.GetParameters(Method, Params);
 			return ret;
 		}
