@@ -175,7 +175,13 @@ namespace cyviRix.JobEngine.ScheduleTimer
 					nextRunTime = new DateTime(now.Year, now.Month, daysInMonth, StrToInt(Parms[1]), StrToInt(Parms[2]), 0, 0);
 					// AddMonths clamps too: Jan 31 plus one month gives Feb 28 or 29.
 					if ((nextRunTime <= now) || (!firstTime))
+					{
 						nextRunTime = nextRunTime.AddMonths(1);
+						daysInMonth = DateTime.DaysInMonth(nextRunTime.Year, nextRunTime.Month);
+						if (StrToInt(Parms[0]) < daysInMonth)
+							daysInMonth = StrToInt(Parms[0]);
+						nextRunTime = new DateTime(nextRunTime.Year, nextRunTime.Month, daysInMonth, nextRunTime.Hour, nextRunTime.Minute, 0, 0);
+					}
 					break;
 
 				case EventTimeInterval.RunOnce:
