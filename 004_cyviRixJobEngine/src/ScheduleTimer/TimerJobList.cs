@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace cyviRix.JobEngine.ScheduleTimer
 {
 	/// <summary>
-	/// Jobs keyed by uid. Add, Remove and Clear lock the dictionary, while Contains and Jobs read
+	/// Jobs keyed by uid. Add, Remove, Clear and Jobs lock the dictionary, while Contains reads
 	/// it without the lock.
 	/// </summary>
 	public class TimerJobList
@@ -50,8 +50,11 @@ namespace cyviRix.JobEngine.ScheduleTimer
 		{
 			get
 			{
-				// Returns the dictionary's live value view, not a copy.
-				return _List.Values;
+				// Returns a copy of the dictionary's values taken under the lock.
+				lock (_List)
+				{
+					return new List<TimerJob>(_List.Values);
+				}
 			}
 		}
 	}
