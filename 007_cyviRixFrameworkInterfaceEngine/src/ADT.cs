@@ -136,7 +136,7 @@ namespace cyviRix.Framework.InterfaceEngine
     /// <summary>
     /// A field name such as "Address.City" reads City from the address: Address for a corporation,
     /// Address1 for a person. Returns null when the column is not in the map. That map belongs to
-    /// the person or corporation and is taken before switching to the address.
+    /// the address for an address field, otherwise to the person or corporation.
     /// </summary>
     protected string GetResponsiblePartyFieldValue(string fieldName, string formatString, object data)
     {
@@ -161,6 +161,7 @@ namespace cyviRix.Framework.InterfaceEngine
       if (parts[0] == "Address")
       {
         entity = (IEntityObject)(responsibleParty.IsDBNullValue("PersonUid") ? entity.GetProperty("Address") : entity.GetProperty("Address1"));
+        map = ObjectContext.EntityMapFactory.GetMap(entity.GetType());
         fieldName = parts[1];
       }
 
@@ -192,7 +193,7 @@ namespace cyviRix.Framework.InterfaceEngine
       if (node == null)
         return null;
 
-      data = node.Value;
+      data = node.InnerText;
       return HL7Generator.Formatter(formatString, data);
     }
 
