@@ -145,10 +145,11 @@ namespace cyviRix.Framework.InterfaceEngine
             }
             // When the first login fails with this fault code, the response still carries a
             // usercontext whose webserver attribute names the server to use. The same login
-            // element is re-sent to that server's processrequest.asp.
+            // element is re-sent to that server's processrequest.asp, which the later requests use.
             if (Convert.ToByte(success) == 0 && code == "-2147220476")
             {
-                sResult = SendMessage(loginElement, loginResponse.SelectSingleNode("//usercontext").Attributes["webserver"].Value + "/xmlrpc/processrequest.asp");
+                URL = loginResponse.SelectSingleNode("//usercontext").Attributes["webserver"].Value + "/xmlrpc/processrequest.asp";
+                sResult = SendMessage(loginElement, URL);
                 loginResponse = CheckSuccess(ref success, sResult);
             }
             Console.WriteLine("Advanced MD: ************************************ ");
@@ -204,9 +205,8 @@ namespace cyviRix.Framework.InterfaceEngine
             {
                 newApptlastcalldatetime = serverTime.Attributes["servertime"].Value;
                 // The watermark is advanced to the service's own clock rather than the local one,
-                // so the next run asks from the time the service last answered. It is set before
-                // any visit is processed.
-                hl7partnermessage.Notes = newApptlastcalldatetime;
+                // so the next run asks from the time the service last answered. It is set after
+                // every visit has been processed.
             }
             XmlNodeList xmlNodes = xmlNode.SelectNodes("visit");
 
@@ -251,6 +251,11 @@ namespace cyviRix.Framework.InterfaceEngine
                 {
                     Console.WriteLine("Invalid ColumnHeading(CalendarID):'" + appointment.Attributes["columnheading"].Value + "' and Appointment XML Message: " + appointment.OuterXml);
                 }
+            }
+            if (serverTime != null)
+            {
+                hl7partnermessage.Notes = newApptlastcalldatetime;
+                objectContext.SaveChanges(true, 30, null, null);
             }
             jobHistory.Status = numerrors > 0 ? (short)1 : (short)0;
             jobHistory.Context.SaveChanges(true, 30, null, null);
@@ -341,7 +346,10 @@ namespace cyviRix.Framework.InterfaceEngine
 
                                 XmlNode insplanlist_removenode = InsuranceIndoc.SelectSingleNode("//Results/patientlist/patient/insplanlist");
                                 XmlNodeList insplanlist_removenodeList = InsuranceIndoc.SelectNodes("//Results/patientlist/patient/insplanlist/insplan");
-                                foreach (XmlNode insplanlist_removenodeListItems in insplanlist_removenodeList)
+                                ArrayList insplanlist_removenodeItems = new ArrayList();
+                                foreach (XmlNode insplanNode in insplanlist_removenodeList)
+                                    insplanlist_removenodeItems.Add(insplanNode);
+                                foreach (XmlNode insplanlist_removenodeListItems in insplanlist_removenodeItems)
                                 {
                                     // Keeps only plans whose sequence appears in the
                                     // comma-separated insorder list. For insorder "1,2", plans 1
