@@ -141,13 +141,14 @@ namespace cyviRix.Framework.InterfaceEngine
                     detailCode = detailNode.InnerText;
 
                 // A retry only happens when the login failed (success 0) and the fault detail code
-                // matches. The target is usercontext/@webserver from the failed response.
+                // matches. The target, kept for the later requests, is the processrequest.asp of
+                // usercontext/@webserver from the failed response.
                 if (Convert.ToByte(success) == 0 && detailCode == "-2147220476")
                 {
                     // redirect to correct server
-                    resultMessage = SendMessage(loginMessage,
-                       ((XmlElement)document.SelectSingleNode("//usercontext"))
-                       .Attributes["webserver"].Value);
+                    URL = ((XmlElement)document.SelectSingleNode("//usercontext"))
+                       .Attributes["webserver"].Value + "/xmlrpc/processrequest.asp";
+                    resultMessage = SendMessage(loginMessage, URL);
                     document = CheckSuccess(ref success, resultMessage);
                 }
             Console.WriteLine("Advanced MD: ************************************ ");

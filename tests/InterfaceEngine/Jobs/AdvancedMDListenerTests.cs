@@ -23,6 +23,13 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 				" DateTime=\"1/1/2025\" CutoffDate=\"1/1/2025\"/>";
 		}
 
+		/// <summary>The fault of a login sent to the wrong server, naming the server to use.</summary>
+		private static string RedirectTo(PartnerServer server)
+		{
+			return "<PPMDResults><Results success=\"0\"><usercontext webserver=\"" + server.Url.TrimEnd('/') + "\"/></Results>" +
+				"<Error><Fault><detail><code>-2147220476</code></detail></Fault></Error></PPMDResults>";
+		}
+
 		/// <summary>AdvancedMD's service: status 200 with the text respond gives for the request's action.</summary>
 		private static PartnerServer AdvancedMD(Func<string, string> respond)
 		{
@@ -86,9 +93,7 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 		public void ALoginSentToTheWrongServerIsSentAgainToTheServerTheFaultNames()
 		{
 			using (PartnerServer advancedMD = AdvancedMD(action => LoggedIn))
-			using (PartnerServer first = AdvancedMD(action =>
-				"<PPMDResults><Results success=\"0\"><usercontext webserver=\"" + advancedMD.Url.TrimEnd('/') + "\"/></Results>" +
-				"<Error><Fault><detail><code>-2147220476</code></detail></Fault></Error></PPMDResults>"))
+			using (PartnerServer first = AdvancedMD(action => RedirectTo(advancedMD)))
 			{
 				JobHistory run = JobRun.Run(JobRun.AdvancedMDListener, Control(first.Url, Guid.Empty));
 
@@ -112,21 +117,39 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 		}
 
 		[Fact]
+		public void TheLookupsGoToTheServerALoginWasRedirectedTo()
+		{
+			using (PartnerServer advancedMD = AdvancedMD(Lookups))
+			using (PartnerServer first = AdvancedMD(action => RedirectTo(advancedMD)))
+			{
+				JobHistory run = JobRun.Run(JobRun.AdvancedMDLookUpDataListener, Control(first.Url, Guid.Empty));
+
+				Assert.Equal(0, run.Status);
+				Assert.Single(first.Requests);
+				Assert.Contains(advancedMD.Requests, r => r.Body.Contains("lookupproccode"));
+				Assert.All(advancedMD.Requests, r => Assert.Equal("/xmlrpc/processrequest.asp", r.Path));
+			}
+		}
+
+		/// <summary>The login, and one procedure list, diagnosis list and modifier list.</summary>
+		private static string Lookups(string action)
+		{
+			switch (action)
+			{
+				case "login": return LoggedIn;
+				case "lookupproccode": return "<PPMDResults><Results><proccodelist><proccode id=\"p1\" code=\"99213\" name=\"Office visit 15\"/><proccode id=\"p2\" code=\"99214\" name=\"Office visit 25\"/></proccodelist></Results></PPMDResults>";
+				case "lookupdiagcode": return "<PPMDResults><Results><diagcodelist><diagcode id=\"d1\" code=\"250.00\" name=\"Diabetes\"/></diagcodelist></Results></PPMDResults>";
+				default: return "<PPMDResults><Results><modcodelist><modcode id=\"m1\" code=\"25\" name=\"Significant E/M\"/></modcodelist></Results></PPMDResults>";
+			}
+		}
+
+		[Fact]
 		public void LookUpDataListenerSyncsTheProcedureDiagnosisAndModifierLists()
 		{
 			Engine.Sql("DELETE FROM ListProcedure WHERE Code IN ('99213', '99214'); DELETE FROM ListDiagnosis WHERE DiagnosisCode9 = '250.00';" +
 				" DELETE FROM ListProcedureModifier WHERE Modifier = '25';" +
 				" INSERT INTO ListProcedure (ProcedureUid, Code, ExternalID, Inactive) VALUES (UUID(), '99213', 'old', 0)");
-			using (PartnerServer advancedMD = AdvancedMD(action =>
-			{
-				switch (action)
-				{
-					case "login": return LoggedIn;
-					case "lookupproccode": return "<PPMDResults><Results><proccodelist><proccode id=\"p1\" code=\"99213\" name=\"Office visit 15\"/><proccode id=\"p2\" code=\"99214\" name=\"Office visit 25\"/></proccodelist></Results></PPMDResults>";
-					case "lookupdiagcode": return "<PPMDResults><Results><diagcodelist><diagcode id=\"d1\" code=\"250.00\" name=\"Diabetes\"/></diagcodelist></Results></PPMDResults>";
-					default: return "<PPMDResults><Results><modcodelist><modcode id=\"m1\" code=\"25\" name=\"Significant E/M\"/></modcodelist></Results></PPMDResults>";
-				}
-			}))
+			using (PartnerServer advancedMD = AdvancedMD(Lookups))
 			{
 				JobHistory run = JobRun.Run(JobRun.AdvancedMDLookUpDataListener, Control(advancedMD.Url, Guid.Empty));
 
