@@ -76,6 +76,11 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                     compositeElement = AddFieldElementToSegment(IsCompositeElement(fieldXPath), compositeElement, fieldXPath, fieldElement, segmentXmlMessage);
                 }
             }
+
+            if (compositeElement != null)
+            {
+                segmentXmlMessage.Add(compositeElement);
+            }
         }
 
         public string PopulateField(IDBContext dBContext, ObjectContext objectContext, string fieldName, string fieldXPath, XElement mappingFieldElement, IEntityObject entityObject)
@@ -187,6 +192,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             // Find the current account period from within the account entity list
             AccountPeriod currentAccountPeriod = account.AccountPeriodAccount
                 .Where(p => p.ExpirationDate == null || p.ExpirationDate > DateTime.UtcNow.Date)
+                .Where(p => p.EffectiveDate == null || !(p.EffectiveDate > DateTime.UtcNow))
                 .OrderByDescending(p => p.ExpirationDate != null ? p.ExpirationDate.DateTime.Date : DateTime.MaxValue)
                 .ThenByDescending(p => p.EffectiveDate)
                 .FirstOrDefault();
