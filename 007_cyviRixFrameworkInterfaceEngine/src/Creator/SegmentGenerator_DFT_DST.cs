@@ -180,12 +180,15 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                                                        objPerson.AkaFirstName);
                         sPIDReturnString += CloseParentNode("PID.6");
 
-                        string sDOB = SplitJoinDate(objPerson.Birthdate.ToString());
+                        string sDOB = objPerson.Birthdate.ToString();
+                        sDOB = (sDOB != null && sDOB != "" && sDOB.IndexOf("1/1/0001") == -1)
+                                   ? System.DateTime.Parse(sDOB).ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture)
+                                   : "";
                         if (sDOB != null && sDOB.Trim() != "")
                         {
-                            // The first 8 characters are the yyyyMMdd date part of the 14-digit
-                            // value. The check above skips the cut when SplitJoinDate returned "",
-                            // so Substring never runs on an empty string.
+                            // The first 8 characters are the yyyyMMdd date part of the unshifted
+                            // value. The check above skips the cut when the date is "", so
+                            // Substring never runs on an empty string.
                             sDOB = sDOB.Substring(0, 8);
                         }
                         sPIDReturnString += CreateNode("PID.7", "Element", "datetime", sDOB);
@@ -269,8 +272,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             SplitJoinDate(objPerson.Deathdate.ToString().TrimEnd(new[] { '0' }));
                         if (dDOB != null && dDOB.Trim() != "")
                         {
-                            // As with PID.7, only the yyyyMMdd part of the shifted value is kept,
-                            // and an empty result is written as an empty date.
+                            // Only the yyyyMMdd part of the shifted value is kept, and an empty
+                            // result is written as an empty date.
                             dDOB = dDOB.Substring(0, 8);
                         }
                         sPIDReturnString += CreateNode("PID.29", "Element", "datetime", dDOB);
@@ -1026,27 +1029,19 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                                                                                                         TimeSpan(
                                                                                                         1, 0, 0));
 
-            // The shift depends on two separate DST checks: one for the current clock and one for
-            // RawDate. Both use the April-to-October range built by GetDayLightDateRange, not the
-            // operating system's rules. When the two answers agree, only the local UTC offset for
-            // RawDate is added. When they differ, one hour is added or taken away. For example, in
-            // a zone whose GetUtcOffset returns -5h, with "now" outside the range and RawDate
-            // 10:00 inside it, the result is 10:00 + (-5h - 1h) = 04:00. Because "now" is part of
-            // the rule, the same stored value can produce a different result depending on when the
-            // message is built.
+            // Only the local UTC offset for RawDate is added. It already includes daylight saving
+            // time for that date, so the result does not depend on when the message is built.
             if (System.TimeZone.IsDaylightSavingTime(System.DateTime.Now, dLight))
             {
                 if (System.TimeZone.IsDaylightSavingTime(RawDate, rawDateDLight))
                     dt = RawDate.Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
                 else
-                    dt = RawDate.Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) +
-                                     new System.TimeSpan(1, 0, 0));
+                    dt = RawDate.Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
             }
             else
             {
                 if (System.TimeZone.IsDaylightSavingTime(RawDate, rawDateDLight))
-                    dt = RawDate.Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) -
-                                     new System.TimeSpan(1, 0, 0));
+                    dt = RawDate.Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
                 else
                     dt = RawDate.Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
             }
