@@ -536,7 +536,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 							// lowercasing and trimming), and it uses the patient's gender from
 							// PID. For any other relationship the tag is left out entirely, not
 							// written empty.
-							if(((AccountInsurance)obj2).Relationship.Name.ToLower().Trim().ToString() == "self")
+							if(((AccountInsurance)obj2).Relationship != null && ((AccountInsurance)obj2).Relationship.Name.ToLower().Trim().ToString() == "self")
 							{
 								xml += CreateNode("IN1.43", "Element", "string", this.person.Gender != null ? this.person.Gender.ANSICode : "");
 							}
@@ -642,9 +642,9 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 								// three are written empty.
 								foreach(var obj in employerList)
 								{
-									xml += CreateNode("GT1.16", "Element", "string", ((PersonEmployer)obj).Employer.Corporation.Name);
+									xml += CreateNode("GT1.16", "Element", "string", (((PersonEmployer)obj).Employer != null && ((PersonEmployer)obj).Employer.Corporation != null) ? ((PersonEmployer)obj).Employer.Corporation.Name : "");
 									xml += CreateNode("GT1.19", "Element", "string",((Account)accountlist[i]).AccountResponsibleParty.ExternalID);
-									xml += CreateNode("GT1.20", "Element", "string", ((PersonEmployer)obj).EmploymentStatus.ExternalID);
+									xml += CreateNode("GT1.20", "Element", "string", ((PersonEmployer)obj).EmploymentStatus != null ? ((PersonEmployer)obj).EmploymentStatus.ExternalID : "");
 								}
 							}
 							else
@@ -1497,7 +1497,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 					{
 						if (Temp.IndexOf("x") > 0)
 						{
-							Phone = Temp.Substring(Temp.IndexOf(")") + 1, sPhone.IndexOf("x")-(Temp.IndexOf(")") + 2));
+							Phone = Temp.Substring(Temp.IndexOf(")") + 1, sPhone.IndexOf("x")-(Temp.IndexOf(")") + 1)).TrimEnd();
 						}
 						else
 						{
@@ -1525,7 +1525,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 		}
 
 		/// <summary>
-		/// Date only, yyyyMMdd, from the shifted time. Month and day are padded to 2, but the year
+		/// Date only, yyyyMMdd, from the unshifted date. Month and day are padded to 2, but the year
 		/// is not padded. The same empty, null and "1/1/0001" inputs give "".
 		/// </summary>
 		private string SplitJoinDateorm(string sDate)
@@ -1534,7 +1534,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 			{ 
 				if((sDate != "") && (sDate != null) && (sDate.IndexOf("1/1/0001")==-1))
 				{
-					DateTime RawDate = this.GetDayLightTime(DateTime.Parse(sDate));
+					DateTime RawDate = DateTime.Parse(sDate);
 					string ConvertedDate;
 					string sYear = RawDate.Year.ToString();
 					string sMonth = RawDate.Month.ToString();
@@ -1560,11 +1560,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 		}
 
 		/// <summary>
-		/// Adds the local UTC offset for RawDate and adjusts it by one hour against the ranges
-		/// built below. If today is inside this year's range and RawDate is outside its own year's
-		/// range, the result is offset plus 1 hour. If today is outside and RawDate is inside, the
-		/// result is offset minus 1 hour. In every other case it is the plain offset. The result
-		/// therefore changes with the day the message is built.
+		/// Adds the local UTC offset for RawDate, which already includes daylight saving time for
+		/// that date, so the result does not depend on the day the message is built.
 		/// </summary>
 		private DateTime GetDayLightTime(DateTime  RawDate) 
 		{
@@ -1581,12 +1578,12 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 				}
 				else
 				{
-					OutDate = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) + new TimeSpan(1,0,0)); 
+					OutDate = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate)); 
 				}
 			}
 			else if(TimeZone.IsDaylightSavingTime(RawDate, dayLightChk))
 			{//Daylight Saving Time not today but in Raw Date
-				OutDate = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) - new TimeSpan(1,0,0)); 										
+				OutDate = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate)); 										
 			}
 			else
 			{//No Daylight Saving
