@@ -220,8 +220,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 
                     strPIDSegment = strPIDSegment + CreateNode("PID.6", "Element", "string", "");
 
-                    // The value is yyyyMMdd after the time shift in GetDayLightTime, so a midnight
-                    // birth date can move back a day.
+                    // The value is yyyyMMdd of the unshifted birth date.
                     string ds = SplitJoinDateorm(person.Birthdate.ToString());
 
 
@@ -518,11 +517,11 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             else
                                 strIN1Segment = strIN1Segment + CreateNode("IN1.42", "Element", "string", "");
 
-                            // Relationship must be set here. This also reads person as stored by
-                            // GeneratePID, so PID must have been generated on this instance first.
-                            // For any relationship other than "self" (case and surrounding spaces
+                            // This reads person as stored by GeneratePID, so PID must have been
+                            // generated on this instance first. With no relationship set, or for
+                            // any relationship other than "self" (case and surrounding spaces
                             // ignored), IN1.43 is omitted and the segment ends at IN1.42.
-                            if (accountinsurance.Relationship.Name.ToLower().Trim().ToString() == "self")
+                            if (accountinsurance.Relationship != null && accountinsurance.Relationship.Name.ToLower().Trim().ToString() == "self")
                             {
                                 strIN1Segment = strIN1Segment + CreateNode("IN1.43", "Element", "string", person.Gender != null ? person.Gender.ANSICode : "");
                             }
@@ -634,13 +633,13 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             {
                                 // With several employer records, GT1.16, GT1.19 and GT1.20 repeat
                                 // once per record in that order, so two records give 16, 19, 20,
-                                // 16, 19, 20. Each record needs Employer.Corporation and
-                                // EmploymentStatus.
+                                // 16, 19, 20. A missing Employer.Corporation or EmploymentStatus
+                                // gives an empty value.
                                 foreach (PersonEmployer PE in ph)
                                 {
-                                    strGT1Segment = strGT1Segment + CreateNode("GT1.16", "Element", "string", PE.Employer.Corporation.Name);
+                                    strGT1Segment = strGT1Segment + CreateNode("GT1.16", "Element", "string", (PE.Employer != null && PE.Employer.Corporation != null) ? PE.Employer.Corporation.Name : "");
                                     strGT1Segment = strGT1Segment + CreateNode("GT1.19", "Element", "string", responsibleParty.ExternalID);
-                                    strGT1Segment = strGT1Segment + CreateNode("GT1.20", "Element", "string", PE.EmploymentStatus.ExternalID);
+                                    strGT1Segment = strGT1Segment + CreateNode("GT1.20", "Element", "string", PE.EmploymentStatus != null ? PE.EmploymentStatus.ExternalID : "");
                                 }
                             }
                             else
@@ -761,9 +760,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
         }
 
         /// <summary>
-        /// Uses only the first observation order of the visit. The visit must have one, and that
-        /// order must have an OrderProvider with a Person; otherwise the call ends with a "2-"
-        /// error.
+        /// Uses only the first observation order of the visit. The visit must have one, otherwise
+        /// the call ends with a "2-" error. Without an OrderProvider, ORC.12 is written empty.
         /// </summary>
         private string GenerateORC(string sVisitUid)
         {
@@ -809,9 +807,9 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                         strORCSegment = strORCSegment + CreateNode("ORC.10", "Element", "string", obsorder.Technician);
                         strORCSegment = strORCSegment + CreateNode("ORC.11", "Element", "string", "");
                         strORCSegment = strORCSegment + OpenParentNode("ORC.12", "Composite Element");
-                        strORCSegment = strORCSegment + CreateNode("ORC.12.1", "Sub Component", "string", obsorder.OrderProvider.ExternalID);
-                        strORCSegment = strORCSegment + CreateNode("ORC.12.2", "Sub Component", "string", obsorder.OrderProvider.Person.LastName);
-                        strORCSegment = strORCSegment + CreateNode("ORC.12.3", "Sub Component", "string", obsorder.OrderProvider.Person.FirstName);
+                        strORCSegment = strORCSegment + CreateNode("ORC.12.1", "Sub Component", "string", obsorder.OrderProvider != null ? obsorder.OrderProvider.ExternalID : "");
+                        strORCSegment = strORCSegment + CreateNode("ORC.12.2", "Sub Component", "string", obsorder.OrderProvider != null ? obsorder.OrderProvider.Person.LastName : "");
+                        strORCSegment = strORCSegment + CreateNode("ORC.12.3", "Sub Component", "string", obsorder.OrderProvider != null ? obsorder.OrderProvider.Person.FirstName : "");
 
                         strORCSegment = strORCSegment + CloseParentNode("ORC.12");
 
@@ -900,9 +898,9 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                         strOBRSegment = strOBRSegment + CreateNode("OBR.3", "Element");
 
                         strOBRSegment = strOBRSegment + OpenParentNode("OBR.4", "Composite Element");
-                        // OBR.4 is filled only for a performed procedure that has a Procedure, and
-                        // sTestOrderCode changes only on this path.
-                        if (obsorder1.VisitProcedure != null && obsorder1.VisitProcedure.IsPerformed)
+                        // OBR.4 is filled only for a procedure that is not performed and has a
+                        // Procedure, and sTestOrderCode changes only on this path.
+                        if (obsorder1.VisitProcedure != null && !obsorder1.VisitProcedure.IsPerformed)
                         {
                             if (obsorder1.VisitProcedure.Procedure != null)
                             {
@@ -988,7 +986,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 
                         // DG1 and OBX follow their OBR only when the order has a linked procedure
                         // that is not performed. GenerateOBX then uses the sTestOrderCode last
-                        // stored on this instance, which this non-performed path does not update.
+                        // stored on this instance, which OBR.4 above sets when a Procedure exists.
                         if ((obsorder1.VisitProcedure == null || !obsorder1.VisitProcedure.IsPerformed) && (obsorder1.VisitProcedureUid != Guid.Empty && !obsorder1.VisitProcedure.IsPerformed))
                         {
 
@@ -1534,10 +1532,10 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                     {
                         if (PhoneNumStr.IndexOf("x") > 0)
                         {
-                            // The "- 2" also drops the one character just before "x". Example:
-                            // "(555) 123-4567 x89" takes Substring(5, 9) = " 123-4567", which
+                            // Trailing spaces before "x" are trimmed. Example: "(555) 123-4567 x89"
+                            // takes Substring(5, 10) = " 123-4567 ", trimmed to " 123-4567", which
                             // becomes " 1234567" once the dashes go. The leading space stays.
-                            strPhoneNumber = PhoneNumStr.Substring(PhoneNumStr.IndexOf(")") + 1, sPhone.IndexOf("x") - PhoneNumStr.IndexOf(")") - 2);
+                            strPhoneNumber = PhoneNumStr.Substring(PhoneNumStr.IndexOf(")") + 1, sPhone.IndexOf("x") - PhoneNumStr.IndexOf(")") - 1).TrimEnd();
                         }
                         else
                         {
@@ -1585,10 +1583,9 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             {
                 if (sDate != "" && sDate != null && sDate.IndexOf("1/1/0001") == -1)
                 {
-                    // This uses the same time shift as SplitJoinDate, so a date stored at midnight
-                    // can move to the previous day. Example: 3/5/1980 00:00 with a net shift of
-                    // -5h becomes 3/4/1980 19:00 and formats as "19800304".
-                    DateTime dt = GetDayLightTime(DateTime.Parse(sDate));
+                    // Unlike SplitJoinDate there is no time shift, so a birth date stored at
+                    // midnight keeps its day: 3/5/1980 formats as "19800305".
+                    DateTime dt = DateTime.Parse(sDate);
 
                     string sYear, sMonth, sDay;
                     sYear = dt.Year.ToString();
@@ -1614,10 +1611,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
         }
 
         /// <summary>
-        /// Shifts RawDate by the system UTC offset, then adds or removes one hour when today and
-        /// RawDate fall on different sides of the April-to-October window from
-        /// GetDayLightDateRange. The result depends on the day the code runs, not only on the
-        /// input, so the same stored date can format differently in summer and in winter.
+        /// Shifts RawDate by the system UTC offset for RawDate, which already includes daylight
+        /// saving time for that date, so the result does not depend on the day the code runs.
         /// </summary>
         private System.DateTime GetDayLightTime(System.DateTime RawDate)
             {
@@ -1640,18 +1635,18 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                     }
                     else
                     {
-                        // Today is inside the window and RawDate is outside, so one hour is added
-                        // on top of the offset. With -5h this nets -4h, and 14:07 becomes 10:07.
-                        DateTimeVal = RawDate.Add((System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate)) + new TimeSpan(1, 0, 0));
+                        // Today is inside the window and RawDate is outside; only the offset is
+                        // added. With -5h, 14:07 becomes 09:07.
+                        DateTimeVal = RawDate.Add((System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate)));
                     }
                 }
                 else
                 {
                     if (System.TimeZone.IsDaylightSavingTime(RawDate, DayLightSavingRaw))
                     {
-                        // Today is outside the window and RawDate is inside, so one hour is taken
-                        // off the offset. With -4h this nets -5h, and 14:07 becomes 09:07.
-                        DateTimeVal = RawDate.Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) - new TimeSpan(1, 0, 0));
+                        // Today is outside the window and RawDate is inside; only the offset is
+                        // added. With -4h, 14:07 becomes 10:07.
+                        DateTimeVal = RawDate.Add(System.TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
                     }
                     else
                     {
