@@ -248,7 +248,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                     sMessage += CreateNode("PID.12", "Element"); //Blank
                     //PID.13
                     sMessage += CreateNode("PID.13", "Element", "string", person.Phone1 != null ? person.Phone1.PhoneNumber : "");
-                    sMessage += CreateNode("PID.13", "Element", "string", person.Phone2 != null ? person.Phone2.PhoneNumber : "");
+                    sMessage += CreateNode("PID.14", "Element", "string", person.Phone2 != null ? person.Phone2.PhoneNumber : "");
                     sMessage += CreateNode("PID.15", "Element"); //Blank
                     //PID.16
                     sMessage += CreateNode("PID.16", "Element");
@@ -555,7 +555,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             //GT1.10 - Not Required
                             sMessage += CreateNode("GT1.10", "Element", "string", ""); //Blank
                             //GT1.11 RELATIONSHIP
-                            sMessage += CreateNode("GT1.11", "Element", "string", accounts[i].ResponsiblePartyRelationship.ExternalID != null ? accounts[i].ResponsiblePartyRelationship.ExternalID : "");
+                            sMessage += CreateNode("GT1.11", "Element", "string", accounts[i].ResponsiblePartyRelationship != null && accounts[i].ResponsiblePartyRelationship.ExternalID != null ? accounts[i].ResponsiblePartyRelationship.ExternalID : "");
                             //GT1.12
                             sMessage += CreateNode("GT1.12", "Element", "string", accounts[i].AccountResponsibleParty.Person.SocialSecurityNumber);
                             //GT1.13 - GT1.15 Not required
@@ -589,7 +589,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                                     //GT1.19
                                     sMessage += CreateNode("GT1.19", "Element", "string", accounts[i].AccountResponsibleParty.ExternalID);
                                     //GT1.20 Employment Status
-                                    sMessage += CreateNode("GT1.20", "Element", "string", personEmp.EmploymentStatus.ExternalID);
+                                    sMessage += CreateNode("GT1.20", "Element", "string", personEmp.EmploymentStatus != null ? personEmp.EmploymentStatus.ExternalID : "");
                                 }
                             }
                             else
@@ -929,15 +929,15 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 
                         //ORC.12.1 (obs.provider -> provider !externalId)
                         sMessage += OpenParentNode("ORC.12", "Composite Element");
-                        sMessage += CreateNode("ORC.12.1", "Sub Component", "string", obserOrders.OrderProvider.ExternalID);
+                        sMessage += CreateNode("ORC.12.1", "Sub Component", "string", obserOrders.OrderProvider != null ? obserOrders.OrderProvider.ExternalID : "");
                         //ORC.12.2 (obs.provider -> person.last name)
-                        sMessage += CreateNode("ORC.12.2", "Sub Component", "string", obserOrders.OrderProvider.Person.LastName);
+                        sMessage += CreateNode("ORC.12.2", "Sub Component", "string", obserOrders.OrderProvider != null ? obserOrders.OrderProvider.Person.LastName : "");
                         //ORC.12.3 (obs.provider -> person.firstname)
-                        sMessage += CreateNode("ORC.12.3", "Sub Component", "string", obserOrders.OrderProvider.Person.FirstName);
+                        sMessage += CreateNode("ORC.12.3", "Sub Component", "string", obserOrders.OrderProvider != null ? obserOrders.OrderProvider.Person.FirstName : "");
                         //ORC.12.4
-                        sMessage += CreateNode("ORC.12.4", "Sub Component", "string", obserOrders.OrderProvider.Person.MiddleName);
+                        sMessage += CreateNode("ORC.12.4", "Sub Component", "string", obserOrders.OrderProvider != null ? obserOrders.OrderProvider.Person.MiddleName : "");
                         //ORC.12.5
-                        sMessage += CreateNode("ORC.12.5", "Sub Component", "string", obserOrders.OrderProvider.Person.Suffix);
+                        sMessage += CreateNode("ORC.12.5", "Sub Component", "string", obserOrders.OrderProvider != null ? obserOrders.OrderProvider.Person.Suffix : "");
                         sMessage += CloseParentNode("ORC.12");
                         //ORC.13 
                         sMessage += OpenParentNode("ORC.13", "Composite Element");
@@ -1738,7 +1738,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                         Console.WriteLine("$$$$$$$$$$$$ FormatPhone checking condition Entered -2 $$$$$$$$$" );
                         if (sPhn.IndexOf("x") > 0)
                         {
-                            strPhone = sPhn.Substring(sPhn.IndexOf(")") + 1, sPhone.IndexOf("x") - sPhn.IndexOf(")") - 2);
+                            strPhone = sPhn.Substring(sPhn.IndexOf(")") + 1, sPhone.IndexOf("x") - sPhn.IndexOf(")") - 1).TrimEnd();
                         }
                         else
                         {
@@ -1776,8 +1776,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
         }
 
         /// <summary>
-        /// Same as SplitJoinDate but keeps only the date part, yyyyMMdd, as used for PID.7; the
-        /// adjusted time of day is dropped. Null, empty and "1/1/0001" texts give "".
+        /// Like SplitJoinDate but keeps only the date part, yyyyMMdd, as used for PID.7, and
+        /// applies no time shift. Null, empty and "1/1/0001" texts give "".
         /// </summary>
         private string SplitJoinDateorm(string sDate)
         {
@@ -1785,7 +1785,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             {
                 if (sDate != "" && sDate != null && sDate.IndexOf("1/1/0001") == -1)
                 {
-                    DateTime dt = GetDayLightTime(DateTime.Parse(sDate));
+                    DateTime dt = DateTime.Parse(sDate);
 
                          string strDate;
                         string year = dt.Year.ToString();
@@ -1816,9 +1816,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 
 
         /// <summary>
-        /// Converts a stored time by adding the server's UTC offset for that time, shifted by an
-        /// hour as below. The result depends on the clock at run time: the same input can give
-        /// different output when run inside or outside the April–October window.
+        /// Converts a stored time by adding the server's UTC offset for that time, which already
+        /// includes daylight saving time, so the result does not depend on the clock at run time.
         /// </summary>
         private DateTime GetDayLightTime(DateTime RawDate)
         {
@@ -1835,13 +1834,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             dlRange = GetDayLightDateRange(RawDate.Year);
             DaylightTime otherDayLightCheck = new DaylightTime(dlRange[0], dlRange[1], new TimeSpan(1, 0, 0));
 
-            // Both checks use the fixed April–October window from GetDayLightDateRange, while the
-            // offset itself comes from the system time zone. The first check looks at the server's
-            // current time, the second at the value being converted, and the offset moves by one
-            // hour when the two disagree. With an offset of -6 h, a current time inside the window
-            // and a value outside it add -5 h. With a current time outside the window and a value
-            // inside it carrying an offset of -5 h, -6 h is added. When both checks agree, the
-            // offset is added unchanged.
+            // Whatever the two checks give, the offset for the value is added unchanged.
             if (TimeZone.IsDaylightSavingTime(DateTime.Now, dayLightCheck))
             {
                 if (TimeZone.IsDaylightSavingTime(RawDate, otherDayLightCheck))
@@ -1850,14 +1843,14 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                 }
                 else
                 {
-                    rtnDate = RawDate.Add((TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) + new TimeSpan(1, 0, 0)));
+                    rtnDate = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
                 }
             }
             else
             {
                 if (TimeZone.IsDaylightSavingTime(RawDate, otherDayLightCheck))
                 {
-                    rtnDate = RawDate.Add((TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) - new TimeSpan(1, 0, 0)));
+                    rtnDate = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
                 }
                 else
                 {
