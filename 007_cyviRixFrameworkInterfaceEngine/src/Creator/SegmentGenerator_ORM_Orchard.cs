@@ -319,8 +319,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                     result += CreateNode("PID.12", "Element");
                     //PID.13(Phone number) Home
                     result += CreateNode("PID.13", "Element", "string", person.Phone1 != null ? person.Phone1.PhoneNumber : "");
-                    //PID.13(Phone number) Office
-                    result += CreateNode("PID.13", "Element", "string", person.Phone2 != null ? person.Phone2.PhoneNumber : "");
+                    //PID.14(Phone number) Office
+                    result += CreateNode("PID.14", "Element", "string", person.Phone2 != null ? person.Phone2.PhoneNumber : "");
 
                     //PID.15
                     result += CreateNode("PID.15", "Element");
@@ -727,7 +727,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             result += CreateNode("GT1.10", "Element", "string", "");
 
                             //GTT1.11 (Guarantor Relation)
-                            result += CreateNode("GT1.11", "Element", "string", account[i].ResponsiblePartyRelationship.ExternalID != null ? account[i].ResponsiblePartyRelationship.ExternalID : "");
+                            result += CreateNode("GT1.11", "Element", "string", account[i].ResponsiblePartyRelationship != null && account[i].ResponsiblePartyRelationship.ExternalID != null ? account[i].ResponsiblePartyRelationship.ExternalID : "");
 
                             //GT1.12(Guarantor SocialSecurityNumber)
                             result += CreateNode("GT1.12", "Element", "string", account[i].AccountResponsibleParty.Person.SocialSecurityNumber);
@@ -776,7 +776,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                                         result += CreateNode("GT1.19", "Element", "string", account[i].AccountResponsibleParty.ExternalID);
 
                                         //GT1.20 (Guarantor Employer Status
-                                        result += CreateNode("GT1.20", "Element", "string", PersonEmployer.EmploymentStatus.ExternalID);
+                                        result += CreateNode("GT1.20", "Element", "string", PersonEmployer.EmploymentStatus != null ? PersonEmployer.EmploymentStatus.ExternalID : "");
                                     }
                                     else
                                     {
@@ -1847,11 +1847,10 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                     {
                         if (sPhoneRefinedNumber.IndexOf("x") > 0)
                         {
-                            // With an extension, the number is taken to end two characters before
-                            // 'x', which assumes exactly one separator before it. For
-                            // "(555)123-4567 x89", ")" is at 4 and "x" is at 14, so Substring(5,
-                            // 8) is "123-4567", which becomes "1234567" below.
-                            sPhoneNumber = sPhoneRefinedNumber.Substring(sPhoneRefinedNumber.IndexOf(")") + 1, sPhone.IndexOf("x") - sPhoneRefinedNumber.IndexOf(")") - 2);
+                            // With an extension, the number runs up to the 'x', less any trailing
+                            // spaces. For "(555)123-4567 x89", ")" is at 4 and "x" is at 14, so
+                            // Substring(5, 9) trimmed is "123-4567", which becomes "1234567" below.
+                            sPhoneNumber = sPhoneRefinedNumber.Substring(sPhoneRefinedNumber.IndexOf(")") + 1, sPhone.IndexOf("x") - sPhoneRefinedNumber.IndexOf(")") - 1).TrimEnd();
                         }
                         else
                         {
