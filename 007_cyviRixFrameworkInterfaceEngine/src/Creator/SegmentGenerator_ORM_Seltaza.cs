@@ -118,7 +118,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                 string x = aMessageMapping.FieldMappingTable;
 
                 // For Seltaza HOL code
-                System.Xml.XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(x);
                 xmlDoc.PreserveWhitespace = false;
 
@@ -428,7 +428,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             if ((accountinsurance.AccountPeriod != null))
                             {
                                 if ((Convert.ToString
-                                    (accountinsurance.AccountPeriod.EffectiveDate) != "1/1/0001 12:00:00 AM") ||
+                                    (accountinsurance.AccountPeriod.EffectiveDate) == "1/1/0001 12:00:00 AM") ||
                                     (accountinsurance.AccountPeriod.EffectiveDate <= DateTime.Now))
                                 {
                                     // Only account periods that have not expired, or whose
@@ -490,8 +490,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                                             // FormatPhoneAreaCode and FormatPhone.
                                             sMessages += CreateNode("IN1.7.6", "Sub Component", "string", (personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1 != null) ? FormatPhoneAreaCode((personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1).PhoneNumber) : "");
                                             sMessages += CreateNode("IN1.7.7", "Sub Component", "string", (personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1 != null) ? FormatPhone((personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1).PhoneNumber) : "");
-                                            sMessages += CreateNode("IN1.7.7", "Sub Component", "string", (personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1 != null) ? FormatPhoneCodeEtn((personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1).PhoneNumber) : "");
-                                            sMessages += CreateNode("IN1.7.8", "Sub Component", "string", "");
+                                            sMessages += CreateNode("IN1.7.8", "Sub Component", "string", (personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1 != null) ? FormatPhoneCodeEtn((personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1).PhoneNumber) : "");
                                             sMessages += CloseParentNode("IN1.7");
                                             sMessages += CreateNode("IN1.8", "Element", "string", personinsurance.PlanGroupID != null ? personinsurance.PlanGroupID : "");
 
@@ -620,7 +619,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                                             sMessages += OpenParentNode("IN1.44", "Composite Element");
                                             if (person != null)
                                             {
-                                                if (person.Employer.Corporation != null)
+                                                if ((person.Employer != null) && (person.Employer.Corporation != null))
                                                 {
                                                     sMessages += CreateNode("IN1.44.1", "Sub Component", "string", ((Corporation)(person.Employer.Corporation)).Address != null ? ((Corporation)(person.Employer.Corporation)).Address.Address1 : "");
                                                     sMessages += CreateNode("IN1.44.2", "Sub Component", "string", ((Corporation)(person.Employer.Corporation)).Address != null ? ((Corporation)(person.Employer.Corporation)).Address.Address2 : "");
@@ -779,10 +778,10 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             {
                                 foreach (PersonEmployer person in personemployer)
                                 {
-                                    sMessages += CreateNode("GT1.16", "Element", "string", person.Employer.Corporation.Name);
+                                    sMessages += CreateNode("GT1.16", "Element", "string", (person.Employer != null && person.Employer.Corporation != null) ? person.Employer.Corporation.Name : "");
                                     // GT1.19 takes the responsible party's ExternalID.
                                     sMessages += CreateNode("GT1.19", "Element", "string", acc[i].AccountResponsibleParty.ExternalID);
-                                    sMessages += CreateNode("GT1.20", "Element", "string", person.EmploymentStatus.ExternalID);
+                                    sMessages += CreateNode("GT1.20", "Element", "string", person.EmploymentStatus != null ? person.EmploymentStatus.ExternalID : "");
                                 }
                             }
                             else
@@ -962,11 +961,10 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                         sMessages += CreateNode("ORC.11", "Element", "string", "");
 
                         sMessages += OpenParentNode("ORC.12", "Composite Element");
-                        // OrderProvider and its Person must be set here. Unlike OBR.16, this step
-                        // has no empty fallback.
-                        sMessages += CreateNode("ORC.12.1", "Sub Component", "string", ord.OrderProvider.ExternalID);
-                        sMessages += CreateNode("ORC.12.2", "Sub Component", "string", ord.OrderProvider.Person.LastName);
-                        sMessages += CreateNode("ORC.12.3", "Sub Component", "string", ord.OrderProvider.Person.FirstName);
+                        // Without an OrderProvider the parts are written empty, as in OBR.16.
+                        sMessages += CreateNode("ORC.12.1", "Sub Component", "string", ord.OrderProvider != null ? ord.OrderProvider.ExternalID : "");
+                        sMessages += CreateNode("ORC.12.2", "Sub Component", "string", ord.OrderProvider != null ? ord.OrderProvider.Person.LastName : "");
+                        sMessages += CreateNode("ORC.12.3", "Sub Component", "string", ord.OrderProvider != null ? ord.OrderProvider.Person.FirstName : "");
                         sMessages += CloseParentNode("ORC.12");
 
                         sMessages += CreateNode("ORC.13", "Element");
@@ -1155,7 +1153,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                         sMessages += CreateNode("OBR.45", "Element");
                         sMessages += CloseParentNode("OBR");
 
-                        if (((ord.VisitProcedure == null) || (!(ord.VisitProcedure.IsPerformed))) && ((ord.VisitProcedureUid != System.Guid.Empty) && (!(ord.VisitProcedure.IsPerformed))))
+                        if ((ord.VisitProcedure != null) && (ord.VisitProcedure.IsPerformed) && (ord.VisitProcedureUid != System.Guid.Empty))
                         {
                             // DG1 and OBX for this order's procedure are written directly after
                             // its OBR.
@@ -1794,11 +1792,10 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                         if (TestPhone.IndexOf("x") > 0)
                         {
                             // With a leading "(", the local part runs from just past ")" up to the
-                            // "x", less one more character for a separator before the "x". For
-                            // "(555)123-4567 x89", ")" is at 4 and "x" at 14, so Substring(5, 14 -
-                            // 4 - 2 = 8) gives "123-4567". The dash is removed below, giving
-                            // "1234567".
-                            sFormattedPhone = TestPhone.Substring(TestPhone.IndexOf(")") + 1, ((sPhone.IndexOf("x") - TestPhone.IndexOf(")") - 2)));
+                            // "x", less any trailing spaces. For "(555)123-4567 x89", ")" is at 4
+                            // and "x" at 14, so Substring(5, 14 - 4 - 1 = 9) trimmed gives
+                            // "123-4567". The dash is removed below, giving "1234567".
+                            sFormattedPhone = TestPhone.Substring(TestPhone.IndexOf(")") + 1, ((sPhone.IndexOf("x") - TestPhone.IndexOf(")") - 1))).TrimEnd();
                         }
                         else
                         {
@@ -1854,9 +1851,9 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             {
                 if ((sDate != "") && (sDate != null) && (sDate.IndexOf("1/1/0001") == -1))
                 {
-                    // The parsed value is shifted by GetDayLightTime before formatting, so the
-                    // printed day is the day of the shifted value.
-                    DateTime RawBirthDate = GetDayLightTime(DateTime.Parse(sDate));
+                    // The parsed value is formatted without a time shift, so the printed day is
+                    // the stored birth date.
+                    DateTime RawBirthDate = DateTime.Parse(sDate);
                     string sSplitDate;
                     string sSplitYear = RawBirthDate.Year.ToString();
                     string sSplitMonth = RawBirthDate.Month.ToString();
@@ -1893,9 +1890,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
         /// <returns>DateTime</returns>
         private DateTime GetDayLightTime(DateTime RawDate)
         {
-            // Shifts RawDate by the machine's UTC offset at that value. It then adds or removes
-            // one more hour when the current moment and RawDate fall on different sides of the
-            // window from GetDayLightDateRange.
+            // Shifts RawDate by the machine's UTC offset at that value, which already includes
+            // daylight saving time, whichever side of the window the current moment is on.
             DateTime dt;
             // Get the DayLight Savings Dates for This year
             DateTime[] dtSysDates = GetDayLightDateRange(DateTime.Now.Year);
@@ -1917,17 +1913,16 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                 }
                 else
                 {
-                    // The current moment is in the window but RawDate is not, so one hour is added
-                    // on top of the offset. An offset of -5 hours then moves the value back 4
-                    // hours.
-                    dt = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) + new TimeSpan(1, 0, 0));
+                    // The current moment is in the window but RawDate is not; only the offset is
+                    // added.
+                    dt = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
                 }
             }
             else if (TimeZone.IsDaylightSavingTime(RawDate, dlDate))
             {
-                // RawDate is in the window but the current moment is not, so one hour less is
-                // applied. An offset of -5 hours then moves the value back 6 hours.
-                dt = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) - new TimeSpan(1, 0, 0));
+                // RawDate is in the window but the current moment is not; only the offset is
+                // added.
+                dt = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
             }
             else
             {
