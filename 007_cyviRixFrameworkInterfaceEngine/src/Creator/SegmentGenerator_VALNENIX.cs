@@ -125,7 +125,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 						pidSegemnt += CreateNode("LastName", person.LastName);
 						pidSegemnt += CreateNode("FirstName", person.FirstName);
 						pidSegemnt += CreateNode("MiddleName", person.MiddleName);
-						string birthdate = SplitJoinDate(person.Birthdate.ToString());
+						string birthdate = FormatDateOnly(person.Birthdate.ToString());
 						pidSegemnt += CreateNode("DOB",birthdate);
 						pidSegemnt += CreateNode("Sex", person.Gender != null ? person.Gender.ANSICode : "");
 						pidSegemnt += CreateNode("SSN", person.SocialSecurityNumber);
@@ -491,6 +491,17 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 				return "";
 		}
 
+		private string FormatDateOnly(string sDate)
+		{
+			// Same as SplitJoinDate(string) but without any time zone shift, for date-only values.
+			if (sDate != null && sDate != "" && sDate.IndexOf("1/1/0001") == -1)
+			{
+				DateTime dt = DateTime.Parse(sDate);
+				return dt.Year.ToString().PadLeft(4, '0') + "-" + dt.Month.ToString().PadLeft(2, '0') + "-" + dt.Day.ToString().PadLeft(2, '0');
+			}
+			return "";
+		}
+
 		private DateTime GetDayLightTime(DateTime RawDate)
 		{
 			DateTime edt;
@@ -502,9 +513,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 
 			DaylightTime rawYearDayLightTime = new DaylightTime(rangeDt[0], rangeDt[1], new TimeSpan(1, 0, 0));
 
-			// Adds the zone offset for RawDate, then corrects it by one hour when now and RawDate
-			// fall on different sides of the window from GetDayLightDateRange. For example, with a
-			// -5h offset, now inside the window and RawDate outside it, the shift is -4h.
+			// Adds the zone offset for RawDate, which already includes daylight saving time for
+			// that date, so the result does not depend on the current date.
 			if (TimeZone.IsDaylightSavingTime(DateTime.Now, currentYearDayLightTime))
 			{
 				if (TimeZone.IsDaylightSavingTime(RawDate, rawYearDayLightTime))
@@ -513,14 +523,14 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 				}
 				else
 				{
-					edt = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) + new TimeSpan(1, 0, 0));
+					edt = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
 				}
 			}
 			else
 			{
 				if (TimeZone.IsDaylightSavingTime(RawDate, rawYearDayLightTime))
 				{
-					edt = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) - new TimeSpan(1, 0, 0));
+					edt = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
 
 				}
 				else
