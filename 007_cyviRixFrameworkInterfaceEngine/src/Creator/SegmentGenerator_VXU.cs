@@ -231,9 +231,9 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                         PIDSegment += this.CreateNode("PID.6.1", "Sub Component", "string", "");
                         PIDSegment += this.CreateNode("PID.6.2", "Sub Component", "string", "");
                         PIDSegment += this.CloseParentNode("PID.6");
-                        // Gives a 14-digit yyyyMMddHHmmss string shifted by GetDayLightTime, or ""
-                        // for empty or 1/1/0001 text.
-                        string dtbirthdate = this.SplitJoinDate(person.Birthdate.ToString());
+                        // Gives the unshifted birth date as a 14-digit yyyyMMddHHmmss string, or ""
+                        // when no birth date is set.
+                        string dtbirthdate = person.Birthdate.ToString("yyyyMMddHHmmss");
                         PIDSegment += this.CreateNode("PID.7", "Element", "datetime", dtbirthdate);
                         PIDSegment += this.CreateNode("PID.8", "Element", "string", person.Gender != null ? person.Gender.ANSICode : "");//"MALE" / "FEMALE"
                         PIDSegment += this.OpenParentNode("PID.9", "Composite Element");
@@ -299,8 +299,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                         PIDSegment += this.CreateNode("PID.26", "Element");
                         PIDSegment += this.CreateNode("PID.27", "Element");
                         PIDSegment += this.CreateNode("PID.28", "Element");
-                        // Deathdate goes through the same formatting as Birthdate, so a 1/1/0001
-                        // text yields "".
+                        // Deathdate goes through SplitJoinDate, so a 1/1/0001 text yields "".
                         string sDeathDate = this.SplitJoinDate(person.Deathdate.ToString());
                         PIDSegment += this.CreateNode("PID.29", "Element", "datetime", sDeathDate);
                         // sDeathDate is either "" or digits only. PID.30 is therefore "Y" exactly
@@ -553,6 +552,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                 // one pair of columns.
                 IEntityObjectList<ListQuestion> listQ = listQfactory.Find("HistoryGroupUid = {0} and Inactive= {1}", new Guid(cGUID_HISTORYGROUP_IMMUNIZATION), 0);
 
+                dtIMMHistory.Rows.Clear();
                 foreach (PatientHistory ptHistory in patientHistoryList)
                 {
                     DataRow dr = dtIMMHistory.NewRow();
@@ -571,6 +571,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                     foreach (ListQuestion lQ in listQ)
                     {
                         ptHstDet = ptHistory.PatientHistoryDetailPatientHistory.FindFirst("QuestionUid = {0}", lQ.QuestionUid);
+                        if (ptHstDet == null)
+                            continue;
                         // Guid.ToString() yields lowercase hyphenated text, matching the constant
                         // format. Questions with no case here leave their columns DBNull.
                         switch (ptHstDet.QuestionUid.ToString())
@@ -1027,11 +1029,8 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             return "";
         }
         /// <summary>
-        /// Adds the local zone's UTC offset for RawDate, then corrects by one hour when now and
-        /// RawDate fall on opposite sides of the fixed window from GetDayLightDateRange. If now is
-        /// inside and RawDate outside, an hour is added; in the reverse case, an hour is
-        /// subtracted. The result depends on DateTime.Now, so the same input can format differently
-        /// at different times of the year.
+        /// Adds the local zone's UTC offset for RawDate, which already includes daylight saving
+        /// time for that date, so the result does not depend on DateTime.Now.
         /// </summary>
         private DateTime GetDayLightTime(DateTime RawDate)
         {
@@ -1048,14 +1047,14 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                 }
                 else
                 {
-                    localTimediff = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) + (new TimeSpan(1, 0, 0)));
+                    localTimediff = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
                 }
             }
             else
             {
                 if (TimeZone.IsDaylightSavingTime(RawDate, rawDay))
                 {
-                    localTimediff = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate) - (new TimeSpan(1, 0, 0)));
+                    localTimediff = RawDate.Add(TimeZone.CurrentTimeZone.GetUtcOffset(RawDate));
                 }
                 else
                 {

@@ -157,6 +157,8 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 				Answer(data, history, "111207", "Merck", "MSD");
 				Answer(data, history, "111209", "3/1/2024", null);
 				Answer(data, history, "111212", "Left arm", null);
+				// A question of the group left unanswered is no value.
+				data.Insert("ListQuestion", "QuestionUid", new Guid("00000000-0000-0000-0000-000000111211"), "HistoryGroupUid", new Guid(Immunization), "Inactive", false);
 				Guid message = data.PartnerMessage("TESTVXU", "VXU", "V04", typeof(AdtModular), "<VXU><HL7Segment type=\"RXA\"/></VXU>");
 				data.Action(message, visit, "Visit", "SyndromicSurveillance");
 
