@@ -524,6 +524,8 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
         {
             List<string> executedTransmissionTypes = new List<string>();
 
+            List<Task> executedTasks = new List<Task>();
+
             lock (TaskLock)
             {
                 if (outbounds == null || outbounds.Count == 0)
@@ -584,6 +586,8 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
                         // variable is fresh on every iteration, so each lambda keeps its own key.
                         TaskLock.Add(key, new TaskLockStatus(Task.Run(() => SendMessageAsync(dbContext, key, transmissionTypeOutbounds[key]))));
 
+                        executedTasks.Add(TaskLock[key].MessageTask);
+
                         executedTransmissionTypes.Add(key);
                     }
                 }
@@ -593,7 +597,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
             {
                 // The wait is bounded by the configured timeout, 180000 ms (3 minutes) by default.
                 // Types still running when it expires stay in TaskLock.
-                bool waitAllTasksComplete = Task.WaitAll(executedTransmissionTypes.Select(key => TaskLock[key].MessageTask).ToArray(), WaitTimeoutForSendToComplete(dbContext));
+                bool waitAllTasksComplete = Task.WaitAll(executedTasks.ToArray(), WaitTimeoutForSendToComplete(dbContext));
 
                 if (waitAllTasksComplete)
                 {
@@ -616,22 +620,29 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
 
                 if (WaitRequiredForTransmissionTypes(dbContext).Count > 0)
                 {
-                    var waitAllTasks = WaitRequiredForTransmissionTypes(dbContext)
-                        .Where(key => TaskLock.ContainsKey(key))
-                        .Select(key => TaskLock[key].MessageTask)
-                        .ToArray();
+                    Task[] waitAllTasks;
+                    lock (TaskLock)
+                    {
+                        waitAllTasks = WaitRequiredForTransmissionTypes(dbContext)
+                            .Where(key => TaskLock.ContainsKey(key))
+                            .Select(key => TaskLock[key].MessageTask)
+                            .ToArray();
+                    }
 
                     if (waitAllTasks.Length > 0)
                     {
+                        Task.WaitAll(waitAllTasks.ToArray());
+
                         lock (TaskLock)
                         {
                             foreach (var key in WaitRequiredForTransmissionTypes(dbContext))
                             {
-                                TaskLock.Remove(key);
+                                if (TaskLock.ContainsKey(key) && waitAllTasks.Contains(TaskLock[key].MessageTask))
+                                {
+                                    TaskLock.Remove(key);
+                                }
                             }
                         }
-
-                        Task.WaitAll(waitAllTasks.ToArray());
                     }
                 }
 
