@@ -46,7 +46,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
             var pQualifier = new DynamicQualifier();
             pQualifier.BeginGroupCondition(DynamicQualifier.ConjunctorType.AND);
             pQualifier.AppendCondition("AutoSend", false);
-            pQualifier.AppendMultipleOrCondition("TransmissionType", DynamicQualifier.ComparisonType.LTE, TransmissionTypes.ToArray());
+            pQualifier.AppendMultipleOrCondition("TransmissionType", DynamicQualifier.ComparisonType.Equal, TransmissionTypes.ToArray());
             // A message qualifies when it is queued (status 0), or when it failed (status 500) and
             // its NextSendAttempt time has passed.
             pQualifier.BeginGroupCondition(DynamicQualifier.ConjunctorType.OR);
