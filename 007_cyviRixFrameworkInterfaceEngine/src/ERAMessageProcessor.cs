@@ -119,6 +119,7 @@ namespace cyviRix.Framework.InterfaceEngine
               processor = TypeResolver.CreateInstance(item.ProcessorAQN) as IInterfaceProcessor;
               if (processor == null)
               {
+                messageXmlDefintion = null;
                 String message1 = "Could not create processor. MessageEvent=" + item.MessageEvent + "   HL7PartnerMessageUid=" + item.HL7PartnerMessageUid.ToString() + "   Processor AQN=" + item.ProcessorAQN;
                 throw new ProcessorException(message1);
               }
@@ -247,7 +248,7 @@ namespace cyviRix.Framework.InterfaceEngine
 
           if (logger.IsErrorEnabled)
           {
-            logger.Error("Unexpected error occured during processing transmission data. " + transmissionData.TransmissionDataUid.ToString(), err);
+            logger.Error("Unexpected error occured during processing transmission data. " + (transmissionData != null ? transmissionData.TransmissionDataUid.ToString() : ""), err);
           }
 
           string fullMessage = "Unexpected error : " + err.Message;
@@ -256,10 +257,13 @@ namespace cyviRix.Framework.InterfaceEngine
 
           // LastError receives the whole shared error buffer. That buffer can include errors from
           // earlier items in this run.
-          transmissionData.MessageProcessed = true;
-          transmissionData.IsError = true;
-          transmissionData.LastError = errors.ToString();
-          objectContext.SaveChanges(true, 30, null, null);
+          if (transmissionData != null)
+          {
+            transmissionData.MessageProcessed = true;
+            transmissionData.IsError = true;
+            transmissionData.LastError = errors.ToString();
+            objectContext.SaveChanges(true, 30, null, null);
+          }
         }
       }
 
