@@ -86,7 +86,7 @@ namespace cyviRix.Framework.InterfaceEngine
                 string businessObject = n.GetAttribute("BusinessObject");
                 if (dataType != null || StringLib.IsTrimmedStringEmpty(businessObject))
                 {
-                    if (dataType == businessObject) // should always match on business object type.
+                    if (dataType == businessObject || (dataType == null && StringLib.IsTrimmedStringEmpty(businessObject))) // should always match on business object type.
                     {
                         string fieldName = n.GetAttribute("FieldName");
                         string findTableName = n.GetAttribute("FindTableName");
@@ -154,7 +154,7 @@ namespace cyviRix.Framework.InterfaceEngine
 
         public XmlElement AddSegment(string segment)
         {
-            return xmlMessage.Add("IN1");
+            return xmlMessage.Add(segment);
         }
 
         public XmlLib XmlMessage
@@ -240,7 +240,12 @@ namespace cyviRix.Framework.InterfaceEngine
             // is "Code"; a name with no dot reads "Uid" on the object itself.
             path += "Uid";
 
-            Guid uid = (Guid)o.GetPropertyPath(path, false);
+            object uidValue = o.GetPropertyPath(path, false);
+            if (uidValue == null)
+            {
+                return null;
+            }
+            Guid uid = (Guid)uidValue;
 
             if (xmlFindTableMapping != null)
             {
