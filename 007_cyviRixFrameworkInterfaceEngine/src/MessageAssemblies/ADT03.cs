@@ -175,9 +175,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         }
                         else
                         {
-                            // Same rule as the admit date: the time part is discarded, and short
-                            // values pass through as sent.
-                            if (dischargeDate.Length > 10)
+                            // Same rule as the admit date, and an eight-digit date is reformatted
+                            // too: the time part is discarded, and other short values pass through
+                            // as sent.
+                            if (dischargeDate.Length > 10 || (dischargeDate.Length == 8 && Array.TrueForAll(dischargeDate.ToCharArray(), Char.IsDigit)))
                             {
                                 dateTime = dischargeDate.Substring(0, 8).ToString();
                                 validateResult = logErrors.validateDate(dateTime);
