@@ -53,7 +53,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			// The partner whose ExternalId equals this literal gets null back and no message is
 			// built. The patient UID has already been written to the stored HL7Message at this
 			// point.
-			if(hL7ActionTypeObject.HL7PartnerMessage.HL7Partner.ExternalId == "OLYMPUS"){
+			if(hL7ActionTypeObject == null || hL7ActionTypeObject.HL7PartnerMessage.HL7Partner.ExternalId == "OLYMPUS"){
 				System.Console.WriteLine("$$$$$$$$$$$$ ActionType deleted $$$$$$$$$");
 				return strReturn;
 			}
@@ -719,7 +719,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
 				if (state.Length > 3)
 				{
-					state = state.Substring(1, 3);
+					state = state.Substring(0, 3);
 				}
 
 				var zip = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xField), xMessage);
@@ -1026,7 +1026,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					objPatient.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
 				}
                 
-				objPatient.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1}", strContactName, strContactFirstName) ?? new PersonFactory(objectContext).CreateObject();
+				var existingContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1}", strContactName, strContactFirstName);
+				objPatient.Person.PersonContactPerson[0].ContactPerson = existingContactPerson ?? new PersonFactory(objectContext).CreateObject();
 
 				objPatient.Person.PersonContactPerson[0].ContactPerson.LastName = strContactName;
 				objPatient.Person.PersonContactPerson[0].ContactPerson.FirstName = strContactFirstName; 
@@ -1036,10 +1037,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					objPatient.Person.PersonContactPerson[0].ContactPerson.Phone1.SetPhoneType(objPatient.Context, SystemGuid.PhoneType_Home);
 					objPatient.Person.PersonContactPerson[0].ContactPerson.Phone1.PhoneNumber = contactTelephone;
 				}
-				else
+				else if (existingContactPerson == null)
 				{
-					// An empty contact phone deletes Phone1 of the contact person, including a
-					// person matched from existing records.
+					// An empty contact phone deletes Phone1 of a newly created contact person only.
 					objPatient.Person.PersonContactPerson[0].ContactPerson.Phone1.Delete();
 				}
 
@@ -1144,9 +1144,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				objPatient.ProviderUid = objListProvider.PersonUid;
 			}
 
-			// With the clear flag set, ProviderUid is emptied after the lookups above, so any
-			// provider found by either route is discarded.
-			if (clearBasedOnReceivedMessages)
+			// With the clear flag set, ProviderUid is emptied when neither lookup above found a
+			// provider.
+			if (clearBasedOnReceivedMessages && objListProvider == null)
 			{
 				objPatient.ProviderUid = Guid.Empty;
 			}
