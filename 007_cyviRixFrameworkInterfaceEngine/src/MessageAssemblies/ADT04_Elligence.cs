@@ -510,7 +510,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             strPatientStreet2 = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address2']", xMessageXmlDefinition), xMessage);
             strPatientCity = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", xMessageXmlDefinition), xMessage);
             strPatientState = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", xMessageXmlDefinition), xMessage);
-            if (strPatientState.Length > 3) { strPatientState = strPatientState.Substring(1, 3); }
+            if (strPatientState.Length > 3) { strPatientState = strPatientState.Substring(0, 3); }
             strPatientZip = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xMessageXmlDefinition), xMessage);
             strPatientCountry = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Country']", xMessageXmlDefinition), xMessage);
 
