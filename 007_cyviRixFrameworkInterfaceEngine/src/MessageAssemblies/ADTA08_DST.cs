@@ -116,7 +116,7 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
              if (sBirthdate.Length > 10)
               {
                 sBirthDate = sBirthdate.Substring(0, 8).ToString();
-                sTime = sBirthdate.Substring(8, 2) + ":" + sBirthdate.Substring(10, 2) + ":" + sBirthdate.Substring(12);
+                sTime = sBirthdate.Substring(8, 2) + ":" + sBirthdate.Substring(10, Math.Min(2, sBirthdate.Length - 10)) + (sBirthdate.Length > 12 ? ":" + sBirthdate.Substring(12) : "");
 
                 sBirthDate = sBirthDate.Insert(4, "-").Insert(7, "-");
                 sBirthdate =sBirthDate + " " + sTime;
@@ -216,6 +216,7 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
              sTime1 = "";
              if (sDeathdate.Length > 10)
              {
+                sDeathdate = sDeathdate.PadRight(14, '0');
                 sDate = sDeathdate.Substring(0, 8).ToString();
                 sTime1 = sDeathdate.Substring(8, 2) + ":" + sDeathdate.Substring(10, 2) + ":" + sDeathdate.Substring(12);
 
@@ -456,9 +457,9 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
         string sState = GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", xFieldMapDoc), xMessageDoc);
         if (sState.Length > 3)
         {
-        // A state longer than 3 characters keeps the 3 characters after the first. For example,
-        // "XCAYZ" becomes "CAY".
-        sState=sState.Substring(1,3);
+        // A state longer than 3 characters keeps its first 3 characters. For example,
+        // "XCAYZ" becomes "XCA".
+        sState=sState.Substring(0,3);
         }
         string sZip = GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xFieldMapDoc), xMessageDoc);
         string sCountry = GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Country']", xFieldMapDoc), xMessageDoc);
@@ -533,7 +534,7 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
         // extension parts.
         if(sPhoneYN=="")
         {
-            sPhoneYN = Getphone(sPhoneNumberArea, sPhoneNumber, sPhoneNumberExt, xMessageDoc);
+            sPhoneYN = sPhoneNumberArea + sPhoneNumber + sPhoneNumberExt;
         }
         if (sPhoneYN != "")
         {
@@ -570,7 +571,7 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
         sPhoneNumberExt = GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Phone2.sPhoneNumberExt']", xFieldMapDoc), xMessageDoc);
         if (sPhoneYN == "")
         {
-            sPhoneYN = Getphone(sPhoneNumberArea, sPhoneNumber, sPhoneNumberExt, xMessageDoc);
+            sPhoneYN = sPhoneNumberArea + sPhoneNumber + sPhoneNumberExt;
         }
         if (sPhoneYN != "")
         {
@@ -743,6 +744,7 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
                string sTime2 = "";
              if (strBirthDate.Length > 10)
              {
+                strBirthDate = strBirthDate.PadRight(14, '0');
                 strsDate = strBirthDate.Substring(0, 8).ToString();
                 sTime2 = strBirthDate.Substring(8, 2) + ":" + strBirthDate.Substring(10, 2) + ":" + strBirthDate.Substring(12);
 
@@ -828,7 +830,7 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
                     string strState = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.State']", xFieldMapDoc), xMessageDoc);
                      if(strState.Length > 3)
                       {
-                        strState=strState.Substring(1,3);
+                        strState=strState.Substring(0,3);
                     }
                     string strZip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Zip']", xFieldMapDoc), xMessageDoc);
                     string strCountry = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Country']", xFieldMapDoc), xMessageDoc);
@@ -887,9 +889,17 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
 			// The guarantor's responsible party is attached to the patient's main account
 			// (IsMain=1).
 			AccountResponsibleParty dcArp = new AccountResponsiblePartyFactory(objectContext).FindFirst("PersonUid={0}", new object[] { dcPerson.PersonUid });
+			if (dcArp == null)
+			{
+				dcArp = new AccountResponsiblePartyFactory(objectContext).CreateObject();
+				dcArp.PersonUid = dcPerson.PersonUid;
+			}
 			dcArp.ExternalID=strExternalID;
 			Account dcAct = new AccountFactory(objectContext).FindFirst("PersonUid={0} and IsMain=1", new object[] { patient.PersonUid });
-			dcAct.AccountResponsiblePartyUid =dcArp.AccountResponsiblePartyUid;
+			if (dcAct != null)
+			{
+				dcAct.AccountResponsiblePartyUid =dcArp.AccountResponsiblePartyUid;
+			}
 			
 			ListRelationship dcListRelationship;
 			if(strRelationship!="")
@@ -919,7 +929,10 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
 				
 			}
 			
-			dcAct.ResponsiblePartyRelationshipUid =dcListRelationship.RelationshipUid;
+			if (dcAct != null)
+			{
+				dcAct.ResponsiblePartyRelationshipUid =dcListRelationship.RelationshipUid;
+			}
 		}
 		#region Generic Insurance Segment
 		//GenericFunctions class
