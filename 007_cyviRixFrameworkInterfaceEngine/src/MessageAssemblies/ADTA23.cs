@@ -195,6 +195,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // kept as the seconds part.
                 if (Birthdate.Length > 10)
                 {
+                    if (Birthdate.Length < 14)
+                        Birthdate = Birthdate.PadRight(14, '0');
                     HL7Date = Birthdate.Substring(0, 8).ToString();
                     HL7Date = HL7Date.Insert(4, "-").Insert(7, "-");
                     nHL7Date = Birthdate.Substring(8, 2) + ":" + Birthdate.Substring(10, 2) + ":" + Birthdate.Substring(12);
@@ -210,6 +212,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 HL7Date = null; nHL7Date = "";
                 if (Deathdate.Length > 10)
                 {
+                    Deathdate = Deathdate.PadRight(14, '0');
                     HL7Date = Deathdate.Substring(0, 8).ToString();
                     HL7Date = HL7Date.Insert(4, "-").Insert(7, "-");
                     nHL7Date = Deathdate.Substring(8, 2) + ":" + Deathdate.Substring(10, 2) + ":" + Deathdate.Substring(12);
@@ -469,7 +472,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             // extension parts.
             if (Phone1 == "")
             {
-                Phone1 = ProcessorMessageBase.Getphone(strPhArea, strPh, strPhExt, XMLMessage);
+                Phone1 = strPhArea + strPh + strPhExt;
             }
             if (Phone1 != "")
             {
@@ -502,7 +505,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             strPhExt = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Phone2.sPhoneNumberExt']", FieldMaping), XMLMessage);
             if (Phone2 == "")
             {
-                Phone2 = ProcessorMessageBase.Getphone(strPhArea, strPh, strPhExt, XMLMessage);
+                Phone2 = strPhArea + strPh + strPhExt;
             }
             if (Phone2 != "")
             {
