@@ -86,15 +86,16 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // The "PT" prefix is added before any lookup, so patients are matched and stored
                 // with the prefixed ExternalID. The same value is written to a new patient further
                 // down.
-                String sExternalID = "PT" + GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", FieldMappingXml), HL7MessageXml);
+                String sExternalID = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", FieldMappingXml), HL7MessageXml);
                 String sSocialIdentifier = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", FieldMappingXml), HL7MessageXml);
-                if (sExternalID == "PT")
+                if (sExternalID == "")
                 {
-                    sExternalID = "PT" + GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AlternateId']", FieldMappingXml), HL7MessageXml);
+                    sExternalID = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AlternateId']", FieldMappingXml), HL7MessageXml);
                 }
                 IEntityObjectList<ViewFindPatient> Persons = null;
                 if (sExternalID != "")
                 {
+                    sExternalID = "PT" + sExternalID;
                     Persons = new ViewFindPatientFactory(objectContext).Find("ExternalID={0}", new object[] { sExternalID });
                 }
                 else if (sSocialIdentifier != "")
@@ -134,7 +135,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 Patient.ExternalID = sExternalID;
 
-                String sLastName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.LastName']", FieldMappingXml), HL7MessageXml).Replace("'", "''");
+                String sLastName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.LastName']", FieldMappingXml), HL7MessageXml);
                 // Last name is the only required demographic. Other empty fields are skipped and
                 // keep the new record's defaults.
                 if (sLastName == "")
@@ -146,12 +147,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     Patient.Person.LastName = sLastName;
                 }
 
-                String sFirstName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.FirstName']", FieldMappingXml), HL7MessageXml).Replace("'", "''");
+                String sFirstName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.FirstName']", FieldMappingXml), HL7MessageXml);
                 if (sFirstName != "")
                 {
                     Patient.Person.FirstName = sFirstName;
                 }
-                String sMiddleName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.MiddleName']", FieldMappingXml), HL7MessageXml).Replace("'", "''");
+                String sMiddleName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.MiddleName']", FieldMappingXml), HL7MessageXml);
                 if (sMiddleName != "")
                 {
                     Patient.Person.MiddleName = sMiddleName;
@@ -167,6 +168,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     String time = "";
                     if (sBirthDate.Length > 8)
                     {
+                        sBirthDate = sBirthDate.PadRight(14, '0');
                         time = sBirthDate.Substring(8, 2) + ":" + sBirthDate.Substring(10, 2) + ":" + sBirthDate.Substring(12);
                         // The second Insert index counts the dash added by the first: "19800215"
                         // -> "1980-0215" -> "1980-02-15".
@@ -205,11 +207,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 }
 
                 /* Handling Address Fields for Address Line1,Address Line2,City,State and Zip*/
-                String AddressLine1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address1']", FieldMappingXml), HL7MessageXml).Replace("'", "''");
-                String AddressLine2 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address2']", FieldMappingXml), HL7MessageXml).Replace("'", "''");
-                String City = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", FieldMappingXml), HL7MessageXml).Replace("'", "''");
-                String State = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", FieldMappingXml), HL7MessageXml).Replace("'", "''");
-                String Zip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", FieldMappingXml), HL7MessageXml).Replace("'", "''");
+                String AddressLine1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address1']", FieldMappingXml), HL7MessageXml);
+                String AddressLine2 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address2']", FieldMappingXml), HL7MessageXml);
+                String City = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", FieldMappingXml), HL7MessageXml);
+                String State = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", FieldMappingXml), HL7MessageXml);
+                String Zip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", FieldMappingXml), HL7MessageXml);
                 String PhoneType = "";
                 String sPhone1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Phone1.PhoneNumber']", FieldMappingXml), HL7MessageXml);
                 if (sPhone1 != "")
@@ -321,7 +323,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // exception.
                 if (Exp.Source == "Neo")
                 {
-                    ExpMessage = Exp.InnerException.Message;
+                    ExpMessage = Exp.InnerException != null ? Exp.InnerException.Message : Exp.Message;
                 }
                 else
                 {
