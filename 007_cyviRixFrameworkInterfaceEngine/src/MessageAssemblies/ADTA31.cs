@@ -84,14 +84,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // Patient external IDs are stored with a "PT" prefix, so a PID value of 12345 is
                 // looked up as "PT12345".
                 string strExternalId = "PT" + GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", xFieldMapping), xMessage);
-                if (strExternalId == "")
+                if (strExternalId == "PT")
                 {
                     strExternalId = "PT" + GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AlternateId']", xFieldMapping), xMessage);
 
                 }
                 Patient objPatient = null;
 
-                if (strExternalId != "")
+                if (strExternalId != "PT")
                 {
 
                     IEntityObjectList<ViewFindPatient> listPatient = new ViewFindPatientFactory(objectContext).Find(@"ExternalID={0}", new object[] { strExternalId });
@@ -130,15 +130,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 {
                     throw new HL7InterfaceException(0, "Person's ExternalID not found in message", "ADTA31", objectContext, objHL7MessageRecord.HL7MessageUid);
                 }
-                // Single quotes are doubled before assignment, so O'Brien is set as O''Brien.
-                string LastName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.LastName']", xFieldMapping), xMessage).Replace("'", "''");
+                // Single quotes are kept as sent, so O'Brien is set as O'Brien.
+                string LastName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.LastName']", xFieldMapping), xMessage);
                 // The last name is the only required person field.
                 if (LastName == "")
                 {
                     throw new HL7InterfaceException(0, "Person LastName not Found.", "ADTA31", objectContext, objHL7MessageRecord.HL7MessageUid);
                 }
-                string FirstName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.FirstName']", xFieldMapping), xMessage).Replace("'", "''");
-                string MiddleName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.MiddleName']", xFieldMapping), xMessage).Replace("'", "''");
+                string FirstName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.FirstName']", xFieldMapping), xMessage);
+                string MiddleName = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.MiddleName']", xFieldMapping), xMessage);
 
 
                 string DateOfBirth = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Birthdate']", xFieldMapping), xMessage).Replace("'", "''");
@@ -154,6 +154,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     string time = "";
                     if (DateOfBirth.Length > 8)
                     {
+                        DateOfBirth = DateOfBirth.PadRight(14, '0');
                         time = DateOfBirth.Substring(8, 2) + ":" + DateOfBirth.Substring(10, 2) + ":" + DateOfBirth.Substring(12);
                         // After the first Insert the string is nine characters long, so index 7
                         // falls between month and day: "19800215" becomes "1980-0215", then
@@ -235,12 +236,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         throw new HL7InterfaceException(HL7InterfaceExceptionType.MaritalStatusNotFound, sMaritalStatus, "ADTA31", objectContext, objHL7MessageRecord.HL7MessageUid);
                     }
                 }
-                string sAddress1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address1']", xFieldMapping), xMessage).Replace("'", "''");
-                string sAddress2 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address2']", xFieldMapping), xMessage).Replace("'", "''");
-                string sCity = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", xFieldMapping), xMessage).Replace("'", "''");
-                string sState = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", xFieldMapping), xMessage).Replace("'", "''");
+                string sAddress1 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address1']", xFieldMapping), xMessage);
+                string sAddress2 = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Address2']", xFieldMapping), xMessage);
+                string sCity = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", xFieldMapping), xMessage);
+                string sState = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", xFieldMapping), xMessage);
 
-                string sZip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xFieldMapping), xMessage).Replace("'", "''");
+                string sZip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xFieldMapping), xMessage);
 
                 // If all five address parts are empty, the address is deleted. Otherwise each
                 // empty part is set to null.
@@ -393,10 +394,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 string errMessage = "";
                 // Exceptions raised from the Neo assembly are logged with their inner exception's
-                // message.
+                // message when one exists.
                 if (e.Source == "Neo")
                 {
-                    errMessage = e.InnerException.Message;
+                    errMessage = e.InnerException != null ? e.InnerException.Message : e.Message;
                 }
                 else
                 {
