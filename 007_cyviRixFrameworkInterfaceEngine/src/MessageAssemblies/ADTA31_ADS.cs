@@ -172,6 +172,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             if (_patientDeathdate.Length > 10)
                             {
                                 
+                                 _patientDeathdate = _patientDeathdate.PadRight(14, '0');
                                  _pDeathDate = _patientDeathdate.Substring(0, 8).ToString();
                                  _pDeathTime = _patientDeathdate.Substring(8,2) + ":" + _patientDeathdate.Substring(10,2) + ":" + _patientDeathdate.Substring(12);
                                  _pDeathDate = _pDeathDate.Insert(4, "-").Insert(7, "-");
@@ -290,7 +291,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     }
 
                     //birthdate
-                    if (_patientbirthDate != "" && _patientbirthDate != "00000000")
+                    if (_patientbirthDate != "" && _patientbirthDate != "00000000" && _patientbirthDate != "0000-00-00")
                     {
                         _p.Person.Birthdate = Convert.ToDateTime(_patientbirthDate);
                     }
@@ -402,7 +403,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                            _pAddress1City = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", _xmlMessageMap), _xmlHL7Message); 
                            _pAddress1State = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", _xmlMessageMap), _xmlHL7Message);
                            if (_pAddress1State.Length > 3) {
-                                _pAddress1State = _pAddress1State.Substring(1, 3);
+                                _pAddress1State = _pAddress1State.Substring(0, 3);
                            }   
                            _pAddress1PostalCode = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", _xmlMessageMap), _xmlHL7Message);
                            _pAddress1Country = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Country']", _xmlMessageMap), _xmlHL7Message);
@@ -484,7 +485,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         
                         if (_pHomePhone == "")
                         {
-                            _pHomePhone = ProcessorMessageBase.Getphone(_pHomePhoneAreaCode, _pHomePhoneNumber, _pHomePhoneNumberExt, _xmlHL7Message);
+                            _pHomePhone = _pHomePhoneAreaCode + _pHomePhoneNumber + _pHomePhoneNumberExt;
 
                         }
 
@@ -522,7 +523,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                          string _pWorkPhoneNumberExt = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Phone2.sPhoneNumberExt']", _xmlMessageMap), _xmlHL7Message);
                         if (_pWorkPhone == "")
                         {
-                            _pWorkPhone = ProcessorMessageBase.Getphone(_pWorkPhoneAreaCode, _pWorkPhoneNumber, _pWorkPhoneNumberExt, _xmlHL7Message);
+                            _pWorkPhone = _pWorkPhoneAreaCode + _pWorkPhoneNumber + _pWorkPhoneNumberExt;
 
                         }
                         if (_pWorkPhone != "" )
@@ -573,7 +574,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 _p.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
 
                             }
-                            _p.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like'" + _pContactPersonLastName + "' and  FirstName like'" + _pContactPersonFirstName + "' ") == null ? new PersonFactory(objectContext).CreateObject() : new PersonFactory(objectContext).FindFirst("LastName like'" + _pContactPersonLastName + "' and  FirstName like'" + _pContactPersonFirstName + "' ");
+                            _p.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like'" + _pContactPersonLastName.Replace("'", "''") + "' and  FirstName like'" + _pContactPersonFirstName.Replace("'", "''") + "' ") == null ? new PersonFactory(objectContext).CreateObject() : new PersonFactory(objectContext).FindFirst("LastName like'" + _pContactPersonLastName.Replace("'", "''") + "' and  FirstName like'" + _pContactPersonFirstName.Replace("'", "''") + "' ");
                             _p.Person.PersonContactPerson[0].ContactPerson.LastName = _pContactPersonLastName;
                             _p.Person.PersonContactPerson[0].ContactPerson.FirstName = _pContactPersonFirstName;
                             if (_pContactPersonPhone != "")
@@ -603,7 +604,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 _p.Person.PersonEmployerPerson.Add(new PersonEmployerFactory(objectContext).CreateObject());
 
                             }
-                            Corporation _corporation = new CorporationFactory(objectContext).FindFirst("Name like'" + _pEmployerCorporation + "'") == null ? new CorporationFactory(objectContext).CreateObject() : new CorporationFactory(objectContext).FindFirst("Name like'" + _pEmployerCorporation + "'");
+                            Corporation _corporation = new CorporationFactory(objectContext).FindFirst("Name like'" + _pEmployerCorporation.Replace("'", "''") + "'") == null ? new CorporationFactory(objectContext).CreateObject() : new CorporationFactory(objectContext).FindFirst("Name like'" + _pEmployerCorporation.Replace("'", "''") + "'");
                             _corporation.Name = _pEmployerCorporation;
                             Employer _employer = new EmployerFactory(objectContext).FindFirst("CorporationUid={0}", _corporation.CorporationUid) == null ? new EmployerFactory(objectContext).CreateObject(_corporation.CorporationUid) : new EmployerFactory(objectContext).FindFirst("CorporationUid={0}", _corporation.CorporationUid);
                             _p.Person.PersonEmployerPerson[0].Person = new PersonFactory(objectContext).FindFirst("PersonUid={0}", _p.Person.PersonUid);
@@ -675,6 +676,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                            if (_pGarantorBirthdate.Length > 10)
                            {
 
+                               _pGarantorBirthdate = _pGarantorBirthdate.PadRight(14, '0');
                                _pGarantorBirthdateDate = _pGarantorBirthdate.Substring(0, 8).ToString();
                                _pGarantorBirthdateTime = _pGarantorBirthdate.Substring(8, 2) + ":" + _pGarantorBirthdate.Substring(10, 2) + ":" + _pGarantorBirthdate.Substring(12);
                                _pGarantorBirthdateDate = _pGarantorBirthdateDate.Insert(4, "-").Insert(7, "-");
@@ -760,7 +762,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 string _pGarantorAddressState = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.State']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
                                 if (_pGarantorAddressState.Length > 3)
                                     {
-                                        _pGarantorAddressState = _pGarantorAddressState.Substring(1, 3);
+                                        _pGarantorAddressState = _pGarantorAddressState.Substring(0, 3);
                                     }
                                 string _pGarantorAddressZip = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Zip']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
                                 string _pGarantorAddressCountry = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Country']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
@@ -826,9 +828,17 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             }
 
                             AccountResponsibleParty _responsibleParty = new AccountResponsiblePartyFactory(objectContext).FindFirst("PersonUid={0}", _Person.PersonUid);
+                            if (_responsibleParty == null)
+                            {
+                                _responsibleParty = new AccountResponsiblePartyFactory(objectContext).CreateObject();
+                                _responsibleParty.PersonUid = _Person.PersonUid;
+                            }
                             _responsibleParty.ExternalID = _pGarantorExternalID;
                             Account _Account = new AccountFactory(objectContext).FindFirst("PersonUid={0} and IsMain=1", _p.PersonUid);
-                            _Account.AccountResponsiblePartyUid = _responsibleParty.AccountResponsiblePartyUid;
+                            if (_Account != null)
+                            {
+                                _Account.AccountResponsiblePartyUid = _responsibleParty.AccountResponsiblePartyUid;
+                            }
                             if (_pGarantorRelationship != "")
                             {
                                 ListRelationship _relationship = new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ExternalID like '" + _pGarantorRelationship + "' and Inactive=0", null) == null ? new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ExternalID like '%," + _pGarantorRelationship + "' and Inactive=0") == null ? new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ExternalID like '" + _pGarantorRelationship + ",%' and Inactive=0") == null ? new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ExternalID like '%," + _pGarantorRelationship + ",%' and Inactive=0") == null ? new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ANSICode like '" + _pGarantorRelationship + "' and Inactive=0") == null ? new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("Name like '" + _pGarantorRelationship + "' and Inactive=0") : new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ANSICode like '" + _pGarantorRelationship + "' and Inactive=0") : new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ExternalID like '%," + _pGarantorRelationship + ",%' and Inactive=0") : new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ExternalID like '" + _pGarantorRelationship + ",%' and Inactive=0") : new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ExternalID like '%," + _pGarantorRelationship + "' and Inactive=0") : new cyviRix.Prm.BusinessObject.ListRelationshipFactory(objectContext).FindFirst("ExternalID like '" + _pGarantorRelationship + "' and Inactive=0");
@@ -837,7 +847,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                     logErrors.LogErrorMessage(new HL7InterfaceException(0, "Insurance Segment::Relation to Patient not found. With ExternalID or ANSICODE :" + _pGarantorRelationship, "ADTA31", objectContext, message.HL7MessageUid));
                                     return;
                                 }
-                                _Account.ResponsiblePartyRelationshipUid = _relationship.RelationshipUid;
+                                if (_Account != null)
+                                {
+                                    _Account.ResponsiblePartyRelationshipUid = _relationship.RelationshipUid;
+                                }
                             }
                             else
                             {
@@ -847,7 +860,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                     logErrors.LogErrorMessage(new HL7InterfaceException(0, "Insurance Segment::Relation to Patient not found. With ExternalID or ANSICODE : Other ", "ADTA31", objectContext, message.HL7MessageUid));
                                     return;
                                 }
-                                _Account.ResponsiblePartyRelationshipUid = _OtherRelationship.RelationshipUid;
+                                if (_Account != null)
+                                {
+                                    _Account.ResponsiblePartyRelationshipUid = _OtherRelationship.RelationshipUid;
+                                }
                             }
                         }
 
