@@ -217,7 +217,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				// If no active patient carries this ID, activePersonUid stays empty. Flow then
 				// falls through to the demographic update, and the found patient takes this ID at
 				// the step that sets ExternalID.
-				if (activePatient != null)
+				if (activePatient != null && activePatient.PersonUid != patient.PersonUid)
 				{
 					activePersonUid = activePatient.PersonUid.ToString();
 				}
@@ -239,7 +239,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				catch (Exception e)
 				{
 					logErrors.LogErrorMessage(new HL7InterfaceException(0,
-						(e.InnerException.Message), "ADTA18", objectContext, message.HL7MessageUid));
+						(e.InnerException != null ? e.InnerException.Message : e.Message), "ADTA18", objectContext, message.HL7MessageUid));
 					return;
 				}
 
@@ -380,7 +380,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				if (dateOfBirth.Length > 10)
 				{
 					strTemp = dateOfBirth.Substring(0, 8).ToString();
-					strTime = dateOfBirth.Substring(8, 2) + ":" + dateOfBirth.Substring(10, 2) + ":" + dateOfBirth.Substring(12);
+					strTime = dateOfBirth.Substring(8, 2) + ":" + dateOfBirth.PadRight(12, '0').Substring(10, 2) + (dateOfBirth.Length > 12 ? ":" + dateOfBirth.Substring(12) : "");
 					strTemp = strTemp.Insert(4, "-").Insert(7, "-");
 					dateOfBirth = strTemp + " " + strTime;
 				}
@@ -400,7 +400,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				if (deathDate.Length > 10)
 				{
 					strTemp = deathDate.Substring(0, 8).ToString();
-					strTime = deathDate.Substring(8, 2) + ":" + deathDate.Substring(10, 2) + ":" + deathDate.Substring(12);
+					strTime = deathDate.Substring(8, 2) + ":" + deathDate.PadRight(12, '0').Substring(10, 2) + (deathDate.Length > 12 ? ":" + deathDate.Substring(12) : "");
 					strTemp = strTemp.Insert(4, "-").Insert(7, "-");
 					deathDate = strTemp + " " + strTime;
 				}
@@ -465,7 +465,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			else
 			{ patient.Person.DriverLicenseNumber = null; }
 			// A birth date of "00000000" is treated as absent and clears Birthdate.
-			if (dateOfBirth != "" && dateOfBirth != "00000000")
+			if (dateOfBirth != "" && dateOfBirth != "00000000" && dateOfBirth != "0000-00-00")
 			{
 				patient.Person.Birthdate = System.Convert.ToDateTime(dateOfBirth);
 			}
@@ -717,7 +717,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			// extension fields.
 			if (phoneNumber == "")
 			{
-				phoneNumber = ProcessorMessageBase.Getphone(area_code, prefix_number, suffix_number, mappingMessageXmlDoc);
+				phoneNumber = area_code + prefix_number + suffix_number;
 			}
 
 			if (phoneNumber != "")
@@ -765,7 +765,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
 			if (phoneNumber == "")
 			{
-				phoneNumber = ProcessorMessageBase.Getphone(area_code, prefix_number, suffix_number, mappingMessageXmlDoc);
+				phoneNumber = area_code + prefix_number + suffix_number;
 			}
 
 			if (phoneNumber != "")
