@@ -143,13 +143,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// <summary>
         /// Used to determine if a string is an ICD-9 or ICD-10 code (for searching)
         /// </summary>
-        public static readonly Regex icd9Regex = new Regex(@"\b[EV]?\d{2,3}(?:\.\d{1,2})?\b", RegexOptions.IgnoreCase, new TimeSpan(1000L));
+        public static readonly Regex icd9Regex = new Regex(@"\b[EV]?\d{2,3}(?:\.\d{1,2})?\b", RegexOptions.IgnoreCase, Regex.InfiniteMatchTimeout);
         /// <summary>
         /// IsMatch is not anchored, so a token only has to contain a code, and the whole token is
-        /// stored. The timeout of 1000 ticks is 0.1 ms; a match running longer throws
-        /// RegexMatchTimeoutException.
+        /// stored. No match timeout is applied.
         /// </summary>
-        public static readonly Regex icd10Regex = new Regex(@"\b[A-Z]\d{2}(?:\.\d{1,2})?\b[*+!]?", RegexOptions.IgnoreCase, new TimeSpan(1000L));
+        public static readonly Regex icd10Regex = new Regex(@"\b[A-Z]\d{2}(?:\.\d{1,2})?\b[*+!]?", RegexOptions.IgnoreCase, Regex.InfiniteMatchTimeout);
         /// <summary>
         /// Returns an object with all strings necessary to search for an ICD-10 term
         /// </summary>
