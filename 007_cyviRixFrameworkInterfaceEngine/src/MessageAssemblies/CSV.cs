@@ -96,11 +96,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         // Columns are mapped by position: column i takes the i-th child of the
                         // mapping's root element. Columns beyond the mapped count give null here
                         // and are ignored.
-                        if (myFieldMapping.ChildNodes[0].ChildNodes[i] != null)
+                        if (myFieldMapping.DocumentElement.ChildNodes[i] != null)
                         {
-                            if (myFieldMapping.ChildNodes[0].ChildNodes[i].Attributes["BusinessObject"] != null)
+                            if (myFieldMapping.DocumentElement.ChildNodes[i].Attributes["BusinessObject"] != null)
                             {
-                                switch (myFieldMapping.ChildNodes[0].ChildNodes[i].Attributes["BusinessObject"].Value)
+                                switch (myFieldMapping.DocumentElement.ChildNodes[i].Attributes["BusinessObject"].Value)
                                 {
                                     case "LastName":
                                         lastName = lineData[i];
@@ -140,8 +140,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         break;
                                     case "ActionFlag":
                                         // Lower-cased so the flag tests below ignore case.
-                                        // Surrounding spaces are not removed.
-                                        actionFlag = lineData[i].ToLower();
+                                        // Surrounding spaces are removed.
+                                        actionFlag = lineData[i].Trim().ToLower();
                                         break;
                                     case "Employer":
                                         employer = lineData[i];
