@@ -118,12 +118,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 //**Loading the Mapping table Element whose BusinessObject name = Column name from xml
                 for (int i = 0; i < rowData.Count; i++)
                 {
-                    // Column i is matched to the i-th child of the mapping document's first node
+                    // Column i is matched to the i-th child of the mapping document's root element
                     // by position only. A mapping node without a BusinessObject attribute leaves
                     // its column unread, and columns past the last mapping node are ignored.
-                    if (anXmlDocument.ChildNodes[0].ChildNodes[i] != null && anXmlDocument.ChildNodes[0].ChildNodes[i].Attributes["BusinessObject"] != null)
+                    if (anXmlDocument.DocumentElement.ChildNodes[i] != null && anXmlDocument.DocumentElement.ChildNodes[i].Attributes["BusinessObject"] != null)
                     {
-                        switch (anXmlDocument.ChildNodes[0].ChildNodes[i].Attributes["BusinessObject"].Value)
+                        switch (anXmlDocument.DocumentElement.ChildNodes[i].Attributes["BusinessObject"].Value)
                         {
                             case "PatientExternalID":
                                 pExtID = rowData[i].Trim('"'); break;
@@ -327,7 +327,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             // Without a main account for the patient, the row is skipped before
                             // the ledger sync and before the superbill status check.
                             if (dep.ResponsibleParty == null)
+                            {
+                                dep.Delete();
+                                partnertrans.Delete();
                                 continue;
+                            }
                             dep.WhoPaidPersonUid = dep.ResponsibleParty.PersonUid;
 
                             if ((aSuperBill != null) && (null != aSuperBill.AppointmentUid))
@@ -363,7 +367,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                     foreach (SuperbillProcedure procedure in procedures)
                                     {
                                         paymentAmount = procedure.PatientBalance;
-                                        if (paymentAmount == 0)
+                                        if (paymentAmount <= 0)
                                             continue;
 
                                         if (paymentAmount > availableAmount)
@@ -400,7 +404,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                             dep.ResponsibleParty = GetAccountResponsibleParty(objectContext, aPatient);
                             if (dep.ResponsibleParty == null)
+                            {
+                                dep.Delete();
+                                partnertrans.Delete();
                                 continue;
+                            }
                             dep.WhoPaidPersonUid = dep.ResponsibleParty.PersonUid;
 
                             if ((aSuperBill != null) && (null != aSuperBill.AppointmentUid))
@@ -428,7 +436,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                     foreach (SuperbillProcedure procedure in procedures)
                                     {
                                         paymentAmount = procedure.PatientBalance;
-                                        if (paymentAmount == 0)
+                                        if (paymentAmount <= 0)
                                             continue;
 
                                         if (paymentAmount > availableAmount)
