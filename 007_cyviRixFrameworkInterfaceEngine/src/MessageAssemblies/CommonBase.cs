@@ -295,6 +295,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             if (ExternalId != null && ExternalId != String.Empty)
             {
                 strSQL = String.Format("UPDATE {0} SET ExternalId = '{1}' WHERE {2} = '{3}'", tablename, ExternalId, keyfield, retID);
+                objectContext.ExecuteScalar(strSQL, null);
             }
 
             return retID;
@@ -869,7 +870,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 HL7MessageError hl7MessageError = hl7MessageErrorFactory.CreateObject();
                 hl7MessageError.HL7MessageUid = hl7MessageUid;
-                hl7MessageError.Error = "Error while processing Message Type :'" + hl7Message.HL7PartnerMessage.MessageType + "' => " + errorMessage;
+                hl7MessageError.Error = "Error while processing Message Type :'" + (hl7Message != null ? (object)hl7Message.HL7PartnerMessage.MessageType : string.Empty) + "' => " + errorMessage;
                 hl7MessageError.ErrorCode = 121;
                 hl7MessageError.ErrorStatus = (int)HL7MessageStatus.Failed_2;
                 hl7MessageError.LastModifiedDate = DateTime.Now;
