@@ -30,6 +30,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 		private Guid importSinglePatient = Guid.Empty;
 
 		private DateTime ApptdateTime;
+		private bool statusSet;
 
 		public void ConsumeMessage(ObjectContext objectContext, MessageXmlDefinition messageXmlDefintion, MessagesToConsume message)
         {
@@ -53,6 +54,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 XmlNode pidNode = xMessage.SelectSingleNode("//PID");
                 Patient objPatient = null;
+                statusSet = false;
                 patientUid = processPID(objectContext, pidNode, message); //processPID method
 
                 // The lookup also runs when patientUid is Guid.Empty. In that case objPatient is
@@ -182,7 +184,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 {
                     // This is also reached when FindPatient fails. That path has only logged the
                     // error, so this call is the first status change for it.
-                    changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error);
+                    if (!statusSet)
+                    {
+                        changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error);
+                    }
                     return;
                 }
 
@@ -335,8 +340,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             string dateTime = GetHL7FieldValue(GetHL7SecondAttributeValue("//DFT/HL7Segment[@type = 'PV1']/HL7FieldMapping[@FieldName = 'StartDateTime']", xMapping), pv1Node);
             // Sets the ApptdateTime field as a side effect, and CreateVisit reads that field
             // afterwards, so this method must run first. The conversion happens before the
-            // ExternalID check, so a StartDateTime shorter than 8 characters throws here instead
-            // of recording an error.
+            // ExternalID check; a StartDateTime shorter than 8 characters records an error.
+            if (dateTime.Length < 8)
+            {
+                errorMessage += "StartDateTime in PV1 should be at least 8 characters.";
+                errorFlag = true;
+                return Guid.Empty;
+            }
             ApptdateTime = ConvertToDateTime(dateTime); 
             string appointmentId = GetHL7FieldValue(GetHL7SecondAttributeValue("//DFT/HL7Segment[@type = 'PV1']/HL7FieldMapping[@FieldName = 'ExternalID']", xMapping), pv1Node);
 
@@ -597,6 +607,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             objectContext.SaveChanges();
             errorMessage = "";
             errorFlag = false;
+            statusSet = true;
         }
 
         public override string GenerateMessage(ObjectContext parentObjectContext, MessageXmlDefinition messageXmlDefinition, Guid objectUid, string objectType, string actionType, string messageContextXML, Guid hL7ActionTypeObjectUid)
