@@ -81,7 +81,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 						if(dtIDX.Tables[0].Rows.Count>0)
 						{
 							cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_IDX oSegmentGenerator_IDX = new  cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_IDX(objectContext);
-							res =oSegmentGenerator_IDX.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(),oVisit.Patient.PersonUid.ToString() ,visitUid.ToString() );
+							res =oSegmentGenerator_IDX.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(),(oVisit != null ? oVisit.Patient.PersonUid : oSuperBill.PatientUid).ToString() ,visitUid.ToString() );
                      
 							// delete  
 							Neo.Core.IEntityObjectList<cyviRix.Prm.BusinessObject.HL7MessageError> colHL7MessageErrors = new cyviRix.Prm.BusinessObject.HL7MessageErrorFactory(objectContext).Find("ActionTypeObjectUid={0}",oHL7ActionTypeObject.HL7ActionTypeObjectUid);
@@ -104,7 +104,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 						}
                         else
                         {
-                            var unprocessedMessageUId = new cyviRix.Prm.BusinessObject.MessagesToSendFactory(objectContext).FindFirst("Status = 0 AND HL7PartnerMessageUid = {0}", oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid).HL7MessageUid;
+                            var unprocessedMessageUId = new cyviRix.Prm.BusinessObject.MessagesToSendFactory(objectContext).FindFirst("Status = 0 AND HL7PartnerMessageUid = {0}", oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid)?.HL7MessageUid;
 
                             deleteHL7MessageErrors(objectContext, HL7ActionTypeObjectUid);
 
@@ -122,7 +122,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					if(oHL7ActionTypeObject.HL7PartnerMessage.HL7Partner.ExternalId=="TCO")
 					{	
 						cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_TCO oSegmentGenerator_TCO = new  cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_TCO(objectContext);
-						res =oSegmentGenerator_TCO.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(),oVisit.Patient.PersonUid.ToString() ,visitUid.ToString() );
+						res =oSegmentGenerator_TCO.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(),(oVisit != null ? oVisit.Patient.PersonUid : oSuperBill.PatientUid).ToString() ,visitUid.ToString() );
               
 						// delete  
 						Neo.Core.IEntityObjectList<cyviRix.Prm.BusinessObject.HL7MessageError> colHL7MessageErrors = new cyviRix.Prm.BusinessObject.HL7MessageErrorFactory(objectContext).Find("ActionTypeObjectUid={0}",oHL7ActionTypeObject.HL7ActionTypeObjectUid);
@@ -144,7 +144,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					else if(oHL7ActionTypeObject.HL7PartnerMessage.HL7Partner.ExternalId=="VALNENIX")
 					{
 						cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_VALNENIX oSegmentGenerator_VALNENIX = new  cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_VALNENIX(objectContext);
-						res =oSegmentGenerator_VALNENIX.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(),oVisit.Patient.PersonUid.ToString() ,visitUid.ToString() );
+						res =oSegmentGenerator_VALNENIX.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(),(oVisit != null ? oVisit.Patient.PersonUid : oSuperBill.PatientUid).ToString() ,visitUid.ToString() );
               
 						// delete  
 						Neo.Core.IEntityObjectList<cyviRix.Prm.BusinessObject.HL7MessageError> colHL7MessageErrors = new cyviRix.Prm.BusinessObject.HL7MessageErrorFactory(objectContext).Find("ActionTypeObjectUid={0}",oHL7ActionTypeObject.HL7ActionTypeObjectUid);
@@ -166,7 +166,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					else if(oHL7ActionTypeObject.HL7PartnerMessage.HL7Partner.ExternalId=="WeldelioPatient")
 					{
 						cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_WeldeLio oSegmentGenerator_WeldeLio = new  cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_WeldeLio(objectContext);
-						res =oSegmentGenerator_WeldeLio.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(),oVisit.Patient.PersonUid.ToString() ,visitUid.ToString() );
+						res =oSegmentGenerator_WeldeLio.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(),(oVisit != null ? oVisit.Patient.PersonUid : oSuperBill.PatientUid).ToString() ,visitUid.ToString() );
               
 						// delete  
 						Neo.Core.IEntityObjectList<cyviRix.Prm.BusinessObject.HL7MessageError> colHL7MessageErrors = new cyviRix.Prm.BusinessObject.HL7MessageErrorFactory(objectContext).Find("ActionTypeObjectUid={0}",oHL7ActionTypeObject.HL7ActionTypeObjectUid);
@@ -196,7 +196,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 						cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_DFT_ADS oSegmentGenerator_DFT_ADS = new cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_DFT_ADS(objectContext);
 						// The ADS and Tiger-AIX generators also take the action uid as a fourth
 						// argument; DST does not.
-						res = oSegmentGenerator_DFT_ADS.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(), oVisit.Patient.PersonUid.ToString(), visitUid.ToString(), oHL7ActionTypeObject.HL7ActionTypeObjectUid.ToString());
+						res = oSegmentGenerator_DFT_ADS.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(), (oVisit != null ? oVisit.Patient.PersonUid : oSuperBill.PatientUid).ToString(), visitUid.ToString(), oHL7ActionTypeObject.HL7ActionTypeObjectUid.ToString());
 
 						// delete  
 						Neo.Core.IEntityObjectList<cyviRix.Prm.BusinessObject.HL7MessageError> colHL7MessageErrors = new cyviRix.Prm.BusinessObject.HL7MessageErrorFactory(objectContext).Find("ActionTypeObjectUid={0}", oHL7ActionTypeObject.HL7ActionTypeObjectUid);
@@ -219,7 +219,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					{
 						System.Console.WriteLine("$$$$$$$$$$$$ DST $$$$$$$$$");
 						cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_DFT_DST oSegmentGenerator_DFT_DST = new cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_DFT_DST(objectContext);
-						res = oSegmentGenerator_DFT_DST.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(), oVisit.Patient.PersonUid.ToString(), visitUid.ToString());
+						res = oSegmentGenerator_DFT_DST.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(), (oVisit != null ? oVisit.Patient.PersonUid : oSuperBill.PatientUid).ToString(), visitUid.ToString());
 
 						// delete  
 						Neo.Core.IEntityObjectList<cyviRix.Prm.BusinessObject.HL7MessageError> colHL7MessageErrors = new cyviRix.Prm.BusinessObject.HL7MessageErrorFactory(objectContext).Find("ActionTypeObjectUid={0}", oHL7ActionTypeObject.HL7ActionTypeObjectUid);
@@ -242,7 +242,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					{
 						System.Console.WriteLine("$$$$$$$$$$$$ Tiger-AIX $$$$$$$$$");
 						cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_Tiger_AIX oSegmentGenerator_Tiger_AIX = new cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_Tiger_AIX(objectContext);
-						res = oSegmentGenerator_Tiger_AIX.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(), oVisit.Patient.PersonUid.ToString(), visitUid.ToString(), oHL7ActionTypeObject.HL7ActionTypeObjectUid.ToString());
+						res = oSegmentGenerator_Tiger_AIX.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(), (oVisit != null ? oVisit.Patient.PersonUid : oSuperBill.PatientUid).ToString(), visitUid.ToString(), oHL7ActionTypeObject.HL7ActionTypeObjectUid.ToString());
 
 						// delete  
 						Neo.Core.IEntityObjectList<cyviRix.Prm.BusinessObject.HL7MessageError> colHL7MessageErrors = new cyviRix.Prm.BusinessObject.HL7MessageErrorFactory(objectContext).Find("ActionTypeObjectUid={0}", oHL7ActionTypeObject.HL7ActionTypeObjectUid);
@@ -312,7 +312,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
 					cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator oSegmentGenerator = new cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator(objectContext);
 				
-					res =oSegmentGenerator.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(), oVisit.Patient.PersonUid.ToString(),visitUid.ToString() , oHL7ActionTypeObject.HL7ActionTypeObjectUid.ToString());
+					res =oSegmentGenerator.GenerateXMLSegments(oHL7ActionTypeObject.HL7PartnerMessage.HL7PartnerMessageUid.ToString(), (oVisit != null ? oVisit.Patient.PersonUid : oSuperBill.PatientUid).ToString(),visitUid.ToString() , oHL7ActionTypeObject.HL7ActionTypeObjectUid.ToString());
 
 
 
