@@ -102,13 +102,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 string sExternalID = "";
                 Guid guidPatientID = Guid.Empty;
                 // Because of the "PT" prefix this ID is never empty, so a message with no mapped
-                // ID field still searches for and stores "PT". Duplicates are matched on the
-                // prefixed value.
-                sExternalID = "PT" + GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", documentFieldMap), documentMessage);
+                // ID field still stores "PT". Duplicates are matched on the prefixed value.
+                string sPatientID = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", documentFieldMap), documentMessage);
+                sExternalID = "PT" + sPatientID;
                 objCheckDuplicatePatient = objViewFindPatientFactory.Find("ExternalID={0}", new object[]{sExternalID});
-                // Zero matches creates a new patient. One or more matches send the whole message
-                // down the update path instead.
-                if (objCheckDuplicatePatient.Count == 0)
+                // A missing ID or zero matches creates a new patient. One or more matches send
+                // the whole message down the update path instead.
+                if (sPatientID == "" || objCheckDuplicatePatient.Count == 0)
                 {
                     objPatient = new PatientFactory(objectContext).CreateObject();
                 }
@@ -142,11 +142,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 sBeginDate = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.Birthdate']", documentFieldMap), documentMessage);
                 sSSN = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", documentFieldMap), documentMessage);
 
-                // Apostrophes are doubled, and the doubled form is what gets stored: O'Neil
-                // becomes O''Neil. SSN and zip are not altered.
-                sLastName = sLastName.Replace("'", "''");
-                sFirstName = sFirstName.Replace("'", "''");
-                sMiddleName = sMiddleName.Replace("'", "''");
+                // Values are stored as received through entity properties: O'Neil stays O'Neil.
 
                 // Empty fields leave the new object's default value instead of overwriting it.
                 if (sExternalID != "")
@@ -172,9 +168,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 
                 if (sBeginDate != "")
                 {
-                    // Parsed with the current culture. A value it cannot parse throws
-                    // FormatException, which the general catch reports as a message error.
-                    DateTime dtFromDate = Convert.ToDateTime(sBeginDate);
+                    // Compact HL7 dates are read first; other values are parsed with the current
+                    // culture. A value it cannot parse throws FormatException, which the general
+                    // catch reports as a message error.
+                    DateTime dtFromDate;
+                    if (!DateTime.TryParseExact(sBeginDate, new string[] { "yyyyMMdd", "yyyyMMddHHmm", "yyyyMMddHHmmss" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dtFromDate))
+                    {
+                        dtFromDate = Convert.ToDateTime(sBeginDate);
+                    }
                     objPatient.Person.Birthdate = dtFromDate;
                 }
 
@@ -204,10 +205,6 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 sCity = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.Address1.City']", documentFieldMap), documentMessage);
                 sState = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", documentFieldMap), documentMessage);
                 sZip = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", documentFieldMap), documentMessage);
-
-                sAddress1 = sAddress1.Replace("'", "''");
-                sCity = sCity.Replace("'", "''");
-                sState = sState.Replace("'", "''");
 
                 // The grouping check only skips the block when all four parts are empty. Each part
                 // is still set on its own.
