@@ -79,12 +79,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 //patient ExternalID
 
-                string ExternalID = "PT" + GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type ='Patient']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", xPatientMap), xPatientData);
+                string sPatientID = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type ='Patient']/HL7FieldMapping[@FieldName = 'Person.ExternalID']", xPatientMap), xPatientData);
+                string ExternalID = "PT" + sPatientID;
                 // The lookup key is the mapped field with "PT" in front, so a field of 12345 is
-                // searched as PT12345. Exactly one match is updated. Zero or several matches are
-                // both sent to new-patient registration.
+                // searched as PT12345. Exactly one match is updated. A missing ID, zero or several
+                // matches are all sent to new-patient registration.
                 viewFindPatientList = new ViewFindPatientFactory(objectContext).Find("ExternalID={0}", ExternalID);
-                if (viewFindPatientList.Count == 1)
+                if (sPatientID != "" && viewFindPatientList.Count == 1)
                 {
                     patient = new PatientFactory(objectContext).FindUnique("PersonUid={0}", viewFindPatientList[0].PersonUid);
                     // Inactive patients are rejected with error 11 and are not updated.
@@ -121,11 +122,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 //PatientSecurityNumber
                 string PatientSecurityNumber = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", xPatientMap), xPatientData);
 
-                // Apostrophes are doubled before assignment, so O'Brien is stored as O''Brien. The
-                // zip code is not treated this way.
-                PatientLastName = PatientLastName.Replace("'", "''");
-                PatientFirstName = PatientFirstName.Replace("'", "''");
-                PatientMiddleName = PatientMiddleName.Replace("'", "''");
+                // Values are stored as received through entity properties: O'Brien stays O'Brien.
                 // An empty last name keeps the stored one. Empty first name, middle name, SSN and
                 // birth date are cleared to null.
                 if (PatientLastName != "")
@@ -146,9 +143,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 if (sBirthDate != "")
                 {
-                    // Convert.ToDateTime parses with the current culture. An unparseable date
-                    // throws, and the general handler below logs or returns it.
-                    NeoDate BirthDate = Convert.ToDateTime(sBirthDate);
+                    // Compact HL7 dates are read first; other values are parsed with the current
+                    // culture. An unparseable date throws, and the general handler below logs or
+                    // returns it.
+                    DateTime dtBirthDate;
+                    if (!DateTime.TryParseExact(sBirthDate, new string[] { "yyyyMMdd", "yyyyMMddHHmm", "yyyyMMddHHmmss" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dtBirthDate))
+                    {
+                        dtBirthDate = Convert.ToDateTime(sBirthDate);
+                    }
+                    NeoDate BirthDate = dtBirthDate;
                     patient.Person.Birthdate = BirthDate;
                 }
                 else
@@ -172,9 +175,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 string patientState = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", xPatientMap), xPatientData);
                 string patientZip = GetHL7FieldValue(GetXPathValue("//PatientData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xPatientMap), xPatientData);
 
-                patientAdress = patientAdress.Replace("'", "''");
-                patientCity = patientCity.Replace("'", "''");
-                patientState = patientState.Replace("'", "''");
+
                 // If any address part is present, the missing parts are set to null. If every part
                 // is empty, the whole address is deleted.
                 if (patientAdress != "" || patientCity != "" || patientState != "" || patientZip != "")
@@ -351,10 +352,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             catch (Exception e)
             {
                 String errorMessage = "";
-                // For exceptions raised by Neo, the message comes from the inner exception.
+                // For exceptions raised by Neo, the message comes from the inner exception when there is one.
                 if (e.Source == "Neo")
                 {
-                    errorMessage = e.InnerException.Message;
+                    errorMessage = e.InnerException != null ? e.InnerException.Message : e.Message;
                 }
                 else
                 {
