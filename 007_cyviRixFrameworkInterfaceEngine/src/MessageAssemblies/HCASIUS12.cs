@@ -93,7 +93,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 sMRN = GetHL7FieldValue(GetHL7SecondAttributeValue("//AppointmentData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Patient.Person.ExternalID']", oVALNENIXDefinition), dXmlMessage);
                 if (sMRN == "")
                 {
-                    sSSN = GetHL7FieldValue(GetHL7SecondAttributeValue("//SIU/HL7Segment[@type='PID']/HL7FieldMapping[@FieldName='Patient.Person.SocialSecurityNumbe']", oVALNENIXDefinition), dXmlMessage);
+                    sSSN = GetHL7FieldValue(GetHL7SecondAttributeValue("//AppointmentData/HL7Segment[@type = 'Patient']/HL7FieldMapping[@FieldName = 'Patient.Person.SocialSecurityNumber']", oVALNENIXDefinition), dXmlMessage);
                 }
 
                 if (sMRN != "")
@@ -245,7 +245,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 string sMsg = "";
                 // Errors raised by Neo carry the useful text in the inner exception.
-                if (ex.Source == "Neo")
+                if (ex.Source == "Neo" && ex.InnerException != null)
                     sMsg = ex.InnerException.Message;
                 else
                     sMsg = ex.Message;
