@@ -137,7 +137,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         }
         /// <summary>
         /// Fields hold the text of PID components: the name from PID.5.1 to PID.5.3, the address
-        /// from PID.11.1, .2, .3, .5 and .6, with PID.11.4 not read.
+        /// from PID.11.1 to PID.11.5.
         /// </summary>
         protected struct PatientInfo
         {
@@ -165,8 +165,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 address1 = nameRoot.Element("PID.11.1").Value;
                 address2 = nameRoot.Element("PID.11.2").Value;
                 city = nameRoot.Element("PID.11.3").Value;
-                state = nameRoot.Element("PID.11.5").Value;
-                zip = nameRoot.Element("PID.11.6").Value;
+                state = nameRoot.Element("PID.11.4").Value;
+                zip = nameRoot.Element("PID.11.5").Value;
                 nameRoot = PIDroot;
                 // Value concatenates all descendant text, so a PID.3 with components "123" and
                 // "MR" yields "123MR". The same holds for PID.7 through PID.19.
