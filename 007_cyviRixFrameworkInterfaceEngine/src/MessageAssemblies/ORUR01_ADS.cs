@@ -20,8 +20,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
     public class ORUR01_ADS : CommonBase, IInterfaceProcessor
     {
         /// <summary>
-        /// These fields carry per-message state between the helpers, for example strCPTDesc,
-        /// OrderStartDate and personUid, and ConsumeMessage does not reset them.
+        /// These fields carry per-message state between the helpers, for example OrderStartDate
+        /// and personUid, and ConsumeMessage does not reset them; strCPTDesc is cleared per OBR.
         /// </summary>
         XmlDocument xMapping = new XmlDocument();
         XmlDocument xMessage = new XmlDocument();
@@ -64,14 +64,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         public void ConsumeMessage(ObjectContext objectContext, MessageXmlDefinition messageXmlDefintion, MessagesToConsume message)
         {
             int objDisplayOrder = 1;
+            errorFlag = false;
             xMapping = new XmlDocument();
             labUid = getLabUid(objectContext, message.HL7Message.HL7PartnerMessage.HL7PartnerUid);
-            // Marking the message failed here does not stop processing. The branches below set the
-            // final status again.
+            // Without a laboratory the message is marked Error and not processed further.
             if (labUid == Guid.Empty)
             {
                 errorMessage = "Cannot Find Laboratory " + this.labName + " for the Message." + message.HL7MessageUid.ToString();
                 changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error);
+                return;
             }
             if (message.XmlMessage != "")
             {
@@ -100,6 +101,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error);
                             return;
                         }
+                        strCPTDesc = null;
                         processOBR(objectContext, personUid, node, objDisplayOrder);
                         XmlNodeList OBRResultCopies = this.xMessage.SelectNodes(".//OBR.28");
                         Provider prov = new ProviderFactory(objectContext).FindFirst("ExternalID = {0} And Inactive = 0", sResultCopiesTo1);
@@ -110,7 +112,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         ListUserGroup objIsUserGroup = new ListUserGroupFactory(objectContext).FindUnique("Name={0}", sSecurityGroup);
                         if (objIsUserGroup != null)
                         {
-                            IEntityObjectList<UserGroupMember> objListUserGroup = new UserGroupMemberFactory(objectContext).Find("UserGroupUid", objIsUserGroup.UserGroupUid);                            
+                            IEntityObjectList<UserGroupMember> objListUserGroup = new UserGroupMemberFactory(objectContext).Find("UserGroupUid = {0}", objIsUserGroup.UserGroupUid);                            
                             foreach (UserGroupMember objUserGroupMember in objListUserGroup)
                             {                                
                                 insertMessageNew(objectContext, objUserGroupMember.MemberUserUid);
@@ -294,12 +296,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     }
                 }
                 objOO.Notes = objValue;
-                // Because strCPTDesc is a field, a value already set for this message is kept and
-                // the order's procedure is not consulted. The fallback needs the order to have a
-                // VisitProcedure.
+                // Because strCPTDesc is a field, a value already set for this OBR is kept and
+                // the order's procedure is not consulted. Without a VisitProcedure the fallback
+                // is an empty description.
                 if (strCPTDesc == null)
                 {
-                    strCPTDesc = objOO.VisitProcedure.Procedure.ShortDescription;
+                    strCPTDesc = objOO.VisitProcedure != null ? objOO.VisitProcedure.Procedure.ShortDescription : "";
                 }
                 XmlNodeList objOBX = obrNode.SelectNodes(".//OBX");
                 // Without OBX segments, the order's fields are updated and saved, but no template,
@@ -368,9 +370,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         strMax = strMax.Trim();
                                     }
                                     // The template's items are read by position up to the OBX
-                                    // count, so the template must hold at least as many items as
-                                    // the message has OBX segments.
-                                    for (int count1 = 0; count1 < objOBX.Count; count1++)
+                                    // count or the template's item count, whichever is smaller.
+                                    for (int count1 = 0; count1 < objOBX.Count && count1 < objLO.RelObservationObservationItemObservation.Count; count1++)
                                     {
                                         string objObservationItemExternalID = objLO.RelObservationObservationItemObservation[count1].ObservationItem.ExternalID;
                                         IEntityObjectList<RelObservationItemLaboratory> objRelObservationItemLaboratoryList = new RelObservationItemLaboratoryFactory(objectContext).Find("LaboratoryUid={0} and ObservationItemUid={1}", labUid,
@@ -871,7 +872,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         }
                         else
                         {
-                            errorMessage = errorMessage + "Could not create the order because of Duplication of Patient data LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + Convert.ToDateTime(sBirthDate).ToString();
+                            errorMessage = errorMessage + "Could not create the order because of Duplication of Patient data LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + sBirthDate;
                             return Guid.Empty;
                         }
                     }
@@ -1017,9 +1018,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// <returns></returns>
         private DateTime convertToDateTime(string dateToConvert)
         {
-            // Only a '+' offset is removed. Anything after position 12 is appended to the time as
-            // it stands.
+            // A '+' offset, or a '-' offset after the date, is removed. Anything after position 12
+            // is appended to the time as it stands.
             int timeOffset = dateToConvert.IndexOf("+");
+            if (timeOffset < 0 && dateToConvert.Length >= 8)
+            {
+                timeOffset = dateToConvert.IndexOf("-", 8);
+            }
             if (timeOffset >-1)
             {
                 dateToConvert = dateToConvert.Substring(0, timeOffset);
