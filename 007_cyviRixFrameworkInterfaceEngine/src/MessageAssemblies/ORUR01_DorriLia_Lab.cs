@@ -18,9 +18,9 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
     #region variables
 
     /// <summary>
-    /// These fields carry state across the OBR segments of a message: strCPTDesc, objCPTCode,
-    /// blnDefaultProviderID, errorFlag and visitProcedureComment pass values from one OBR into the
-    /// next.
+    /// These fields carry state across the OBR segments of a message: objCPTCode, errorFlag and
+    /// visitProcedureComment pass values from one OBR into the next; strCPTDesc and
+    /// blnDefaultProviderID are reset for each OBR.
     /// </summary>
     private XmlDocument xMapping = new XmlDocument();
     private XmlDocument xMessage  = new XmlDocument();
@@ -80,6 +80,7 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
     public void ConsumeMessage(ObjectContext objectContext, MessageXmlDefinition messageXmlDefintion, MessagesToConsume message)
     {
         int objDisplayOrder = 1;
+        this.errorFlag = false;
 
         this.xMapping = new XmlDocument();
         XmlDocument xmlMessage = new XmlDocument();
@@ -107,11 +108,12 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
         // strLabName, which are used in error and inbox text.
         this.labUid = this.getLabUid(objectContext, message.HL7Message.HL7PartnerMessage.HL7PartnerUid);
 
-        // Processing goes on after this; a later changeStatus call sets the final status.
+        // Without a laboratory the message is marked Error and not processed further.
         if (labUid == System.Guid.Empty)
         {
             this.errorMessage = "Cannot Find Laboratory " + labName + " for the Message." + message.HL7MessageUid.ToString();
             this.changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error);
+            return;
         }
 
         if (message.XmlMessage != "")
@@ -254,6 +256,8 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
     /// </summary>
     private void processOBR(ObjectContext objectContext, System.Guid personUid, XmlNode obrNode, int objDisplayOrder)
     {
+        strCPTDesc = null;
+        blnDefaultProviderID = false;
         System.Guid objOOUid = this.getObservationOrderUid(objectContext, personUid, obrNode, objDisplayOrder);
 
         if (objOOUid != System.Guid.Empty)
@@ -265,7 +269,10 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
                 this.processORC(objectContext, personUid, orcNode, objDisplayOrder);
             }
 
-            visitProcedureComment.VisitUid = objOO.VisitUid;
+            if (visitProcedureComment != null)
+            {
+                visitProcedureComment.VisitUid = objOO.VisitUid;
+            }
 
             string exid = null;
             string laboratoryAccessionNumber = null;
@@ -441,10 +448,10 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
             // Notes is always replaced, with an empty string when no NTE is present.
             objOO.Notes = sComment;
 
-            // strCPTDesc is a field. A value set earlier for this message, by insertNewOrder or by
+            // strCPTDesc is a field. A value set earlier for this OBR, by insertNewOrder or by
             // the multi-order match in getObservationOrderUid, is kept; only a null value is read
             // from the order's procedure.
-            if (strCPTDesc == null)
+            if (strCPTDesc == null && objOO.VisitProcedure != null)
             {
                 strCPTDesc = objOO.VisitProcedure.Procedure.ShortDescription;
             }
@@ -457,18 +464,18 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
                 System.Guid uid;
                 System.Guid uidnew;
 
-                // When the order already points at an observation, search for a type-2
+                // When the order does not yet point at an observation, search for a type-2
                 // ListObservation whose name contains strCPTDesc and whose items cover every OBX.
                 // An OBX is covered when one of the candidate's first N items (N = OBX count) has
                 // the same external ID. If this lab has range rows for that item, one row's
                 // StringMin and StringMax must also equal the OBX bounds. The first candidate that
                 // covers all OBX wins.
-                if (objOO.ObservationUid != System.Guid.Empty)
+                if (objOO.ObservationUid == System.Guid.Empty)
                 {
                     IEntityObjectList<cyviRix.Prm.BusinessObject.ListObservation> coll = new ListObservationFactory(objectContext).Find("ObservationTypeID = 2");
                         foreach (cyviRix.Prm.BusinessObject.ListObservation tempObservation in coll)
                         {
-                            if (tempObservation.Name.IndexOf(strCPTDesc) >= 0)
+                            if (strCPTDesc != null && tempObservation.Name.IndexOf(strCPTDesc) >= 0)
                             {
                                  bool blnOBXMatch = true;
                                 for (int i = 0; i < obxNodes.Count; i++)
@@ -520,7 +527,7 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
                                     // Items are taken by position from the candidate's list, one
                                     // per OBX, so a match does not depend on the order of the OBX
                                     // segments.
-                                    for (int j = 0; j < obxNodes.Count; j++)
+                                    for (int j = 0; j < obxNodes.Count && j < tempObservation.RelObservationObservationItemObservation.Count; j++)
                                     {
                                             string OBXItemCode = tempObservation.RelObservationObservationItemObservation[j].ObservationItem.ExternalID;
                                             IEntityObjectList<cyviRix.Prm.BusinessObject.RelObservationItemLaboratory> objList1 = new RelObservationItemLaboratoryFactory(objectContext).Find("LaboratoryUid={0} and ObservationItemUid={1}", labUid, tempObservation.RelObservationObservationItemObservation[j].ObservationItem.ObservationItemUid);
@@ -935,7 +942,7 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
                 objObservationValue.Notes = "FINAL RESULTS - START" + System.Environment.NewLine + sComment + "FINAL RESULTS - END";
             }
         }
-        else if ((sComment != "")&& (UniqueID != this.objCPTCode.ToString()))
+        else if ((sComment != "")&& (UniqueID != this.objCPTCode))
         {
               // add new NTE (SUPPLEMENTAL)
             if (objObservationValue.Notes.IndexOf("SUPPLEMENTAL RESULTS - START") < 0)
@@ -963,7 +970,7 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
                 objObservationValue.Notes = objObservationValue.Notes.Replace(tstr.ToString().Trim(), sComment);
             }
         }
-        else 
+        else if (sComment != "")
         {
             // take first one and append at existing NTE (FINAL RESULTS)
             // or this is the reflexive case
@@ -1282,7 +1289,7 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
             }
             else
             {
-                errorMessage = errorMessage + "Could not find Tracking Number in the message From the Laboratory." + labName + "For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + Convert.ToDateTime(sBirthDate).ToString();
+                errorMessage = errorMessage + "Could not find Tracking Number in the message From the Laboratory." + labName + "For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + sBirthDate;
                 return System.Guid.Empty;
                 
             }
@@ -1319,7 +1326,7 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
         }
         else
         {
-            errorMessage = errorMessage + "Could not find Observation for Laboraotory : " + labName + ", Tracking number " + trackingNumber + ", For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + Convert.ToDateTime(sBirthDate).ToString();
+            errorMessage = errorMessage + "Could not find Observation for Laboraotory : " + labName + ", Tracking number " + trackingNumber + ", For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + sBirthDate;
             return System.Guid.Empty;
         }
     }
