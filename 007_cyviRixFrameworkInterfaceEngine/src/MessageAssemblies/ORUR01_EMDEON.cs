@@ -24,8 +24,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 {
     /// <summary>
     /// Inbound ORU processor. Per-message state lives in fields, so an instance must handle one
-    /// message at a time. objCPTCode and strCPTDesc are assigned only in insertNewOrder and keep
-    /// their values between OBRs and between messages.
+    /// message at a time. objCPTCode is assigned only in insertNewOrder and keeps its value
+    /// between OBRs and between messages. strCPTDesc is cleared at the start of every OBR.
     /// </summary>
     public class ORUR01_EMDEON : CommonBase, IInterfaceProcessor
     {
@@ -43,8 +43,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         private string objCPTCode = "";
         private string strCPTDesc = "";
         /// <summary>
-        /// Assigned only in insertNewOrder, and only when the OBR has an extract date. Otherwise it
-        /// keeps its earlier value, or default(DateTime).
+        /// Assigned only in insertNewOrder, from the OBR extract date, or the current time when the
+        /// OBR has none.
         /// </summary>
         private DateTime visitDate;
 
@@ -86,6 +86,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 errorMessage = "Cannot Find Laboratory " + labName + " for the Message." + message.HL7MessageUid.ToString();
                 changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.HL7PROCESSING_FAILED_SEGMENT);
+                return;
             }
 
             if (message.XmlMessage != "")
@@ -107,7 +108,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     // message is marked failed.
                     XmlNodeList obrNodes = xMessage.SelectNodes(".//OBR");
                     int i = obrNodes.Count;
-                    for (int k = 0; k < obrNodes.Count - 1; k++)
+                    for (int k = 0; k < obrNodes.Count; k++)
                     {
                         processOBR(objectContext, personUid, obrNodes[k], objDisplayOrder);
                         if (errorFlag)
@@ -177,11 +178,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// </summary>
         private void processOBR(ObjectContext objectContext, Guid personUid, XmlNode obrNode, int objDisplayOrder)
         {
+            strCPTDesc = "";
             Guid observationOrderUid = getObservationOrderUid(objectContext, personUid, obrNode, objDisplayOrder);
             if (observationOrderUid != Guid.Empty)
             {
                 ObservationOrder objOO = (new ObservationOrderFactory(objectContext)).FindUnique("ObservationOrderUid = {0}", observationOrderUid);
-                if (strCPTDesc == null)
+                if (strCPTDesc == "" && objOO.VisitProcedure != null)
                 {
                     strCPTDesc = objOO.VisitProcedure.Procedure.ShortDescription;
                 }
@@ -976,7 +978,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 visit = (new VisitFactory(objectContext)).FindFirst("VisitDate = {0} AND PatientUid = {1} AND ProviderUid = {2}", visitDate, personUid, providerUid);
             }
             else
+            {
+                visitDate = DateTime.Now;
                 visit = (new VisitFactory(objectContext)).FindFirst("PatientUid = {0} AND ProviderUid = {1}", personUid, providerUid);
+            }
 
             Guid visitUid;
             if (visit == null)

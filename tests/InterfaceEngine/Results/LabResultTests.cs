@@ -129,6 +129,19 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" WHERE m.PersonUid = @p0 AND r.ObservationOrderUid = @p1", Patient, Order));
 		}
 		[Fact]
+		public void AResultWithOneOrderIsStoredByTheEmdeonProcessor()
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORUR01_EMDEON, InterfaceEngine");
+			Guid message = ReceiveOru(Oru());
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.HL7PROCESSED, Inbound.Status(message));
+			Assert.StartsWith("6690-2|11.2|", Values());
+		}
+
+		[Fact]
 		public void AResultForNoKnownOrderIsAnErrorOfTheMessage()
 		{
 			Guid message = ReceiveOru(Oru("ORD-9"));
