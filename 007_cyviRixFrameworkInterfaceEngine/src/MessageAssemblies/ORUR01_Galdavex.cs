@@ -17,7 +17,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
         private Guid labUid = new Guid();
         /// <summary>
-        /// Shared by processOBR and the loop in ConsumeMessage. It is an instance field and is not
+        /// Shared by processOBR and the loop in ConsumeMessage. It is an instance field and is
         /// reset when a new message starts.
         /// </summary>
         private bool errorFlag = false;
@@ -68,14 +68,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             xMapping = new XmlDocument();
 
             xMessage = new XmlDocument();
+            errorFlag = false;
 
             labUid = getLabUid(objectContext, message.HL7Message.HL7PartnerMessage.HL7PartnerUid);
-            // There is no return here. Processing continues, and a later changeStatus call
-            // replaces this status and clears the error rows written by this call.
+            // Without a laboratory the message is marked Failed and not processed further.
             if (labUid == Guid.Empty)
             {
                 errorMessage = "Cannot Find Laboratory " + labName + " for the Message." + message.HL7MessageUid.ToString();
                 changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Failed);
+                return;
             }
 
             if (message.XmlMessage != "")
@@ -827,7 +828,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 }
                 else
                 {
-                    errorMessage = errorMessage + "Could not find Tracking Number in the message From the Laboratory." + labName + "For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + Convert.ToDateTime(sBirthDate).ToString();
+                    errorMessage = errorMessage + "Could not find Tracking Number in the message From the Laboratory." + labName + "For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + sBirthDate;
                     return Guid.Empty;
                 }
             }
@@ -860,7 +861,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 }
                 else
                 {
-                    errorMessage = errorMessage + "Could not find Observation for Laboraotory : " + labName + ", Tracking number " + trackingNUm + ", For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + Convert.ToDateTime(sBirthDate).ToString();
+                    errorMessage = errorMessage + "Could not find Observation for Laboraotory : " + labName + ", Tracking number " + trackingNUm + ", For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + sBirthDate;
                     return Guid.Empty;
                 }
             }
@@ -883,14 +884,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// <summary>
         /// Parses an HL7-style timestamp of the form YYYYMMDD[HHMM[SS...]][+ZZZZ]. The input must
         /// hold at least 8 characters, or Substring throws. A numeric input of 9 to 11 characters
-        /// also throws, because the hour and minute are read at fixed offsets 8 and 10. Only a '+'
+        /// has its missing hour and minute digits, read at offsets 8 and 10, taken as zeros. A '+' or '-'
         /// offset is cut off. The numeric test covers the whole remaining string, not just the time
         /// part, so a non-numeric tail gives a time of 00:00 with that tail still appended after
         /// it.
         /// </summary>
         private DateTime convertToDateTime(string dateToConvert)
         {
-            int timeZoneIndex = dateToConvert.IndexOf("+");
+            int timeZoneIndex = dateToConvert.IndexOfAny(new char[] { '+', '-' });
             if (timeZoneIndex > -1)
             {
                 dateToConvert = dateToConvert.Substring(0, timeZoneIndex);
@@ -906,7 +907,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 bool isNumeric = double.TryParse(strTime, out d);
                 if (isNumeric == true)
                 {
-                    time = dateToConvert.Substring(8, 2) + ":" + dateToConvert.Substring(10, 2);
+                    time = dateToConvert.PadRight(12, '0').Substring(8, 2) + ":" + dateToConvert.PadRight(12, '0').Substring(10, 2);
                 }
                 else
                 {
@@ -1384,7 +1385,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         XmlNode obrNode1 = xMessage.SelectSingleNode("//OBR");
                         Guid personUid = processPIDold(objectContext, pidNode);
                         Patient objPatient = new PatientFactory(objectContext).FindFirst("PersonUid = {0}", personUid);
-                        objEP = objEPList.FindFirst("PersonUid = {0} And Inactive = 0", objPatient.ProviderUid);
+                        objEP = objPatient == null ? null : objEPList.FindFirst("PersonUid = {0} And Inactive = 0", objPatient.ProviderUid);
                         if (objEP == null)
                         {
                             errorMessage = @" Could not create the order because of Duplication of Provider data Last Name = " + egLastName + " and FirstName = " + egFirstName + "'. Please check in 'Desktop->Tools->List Editor->System->Provider' that an Provider exists. ";
@@ -1457,7 +1458,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             XmlNode obrNode1 = xMessage.SelectSingleNode("//OBR");
                             Guid personUid = processPIDold(objectContext, pidNode);
                             Patient objPatient = new PatientFactory(objectContext).FindFirst("PersonUid = {0}", personUid);
-                            objEP = objEPList.FindFirst("PersonUid = {0} And Inactive = 0", objPatient.ProviderUid);
+                            objEP = objPatient == null ? null : objEPList.FindFirst("PersonUid = {0} And Inactive = 0", objPatient.ProviderUid);
                             if (objEP == null)
                             {
                                 errorMessage = @" Could not find Provider with ExternalID '" + egProviderID + " and  Last Name = " + egLastName + " and FirstName = " + egFirstName + "'. Please check in 'Desktop->Tools->List Editor->System->Provider' that an Provider exists. ";
