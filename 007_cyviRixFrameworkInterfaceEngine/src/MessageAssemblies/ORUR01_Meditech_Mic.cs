@@ -71,13 +71,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				resulttype = "Microbiology";
 			}
 			// labName is filled as a side effect and used in error texts. A missing lab sets
-			// OtherError but does not stop the flow; a later changeStatus call in the branches
-			// below sets the final status.
+			// OtherError and the message is not processed further.
 			labUid = getLabUid(objectContext, message.HL7Message.HL7PartnerMessage.HL7PartnerUid);
 			if (labUid == System.Guid.Empty)
 			{
 				errorMessage = "Cannot Find Laboratory " + labName + " for the Message." + message.HL7MessageUid.ToString();
 				changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.OtherError);
+				return;
 			}
 
 			
@@ -329,8 +329,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
 						string sPatientName = objViewFindPatient.FullName;
 						// The specimen code is turned into a display label through the
-						// MICSpecimenDescription list. If nothing matches, specimenLabel keeps its
-						// earlier value, which starts out empty.
+						// MICSpecimenDescription list. If nothing matches, specimenLabel stays
+						// empty.
+						specimenLabel = "";
 						if (specimenDesc!="")
 						{
 							ListMisc objListMisc = new ListMiscFactory(objectContext).FindFirst("ListType='MICSpecimenDescription' and Name={0}", specimenDesc);
@@ -391,8 +392,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
 
 					}
-					path = path + "\\" + Filename.ToString() + ".txt";
-					_FileInfo = new FileInfo(path);
+					if (Filename != null)
+					{
+						path = path + "\\" + Filename.ToString() + ".txt";
+						_FileInfo = new FileInfo(path);
+					}
+					else
+					{
+						path = "";
+					}
 
 
 
@@ -539,7 +547,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
         /// <summary>
         /// Applies to every non-deleted order sharing the accession number, not only the current
-        /// one. The attachment is found by "&lt;procedure short description&gt; - &lt;lab
+        /// one. The attachment is found by "&lt;procedure external ID&gt; - &lt;lab
         /// accession&gt;" with colons removed, through the first link of each order. The text is
         /// decoded, PRELIMINARY is replaced by FINAL, and the result is encoded back as ASCII, so
         /// any non-ASCII character becomes '?'.
@@ -555,7 +563,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 RelAttachmentGroup objReleAttachmentGroup = new RelAttachmentGroupFactory(objectContext).FindFirst("ObservationOrderUid = {0}", objObservation.ObservationOrderUid);
                 if (objReleAttachmentGroup != null)
                 {
-                    string fileName = (objObservation.VisitProcedure.Procedure.ShortDescription.ToString() + " - " + (objObservation.LabAccessionNumber.ToString()));
+                    string fileName = (objObservation.VisitProcedure.Procedure.ExternalID.ToString() + " - " + (objObservation.LabAccessionNumber.ToString()));
                     fileName= fileName.Replace(":","");
                     Attachment attachment = new AttachmentFactory(objectContext).FindFirst("AttachmentGroupUid={0} and AttachmentTypeUid={1} and FileName={2}", objReleAttachmentGroup.AttachmentGroupUid, objObservation.AttachmentTypeUid, fileName);
 
@@ -1552,7 +1560,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 							{
 								if (msg2.FirstChild.NodeType == XmlNodeType.Text || msg2.FirstChild.NodeType == XmlNodeType.CDATA)
 								{
-									strRet = GetHL7FieldValue(sXPath, xNode);
+									strRet = GetHL7FieldValue(sXPath.Substring(1), xNode);
 								}
 							}
 						}
