@@ -63,6 +63,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				errorMessage	= "Cannot Find Laboratory " + labName + " for the Message."
 								+ message.HL7MessageUid.ToString();
 				changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.ErrorRetrying);
+				return;
 			}
 
 			if(message.XmlMessage != "")
@@ -755,14 +756,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				RelMHOO.ObservationOrderUid						= objObservationOrder.ObservationOrderUid;
 				RelMHOO.LastModifiedDate						= DateTime.UtcNow;
 				
-				// The message user row uses the provider chosen from the visit, and it is added
+				// The message user row uses the reviewer chosen above, and it is added
 				// only when that user is not already on the message.
 				MessageUser	 objMessageUser						= new MessageUserFactory(objectContext).FindFirst(
-						"UserUid = {0} And MessageUid = {1}", mirthProviderUid, messageUid);
+						"UserUid = {0} And MessageUid = {1}", reviewerProviderUid, messageUid);
 				if (objMessageUser == null)
 				{
 					objMessageUser								= new MessageUserFactory(objectContext).CreateObject();
-					objMessageUser.UserUid						= mirthProviderUid;
+					objMessageUser.UserUid						= reviewerProviderUid;
 					objMessageUser.MessageUid					= messageUid;
 					objMessageUser.LastModifiedDate				= DateTime.UtcNow;
 				}
@@ -1211,6 +1212,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             else
             {
                 //no extract date, just get the first visit of this patient w/ this provider
+                visitDate				= DateTime.Today;
                 objVisit				= new VisitFactory(objectContext).
                     FindFirst("PatientUid = {0} AND ProviderUid = {1}", personUid, providerUid);
             }
