@@ -57,6 +57,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 		public void ConsumeMessage(Neo.Core.ObjectContext objectContext, cyviRix.Prm.BusinessObject.MessageXmlDefinition messageXmlDefintion, cyviRix.Prm.BusinessObject.MessagesToConsume message)
 		{
 			int iDisplayOrder = 1;
+			this.errorFlag = false;
+			this.sProviderID = null;
 			xMapping = new XmlDocument();
 			XmlDocument xmDoc = new XmlDocument();
 
@@ -65,6 +67,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			{
 				errorMessage = "Cannot Find Laboratory "+labName+" for the Message."+message.HL7MessageUid.ToString();
 				this.changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.ErrorInProcessing);
+				return;
 			}
 
 			if (message.XmlMessage != "")
@@ -274,11 +277,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					// codes, and reuses the first one that matches.
 					foreach (ListObservation obList in new ListObservationFactory(objectContext).Find("ObservationTypeID = 2"))
 					{
-						if (obList.RelObservationObservationItemObservation.Count == (obxNodes.Count - 1))
+						if (obList.RelObservationObservationItemObservation.Count == obxNodes.Count)
 						{
 							bool bObservationMatch = true;
 							
-							for (int iIndex = 0; iIndex < (obxNodes.Count - 1); iIndex++) //obx
+							for (int iIndex = 0; iIndex < obxNodes.Count; iIndex++) //obx
 							{
 								bool bItemExists = false;
 
@@ -326,7 +329,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 								}
 								obxExternalID = obxExternalID.Trim();
 									
-								for (int jIndex = 0; jIndex < (obxNodes.Count - 1); jIndex++)
+								for (int jIndex = 0; jIndex < obxNodes.Count; jIndex++)
 								{
 									string observationItemExternalID = obList.RelObservationObservationItemObservation[jIndex].ObservationItem.ExternalID;//from database
 									IEntityObjectList<RelObservationItemLaboratory> itemslist = new RelObservationItemLaboratoryFactory(objectContext).Find("LaboratoryUid={0} and ObservationItemUid={1}",

@@ -184,11 +184,14 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM Message WHERE PersonUid = @p0", Patient));
 		}
 
-		[Fact]
-		public void APanelReceivedAgainReusesTheResultTemplateItCreated()
+		[Theory]
+		[InlineData("ORUR01_Galdavex")]
+		[InlineData("ORUR01_SOLVANIA")]
+		[InlineData("ORUR01_Skinner")]
+		public void APanelReceivedAgainReusesTheResultTemplateItCreated(string processor)
 		{
 			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1 WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
-				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORUR01_Galdavex, InterfaceEngine");
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies." + processor + ", InterfaceEngine");
 			Engine.Sql("DELETE FROM RelObservationObservationItem; DELETE FROM ListObservation");
 			ReceiveOru(Oru());
 			JobRun.RunMessageProcessor();
