@@ -71,6 +71,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             // Starts at 1 and rises once per OBR, becoming the VisitProcedure DisplayOrder when an
             // order is created; the third OBR gets 3.
             int objDisplayOrder = 1;
+            errorFlag = false;
             xMapping = new XmlDocument();
             xMessage = new XmlDocument();
             // This also sets labName, which the error texts use.
@@ -81,6 +82,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 errorMessage = "Cannot Find Laboratory " + labName + " for the Message." + message.HL7MessageUid.ToString();
                 changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error);
+                return;
             }
 
             if (message.XmlMessage != "")
@@ -776,7 +778,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         }
                         else
                         {
-                            errorMessage += "Could not create the order because of Duplication of Patient data LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + Convert.ToDateTime(sBirthDate).ToString();
+                            errorMessage += "Could not create the order because of Duplication of Patient data LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + sBirthDate;
                             return Guid.Empty;
                         }
                     }
@@ -862,7 +864,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             }
             else
             {
-                errorMessage += "Could not find Observation for Laboraotory : " + labName + ", Tracking number " + trackingNumber + ", For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + Convert.ToDateTime(sBirthDate).ToString();
+                errorMessage += "Could not find Observation for Laboraotory : " + labName + ", Tracking number " + trackingNumber + ", For the Patient LastName = " + sLastName + " and FirstName = " + sFirstName + " and dob = " + (sBirthDate.Trim() != "" ? Convert.ToDateTime(sBirthDate).ToString() : sBirthDate);
                 return Guid.Empty;
             }
         }
@@ -897,7 +899,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             /* Remove Offset for Timezone at the end 
              * Format contains offset 20130201105421+0000
              */
-            int ind = dateToConvert.IndexOf("+");
+            int ind = dateToConvert.IndexOfAny(new char[] { '+', '-' });
             // The offset is removed, not applied, so the time stays as the sender wrote it.
             if (ind > -1)
             {
