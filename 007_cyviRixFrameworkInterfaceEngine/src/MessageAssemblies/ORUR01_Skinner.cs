@@ -18,7 +18,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// <summary>
         /// These fields carry per-message state between the private methods. labUid and labName
         /// come from getLabUid, pv1Node is set before any OBR is read, and objCPTCode and
-        /// strCPTDesc keep the values from the last insertNewOrder call. Because this state lives
+        /// strCPTDesc hold the current OBR's test code and name, or the procedure's values when
+        /// insertNewOrder ran for it. Because this state lives
         /// on the instance, one instance handles one message at a time.
         /// </summary>
         private Guid                    labUid;
@@ -94,6 +95,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             // Display order starts at 1 and rises by one per OBR. It becomes the VisitProcedure
             // display order when an order has to be created.
             int objDisplayOrder = 1;
+            errorFlag = false;
             xMapping = new XmlDocument();
             // Also sets labName, which the error texts below use.
             labUid = this.getLabUid(objectContext, message.HL7Message.HL7PartnerMessage.HL7PartnerUid);
@@ -102,6 +104,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 errorMessage = "Cannot Find Laboratory " + labName + " for the Message." + message.HL7MessageUid.ToString();
                 this.changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Failed);
+                return;
             }
 
             // An empty XML body fails the message without reading the mapping.
@@ -188,6 +191,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         }
         private void processOBR(ObjectContext objectContext, Guid personUid, XmlNode obrNode, int objDisplayOrder)
         {
+            objCPTCode = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBR']/HL7FieldMapping[@FieldName = 'ObservationOrder.Observation.ExternalID']", this.xMapping), obrNode).Trim();
+            strCPTDesc = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBR']/HL7FieldMapping[@FieldName = 'ObservationOrder.Observation.Name']", this.xMapping), obrNode);
             // Guid.Empty here means no order matched and none could be created, which sets
             // errorFlag at the end.
             Guid objectObservationOrder = this.getObservationOrderUid(objectContext, personUid, obrNode, objDisplayOrder);
@@ -314,12 +319,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     {
                         //// If the Count of RelObservationObservtionItem matches with the count of OBX then
                         //// It might be present in the list.
-                        if (item.RelObservationObservationItemObservation.Count == (OBXNodeList.Count - 1))
+                        if (item.RelObservationObservationItemObservation.Count == OBXNodeList.Count)
                         {
                             //// Check with all recordas to where exists or not.
                             //// Make it true of false
                             bool foundAll = true;
-                            for (int i = 0; i < (OBXNodeList.Count - 1); i++)
+                            for (int i = 0; i < OBXNodeList.Count; i++)
                             {
                                 bool foundCurrentOBX = false;
                                 string curObservationItemExternalId = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ObservationOrder.Observation.ExternalID']", this.xMapping), OBXNodeList[i]);
@@ -367,7 +372,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 curObservationItemExternalId = curObservationItemExternalId.Trim();
                                 //now same record might be present in the List observation.
                                 //Look for each elememnt
-                                for (int j = 0; j < (OBXNodeList.Count - 1); j++)
+                                for (int j = 0; j < OBXNodeList.Count; j++)
                                 {
                                     string ObservationItemExternalId = item.RelObservationObservationItemObservation[j].ObservationItem.ExternalID;
                                     // For each panel item, the stored ranges for this laboratory
@@ -415,8 +420,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                     Guid observationUid = Guid.Empty;
                     // A new panel is named from the procedure description, the OBX count and a
-                    // timestamp, e.g. "CBC - 5 - yyyyMMddHHmmssfff". strCPTDesc holds whatever the
-                    // last insertNewOrder call on this instance set.
+                    // timestamp, e.g. "CBC - 5 - yyyyMMddHHmmssfff". strCPTDesc holds the
+                    // description set for the current OBR.
                     if (objListObservation == null)
                     {
                         objListObservation = new ListObservationFactory(objectContext).CreateObject();
@@ -788,8 +793,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 MessageHL7 objMessageHl7 = new MessageHL7Factory(objectContext).FindFirst("MessageUid = {0}", objMessageUid);
 
                 // Review notes are written only when the message gets its first HL7 detail row.
-                // They embed objCPTCode in an RTF body, as set by the last insertNewOrder call on
-                // this instance.
+                // They embed objCPTCode in an RTF body, as set for the current OBR.
                 if (objMessageHl7 == null)
                 {
                     objMessageHl7 = new MessageHL7Factory(objectContext).CreateObject();
@@ -1089,7 +1093,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             strCPTDesc = objListProcedure.ShortDescription;
             // The OBR ordering provider is tried first, then PV1.
             Guid userPrmUid = this.findProvider(objectContext, obrNode);
-            if (userPrmUid == Guid.Empty)
+            if (userPrmUid == Guid.Empty && pv1Node != null)
             {
                 userPrmUid = this.findProvider(objectContext, pv1Node);
             }
