@@ -80,6 +80,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			{
 				errorMessage = "Cannot Find Laboratory " + labName + " for the Message." + message.HL7MessageUid.ToString();
 				this.changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error);
+				return;
 			}
 
             if (message.XmlMessage != "")
@@ -367,16 +368,16 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     Guid listObservationUid;
 
                     // A candidate must be named so that it contains strCPTDesc, which
-                    // insertNewOrder sets, and must have as many items as this OBR has OBX
-                    // segments. Each OBX must then match one of its items. The first candidate
-                    // that passes is used.
+                    // getObservationOrderUid or insertNewOrder sets, and must have as many items
+                    // as this OBR has OBX segments. Each OBX must then match one of its items. The
+                    // first candidate that passes is used.
                     if (objObservationOrder.ObservationUid == Guid.Empty)
                     {//Search for Matching Observation
 
                         IEntityObjectList<ListObservation> lstObservations = new ListObservationFactory(objectContext).Find("ObservationTypeID = 2", new object[] { });
                         foreach (ListObservation objListObservation in lstObservations)
                         {
-                            if (objListObservation.Name.IndexOf(this.strCPTDesc) >= 0 && objListObservation.RelObservationObservationItemObservation.Count == obxNodes.Count)
+                            if (this.strCPTDesc != null && objListObservation.Name.IndexOf(this.strCPTDesc) >= 0 && objListObservation.RelObservationObservationItemObservation.Count == obxNodes.Count)
                             {
                                 bool allItemsMatch = true;
                                 for (int i = 0; i < obxNodes.Count; i++)//match every item
@@ -589,6 +590,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// </summary>
         private Guid getObservationOrderUid(ObjectContext objectContext, Guid personUid, XmlNode obrNode, int objDisplayOrder)
         {
+            this.strCPTDesc = null;
             //Check whether Unsolicited is there or not
             string processingUnsoliciatedMessages = this.getUnsoliciated();
 
@@ -618,6 +620,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             IEntityObjectList<ObservationOrder> temptablelist = new ObservationOrderFactory(objectContext).Find("TrackingNum = {0} And PatientUid = {1} And LaboratoryUid = {2}", trackingNumber, personUid, labUid);
             if (temptablelist.Count == 1)
             {
+                if (temptablelist[0].VisitProcedure != null)
+                    this.strCPTDesc = temptablelist[0].VisitProcedure.Procedure.ShortDescription;
                 return temptablelist[0].ObservationOrderUid;
             }
             else if (temptablelist.Count > 1)//Heavy Load operation execute only when duplicate tracking numbers found
@@ -627,6 +631,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 {
                     if (tempTable.VisitProcedure != null && (tempTable.VisitProcedure.Procedure.Code == obsExternalID || tempTable.VisitProcedure.Procedure.ExternalID == obsExternalID))
                     {
+                        this.strCPTDesc = tempTable.VisitProcedure.Procedure.ShortDescription;
                         return tempTable.ObservationOrderUid;
                     }
                 }
