@@ -89,13 +89,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             // Find the Laboratory that this message should be consumed for.
             labUid = getLabUid(objectContext, message.HL7Message.HL7PartnerMessage.HL7PartnerUid);
-            // The error is recorded, but the method does not return here. A later changeStatus
-            // call replaces the status, deletes the stored error rows for this message and clears
-            // errorMessage.
+            // Without a laboratory the message is marked Error and not processed further.
             if (labUid == Guid.Empty)
             {
                 this.errorMessage = "Cannot Find Laboratory " + this.labName + " for the Message." + message.HL7MessageUid.ToString();
                 changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error);
+                return;
             }
 
 
@@ -137,6 +136,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 {
                     //Now do the OBR loop.
                     XmlNodeList lstOBR = xmlMessageToProcess.SelectNodes(".//OBR");
+                    this.errorFlag = false;
 
                     // The flag is tested before each OBR, so one failure stops the remaining OBRs.
                     // Each OBR already processed has been saved in processOBR. objDisplayOrder
@@ -275,7 +275,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         private void processOBR(ObjectContext objectContext, Guid personUid, XmlNode obrNode, int objDisplayOrder)
         {
             string Filename = null;
-            string fileName = null;
+            string fileName = "";
             Filename = @"C:\Attachment";
 
             FileInfo fi = null;
@@ -579,7 +579,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 this.errorMessage = this.errorMessage + "Could not find Tracking Number in the message From the Laboratory." + this.labName + "For the Patient LastName = "
                                     + this.sLastName + " and FirstName = " + this.sFirstName + " and dob = " +
-                                            System.Convert.ToDateTime(this.sBirthDate).ToString();
+                                            this.sBirthDate;
                 return Guid.Empty;
             }
             else
@@ -616,7 +616,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 }
                 this.errorMessage = this.errorMessage + "Could not find Observation for Laboraotory : " + this.labName + ", Tracking number " + TrackingNumber +
                     ", For the Patient LastName = " + this.sLastName + " and FirstName = " + this.sFirstName + " and dob = " +
-                                           System.Convert.ToDateTime(this.sBirthDate).ToString();
+                                           this.sBirthDate;
                 return Guid.Empty;
             }
         }
