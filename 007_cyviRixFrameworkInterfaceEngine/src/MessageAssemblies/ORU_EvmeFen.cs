@@ -79,7 +79,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 		{
 			if(obrNode.FirstChild != null && obrNode.FirstChild.Name.Equals("OBR.28.1"))
 			{
-				LastName = obrNode.ChildNodes[1].InnerText;
+				LastName = obrNode.ChildNodes.Count > 1 ? obrNode.ChildNodes[1].InnerText : string.Empty;
 			}
 			else
 			{
@@ -94,7 +94,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			string FirstName;
 			if(obrNode.FirstChild != null && obrNode.FirstChild.Name.Equals("OBR.28.1"))
 			{
-				FirstName = obrNode.ChildNodes[2].InnerText;
+				FirstName = obrNode.ChildNodes.Count > 2 ? obrNode.ChildNodes[2].InnerText : string.Empty;
 			}
 			else
 			{
