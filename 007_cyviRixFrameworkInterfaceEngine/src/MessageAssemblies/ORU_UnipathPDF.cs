@@ -88,11 +88,16 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             Guid objMessageUid = Guid.Empty;
             Message objMessage = new MessageFactory(objectContext).FindFirst("PersonUid = {0} And MessageTypeUid = {1} And Header = {2} and VisitUid={3}", objObservationOrder.PatientUid, MessageAA.MessageType, resultString, objObservationOrder.VisitUid);
+            if (objMessage != null)
+            {
+                objMessageUid = objMessage.MessageUid;
+            }
             MessageAA objMessageAA = new MessageAAFactory(objectContext).FindFirst("MessageUid = {0} and RelAttachmentGroupUid = {1}", objMessageUid, objRelAttachmentGroupUid);
             // A new message is created unless both a matching message and an approval link are
             // found.
             if (objMessage == null || objMessageAA == null)
             {
+                objMessageUid = Guid.Empty;
                 objMessage = CreateDesktopMessage(objectContext, objObservationOrder, resultString, objMessage);
 
             }
