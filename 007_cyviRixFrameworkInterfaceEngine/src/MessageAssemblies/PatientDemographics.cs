@@ -81,7 +81,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         throw new XmlException("xPath = " + xPath + ", xmlDoc = " + xmlDoc.InnerXml);
                     }
 
-                    xNode.Value = pair.Value;
+                    xNode.InnerText = pair.Value;
             }
 
             // The patient's xml changes only after every mapped value has been written.
