@@ -371,10 +371,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// </summary>
         protected virtual void processOBX(ObjectContext objectContext, Visit visit, Guid personUid, XmlNode obrNode, XmlDocument xMessage, HL7Message message)
         {
-            // Because the path starts with "//", it selects every OBX element in the whole
-            // message, not only the ones under obrNode. With several OBR segments, each pass
-            // therefore walks the same full set of OBX entries.
-            XmlNodeList objOBXNodes = obrNode.SelectNodes("//OBX");
+            // The path is relative to obrNode, so only the OBX entries under this OBR are
+            // processed in this pass.
+            XmlNodeList objOBXNodes = obrNode.SelectNodes(".//OBX");
 
             if (objOBXNodes.Count > 0)
             {
@@ -960,7 +959,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 {
                     // Lengths 9 and 11 make Substring throw, which sends the original text to the
                     // fallback parse.
-                    Time = dateToConvert.Substring(8, 2) + ":" + dateToConvert.Substring(10, 2);
+                    Time = dateToConvert.Substring(8, 2) + ":" + (dateToConvert.Length == 10 ? "00" : dateToConvert.Substring(10, 2));
                     if (dateToConvert.Length > 12)
                     {
                         // Everything after the minutes is appended unchanged. Any fraction or
