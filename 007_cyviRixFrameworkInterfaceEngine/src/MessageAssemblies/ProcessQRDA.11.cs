@@ -52,14 +52,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             if (effTimeNode != null && effTimeNode.Attributes["value"] != null && effTimeNode.Attributes["value"].InnerText != "")
             {
                 // Only the first 12 characters, yyyyMMddHHmm, are parsed, so seconds and any
-                // timezone suffix are dropped. A value shorter than 12 characters throws from
-                // Substring before anything is written.
-                DateTime effDateTime = DateTime.ParseExact(effTimeNode.Attributes["value"].Value.Substring(0, 12),"yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                // timezone suffix are dropped. A shorter value, such as a date only, is padded
+                // with zeros.
+                DateTime effDateTime = DateTime.ParseExact(effTimeNode.Attributes["value"].Value.PadRight(12, '0').Substring(0, 12),"yyyyMMddHHmm", CultureInfo.InvariantCulture);
 
                 string endDateTime = null;
                 if (endTimeNode != null && endTimeNode.Attributes["value"] != null && endTimeNode.Attributes["value"].InnerText != "")
                 {
-                    endDateTime = endTimeNode.Attributes["value"].Value.Substring(0, 12);
+                    endDateTime = endTimeNode.Attributes["value"].Value.PadRight(12, '0').Substring(0, 12);
                 }
 
                 string visitDateString = effTimeNode.Attributes["value"].Value.Insert(4, "/").Insert(7, "/");
@@ -319,6 +319,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         }
                                     }
 
+                                    if (relDpnGroupDpnNode == null)
+                                        continue;
+
                                     // An existing procedure-to-group link is reused, so the same
                                     // group is never linked to a procedure twice from here.
                                     relProcedureDpn = relProcedureDpnFactory.FindFirst("DpnGroupUid = {0} and ProcedureUid ={1}",
@@ -413,7 +416,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             XmlNode node = AddNode(ProcNoteXml, relDpnGroupDpnNode);
 
-            dpnElement.AppendChild(node);
+            if (node.ParentNode == null)
+                dpnElement.AppendChild(node);
 
             return ProcNoteXml.OuterXml;
         }
