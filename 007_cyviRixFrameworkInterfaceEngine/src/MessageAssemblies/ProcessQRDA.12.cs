@@ -61,9 +61,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 {
                     // Keeps the first 12 characters as yyyyMMddHHmm. Seconds and any time-zone
                     // offset are dropped, e.g. "20230415093000-0500" gives "202304150930". A
-                    // non-empty value shorter than 12 characters throws
-                    // ArgumentOutOfRangeException.
-                    resultDateTime = nodeStartTime.Attributes["value"].Value.Substring(0, 12);
+                    // non-empty value shorter than 12 characters, such as a date only, is
+                    // padded with zeros.
+                    resultDateTime = nodeStartTime.Attributes["value"].Value.Length >= 12
+                                        ? nodeStartTime.Attributes["value"].Value.Substring(0, 12)
+                                        : nodeStartTime.Attributes["value"].Value.PadRight(12, '0');
                 }
             }
             XmlNode nodeEndTime = entryNode.FirstChild.
@@ -75,7 +77,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     // Parsed to the minute with the invariant culture. Because the offset is
                     // already cut off, the time is kept as written, not converted.
                     DateTime orderDateTimeNoOffset = DateTime.ParseExact(
-                                                        nodeStartTime.Attributes["value"].Value.Substring(0, 12),
+                                                        resultDateTime,
                                                         "yyyyMMddHHmm",
                                                         CultureInfo.InvariantCulture);
                     string sEndTime = null;
@@ -83,7 +85,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     {
                         if (nodeEndTime.Attributes["value"] != null && nodeEndTime.Attributes["value"].InnerText != "")
                         {
-                            sEndTime = nodeEndTime.Attributes["value"].Value.Substring(0, 12);
+                            sEndTime = nodeEndTime.Attributes["value"].Value.Length >= 12
+                                        ? nodeEndTime.Attributes["value"].Value.Substring(0, 12)
+                                        : nodeEndTime.Attributes["value"].Value.PadRight(12, '0');
                         }
                     }
                     // Adds slashes to build the visit-date string. The second Insert index counts
