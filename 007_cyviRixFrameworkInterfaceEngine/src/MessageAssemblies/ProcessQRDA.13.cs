@@ -154,7 +154,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             // The description is the code in brackets followed directly by
                             // COMPONENT, e.g. "(31206-6)" followed by the component text with no
                             // space between.
-                            objListProcedure.ShortDescription = "(" + codeValue + ")" + objListLoinc.COMPONENT;
+                            var statementName = "(" + codeValue + ")" + objListLoinc.COMPONENT;
+                            objListProcedure.ShortDescription = statementName.Length <= 75 ? statementName : statementName.Substring(0, 75);
                             objListProcedure.LongDescription = "(" + codeValue + ")" + objListLoinc.COMPONENT;
                             objListProcedure.LOINCUid = objListLoinc.LOINCUid;
                             listProcedureList.Add(objListProcedure);
