@@ -41,7 +41,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 System.Xml.XmlReaderSettings readerSettings = new System.Xml.XmlReaderSettings();
                 readerSettings.IgnoreComments = true;
-                errorValidateXML.LoadXml(message.XmlMessage);
+                readerSettings.DtdProcessing = System.Xml.DtdProcessing.Parse;
+                readerSettings.XmlResolver = null;
+                using (XmlReader xmlReader = XmlReader.Create(new System.IO.StringReader(message.XmlMessage), readerSettings))
+                {
+                    errorValidateXML.Load(xmlReader);
+                }
 
                 nsmgr = new XmlNamespaceManager(errorValidateXML.NameTable);
                 // Every XPath below uses the HL7 prefix. That prefix is registered only when the
@@ -179,9 +184,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             _objContext = objectContext;
             bool patientFound = FindPatient(patientmatch, out newPatient, out errorMessage, message.HL7Message);
 
-            // When no patient matches, one is built from the document. The match error is still
-            // logged and the method returns at the check below, so no clinical entries are
-            // imported on this run.
+            // When no patient matches (FindPatient gives true with a null patient), one is built
+            // from the document and the entries below are imported for it. When matching fails
+            // (duplicates or no data), the error is logged and the method returns below.
             if (!patientFound || newPatient == null)
             {
                  newPatient = CreatePatientFromQRDA(patientmatch, errorValidateXML, nsmgr, objectContext, message.HL7Message);
@@ -332,8 +337,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 #region Encounters
                 // The patient data section is reached by skipping two siblings from the first
                 // structuredBody component, so it must be the second sibling after the measure
-                // section. LoadXml keeps comment nodes, and a comment between the components
-                // counts as one of those siblings.
+                // section. Comments are dropped when the document is loaded, so they are not
+                // counted among those siblings.
                 XmlNode node = errorValidateXML.SelectSingleNode("//HL7:component/HL7:structuredBody/HL7:component", nsmgr).NextSibling.NextSibling.SelectSingleNode("HL7:section/HL7:entry", nsmgr);
 
                 #region Encounter
@@ -423,10 +428,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                                     {
                                         // The low date is required and the high date is optional.
-                                        // Low is searched from the entry, and high is searched
-                                        // from the entry's first child.
+                                        // Low and high are both searched from the entry.
                                         var lowNode = node.SelectSingleNode("HL7:observation/HL7:effectiveTime/HL7:low", nsmgr);
-                                        var highNode = node.FirstChild.SelectSingleNode("HL7:observation/HL7:effectiveTime/HL7:high", nsmgr);
+                                        var highNode = node.SelectSingleNode("HL7:observation/HL7:effectiveTime/HL7:high", nsmgr);
 
                                         if (lowNode == null || lowNode.Attributes["value"] == null)
                                         {
@@ -784,9 +788,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         // The first twelve characters are parsed as yyyyMMddHHmm
                                         // in the invariant culture. For example, "20200110143000"
                                         // gives 2020-01-10 14:30, dropping seconds and time zone.
-                                        // A shorter value throws.
-                                        Deathdate = DateTime.ParseExact(nodeEffectiveTime.Attributes["value"].Value.Substring(0, 12),
-                                            "yyyyMMddHHmm", System.Globalization.CultureInfo.InvariantCulture);
+                                        // A shorter value, such as a date only, is parsed as given.
+                                        string deathValue = nodeEffectiveTime.Attributes["value"].Value;
+                                        Deathdate = DateTime.ParseExact(deathValue.Substring(0, Math.Min(12, deathValue.Length)),
+                                            new[] { "yyyyMMddHHmm", "yyyyMMddHH", "yyyyMMdd" }, System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.None);
                                         newPatient.Person.Deathdate = Deathdate;
                                         break;
                                     }

@@ -96,7 +96,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				"<documentationOf><serviceEvent><performer><assignedEntity><id root=\"2.16.840.1.113883.4.6\" extension=\"1234567893\"/></assignedEntity></performer></serviceEvent></documentationOf>" +
 				"<component><structuredBody>" +
 				"<component><section><entry><organizer><reference><externalDocument><setId root=\"test-measure\"/></externalDocument></reference></organizer></entry></section></component>" +
-				"<component><section><title>Reporting Parameters</title></section></component>" +
+				"<component><section><title>Reporting Parameters</title></section></component><!-- the patient data follows -->" +
 				"<component><section><entry><act><templateId root=\"2.16.840.1.113883.10.20.22.4.3\"/><templateId root=\"2.16.840.1.113883.10.20.24.3.137\"/>" +
 				"<templateId root=\"2.16.840.1.113883.10.20.24.3.137\" extension=\"2019-12-01\"/><entryRelationship><observation><effectiveTime><low value=\"20240215\"/></effectiveTime>" +
 				"<value code=\"T10.9\" codeSystem=\"2.16.840.1.113883.6.90\" displayName=\"Test hypertension\"/></observation></entryRelationship></act></entry></section></component>" +
