@@ -124,7 +124,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         }
                     }
                 }
-                else if (cpt.Contains("-"))
+                else if (listProcedure == null && cpt.Contains("-"))
                 {
                     ListLOINCFactory listLOINCFactory = new ListLOINCFactory(objectContext);
                     ListLOINC listLOINC = listLOINCFactory.FindFirst("Name = {0}", cpt);
