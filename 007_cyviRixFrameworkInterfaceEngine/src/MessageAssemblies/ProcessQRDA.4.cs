@@ -208,7 +208,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     {
                         string strEthnicGroupCode = objXMLNodeEthnicGroupCode.Attributes["code"].InnerText;
 
-                       // objEthnicity is null when no step matches, and it is dereferenced below.
+                       // objEthnicity is null when no step matches, and then no link is made.
                        ListEthnicity objEthnicity = (ListEthnicity)new ListEthnicityFactory(objectContext).FindFirst("ExternalID like {0} and Inactive=0", new object[] { strEthnicGroupCode })
                                                  ?? (ListEthnicity)new ListEthnicityFactory(objectContext).FindFirst("ExternalID like {0} and Inactive=0", new object[] { "%," + strEthnicGroupCode })
                                                  ?? (ListEthnicity)new ListEthnicityFactory(objectContext).FindFirst("ExternalID like {0} and Inactive=0", new object[] { strEthnicGroupCode + ",%" })
@@ -216,6 +216,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                                  ?? (ListEthnicity)new ListEthnicityFactory(objectContext).FindFirst("ANSICode like {0} and Inactive=0", new object[] { strEthnicGroupCode })
                                                  ?? (ListEthnicity)new ListEthnicityFactory(objectContext).FindFirst("Name like {0} and Inactive=0", new object[] { strEthnicGroupCode });
 
+                        if (objEthnicity != null)
+                        {
                         // Reuses this person's existing link to the same ethnicity before creating
                         // a new one, so the person keeps one link row per ethnicity.
                         RelPersonEthnicity objRelPersonEthnicity = (RelPersonEthnicity)objPatient.Person.RelPersonEthnicityPerson.FindFirst("EthnicityUid = {0}", new object[] { objEthnicity.EthnicityUid })
@@ -226,6 +228,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         // Every imported ethnicity and race link gets DisplayOrder 0.
                         objRelPersonEthnicity.DisplayOrder = 0;
                         objRelPersonEthnicity.LastModifiedDate = DateTime.UtcNow;
+                        }
                     }
 
                     // get raceCode
@@ -241,6 +244,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                                    ?? (ListRace)new ListRaceFactory(objectContext).FindFirst("ANSICode like {0} and Inactive=0", new object[] { strRaceCode })
                                                    ?? (ListRace)new ListRaceFactory(objectContext).FindFirst("Name like {0} and Inactive=0", new object[] { strRaceCode });
 
+                        if (objRace != null)
+                        {
                         // Reuses this person's existing link to the same race before creating a
                         // new one, so the person keeps one link row per race.
                         RelPersonRace objRelPersonRace = (RelPersonRace)objPatient.Person.RelPersonRacePerson.FindFirst("RaceUid = {0}", new object[] { objRace.RaceUid })
@@ -250,6 +255,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         objRelPersonRace.Race = objRace;
                         objRelPersonRace.DisplayOrder = 0;
                         objRelPersonRace.LastModifiedDate = DateTime.UtcNow;
+                        }
                     }
 
                     // get Preferred Language ( if available else English is assumed for this field)
