@@ -33,17 +33,17 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     visitDate = visitDate.Substring(0, 10);
                 }
 
-                // The low value must have at least 12 characters (yyyyMMddHHmm), or this throws.
+                // The low value is read as yyyyMMddHHmm, yyyyMMddHH or yyyyMMdd.
                 // Seconds and any zone offset are dropped.
-                var defaultStarttime = DateTime.ParseExact(lowNode.Attributes["value"].Value.Substring(0, 12), "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                var defaultStarttime = DateTime.ParseExact(lowNode.Attributes["value"].Value.Substring(0, Math.Min(12, lowNode.Attributes["value"].Value.Length)), new[] { "yyyyMMddHHmm", "yyyyMMddHH", "yyyyMMdd" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
 
                 string strFoodDrugAdminitrationArrivalRoute = null;
                 if (highNode != null && highNode.Attributes["value"] != null && highNode.Attributes["value"].InnerText != "")
                 {
-                    // The same 12-character rule applies to the high value. It is kept as a string
-                    // and parsed only when a new visit is created or an existing visit still needs
-                    // an end time.
-                    strFoodDrugAdminitrationArrivalRoute = highNode.Attributes["value"].Value.Substring(0, 12);
+                    // The high value is read as yyyyMMddHHmm, a shorter one padded with zeros. It
+                    // is kept as a string and parsed only when a new visit is created or an
+                    // existing visit still needs an end time.
+                    strFoodDrugAdminitrationArrivalRoute = highNode.Attributes["value"].Value.PadRight(12, '0').Substring(0, 12);
                 }
 
                 VisitFactory visitFactory = new VisitFactory(objectContext);
@@ -154,7 +154,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         visit.DefaultStartTime = defaultStarttime;
                     }
 
-                    if (visit.DefaultEndTime.ToString("dd/M/yyyy") == "1/1/0001" && strFoodDrugAdminitrationArrivalRoute != null)
+                    if (visit.DefaultEndTime.Date == DateTime.MinValue && strFoodDrugAdminitrationArrivalRoute != null)
                     {
                         visit.DefaultEndTime = DateTime.ParseExact(strFoodDrugAdminitrationArrivalRoute, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
 
@@ -272,18 +272,18 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                     }
                                 }
                             }
-                            // This path assumes the first observation has a value element with a
-                            // code attribute.
+                            // The first observation's value element, when present, supplies the
+                            // codes below.
                             codedResultNode = visitNode.SelectSingleNode("HL7:entryRelationship/HL7:observation/HL7:value", xmlNSMgr);
-                            string valueCode = codedResultNode.Attributes["code"].Value;
+                            string valueCode = codedResultNode?.Attributes["code"]?.Value;
                             string sCategoory9Code = "";
                             string sCategoory10Code = "";
                             string diagnosisDescription = "";
 
                             //After QDM changes, we need to factor in qualifier codes
-                            XmlNode qualifierCode = codedResultNode.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.90']", xmlNSMgr);
-                            XmlNode qualiferCode = codedResultNode.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.103']", xmlNSMgr);
-                            XmlNode qualifierDiagTaetk = codedResultNode.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.96']", xmlNSMgr);
+                            XmlNode qualifierCode = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.90']", xmlNSMgr);
+                            XmlNode qualiferCode = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.103']", xmlNSMgr);
+                            XmlNode qualifierDiagTaetk = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.96']", xmlNSMgr);
 
                             //QDM5.4 we are using DEVICE segment and from the 2.1.3 node, see if get the diagnostic code as well
 
