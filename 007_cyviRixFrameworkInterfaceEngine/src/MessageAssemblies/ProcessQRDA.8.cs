@@ -108,12 +108,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 string OverallStartDateTime = effTimeLowNode.Attributes["value"].Value.Insert(4, "/").Insert(7, "/");
                                 if (OverallStartDateTime.Length > 10) OverallStartDateTime = OverallStartDateTime.Substring(0, 10);
                                 obsDateTime = Convert.ToDateTime(OverallStartDateTime);
-                                // This needs at least 12 characters in the low value, in
-                                // yyyyMMddHHmm form. A date-only value such as "20190315" makes
-                                // Substring throw ArgumentOutOfRangeException. Seconds and any
+                                // The low value is read in yyyyMMddHHmm form. A date-only or
+                                // hour-only value such as "20190315" is padded with zeros for
+                                // the missing digits. Seconds and any
                                 // time zone offset are dropped, so CreatedDateTime keeps the hour
                                 // and minute while obsDateTime is midnight of that day.
-                                DateTime CreatedDateTime = DateTime.ParseExact(effTimeLowNode.Attributes["value"].Value.Substring(0, 12), "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                                DateTime CreatedDateTime = DateTime.ParseExact(effTimeLowNode.Attributes["value"].Value.PadRight(12, '0').Substring(0, 12), "yyyyMMddHHmm", CultureInfo.InvariantCulture);
                                 
                                 objMedicationSIG = objMedicationSIGFactory.FindFirst("OverallStartDate = {0} AND RXNORMCode = {1} and DiscontinueReasonUid = {2} and IsAdministered = 0", obsDateTime, medicationRXNORMCode, SystemGuid.DiscontinueReason_Reaction);
                                 if (objMedicationSIG == null)
@@ -272,6 +272,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             objRelPatientMedication.MedicationSIGUid = objMedicationSIG.MedicationSIGUid;
                                             objRelPatientMedication.PatientUid = personUid;
                                             objRelPatientMedication.ActiveDate = obsDateTime;
+                                            objRelPatientMedication.InactiveDate = obsDateTime.AddDays(1);
                                         }
                                         else if (objListMedication != null)
                                         {
