@@ -29,7 +29,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             // A null-flavored code is only usable when it names a value set, because the drug code
             // is then resolved from that value set.
             bool nullFavor = drugNode != null && drugNode.Attributes["nullFlavor"] != null && (drugNode.Attributes["nullFlavor"].InnerText != "") &&
-                             (drugNode.Attributes["sdtc:valueSet"].InnerText != "");
+                             drugNode.Attributes["sdtc:valueSet"] != null && (drugNode.Attributes["sdtc:valueSet"].InnerText != "");
 
             // Operator precedence groups this as (code and codeSystem both present and non-empty)
             // OR nullFavor, so a null-flavored drug gets through without a code attribute.
@@ -83,7 +83,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 // The period is read from the sibling right after the first effectiveTime, so the
                 // frequency element must directly follow the date range.
-                System.Xml.XmlNode periodNode = entryNode.FirstChild.SelectSingleNode("HL7:effectiveTime", xmlNSMgr).NextSibling.SelectSingleNode("HL7:period", xmlNSMgr);
+                System.Xml.XmlNode periodNode = null;
+                System.Xml.XmlNode effectiveTimeNode = entryNode.FirstChild.SelectSingleNode("HL7:effectiveTime", xmlNSMgr);
+                if (effectiveTimeNode != null && effectiveTimeNode.NextSibling != null)
+                {
+                    periodNode = effectiveTimeNode.NextSibling.SelectSingleNode("HL7:period", xmlNSMgr);
+                }
 
                 if (periodNode != null && periodNode.Attributes["value"] != null && periodNode.Attributes["value"].InnerText != ""
                     && periodNode.Attributes["unit"] != null && periodNode.Attributes["unit"].InnerText != "")
@@ -193,9 +198,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     System.DateTime effectiveLowDate = System.Convert.ToDateTime(effDate);
 
                     // Unlike the start date, the creation time keeps hours and minutes. The first
-                    // 12 characters of the raw low value are read as yyyyMMddHHmm, so the value
-                    // must carry at least minute precision.
-                    System.DateTime creationDate = System.DateTime.ParseExact(effectivePeriodLow.Attributes["value"].Value.Substring(0, 12), "yyyyMMddHHmm", System.Globalization.CultureInfo.InvariantCulture);
+                    // 12 characters of the raw low value are read as yyyyMMddHHmm; a shorter value
+                    // is padded with zeros, so a date-only value gives midnight.
+                    System.DateTime creationDate = System.DateTime.ParseExact(effectivePeriodLow.Attributes["value"].Value.PadRight(12, '0').Substring(0, 12), "yyyyMMddHHmm", System.Globalization.CultureInfo.InvariantCulture);
                     // The duplicate check only considers non-administered records with the same
                     // start date and code.
                     med = (MedicationSIG)medFactory.FindFirst("OverallStartDate = {0} AND RXNORMCode = {1} and IsAdministered = 0", effectiveLowDate, medid);
@@ -327,11 +332,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             if (relPatientMedication != null)
                             {
                                 existsMedRelation = true;
+                                med = medSIG;
                             }
                         }
-                        // When such a relation exists, nothing is created and med keeps the first
-                        // match from above, so any discontinue reason found below is set on that
-                        // existing record.
+                        // When such a relation exists, nothing is created and med becomes the
+                        // match related to this patient, so any discontinue reason found below is
+                        // set on that existing record.
                         if (!existsMedRelation)
                         {
                             if (medveg != null)
