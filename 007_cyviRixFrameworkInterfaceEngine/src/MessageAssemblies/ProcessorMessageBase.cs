@@ -580,8 +580,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// </summary>
         public static string GetPhoneType(string sPhoneNumber, System.Xml.XmlDocument xField, string xPath)
         {
-            string sPhoneType = null;
-            char[] phoneDelimiters = null;
+            string sPhoneType = "";
+            char[] phoneDelimiters = new char[0];
 
             string[] phoneSegments = null;
             // Get Phone Type from Phone Type if provided in field mapping
@@ -697,7 +697,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// </summary>
         public static string GetPhoneNumber(string sPhoneNumber, System.Xml.XmlDocument xField, string xPath)
         {
-            char[] phoneDelimiters = null;
+            char[] phoneDelimiters = new char[0];
 
             string[] phoneSegments = null;
             // Get Phone Type from Phone Type if provided in field mapping
