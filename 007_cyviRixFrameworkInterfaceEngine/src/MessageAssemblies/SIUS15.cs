@@ -170,11 +170,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             catch (Exception ex)
             {
                 string exMessage = "";
-                // For exceptions raised by Neo, the inner exception's message is logged instead of
-                // the outer one.
+                // For exceptions raised by Neo, the inner exception's message, when present, is
+                // logged instead of the outer one.
                 if (ex.Source == "Neo")
                 {
-                    exMessage = ex.InnerException.Message;
+                    exMessage = ex.InnerException != null ? ex.InnerException.Message : ex.Message;
                 }
                 else
                 {
