@@ -155,7 +155,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 String strException = "";
                 // For exceptions whose Source is Neo, the inner exception's message is logged
                 // instead of the outer one.
-                if (ex.Source == "Neo")
+                if (ex.Source == "Neo" && ex.InnerException != null)
                 {
                     strException = ex.InnerException.Message;
                 }
@@ -236,7 +236,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             catch (Exception ex)
             {
                 String strException = "";
-                if (ex.Source == "Neo")
+                if (ex.Source == "Neo" && ex.InnerException != null)
                 {
                     strException = ex.InnerException.Message;
                 }
