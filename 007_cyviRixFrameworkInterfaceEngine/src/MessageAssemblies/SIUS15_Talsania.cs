@@ -150,7 +150,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             catch (Exception ex)
             {
                 string exMessage = "";
-                if (ex.Source == "Neo")
+                if (ex.Source == "Neo" && ex.InnerException != null)
                 {
                     exMessage = ex.InnerException.Message;
                 }
@@ -242,7 +242,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             catch (Exception ex)
             {
                 string exMessage = "";
-                if (ex.Source == "Neo")
+                if (ex.Source == "Neo" && ex.InnerException != null)
                 {
                     exMessage = ex.InnerException.Message;
                 }
