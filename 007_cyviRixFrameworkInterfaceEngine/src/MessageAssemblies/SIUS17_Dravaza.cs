@@ -63,7 +63,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             // No match logs error 14 and more than one match logs error 15. In both cases the
             // method returns before any save.
-            if (ApptCollection.Count == 0)
+            if (string.IsNullOrEmpty(sApptExternalId) || ApptCollection.Count == 0)
             {
                 logErrors.LogErrorMessage(new HL7InterfaceException(14, sApptExternalId, "SIUS17", objectContext, message.HL7MessageUid));
                 return;
