@@ -12,7 +12,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
     {
         /// <summary>
         /// Instance state is kept between calls; changeStatus resets errorMessage and errorFlag
-        /// after each message, but the route, site and VFC fields are not reset.
+        /// after each message, and processRXR and processOBX reset the route, site and VFC fields.
         /// </summary>
         protected XmlDocument xMapping = new XmlDocument();
         protected XmlDocument xMessage = new XmlDocument();
@@ -333,6 +333,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         {
             //vaccine route id
             vaccineRouteID = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//VXU/HL7Segment[@type = 'RXR']/HL7FieldMapping[@FieldName = 'VaccineRouteID']", xMapping), rxrNode);
+            vaccineRouteName = string.Empty;
             // The route name is read only when a route ID is present.
             if (!string.IsNullOrWhiteSpace(vaccineRouteID))
             {
@@ -341,6 +342,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             //vaccine site
             vaccineSiteID = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//VXU/HL7Segment[@type = 'RXR']/HL7FieldMapping[@FieldName = 'VaccineSiteID']", xMapping), rxrNode);
+            vaccineSiteName = string.Empty;
             // The site name is read only when a site ID is present.
             if (!string.IsNullOrWhiteSpace(vaccineSiteID))
             {
@@ -352,6 +354,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         public void processOBX(ObjectContext objectContext, XmlNode obxNode)
         {
             string loincValue = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//VXU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'Loinc']", xMapping), obxNode);
+            vfcValue = string.Empty;
             // Only an OBX with this LOINC code supplies the eligibility value.
             if (loincValue == "64994-7")
             {
