@@ -77,13 +77,13 @@ namespace cyviRix.Framework.InterfaceEngine
                 string errorMsg = String.Format("Order has already been resulted, unable to (re)process this operation. " + Environment.NewLine + "StoredProcedure {0} failed to return a valid DataSet, ActionTypeObjectUid: {1}", tmpStoreProcedure, Hl7ActionTypeObjectUid);
 
                 // Two tables are expected: table 0 carries the partner message uid and table 1 the
-                // order lines. Fewer tables, or both tables empty, abort with the "already
+                // order lines. Fewer tables, or either table empty, abort with the "already
                 // resulted" message.
                 if (ds.Tables.Count < 2)
                 {
                     throw new Exception(errorMsg);
                 }
-                if (ds.Tables[0].Rows.Count == 0 && ds.Tables[1].Rows.Count == 0)
+                if (ds.Tables[0].Rows.Count == 0 || ds.Tables[1].Rows.Count == 0)
                 {
                     throw new Exception(errorMsg);
                 }
