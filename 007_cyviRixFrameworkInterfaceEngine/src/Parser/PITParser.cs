@@ -140,7 +140,7 @@ namespace cyviRix.Framework.InterfaceEngine.Parser
 				iKount = strHL7Segments.Length;
 
 				strHL7Segments[0] = strHL7Segments[0].Replace("\n","");
-				strHL7Segments[0] = strHL7Segments[0].Trim(); 
+				strHL7Segments[0] = strHL7Segments[0].TrimStart(); 
 
 				// The first record becomes the root, named PIT plus its code, and is paired with
 				// the template's PIT element whatever that code is. It is not length-checked, so
@@ -177,9 +177,9 @@ namespace cyviRix.Framework.InterfaceEngine.Parser
 					strHL7Segments[i] = strHL7Segments[i].Replace("\n","");
 
 
-					// Trim also drops trailing blanks, so each record must still reach the end of
-					// its last fixed slice, or Substring in splitFileds throws.
-					strHL7Segments[i] = strHL7Segments[i].Trim();
+					// Only leading blanks are dropped, so trailing padding keeps each record long
+					// enough to reach the end of its last fixed slice in splitFileds.
+					strHL7Segments[i] = strHL7Segments[i].TrimStart();
 
 
 					// The text before the first field delimiter is looked up as a substring of
