@@ -76,9 +76,9 @@ namespace cyviRix.Framework.InterfaceEngine.Processor
             string _base64Text = Convert.ToBase64String(_data);
 
 
-            // Only the direct children of the document's first node are mapped, and each child's
+            // Only the direct children of the document's root element are mapped, and each child's
             // element name is the field path.
-            string _nodeRoot = "//" + _fmt.FirstChild.Name + "/";
+            string _nodeRoot = "//" + _fmt.DocumentElement.Name + "/";
             XmlNodeList _nodes = _fmt.SelectNodes(_nodeRoot + "*");
             for (int _i = 0; _i < _nodes.Count; _i++)
             {
@@ -118,10 +118,11 @@ namespace cyviRix.Framework.InterfaceEngine.Processor
                             _obj = string.IsNullOrEmpty(_specialField) ? _visit.GetProperty(_baseObject) : _visit.GetProperty(_specialField);
                         }
 
-                        // Strings, dates and Guids are written as they are. Any other value is
-                        // treated as an object and read one level further.
+                        // Strings, dates, Guids, primitives and decimals are written as they are.
+                        // Any other value is treated as an object and read one level further.
                         if (_obj.GetType() == typeof(string) || _obj.GetType() == typeof(NeoDate) ||
-                            _obj.GetType() == typeof(Types.PrmDateTime) || _obj.GetType() == typeof(DateTime) || _obj.GetType() == typeof(Guid))
+                            _obj.GetType() == typeof(Types.PrmDateTime) || _obj.GetType() == typeof(DateTime) || _obj.GetType() == typeof(Guid) ||
+                            _obj.GetType().IsPrimitive || _obj.GetType() == typeof(decimal))
                         {
                             _fieldValue = _obj.ToString() ?? "";
                         }
@@ -131,11 +132,11 @@ namespace cyviRix.Framework.InterfaceEngine.Processor
                             {
                                 // Drops the first segment, so "Address.City" becomes "City". If
                                 // dots remain, as in "A.B.C" to "B.C", the rest of the path is
-                                // resolved starting from the visit, not from this object.
+                                // resolved starting from this object.
                                 _baseObject = _baseObject.Substring(_baseObject.IndexOf('.') + 1);
                                 if (_baseObject.Contains('.'))
                                 {
-                                    _fieldValue = GetField(_visit, _baseObject).ToString();
+                                    _fieldValue = GetField((IEntityObject)_obj, _baseObject).ToString();
                                 }
                                 else
                                 {
