@@ -35,7 +35,7 @@ namespace cyviRix.Framework.InterfaceEngine.Processor.CSV.Services
                         // of the payment. For example, 100 over balances of 60 and 70 gives 60,
                         // then 40, then stops.
                         allocatedAmount = superbillProcedure.PatientBalance;
-                        if (allocatedAmount != 0)
+                        if (allocatedAmount > 0)
                         {
                             // A credit is negative, so any positive balance exceeds it and it goes
                             // whole to the first procedure with a balance.
