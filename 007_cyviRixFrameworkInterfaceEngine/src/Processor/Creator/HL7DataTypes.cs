@@ -927,6 +927,7 @@ namespace cyviRix.Framework.InterfaceEngine.Processor.Creator
                     if (ISTable[iCounter].ToLower() == sValue)
                     {
                         isFound = true;
+                        sValue = ISTable[iCounter];
                         break;
                     }
                 }
@@ -970,6 +971,7 @@ namespace cyviRix.Framework.InterfaceEngine.Processor.Creator
                     if (IDTable[iCounter].ToLower() == sValue)
                     {
                         isFound = true;
+                        sValue = IDTable[iCounter];
                         break;
                     }
                 }
@@ -997,7 +999,7 @@ namespace cyviRix.Framework.InterfaceEngine.Processor.Creator
         /// <returns>Returns a valid HD structure of child string type</returns>
         public string HD(bool isSubComponent, string NameSpaceID, string UniversalID, string UniversalIDType)
         {
-            string[] TT_0301 = new string[] { "DNS", "GUID", "HCD", "HL7", "L,M,N", "Random", "UUID", "x400", "x500" };
+            string[] TT_0301 = new string[] { "DNS", "GUID", "HCD", "HL7", "ISO", "L", "M", "N", "L,M,N", "Random", "UUID", "x400", "x500" };
 
             string sDelimiter = GetDelimiter(isSubComponent);
             StringBuilder Builder = new StringBuilder();
@@ -1075,7 +1077,7 @@ namespace cyviRix.Framework.InterfaceEngine.Processor.Creator
         public string EI(bool isSubComponent, string EntityId, string NameSpaceID, string UniversalID, string UniversalIDType)
         {
             StringBuilder Builder = new StringBuilder();
-            string[] TT_0301 = new string[] { "DNS", "GUID", "HCD", "HL7", "L,M,N", "Random", "UUID", "x400", "x500" };
+            string[] TT_0301 = new string[] { "DNS", "GUID", "HCD", "HL7", "ISO", "L", "M", "N", "L,M,N", "Random", "UUID", "x400", "x500" };
             string sDelimiter = GetDelimiter(isSubComponent);
             try
             {
@@ -1515,7 +1517,7 @@ namespace cyviRix.Framework.InterfaceEngine.Processor.Creator
                 Hours = Hours.PadLeft(2, '0');
                 Minutes = Minutes.PadLeft(2, '0');
                 Second = Second.PadLeft(2, '0');
-                MilliSecond = '.'+MilliSecond.PadLeft(2, '0');
+                MilliSecond = '.'+MilliSecond.PadLeft(3, '0');
 
                 StringBuilder Builder = new StringBuilder();
 
