@@ -47,6 +47,9 @@ namespace cyviRix.Framework.InterfaceEngine
         [DllImport("gdiplus.dll")]
         private static extern uint GdipEmfToWmfBits(IntPtr _hEmf, uint _bufferSize, byte[] _buffer, int _mappingMode, EmfToWmfBitsFlags _flags);
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteEnhMetaFile(IntPtr _hEmf);
+
         private string dateFormatNumbersTime = "MM/dd/yyyy hh:mm tt";
 
         /// <summary>
@@ -773,6 +776,8 @@ namespace cyviRix.Framework.InterfaceEngine
                 }
                 for (int j = 0; j < BPs.Count; j++)
                 {
+                    BPSystolic = "";
+                    BPDiastoic = "";
                     if (!string.IsNullOrEmpty(Convert.ToString(BPs[j].MetricValue1Null)))
                     {
                         BPSystolic = Convert.ToDouble(BPs[j].MetricValue1).ToString("0");
@@ -1266,8 +1271,11 @@ namespace cyviRix.Framework.InterfaceEngine
 
             using (MemoryStream ms = new MemoryStream(byteArrayIn))
             {
-                Image returnImage = Image.FromStream(ms);
-                return returnImage;
+                using (Image streamImage = Image.FromStream(ms))
+                {
+                    Image returnImage = new Bitmap(streamImage);
+                    return returnImage;
+                }
             }
         }
 
@@ -1390,6 +1398,9 @@ namespace cyviRix.Framework.InterfaceEngine
                                                         _buffer,
                                                         8,
                                                         EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+
+                // release the Enhanced MetaFile handle taken above
+                DeleteEnhMetaFile(_hEmf);
 
 
                 // we now have the WMF bits we can convert them to a hex string 
