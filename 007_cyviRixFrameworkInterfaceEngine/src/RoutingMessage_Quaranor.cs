@@ -52,7 +52,7 @@ namespace cyviRix.Framework.InterfaceEngine
                 // OBRs for the reference partner are removed from xMessage and kept in the other
                 // copy. OBRs for any other partner are removed from the other copy and kept in
                 // xMessage.
-                if (string.Compare(hl7PartnerMessage.HL7Partner.ExternalId, hl7PartnerMessageConcat.HL7Partner.ExternalId, true) == 0)
+                if (string.Compare(hl7PartnerMessage == null ? null : hl7PartnerMessage.HL7Partner.ExternalId, hl7PartnerMessageConcat == null ? null : hl7PartnerMessageConcat.HL7Partner.ExternalId, true) == 0)
                 {
                     XmlNodeList obrNode = patientNode.SelectNodes("//OBR");
                     int reverseCount = obrNodes.Count;
