@@ -230,7 +230,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             // Pages get GUID names so that attachment names on the fax never collide.
             string fileName = System.Guid.NewGuid().ToString() + ".JPEG";
 
-            svc.AddAttachment(fileName, ms.GetBuffer());
+            svc.AddAttachment(fileName, ms.ToArray());
           }
         }
       }
@@ -260,7 +260,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
         string fileName = string.Empty;
 
         img.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-        content = ms.GetBuffer();
+        content = ms.ToArray();
       }
       return content;
     }
