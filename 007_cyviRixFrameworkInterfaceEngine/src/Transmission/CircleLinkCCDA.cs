@@ -62,6 +62,10 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                 provider = getProviderFromCCD(personFactory, faxOutbound.RawMessage);
                 bool result = ExportCCD(faxOutbound.RawMessage, provider);
+                if (!result)
+                {
+                    throw new Exception("CircleLink did not accept the clinical summary document.");
+                }
             }
         }
 
