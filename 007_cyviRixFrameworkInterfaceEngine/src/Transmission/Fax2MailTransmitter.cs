@@ -247,8 +247,14 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 				{
 					//Implementing AOP would be ideal
 					if (logger.IsDebugEnabled) logger.Debug(ex.Message);
-					// Any failure loading or encoding one attachment abandons the whole fax. No
-					// error message is raised and the queue row is left as it was.
+					// Any failure loading or encoding one attachment abandons the whole fax. An
+					// error message is raised and the queue row is marked as a failed submission.
+					SendDocumentFaxErrorMessage(fq, objectContext, notificationMessage + ". " + ex.Message + Environment.NewLine + Environment.NewLine + GetVisitDetails(fq, objectContext));
+					fq.TransactionID = -1;
+					fq.XDN = "";
+					fq.Submitted = true;
+					fq.ServicedBy = "Fax2Mail";
+					fq.FaxServerUid = SystemGuid.FaxServer_Fax2Mail;
 					return;
 				}
 			}   //end of for loop
@@ -449,7 +455,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 						
 						DocDataType JS_docData = new DocDataType();
 						JS_docData.format = DocEncodingFormat.base64;
-						JS_docData.Value = Convert.ToBase64String(stream.GetBuffer());
+						JS_docData.Value = Convert.ToBase64String(stream.ToArray());
 
 						DocumentType JS_Doc = new DocumentType();
 						JS_Doc.Item = JS_docData;
@@ -497,7 +503,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 				if (GetDocTypeName(extension) == "JPEG")
 				{
 					faxImage.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
-					transformedData = stream.GetBuffer();
+					transformedData = stream.ToArray();
 				}
 			}
 
@@ -810,7 +816,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 				string jobId1 = jobDelStatusResult.JobDeliveryStatus[i].JobId.XDN;
 				string mrn = jobDelStatusResult.JobDeliveryStatus[i].JobId.MRN;
 				// Each result is matched back to its queue row by MRN (TransactionID) and XDN.
-				item = qFactory.FindFirst("TransactionID={0} and XDN={1}", int.Parse(mrn), jobId1);
+				item = qFactory.FindFirst("TransactionID={0} and XDN={1}", long.Parse(mrn), jobId1);
 
 				if (item != null)
 				{
