@@ -129,8 +129,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                         rawAttachmentContent = attachment.ThumbnailAttachmentContent;
 
                     // If the attachment can't be found or both content fields are null, this line
-                    // throws before anything is appended for it, and the catch below drops the
-                    // whole document. The sizes, types and bytes then stay in step.
+                    // throws before anything is appended for it, and the catch below reports the
+                    // failure and stops the send.
                     listFileData.AddRange(rawAttachmentContent);
 
                     intDocLength += rawAttachmentContent.Length;
@@ -160,7 +160,16 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 }
                 catch
                 {
-                    //Ignore
+                    #region Update FaxTransmitError
+                    fq.Submitted = true;
+                    fq.TransactionID = -1;
+                    strMessageText.Append(strMessage);
+                    strMessageText.AppendLine(". Document not found or has no content.");
+                    strMessageText.AppendLine();
+                    strMessageText.Append(GetVisitDetails(fq, objectContext));
+                    SendDocumentFaxErrorMessage(fq, objectContext, strMessageText.ToString());
+                    return;
+                    #endregion
                 }
             }
 

@@ -21,7 +21,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			Engine.Sql("DELETE FROM ListFaxServer WHERE FaxServerUid = @p0; DELETE FROM FaxQueue WHERE PatientUid = @p1; DELETE FROM AuditLog WHERE PatientUid = @p1;" +
 				" DELETE FROM MessageTask WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid IN (@p2, @p3));" +
 				" DELETE FROM MessageUser WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE MessageSubTypeUid IN (@p2, @p3));" +
-				" DELETE FROM Message WHERE MessageSubTypeUid IN (@p2, @p3); DELETE FROM JobNotification WHERE JobNotificationUid = @p1; DELETE FROM UserPRM WHERE UserPRMUid = @p1",
+				" DELETE FROM Message WHERE MessageSubTypeUid IN (@p2, @p3); DELETE FROM JobNotification WHERE JobNotificationUid = @p1; DELETE FROM UserPRM WHERE UserPRMUid = @p1; DELETE FROM Attachment WHERE AttachmentUid = @p1",
 				_faxServer, _fax, SystemGuid.DocumentFaxErrorSubMessageType, SystemGuid.JobEngineSubMessageType);
 		}
 
@@ -98,10 +98,12 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				"<SendfaxEx_2Result>202</SendfaxEx_2Result></SendfaxEx_2Response></soap:Body></soap:Envelope>")))
 			{
 				FaxServer("cyviRix.Framework.InterfaceEngine.Transmission.InterFaxTransmitter, InterfaceEngine", interFax.Url);
-				// The Rx fax, found first, names no prescription: its send throws. The document's attachment is missing: the
-				// cover letter goes alone.
+				// The Rx fax, found first, names no prescription: its send throws. The document goes after the cover letter; a
+				// fax whose document is missing is reported, not sent.
 				Engine.Sql("INSERT INTO FaxQueue (FaxQueueUid, PatientUid, Submitted, StatusID, FaxType, FaxNumber, Parameters) VALUES" +
-					" ('00000000-0000-0000-0000-000000000013', @p0, 0, -1, 'Rx', '5550101', 'none'), (@p0, @p0, 0, -1, 'Doc', '5550102', @p0);" +
+					" ('00000000-0000-0000-0000-000000000013', @p0, 0, -1, 'Rx', '5550101', 'none'), (@p0, @p0, 0, -1, 'Doc', '5550102', @p0)," +
+					" ('00000000-0000-0000-0000-000000000014', @p0, 0, -1, 'Doc', '5550103', '00000000-0000-0000-0000-000000000015');" +
+					" INSERT INTO Attachment (AttachmentUid, FileExtension, ThumbnailAttachmentContent) VALUES (@p0, '.pdf', 'page');" +
 					" INSERT INTO UserPRM (UserPRMUid) VALUES (@p0); INSERT INTO JobNotification (JobNotificationUid, JobUid, MemberUserUid)" +
 					" SELECT @p0, JobUid, @p0 FROM JobSchedule WHERE JobScheduleUid = @p1", _fax, JobRun.SendFax);
 
@@ -110,7 +112,9 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				PartnerServer.Request send = Assert.Single(interFax.Requests);
 				Assert.Contains("http://www.interfax.cc/SendfaxEx_2", send.Headers["SOAPAction"]);
 				Assert.Contains("<FaxNumbers>5550102</FaxNumbers>", send.Body);
+				Assert.Contains("<FileTypes>PDF;PDF</FileTypes>", send.Body);
 				Assert.Equal(202, Convert.ToInt32(Fax("TransactionID")));
+				Assert.Contains("Document not found or has no content.", (string)Engine.Scalar("SELECT t.Note FROM MessageTask t JOIN Message m ON m.MessageUid = t.MessageUid WHERE m.MessageSubTypeUid = @p0", SystemGuid.DocumentFaxErrorSubMessageType));
 				Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ErrorReport WHERE Message LIKE 'SendFax failed%'"));
 				Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM MessageUser u JOIN MessageTask t ON t.MessageUid = u.MessageUid WHERE u.UserUid = @p0 AND t.Note LIKE '%failed.'", _fax));
 			}
