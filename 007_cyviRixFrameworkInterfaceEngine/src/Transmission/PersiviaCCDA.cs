@@ -284,7 +284,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                 foreach (XmlNode entry in bundledEntries)
                 {
-                    XmlNode observationNode = entry.SelectSingleNode(@"//ccm:observation/ccm:entryRelationship/ccm:procedure/ccm:code", cdaNS);
+                    XmlNode observationNode = entry.SelectSingleNode(@".//ccm:observation/ccm:entryRelationship/ccm:procedure/ccm:code", cdaNS);
                     if (observationNode != null)
                     {
                         string observationCode = observationNode.Attributes["code"].Value;
@@ -540,9 +540,9 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 {
                     z.PutNextEntry("Request.xml");
 
-                    // ASCII turns every non-ASCII character into '?'. The response is decoded the
-                    // same way in UnZipResponse.
-                    var line = System.Text.Encoding.ASCII.GetBytes(request.InnerXml);
+                    // UTF-8 keeps non-ASCII characters intact. The response is decoded as ASCII
+                    // in UnZipResponse.
+                    var line = System.Text.Encoding.UTF8.GetBytes(request.InnerXml);
                     z.Write(line, 0, line.Length);
                 }
 
