@@ -313,7 +313,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                                 // JSON form. The size recorded below is the byte count of that
                                 // encoded text.
                                 string jsonString = JsonConvert.SerializeObject(careplanrel);
-                                byte[] binaryFile = Encoding.ASCII.GetBytes(jsonString);
+                                byte[] binaryFile = Encoding.UTF8.GetBytes(jsonString);
 
                                 Attachment attach = attachFac.CreateObject();
                                 attach.AttachmentGroupUid = attachGroup.AttachmentGroupUid;
