@@ -80,21 +80,24 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                         var isStrikeOut = visit != null && visit.VisitTypeUid == SystemGuid.VisitType_StrikeOut;
                         if (visit != null)
                         {
+                            AttachmentGroup attachmentGroup = null;
+                            RelAttachmentGroup relAttachmentGroup = null;
+                            Attachment attachment = null;
                             try
                             {
                                 byte[] results = interpreter.InterpretToPDF<PrmServerTextControl>(dbContext, visitUid, formattingTemplateUid, null, null);
 
-                                AttachmentGroup attachmentGroup = new AttachmentGroupFactory(oc).CreateObject();
+                                attachmentGroup = new AttachmentGroupFactory(oc).CreateObject();
                                 // If no template matches formattingTemplateUid, this throws inside
                                 // the try and each visit is logged as failed.
                                 attachmentGroup.Name = formattingtemplate.Name;
 
-                                RelAttachmentGroup relAttachmentGroup = new RelAttachmentGroupFactory(oc).CreateObject();
+                                relAttachmentGroup = new RelAttachmentGroupFactory(oc).CreateObject();
                                 relAttachmentGroup.AttachmentGroupUid = attachmentGroup.AttachmentGroupUid;
                                 relAttachmentGroup.VisitUid = visit.VisitUid;
                                 relAttachmentGroup.PersonUid = visit.PersonUid;
 
-                                Attachment attachment = new AttachmentFactory(oc).CreateObject();
+                                attachment = new AttachmentFactory(oc).CreateObject();
                                 attachment.RawAttachment.AttachmentContent = results;
 
                                 //Identify Addendum note and attach Addendum- to the file's name
@@ -165,6 +168,10 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                             catch (Exception ex)
                             {
                                 string error = ex.Message;
+                                attachment?.RawAttachment?.Delete();
+                                attachment?.Delete();
+                                relAttachmentGroup?.Delete();
+                                attachmentGroup?.Delete();
                                 // If this logging call throws, the exception leaves StartJob and
                                 // the SaveChanges below is not reached.
                                 LogVisitsToDB(oc, visitUid, false, isStrikeOut, error);

@@ -120,6 +120,8 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				Assert.Contains("\"effectiveDate\":\"2024-03-01T12:00:00.000Z\"},\"attachmentContent\":\"JVBER", document.Body);
 				Assert.Equal("1|", Engine.Scalar("SELECT CONCAT_WS('|', Sent, ErrorMessage) FROM PCCVisitSend WHERE VisitUid = @p0", visits[0]));
 				Assert.Equal("0|Patient not found:Unknown, Jane is not a patient of facility 12", Engine.Scalar("SELECT CONCAT_WS('|', Sent, ErrorMessage) FROM PCCVisitSend WHERE VisitUid = @p0", visits[1]));
+				// Only the sent visit keeps its note as an attachment.
+				Assert.Equal(new[] { 1L, 0L }, visits.Select(visit => Engine.Count("SELECT COUNT(*) FROM RelAttachmentGroup WHERE VisitUid = @p0", visit)));
 			}
 		}
 
