@@ -47,7 +47,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 subject = "Failed to Fax document " + documentNames + " to " + receipientNames;            
 
             string outputPath = string.Empty;
-            string JOBID = DateTime.Now.ToString("yyyyMMddHHmmssf");
+            string JOBID = NewJobId();
             string strName = JOBID;
             string schemaFile = string.Empty;
             string styleSheet = string.Empty;
@@ -118,7 +118,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             {
                 if ((fq.StatusID == -1) && (fq.Submitted != true))
                 {
-                    FaxNumber = System.Text.RegularExpressions.Regex.Replace(fq.RetryFaxNumber.Substring(1, fq.RetryFaxNumber.Length - 1).ToString(), @"(\d{3})(\d{3})(\d{4})", "($1)$2-$3");
+                    string retryNumber = fq.RetryFaxNumber.Length == 10 ? "1" + fq.RetryFaxNumber : fq.RetryFaxNumber;
+                    FaxNumber = System.Text.RegularExpressions.Regex.Replace(retryNumber.Substring(1, retryNumber.Length - 1).ToString(), @"(\d{3})(\d{3})(\d{4})", "($1)$2-$3");
                 }
                 else
                 {
@@ -135,7 +136,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             +"<SEND_DATE_TIME>" + CurrentDate.ToString(dtfo.SortableDateTimePattern.ToString()) + "</SEND_DATE_TIME> \n"
             +"<INCLUDE_BEG>xml.beg</INCLUDE_BEG>\n"
             +"<SENDER>\n"
-            +"<FROM_NAME>" + sender.FullName + "</FROM_NAME>\n"
+            +"<FROM_NAME>" + System.Security.SecurityElement.Escape(sender.FullName) + "</FROM_NAME>\n"
             +"<FROM_COMPANY></FROM_COMPANY>\n"
             +"<FROM_DEPARTMENT>" + CurrentDate.ToString("MM/dd/yyyy") + "</FROM_DEPARTMENT>\n"
             +"<FROM_PHONE>" + sender.Phone1.PhoneNumber + "</FROM_PHONE>\n"
@@ -147,8 +148,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             +"<FAX unique_id='" + JOBID + "'>\n"
             +"<TO_FAXNUM>" + FaxNumber + "</TO_FAXNUM>\n"
             +"<INCLUDE_INC>xml.inc</INCLUDE_INC>\n"
-            +"<TO_NAME>" + receipientNames + "</TO_NAME>\n"
-            +"<TO_COMPANY>" + receiverID + "</TO_COMPANY>\n"
+            +"<TO_NAME>" + System.Security.SecurityElement.Escape(receipientNames) + "</TO_NAME>\n"
+            +"<TO_COMPANY>" + System.Security.SecurityElement.Escape(receiverID) + "</TO_COMPANY>\n"
             +"<ALT_FAX_NUM>" + FaxNumber + "</ALT_FAX_NUM>\n"
             +"<TO_CONTACTNUM></TO_CONTACTNUM>\n"
             +"<NOTIFY_HOST SuccessTemplate='XML_FAX_NOTIFICATION.inc' FailureTemplate='XML_FAX_NOTIFICATION.inc' Name='XMLNotify'/>\n"
@@ -157,7 +158,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             +"</FAX>\n"
             +"</DESTINATIONS>\n"
             +"<FORM xcoord='0.5' ycoord='1.0'>form.inc</FORM>\n"
-            +"<COVER_TEXT>" + Msg + "\n</COVER_TEXT>\n"
+            +"<COVER_TEXT>" + System.Security.SecurityElement.Escape(Msg) + "\n</COVER_TEXT>\n"
             + GetAttachmentNodes(fq, dbContext, objectContext, sender, outputPath, JOBID, out parameters, out parametersArray) + "<ADD_LIBDOC></ADD_LIBDOC>\n"
             + "<INCLUDE_END>xml.end</INCLUDE_END>\n"
             + "</XML_FAX_SUBMIT>\n";
@@ -169,6 +170,23 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             fq.FaxServerUid = SystemGuid.FaxServer_RightFax;
             fq.JobID = JOBID;
             JOBID = "";
+        }
+
+        private static readonly object jobIdLock = new object();
+        private static string lastJobId = string.Empty;
+
+        private static string NewJobId()
+        {
+            lock (jobIdLock)
+            {
+                string id;
+                while ((id = DateTime.Now.ToString("yyyyMMddHHmmssf")) == lastJobId)
+                {
+                    System.Threading.Thread.Sleep(10);
+                }
+                lastJobId = id;
+                return id;
+            }
         }
 
         // ControlAttachment_Image requires special attention because only the first page
@@ -188,7 +206,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                         img.Save(memory, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                         string fileName = Guid.NewGuid().ToString() + ".JPEG";
-                        File.WriteAllBytes(outputPath + fileName, memory.GetBuffer());
+                        File.WriteAllBytes(outputPath + fileName, memory.ToArray());
                         attachmentNodes = attachmentNodes + "<attachment>" + outputPath + fileName + "</attachment>";
                     }
                 }
@@ -216,7 +234,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 string aqn = String.Empty;
 
                 img.Save(memory, System.Drawing.Imaging.ImageFormat.Jpeg);
-                data = memory.GetBuffer();
+                data = memory.ToArray();
             }
             return data;
         }
