@@ -20,10 +20,14 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             string ftpFileName = "/";
             //Getting the sendingFacility id from the HL7 message
             string sendingFacility = CommonBase.GetHL7FieldValue("//MSH.4.1", doc);
-            // Without a sending facility only "/" is returned, with no base name.
+            // Without a sending facility only "/" and the base name are returned.
             if (!string.IsNullOrEmpty(sendingFacility))
             {
                 ftpFileName = ftpFileName + ToFileNamePart(sendingFacility) + "_" + baseFilename;
+            }
+            else
+            {
+                ftpFileName = ftpFileName + baseFilename;
             }
             return ftpFileName;
         }
