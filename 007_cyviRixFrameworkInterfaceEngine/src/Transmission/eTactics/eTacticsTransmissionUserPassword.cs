@@ -109,8 +109,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission.eTactics
 
         /// <summary>
         /// Returns the entry from ValidFileTypes whose Source and FileType match the mode. If none
-        /// matches, it returns the last entry looked at, or a new empty clsFileType when the list
-        /// is empty, and that is only logged. It throws XmlException if transmissionSettings is not
+        /// matches, or the list is empty, it throws. It throws XmlException if transmissionSettings is not
         /// well-formed XML.
         /// </summary>
         private clsFileType InitConfiguration(string transmissionSettings, bool bTestMode)
@@ -223,6 +222,12 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission.eTactics
                         logger.Debug("Error: Unable to find " + _sourceType + " in the valid file types list!");
                     }
                 }
+
+                if (objFileType.Source != _sourceType ||
+                    objFileType.FileType != _fileType)
+                {
+                    throw new Exception("Error: Unable to find " + _sourceType + " in the valid file types list!");
+                }
             }
             else
             {
@@ -307,10 +312,9 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission.eTactics
             }
 
             FileInfo aFile = new FileInfo(filePath + "\\" + fileName);
-            // AppendText adds to an existing file rather than replacing it. If a folder from an
-            // earlier attempt with the same UID was never deleted, its content is sent again with
-            // the new message after it.
-            using (StreamWriter sw = aFile.AppendText())
+            // CreateText replaces an existing file. If a folder from an earlier attempt with the
+            // same UID was never deleted, only the new message is sent.
+            using (StreamWriter sw = aFile.CreateText())
             {
                 sw.Write(output);
             }
