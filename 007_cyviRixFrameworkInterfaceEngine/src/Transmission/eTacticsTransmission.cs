@@ -203,10 +203,12 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
       var request = BuildRequest(token, serviceId, content);
       // HttpWebRequest throws a WebException for error status codes, so those reach the catch in
       // ProcessTransmission rather than IsSuccessStatus.
-      HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-      bool success = IsSuccessStatus(response);
+      using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+      {
+        bool success = IsSuccessStatus(response);
 
-      return success;
+        return success;
+      }
     }
 
     /// <summary>
