@@ -2529,11 +2529,14 @@ namespace cyviRix.Framework.InterfaceEngine
                                         {
                                             node5 = newDoc.CreateCDataSection(DateVISPublished.ToString(this.STANDARD_DATE_ONLY_FORMAT));
                                         }
-                                        else if (DateVISPresented != DateTime.MinValue)
+                                        else if (ObservationCodes[k - 2] != "29768-9" && DateVISPresented != DateTime.MinValue)
                                         {
                                             node5 = newDoc.CreateCDataSection(DateVISPresented.ToString(this.STANDARD_DATE_ONLY_FORMAT));
                                         }
-                                        eleOBX5.AppendChild(node5);
+                                        if (node5 != null)
+                                        {
+                                            eleOBX5.AppendChild(node5);
+                                        }
                                         OBXSegment.AppendChild(eleOBX5);
                                     }
 
