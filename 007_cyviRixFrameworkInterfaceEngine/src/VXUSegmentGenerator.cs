@@ -1429,6 +1429,8 @@ namespace cyviRix.Framework.InterfaceEngine
                 preXml = preXml.Remove(preXml.IndexOf("<RXA")) + "</root>";
                 localXml.LoadXml(preXml);
                 XmlNode locXmlRootNode = localXml.DocumentElement;
+                xmlTest2 = localXml;
+                rootNode2 = locXmlRootNode;
                 int count = 0;
                 // Pairs RXA[i] with RXR[i] by position. This relies on getMultipleSegment emitting
                 // RXR once per RXA, so both lists have the same length.
