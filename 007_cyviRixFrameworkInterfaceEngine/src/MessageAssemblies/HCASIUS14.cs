@@ -290,7 +290,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			{
 				String strException = "";
 				// For exceptions whose Source is Neo, the inner exception's message is logged.
-				if (e.Source == "Neo") strException = e.InnerException.Message;
+				if (e.Source == "Neo" && e.InnerException != null) strException = e.InnerException.Message;
 				else strException = e.Message;
 
 				//Update HL7TransactionLog Error Table

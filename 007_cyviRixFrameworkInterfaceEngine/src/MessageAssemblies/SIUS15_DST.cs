@@ -123,7 +123,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             catch (Exception ex)
             {
                 string exMessage = "";
-                if (ex.Source == "Neo")
+                if (ex.Source == "Neo" && ex.InnerException != null)
                 {
                     exMessage = ex.InnerException.Message;
                 }

@@ -153,7 +153,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 String strException = "";
                 // Exceptions whose Source is Neo are logged with the inner exception's message;
                 // all others use their own.
-                if (ex.Source == "Neo")
+                if (ex.Source == "Neo" && ex.InnerException != null)
                 {
                     strException = ex.InnerException.Message;
                 }
@@ -238,7 +238,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             catch (Exception ex)
             {
                 String strException = "";
-                if (ex.Source == "Neo")
+                if (ex.Source == "Neo" && ex.InnerException != null)
                 {
                     strException = ex.InnerException.Message;
                 }
