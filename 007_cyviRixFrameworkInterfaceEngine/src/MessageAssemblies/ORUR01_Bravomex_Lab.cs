@@ -86,12 +86,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             //Get the labuid from database based on the senderid from the MSH when is sent from the lab.
             labUid = getLabUid(objectContext, message.HL7Message.HL7PartnerMessage.HL7PartnerUid);
 
-            // changeStatus saves at once and clears errorMessage. Parsing still goes on below, and
-            // a later status call in this method replaces this status.
+            // Without a laboratory the message is marked Error and not processed further.
             if (labUid == Guid.Empty)
             {
                 errorMessage = "6 - Cannot Find Laboratory " + labName + " for the Message." + message.HL7MessageUid.ToString();
                 changeStatus(objectContext, message.HL7MessageUid, HL7MessageStatus.Error); // Lab Module Error
+                return;
             }
 
             if (message.XmlMessage != "")
@@ -199,6 +199,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         /// <param name="obrNode">XMLNode which required further processing</param>
         private void processOBR(Neo.Core.ObjectContext objectContext, Guid personUid, XmlNode obrNode, int objDisplayOrder)
         {
+            strCPTDesc = null;
             Guid observationOrderUid = getObservationOrderUid(objectContext, personUid, obrNode, objDisplayOrder);
 
             if (observationOrderUid != Guid.Empty)
@@ -335,7 +336,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 //below code will get the CPT short description and is stored in global variable strCPTDesc
 
-                if (strCPTDesc == null)
+                if (strCPTDesc == null && objOO.VisitProcedure != null)
                 {
                     strCPTDesc = objOO.VisitProcedure.Procedure.ShortDescription;
                 }
@@ -353,7 +354,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         {
                             //if Name exists and Number of observations item's is same
                             //Then it means we found the observation
-                            if (obj.Name.IndexOf(strCPTDesc) >= 0 && obj.RelObservationObservationItemObservation.Count == nodeListOBX.Count)
+                            if (strCPTDesc != null && obj.Name.IndexOf(strCPTDesc) >= 0 && obj.RelObservationObservationItemObservation.Count == nodeListOBX.Count)
                             {
 
                                 bool IsObservationFound = true;
@@ -1137,8 +1138,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             // An offset after "+" is dropped. The first 8 characters must be yyyyMMdd, and a value
             // shorter than 8 makes Substring throw. yyyyMMddHHmm becomes "yyyy-MM-dd HH:mm".
-            // Anything past 12 characters is appended after a colon as the seconds. Lengths 9 to
-            // 11 throw.
+            // Anything past 12 characters is appended after a colon as the seconds. Length 10
+            // (hour only) gets minute 00; lengths 9 and 11 throw.
             int charPos = dateToConvert.IndexOf("+");
             if (charPos > -1)
             {
@@ -1149,7 +1150,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             string sTime = "";
             if (dateToConvert.Length > 8)
             {
-                sTime = dateToConvert.Substring(8, 2) + ":" + dateToConvert.Substring(10, 2);
+                sTime = dateToConvert.Substring(8, 2) + ":" + (dateToConvert.Length == 10 ? "00" : dateToConvert.Substring(10, 2));
                 if (dateToConvert.Length > 12)
                 {
                     sTime = sTime + ":" + dateToConvert.Substring(12);
