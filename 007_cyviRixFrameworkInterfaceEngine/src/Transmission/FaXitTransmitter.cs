@@ -352,7 +352,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                         System.Drawing.Image tifImage = faxAttachmentTIF.FaxImage[i];
                         tifImage.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                         string fileName = Guid.NewGuid().ToString() + ".JPEG";
-                        System.IO.File.WriteAllBytes(outputPath + fileName, ms.GetBuffer());
+                        System.IO.File.WriteAllBytes(outputPath + fileName, ms.ToArray());
                         attachmentNodes = attachmentNodes + "<attachment>" + XmlText(outputPath + fileName) + "</attachment>";
                     }
                 }
@@ -381,7 +381,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                     Image image = faxAttachmentInk.FaxImage;
                     string fileName = string.Empty;
                     image.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-                    attData = ms.GetBuffer();
+                    attData = ms.ToArray();
                 }
             }
             return attData;
