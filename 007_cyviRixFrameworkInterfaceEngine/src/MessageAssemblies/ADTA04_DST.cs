@@ -110,6 +110,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             // unchanged and must already be parseable.
             if (sPatientBirthDate.Length > 10)
             {
+                sPatientBirthDate = sPatientBirthDate.PadRight(14, '0');
                 dayCount = sPatientBirthDate.Substring(0, 8).ToString();
                 _TimeCount = sPatientBirthDate.Substring(8, 2) + ":" + sPatientBirthDate.Substring(10, 2) + ":" + sPatientBirthDate.Substring(12);
                 dayCount = dayCount.Insert(4, "-").Insert(7, "-");
@@ -172,6 +173,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 string _TimeCount1 = "";
                 if (sPatientDeathDate.Length > 10)
                 {
+                    sPatientDeathDate = sPatientDeathDate.PadRight(14, '0');
                     dayCount1 = sPatientDeathDate.Substring(0, 8).ToString();
                     _TimeCount1 = sPatientDeathDate.Substring(8, 2) + ":" + sPatientDeathDate.Substring(10, 2) + ":" + sPatientDeathDate.Substring(12);
                     dayCount1 = dayCount1.Insert(4, "-").Insert(7, "-");
@@ -367,7 +369,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             string sState = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.State']", xmlFieldMapping), xmlHL7Message);
             if (sState.Length > 3)
             {
-                sState = sState.Substring(1, 3);
+                sState = sState.Substring(0, 3);
             }
 
             string sZip = GetHL7FieldValue(GetHL7AttValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Address1.Zip']", xmlFieldMapping), xmlHL7Message);
@@ -626,6 +628,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         string BirthdateTimeString = "";
                         if (sBirthdate.Length > 10)
                         {
+                            sBirthdate = sBirthdate.PadRight(14, '0');
                             BirthdateString = sBirthdate.Substring(0, 8).ToString();
                             BirthdateTimeString = sBirthdate.Substring(8, 2) + ":" + sBirthdate.Substring(10, 2) + ":" + sBirthdate.Substring(12);
                             BirthdateString = BirthdateString.Insert(4, "-").Insert(7, "-");
@@ -684,7 +687,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         // Applies the same three-character state rule as the patient address.
                         if (sState1.Length > 3)
                         {
-                            sState1 = sState1.Substring(1, 3);
+                            sState1 = sState1.Substring(0, 3);
                         }
 
 
@@ -726,12 +729,20 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // The responsible party is looked up by the guarantor's PersonUid. It is then
                 // stamped with the GT1 ExternalID so the next message finds it by ExternalID.
                 AccountResponsibleParty GT1accountresponsibleParty = new AccountResponsiblePartyFactory(objectContext).FindFirst("PersonUid={0}", new object[] { GT1Person.PersonUid });
+                if (GT1accountresponsibleParty == null)
+                {
+                    GT1accountresponsibleParty = new AccountResponsiblePartyFactory(objectContext).CreateObject();
+                    GT1accountresponsibleParty.PersonUid = GT1Person.PersonUid;
+                }
                 GT1accountresponsibleParty.ExternalID = sGT1ExternalID;
 
                 // The guarantor is attached to the patient's main account only (IsMain=1), not to
                 // other accounts.
                 Account account = new AccountFactory(objectContext).FindFirst("PersonUid={0} and IsMain=1", new object[] { patient.PersonUid });
-                account.AccountResponsiblePartyUid = GT1accountresponsibleParty.AccountResponsiblePartyUid;
+                if (account != null)
+                {
+                    account.AccountResponsiblePartyUid = GT1accountresponsibleParty.AccountResponsiblePartyUid;
+                }
 
                 ListRelationship listRelationship;
                 if (sGT1RelationshipName != "")
@@ -754,7 +765,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         return;
                     }
                 }
-                account.ResponsiblePartyRelationshipUid = listRelationship.RelationshipUid;
+                if (account != null)
+                {
+                    account.ResponsiblePartyRelationshipUid = listRelationship.RelationshipUid;
+                }
             }
             GenericFunctions genericfunctions = new GenericFunctions(message.MessageType, objectContext);
             string vstringerrorout = "";
