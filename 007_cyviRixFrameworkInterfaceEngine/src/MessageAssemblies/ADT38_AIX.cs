@@ -39,7 +39,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             }
         }
         /// <summary>
-        /// Uses the first InsertPatient action type for objectUid, and that list must not be empty.
+        /// Reads the action type row named by hL7ActionTypeObjectUid; if none exists, no partner is skipped.
         /// Partners JMJ and OLYMPUS get null, meaning nothing is sent.
         /// </summary>
         public override string GenerateMessage(ObjectContext parentObjectContext, MessageXmlDefinition messageXmlDefinition, Guid objectUid, string objectType, string actionType, string messageContextXML, Guid hL7ActionTypeObjectUid)
@@ -48,17 +48,17 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             Console.WriteLine("$$$$$$$$$$$$------------- ADT05 GenerateMessage $$$$$$$$$");
 
             HL7ActionTypeObjectFactory hl7ActionTypeObjectFactory = new HL7ActionTypeObjectFactory(parentObjectContext);
-            System.Collections.IList hL7ActionTypeObject = hl7ActionTypeObjectFactory.Find("ObjectUid={0} AND ActionType='InsertPatient'", objectUid);
-            HL7ActionTypeObject hl7ActionType = hL7ActionTypeObject[0] as HL7ActionTypeObject;
+            System.Collections.IList hL7ActionTypeObject = hl7ActionTypeObjectFactory.Find("HL7ActionTypeObjectUid={0}", hL7ActionTypeObjectUid);
+            HL7ActionTypeObject hl7ActionType = hL7ActionTypeObject.Count > 0 ? hL7ActionTypeObject[0] as HL7ActionTypeObject : null;
 
             string Message = null;
-            if (hl7ActionType.HL7PartnerMessage.HL7Partner.ExternalId == "JMJ")
+            if (hl7ActionType != null && hl7ActionType.HL7PartnerMessage.HL7Partner.ExternalId == "JMJ")
             {
                 Console.WriteLine("$$$$$$$$$$$$ ActionType deleted $$$$$$$$$");
                 return Message;
             }
 
-            if (hl7ActionType.HL7PartnerMessage.HL7Partner.ExternalId == "OLYMPUS")
+            if (hl7ActionType != null && hl7ActionType.HL7PartnerMessage.HL7Partner.ExternalId == "OLYMPUS")
             {
                 Console.WriteLine("$$$$$$$$$$$$ ActionType deleted $$$$$$$$$");
                 return Message;
