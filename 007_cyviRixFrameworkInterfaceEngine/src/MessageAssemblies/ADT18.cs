@@ -121,7 +121,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 // A failed merge logs the inner exception's message and leaves the message status
                 // unchanged.
-                logErrors.LogErrorMessage(new HL7InterfaceException(0, ex.InnerException.Message, "ADTA18", objectContext, message.HL7MessageUid));
+                logErrors.LogErrorMessage(new HL7InterfaceException(0, (ex.InnerException != null ? ex.InnerException.Message : ex.Message), "ADTA18", objectContext, message.HL7MessageUid));
                 return;
             }
 
