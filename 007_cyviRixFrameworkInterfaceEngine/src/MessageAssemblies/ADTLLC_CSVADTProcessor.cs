@@ -179,7 +179,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
         // using the field mapping passed in
         public List<FieldValues> CreateValuesList(List<string> fieldsList, XmlDocument fieldmapping)
         {
-            // Column i is paired with the i-th child node of the first document node. Values are
+            // Column i is paired with the i-th child node of the root element. Values are
             // matched by position, not by header text.
             List<FieldValues> valueList = new List<FieldValues>();
 
@@ -187,21 +187,21 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             for (int i = 0; i < fieldsList.Count; i++)
             {
                 // Columns beyond the number of mapping nodes return null here and are dropped.
-                if (fieldmapping.ChildNodes[0].ChildNodes[i] != null)
+                if (fieldmapping.DocumentElement.ChildNodes[i] != null)
                 {
                     // Nodes without attributes, such as comments, still use up an index and shift
                     // the pairing of later columns.
-                    if (fieldmapping.ChildNodes[0].ChildNodes[i]?.Attributes != null)
+                    if (fieldmapping.DocumentElement.ChildNodes[i]?.Attributes != null)
                     {
                         FieldValues newFieldValueObject = new FieldValues();
                         // Header is required; a mapping node without it throws, which fails the
                         // whole row. Without HL7Field the value is kept but never placed in the
                         // message.
-                        newFieldValueObject.name = fieldmapping.ChildNodes[0].ChildNodes[i].Attributes["Header"].Value;
-                        newFieldValueObject.location = fieldmapping.ChildNodes[0].ChildNodes[i].Attributes["HL7Field"]?.Value;
-                        string defaultValue = fieldmapping.ChildNodes[0].ChildNodes[i].Attributes["DefaultValue"]?.Value;
-                        string dateFormat = fieldmapping.ChildNodes[0].ChildNodes[i].Attributes["DateFormatting"]?.Value;
-                        string additionalFields = fieldmapping.ChildNodes[0].ChildNodes[i].Attributes["AdditionalFields"]?.Value;
+                        newFieldValueObject.name = fieldmapping.DocumentElement.ChildNodes[i].Attributes["Header"].Value;
+                        newFieldValueObject.location = fieldmapping.DocumentElement.ChildNodes[i].Attributes["HL7Field"]?.Value;
+                        string defaultValue = fieldmapping.DocumentElement.ChildNodes[i].Attributes["DefaultValue"]?.Value;
+                        string dateFormat = fieldmapping.DocumentElement.ChildNodes[i].Attributes["DateFormatting"]?.Value;
+                        string additionalFields = fieldmapping.DocumentElement.ChildNodes[i].Attributes["AdditionalFields"]?.Value;
 
                         newFieldValueObject.value = fieldsList[i];
 
