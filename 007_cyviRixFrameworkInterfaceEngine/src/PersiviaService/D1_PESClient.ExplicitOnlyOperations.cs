@@ -1,4 +1,4 @@
-// Last piece of D1_PESClient: the D1_PES members of the last three operations, which no other piece implements.
+// Part of D1_PESClient: the D1_PES members of three operations, which no other part implements.
 namespace cyviRix.Framework.InterfaceEngine.PersiviaService {
     
     public partial class D1_PESClient : System.ServiceModel.ClientBase<D1_PES>, D1_PES {
