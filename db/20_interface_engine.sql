@@ -1,4 +1,4 @@
--- The interface engine's pipeline (007 MessageProcessor and the ADT processors): the procedures and function they call
+-- The interface engine's pipeline (MessageProcessor and the ADT processors): the procedures and function they call
 -- and the MessageProcessor schedule. The tables and views are in 10_entities.sql.
 
 DELIMITER //

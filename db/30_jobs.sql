@@ -1,4 +1,4 @@
--- The interface engine's scheduled jobs of 007's top level (jobs area): their Job rows and schedules (inactive: each
+-- The interface engine's scheduled jobs of its top level (jobs area): their Job rows and schedules (inactive: each
 -- needs a partner, a fax server or credentials first), the care-management reviews the superbill job reads, and the
 -- payment types the CSV payment imports fall back to. The entity tables are in 10_entities.sql.
 
@@ -66,7 +66,7 @@ INSERT INTO ListPaymentType (PaymentTypeUid, Name) VALUES
   ('5E0BE267-BCCF-4FED-B68A-3ADCD61C098C', 'American Express'), ('71728EC1-173C-45F2-AE99-C8515904F230', 'ACH'),
   ('D65CE417-5886-51A5-9572-C36E3D4AAC4B', 'Pure Adjustment');
 
--- The partner jobs of 007's Transmission namespace, inactive until a practice sets up the partner (README): the
+-- The partner jobs of its Transmission namespace, inactive until a practice sets up the partner (README): the
 -- CircleLink and Persivia care-management imports hourly, PointClickCare's visit documents and the delimited report
 -- nightly.
 INSERT INTO Job (JobUid, Name, AssemblyQualifiedName) VALUES

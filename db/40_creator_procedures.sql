@@ -1,4 +1,4 @@
--- Stored procedures of the outbound segment generators (007 Creator/, ORM, DFTP03, MDM), over the entity tables of
+-- Stored procedures of the outbound segment generators (Creator/, ORM, DFTP03, MDM), over the entity tables of
 -- 10_entities.sql, returning the column names the generators read. A Guid column holds NULL or the empty Guid when unset.
 DELIMITER //
 

@@ -1,4 +1,4 @@
--- The patient administration message assemblies (007 MessageAssemblies ADT18, ADTA29, ADTUpdatePatientID): the
+-- The patient administration message assemblies (MessageAssemblies ADT18, ADTA29, ADTUpdatePatientID): the
 -- delete and merge procedures they call. The entity tables are in 10_entities.sql.
 DELIMITER //
 

@@ -1,4 +1,4 @@
--- The message assemblies of results, orders, immunisations and documents (007 MessageAssemblies, QRDA/C-CDA import):
+-- The message assemblies of results, orders, immunisations and documents (MessageAssemblies, QRDA/C-CDA import):
 -- the procedures they call and the two counters they keep. The entity tables are in 10_entities.sql.
 
 -- Named counters (GetSeedValue) and the Real World Testing usage metrics (RWTWriteMetric).

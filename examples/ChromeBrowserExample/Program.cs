@@ -1,4 +1,4 @@
-// Example of part 003: a form hosting PrmChromeBrowser loads HTML from memory, then navigates to a page of a local web
+// Example of ChromeBrowser: a form hosting PrmChromeBrowser loads HTML from memory, then navigates to a page of a local web
 // server, which prints the session header it receives. The engine is the CefSharp stand-in (stubs/CefSharp): nothing is drawn.
 using System;
 using System.Net;

@@ -1,4 +1,4 @@
-// Example of part 002 (Foxit.Common): the SDK's licence check refuses (the stand-in SDK has no licence); then, starting
+// Example of Foxit.Common: the SDK's licence check refuses (the stand-in SDK has no licence); then, starting
 // behind that check, it counts the pages of a PDF file and saves the document to bytes.
 using Foxit.Common;
 using foxit.pdf;

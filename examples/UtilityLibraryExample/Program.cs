@@ -1,4 +1,4 @@
-// Example of part 001 (client utility library): asks the licence server for a concurrent seat (refused: the stand-in
+// Example of cyviRix.Prm.Client.UtilityLibrary (client utility library): asks the licence server for a concurrent seat (refused: the stand-in
 // licence server grants none), then fills a small patient form through the library's formatting, validation, parsing
 // and control-tree helpers, checks a value against the database with DBUtility.AlreadyExists, and shows that the
 // Windows-only calls fail under Mono. Prints what it shows; the form closes itself.

@@ -4,7 +4,7 @@ using Neo.Core;
 
 namespace cyviRix.Prm.BusinessObject.Interfaces
 {
-	// The financial note contracts (business object interfaces, written from their implementers and callers in 007).
+	// The financial note contracts (business object interfaces, written from their implementers and callers in the interface engine).
 
 	public enum DiagnosisCodeType
 	{

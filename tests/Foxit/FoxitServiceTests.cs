@@ -1,4 +1,4 @@
-// Tests of part 002 (Foxit.Common) over the Foxit SDK stand-in. The stand-in has no licence, so the first test shows the
+// Tests of Foxit.Common over the Foxit SDK stand-in. The stand-in has no licence, so the first test shows the
 // refusal; the others start behind the licence check, with a service made without its constructor (which holds it).
 using Foxit.Common;
 using foxit.common;

@@ -9,7 +9,7 @@ using Xunit;
 namespace cyviRix.Tests.InterfaceEngine.Trans
 {
 	/// <summary>
-	/// The partner jobs of 007's Transmission namespace from their schedules (db/30_jobs.sql), against local stand-ins of
+	/// The partner jobs of the interface engine's Transmission namespace from their schedules (db/30_jobs.sql), against local stand-ins of
 	/// the partners: the care-management imports (CircleLink, Persivia), PointClickCare's nightly visit documents and the
 	/// delimited report.
 	/// </summary>
