@@ -35,7 +35,7 @@ namespace cyviRix.Prm.BusinessObject
 		/// <summary>Records the ePA status of the prescription and its note.</summary>
 		public void SetStatus(Statuss status, string note)
 		{
-			ePAStatus = (ePAStatuss)(int)status;
+			ePAStatus = (ePAStatuss)status;
 			ePAStatusNote = note;
 		}
 
