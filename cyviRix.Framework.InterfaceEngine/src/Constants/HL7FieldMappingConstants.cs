@@ -5,7 +5,7 @@ namespace cyviRix.Framework.InterfaceEngine.Constants
   /// </summary>
   public static class HL7FieldMappingConstants
   {
-    //51775 19.2 AdHoc Constants
+    //AdHoc Constants
     public static readonly string ResponsibleLiabilityFilterSuperbillStatus = "ResponsibleLiabilityFilterSuperbillStatus";
     /// <summary>
     /// The value keeps the spelling "Liablity", so any key matched against it must use that same
@@ -13,7 +13,7 @@ namespace cyviRix.Framework.InterfaceEngine.Constants
     /// </summary>
     public static readonly string PatientLiablityFilterSuperbillStatus = "PatientLiablityFilterSuperbillStatus";
 
-    // 47064 - 19.3 emergency contact flag constants
+    // emergency contact flag constants
     public static readonly string FIELDNAME_EMERGENCY_CONTACT = "EmergencyContact";
     /// <summary>
     /// EC and C are the two values for the EmergencyContact field: EC marks an emergency contact
@@ -22,7 +22,7 @@ namespace cyviRix.Framework.InterfaceEngine.Constants
     public static readonly string CONTACT_IS_EMERGENCY_CONTACT = "EC";
     public static readonly string CONTACT_IS_NOT_EMERGENCY_CONTACT = "C";
 
-    // 58078 19.2 Added Constants for AIHealth HL7 processing
+    // Added Constants for AIHealth HL7 processing
     public static readonly string AIHealth_LPP_FtpServerAddress = "AIHealth.FTPServerAddress";
     public static readonly string AIHealth_LPP_FtpServerUsername = "AIHealth.FTPServerUsername";
     public static readonly string AIHealth_LPP_FtpServerPassword = "AIHealth.FTPServerPassword";

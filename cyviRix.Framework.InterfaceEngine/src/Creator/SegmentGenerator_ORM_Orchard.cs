@@ -1654,9 +1654,9 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                 string result = null;
                 string[] reqFields = new string[] { };
 
-                //38480: Issue 9: Reason for wanting test
+                //Reason for wanting test
                 IEntityObjectList<VisitProcedureDiagnosis> visitproceduredianosislist = null;
-                //38480: Issue 9: Reason for wanting test
+                //Reason for wanting test
                 string[] reqFieldsVal = new string[] { };
 
                 // Only diagnoses with a DisplayOrder above zero, on a performed procedure, are

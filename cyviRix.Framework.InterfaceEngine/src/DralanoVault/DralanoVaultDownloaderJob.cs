@@ -95,7 +95,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
         // moves on to the next one.
         foreach (ViewTransmission_AutoDownload downloadObject in downloadObjectList)
         {
-          //45017 19.1 - moved so we can put transmissionConfigurationUid into catch exception string
+          //moved so we can put transmissionConfigurationUid into catch exception string
           transmissionConfigurationUid = downloadObject.TransmissionConfigurationUid;
           string transmissionType = downloadObject.TransmissionType;
 
@@ -105,7 +105,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
           }
           catch (Exception ex)
           {
-            //45017 19.1 - moved transmissionConfigurationUid declaration before try, so we can append the transmissionConfigurationUid in the catch string. 
+            //moved transmissionConfigurationUid declaration before try, so we can append the transmissionConfigurationUid in the catch string. 
             //It made for an easier debugging/reading by adding Transmission Configuration UID.
             _errors += string.Format("Exception processing outbound message. TransmissionType = {0}, TransmissionConfigurationUid = {1}.  Exception: {2}\n", transmissionType, transmissionConfigurationUid, AppendExceptionMessages(ex));
             if (!string.IsNullOrEmpty(ex.StackTrace))
@@ -145,7 +145,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
         {
           try
           {
-            //45017 19.1 - moved so we can put transmissionDataUid into catch exception string
+            //moved so we can put transmissionDataUid into catch exception string
             transmissionDataUid = downloadObject.TransmissionDataUid;
 
             string corepointDownloadProcessorAQN = downloadObject.CorepointDownloadProcessorAQN;
@@ -225,7 +225,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
         TransmissionData tranData = new TransmissionDataFactory(oc).FindObject(transmissionDataUid);
         if (tranData != null)
         {
-          //59613, 19.2 after evern successfull processing check the transaction or the junk setting we want to 
+          //after evern successfull processing check the transaction or the junk setting we want to 
           // delets transactions or just removed the error and set to processed
           bool autoDelete = GetAutoDeleteOption(oc, tranData.TransmissionType);
 
@@ -245,7 +245,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
       }
     }
 
-    //59613 19.2 check to see if the transmission transcations are auto deleted
+    //check to see if the transmission transcations are auto deleted
     protected virtual bool GetAutoDeleteOption(ObjectContext oc, string transmissionType)
     {
       bool autoDelete = false;

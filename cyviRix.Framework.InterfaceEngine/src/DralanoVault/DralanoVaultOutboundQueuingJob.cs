@@ -67,7 +67,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
 
         foreach (ViewTransmission_AutoQueue queueObject in queueObjectList)
         {
-          //45017 19.1 - moved so we can put TransmissionConfigurationUid, OutboundQueueGeneratorAQN  into catch exception
+          //moved so we can put TransmissionConfigurationUid, OutboundQueueGeneratorAQN  into catch exception
           transmissionConfigurationUid = queueObject.TransmissionConfigurationUid;
 
           try
@@ -91,11 +91,11 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
           }
           catch (Exception ex)
           {
-            //45017 19.1 - changed to _errors to append. The "tangible" exception being store in cyviRix Log File, was being only
+            //changed to _errors to append. The "tangible" exception being store in cyviRix Log File, was being only
             //                    the last exception in a multi-exception environment. It now captures them all.
             _errors += AppendExceptionMessages(ex);
 
-            //45017 19.1 - added a stack trace to log file, we couldn't identify the runtime error location with just a message
+            //added a stack trace to log file, we couldn't identify the runtime error location with just a message
             string errorMsg = string.Format("Exception processing outbound message. TransmissionConfigurationUid = {0}.  Exception: {1}", transmissionConfigurationUid, ex.Message.ToString());
             Logging.LogException(logger, errorMsg, ex);
             if (!string.IsNullOrEmpty(ex.StackTrace))
@@ -126,7 +126,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault
     }
 
     /// <summary>
-    ///  45017 19.1, Adding a function that will append a batch of exceptions since there are often chained exceptions
+    ///  Adding a function that will append a batch of exceptions since there are often chained exceptions
     /// </summary>
     /// <param name="e"></param>
     /// <returns></returns>

@@ -236,7 +236,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             return MessageValue;
         }
 
-        //bug 7405 provider schedule uses local time but we get UTC so we always need fix the data to local time for providerschedule
+        //provider schedule uses local time but we get UTC so we always need fix the data to local time for providerschedule
         //also here the database generated UTC from target value
         public DateTime FixUTCConversion(ObjectContext oc, DateTime incoming)
         {
@@ -377,7 +377,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             string optionValue = "";
 
-            // see Bug11104: we need to verify that the xml node has attributes and that the passed in optionName actually exists
+            // we need to verify that the xml node has attributes and that the passed in optionName actually exists
             if (xMessage != null && xMessage.NodeType == XmlNodeType.Element && xMessage.Attributes != null && xMessage.Attributes[optionName] != null)
             {
                 optionValue = xMessage.Attributes[optionName].Value.Trim();
@@ -640,7 +640,6 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             return GetHL7FieldValue(GetXPathValue(sXPathSearchString, fieldMapping), nodeFromMessage);
         }
 
-        //Bug 16565
         public string FormatRawMessageSpecialCharacters(string notes, bool isAttachment)
         {
             if (!string.IsNullOrEmpty(notes))
@@ -799,7 +798,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 return returnObject;
             }
 
-            // TFS# 905 - Added the option to search the ExternalId
+            // Added the option to search the ExternalId
             returnObject = objFactory.FindFirst("ExternalID like {0} and Inactive=0", searchValue);
             
             if (returnObject != null)
@@ -834,7 +833,6 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // The two-argument overload passes false and null, so it never reports.
                 if (throwErrorIfNotFound && message != null)
                 {
-                    //Bug 11721 (p.30)
                     string errortext = string.Format("Unable to find item in list {0} with ExternalId, ANSICode, or Name like {1}.", listName, searchValue);
                     logerror.LogErrorMessage(new HL7InterfaceException(0, errortext, messageType, objFactory.Context, message.HL7MessageUid));
                 }

@@ -213,7 +213,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 						JS_docData.format = DocEncodingFormat.base64;
 						JS_docData.Value = Convert.ToBase64String(documentData);
 						parsedDocType = GetDocTypeName(ext);
-						//Only check doc content not file name extension, fix bug 3472
+						//Only check doc content not file name extension
 						if (parsedDocType == "MSW" && documentData.Length > 1)
 						{
 							byte b1 = documentData[0];
@@ -1436,7 +1436,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 			return responseValue;
 		}
 
-		//Defect #3502. Not able to honor org unit report and default format for rx report.
+		//Not able to honor org unit report and default format for rx report.
 		/// <summary>
 		/// Encapsulated both MICM & AMB report
 		/// </summary>
