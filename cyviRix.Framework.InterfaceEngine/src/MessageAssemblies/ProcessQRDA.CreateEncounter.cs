@@ -37,13 +37,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 // Seconds and any zone offset are dropped.
                 var defaultStarttime = DateTime.ParseExact(lowNode.Attributes["value"].Value.Substring(0, Math.Min(12, lowNode.Attributes["value"].Value.Length)), new[] { "yyyyMMddHHmm", "yyyyMMddHH", "yyyyMMdd" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
 
-                string strFoodDrugAdminitrationArrivalRoute = null;
+                string strDefaultEndTime = null;
                 if (highNode != null && highNode.Attributes["value"] != null && highNode.Attributes["value"].InnerText != "")
                 {
                     // The high value is read as yyyyMMddHHmm, a shorter one padded with zeros. It
                     // is kept as a string and parsed only when a new visit is created or an
                     // existing visit still needs an end time.
-                    strFoodDrugAdminitrationArrivalRoute = highNode.Attributes["value"].Value.PadRight(12, '0').Substring(0, 12);
+                    strDefaultEndTime = highNode.Attributes["value"].Value.PadRight(12, '0').Substring(0, 12);
                 }
 
                 VisitFactory visitFactory = new VisitFactory(objectContext);
@@ -67,9 +67,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     visit.VisitDate = Convert.ToDateTime(visitDate);
                     visit.DefaultStartTime = defaultStarttime;
 
-                    if (!string.IsNullOrEmpty(strFoodDrugAdminitrationArrivalRoute))
+                    if (!string.IsNullOrEmpty(strDefaultEndTime))
                     {
-                        visit.DefaultEndTime = DateTime.ParseExact(strFoodDrugAdminitrationArrivalRoute, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                        visit.DefaultEndTime = DateTime.ParseExact(strDefaultEndTime, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
                     }
 
                     visit.PatientUid = personUid;
@@ -154,9 +154,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         visit.DefaultStartTime = defaultStarttime;
                     }
 
-                    if (visit.DefaultEndTime.Date == DateTime.MinValue && strFoodDrugAdminitrationArrivalRoute != null)
+                    if (visit.DefaultEndTime.Date == DateTime.MinValue && strDefaultEndTime != null)
                     {
-                        visit.DefaultEndTime = DateTime.ParseExact(strFoodDrugAdminitrationArrivalRoute, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                        visit.DefaultEndTime = DateTime.ParseExact(strDefaultEndTime, "yyyyMMddHHmm", CultureInfo.InvariantCulture);
 
                     }
 
