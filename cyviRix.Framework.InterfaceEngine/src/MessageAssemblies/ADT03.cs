@@ -334,20 +334,20 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                         ViewProvider provider = FindProvider(objectContext, message.HL7PartnerUid, providerExternalID); //attending for display on the message
 
-                        string admittingProviderFirstName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AdmittingProvider.Person.LastName']", xmlMessageDefinition), xmlDocument);
-                        string admittingProviderLastName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AdmittingProvider.Person.FirstName']", xmlMessageDefinition), xmlDocument);
+                        string admittingProviderLastName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AdmittingProvider.Person.LastName']", xmlMessageDefinition), xmlDocument);
+                        string admittingProviderFirstName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AdmittingProvider.Person.FirstName']", xmlMessageDefinition), xmlDocument);
                         string admittingProvider = String.Empty;
                         if ((!string.IsNullOrEmpty(admittingProviderFirstName)) && (!string.IsNullOrEmpty(admittingProviderLastName)))
                         {
-                            admittingProvider = String.Format("{0}, {1}", admittingProviderFirstName, admittingProviderLastName);
+                            admittingProvider = String.Format("{0}, {1}", admittingProviderLastName, admittingProviderFirstName);
                         }
 
-                        string attendingProviderFirstName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AttendingProvider.Person.LastName']", xmlMessageDefinition), xmlDocument);
-                        string attendingProviderLastName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AttendingProvider.Person.FirstName']", xmlMessageDefinition), xmlDocument);
+                        string attendingProviderLastName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AttendingProvider.Person.LastName']", xmlMessageDefinition), xmlDocument);
+                        string attendingProviderFirstName = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.AttendingProvider.Person.FirstName']", xmlMessageDefinition), xmlDocument);
                         string attendingProvider = String.Empty;
                         if ((!string.IsNullOrEmpty(attendingProviderFirstName)) && (!string.IsNullOrEmpty(attendingProviderLastName)))
                         {
-                            attendingProvider = String.Format("{0}, {1}", attendingProviderFirstName, attendingProviderLastName);
+                            attendingProvider = String.Format("{0}, {1}", attendingProviderLastName, attendingProviderFirstName);
                         }
 
                         string serviceSite = GetHL7FieldValue(GetHL7SecondAttributeValue("//ADT/HL7Segment[@type='PV1']/HL7FieldMapping[@FieldName='Appointment.ServiceSite.Name']", xmlMessageDefinition), xmlDocument);

@@ -136,10 +136,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			string AlternateMedicalRecordNumber = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.AlternateId']", xField), xMessage);
 			ProcessorMessageBase.CleanMRN(ref AlternateMedicalRecordNumber);
 			
-			string pid4 = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", xField), xMessage);
+			string ssn = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", xField), xMessage);
 			string pid7 = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Birthdate']", xField), xMessage);
-			string pid18 = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.LastName']", xField), xMessage);
-			string pid19 = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.FirstName']", xField), xMessage);
+			string lastName = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.LastName']", xField), xMessage);
+			string firstName = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.FirstName']", xField), xMessage);
 			bool findMRN_NUM = GetMessageOption(xField, "findMRN_LORVITIX");
 			Patient objPatient = null;
 			string strMsg="";
@@ -147,12 +147,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			bool requirePatientExternalIdMatch = GetMessageOption(xField, "RequirePatientExternalIdMatch");
 
 			PatientMatchTargets patientMatchTargets = new PatientMatchTargets();
-			patientMatchTargets.KeyValuePairs["SocialSecurityNumber"] = pid4;
+			patientMatchTargets.KeyValuePairs["SocialSecurityNumber"] = ssn;
 			patientMatchTargets.KeyValuePairs["ExternalID"] = pid3;
 			patientMatchTargets.KeyValuePairs["MedicalRecordNumber"] = AlternateMedicalRecordNumber;
 			patientMatchTargets.KeyValuePairs["BirthDate"] = pid7;
-			patientMatchTargets.KeyValuePairs["LastName"] = pid18;
-			patientMatchTargets.KeyValuePairs["FirstName"] = pid19;
+			patientMatchTargets.KeyValuePairs["LastName"] = lastName;
+			patientMatchTargets.KeyValuePairs["FirstName"] = firstName;
 			// Stored as the string "True" or "False".
 			patientMatchTargets.KeyValuePairs["RequirePatientExternalIdMatch"] = Convert.ToString(requirePatientExternalIdMatch);
 
@@ -199,7 +199,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				bool FindPatientExists = GetMessageOption(xField, "FindPatientExists");
 				if(FindPatientExists && objPatient.ExternalID != pid3){
 
-					strMsg = string.Format("Patient already exists with External ID: {0}, Last Name: {1}, First Name: {2}, DOB: {3}; {4}",objPatient.ExternalID,pid18,pid19, pid7, strMsg);
+					strMsg = string.Format("Patient already exists with External ID: {0}, Last Name: {1}, First Name: {2}, DOB: {3}; {4}",objPatient.ExternalID,lastName,firstName, pid7, strMsg);
 					logErrors.LogErrorMessage(new HL7InterfaceException(0, strMsg,  message.MessageType + message.MessageEvent, objectContext, message.HL7MessageUid));
 					return;					
 				}else{
@@ -216,7 +216,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			//--------------------------------------------//
 			if (!string.IsNullOrEmpty(pid3) && CheckForDuplicateExternalId(objectContext, pid3, objPatient, out strMsg))
             {
-                strMsg = string.Format("Patient from HL7 Message:  External ID: {0}, Last Name: {1}, First Name: {2}, SSN: {3}; {4}",pid3,pid18,pid19, pid4, strMsg);
+                strMsg = string.Format("Patient from HL7 Message:  External ID: {0}, Last Name: {1}, First Name: {2}, SSN: {3}; {4}",pid3,lastName,firstName, ssn, strMsg);
                 logErrors.LogErrorMessage(new HL7InterfaceException(0, strMsg, message.MessageEvent, objectContext, message.HL7MessageUid));
                 return;
             }
@@ -314,26 +314,26 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			// We only allow importing of Patients with first and last names
 			//------------------------------
 			string strHomePhone = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.Phone1.PhoneNumber']", xField), xMessage);
-			string strMessage = "Birth Date = " + pid7 + ", Phone Number = " + strHomePhone + ", First Name = " + pid19 + " and Last Name = " + pid18;
+			string strMessage = "Birth Date = " + pid7 + ", Phone Number = " + strHomePhone + ", First Name = " + firstName + " and Last Name = " + lastName;
 
-			if (pid19 == "")
+			if (firstName == "")
 			{
 				logErrors.LogErrorMessage(new HL7InterfaceException(0, "Patient First Name - Not found for patient " + strMessage, message.MessageType + message.MessageEvent, objectContext, messageUid));
 				return;
 			}
 			else
 			{
-				objPatient.Person.FirstName = pid19;
+				objPatient.Person.FirstName = firstName;
 			}
 
-			if (pid18 == "")
+			if (lastName == "")
 			{
 				logErrors.LogErrorMessage(new HL7InterfaceException(0, "Patient Last Name - Not found for patient " + strMessage, message.MessageType + message.MessageEvent, objectContext, messageUid));
 				return;
 			}
 			else
 			{
-				objPatient.Person.LastName = pid18;
+				objPatient.Person.LastName = lastName;
 			}
 
 			//-----------------------------
@@ -384,12 +384,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			//-------------------------------------
 			// Retrieve and save DriversLicense
 			//-------------------------------------
-			pid4 = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", xField), xMessage);
-			ProcessorMessageBase.CleanSSN(ref pid4);
+			ssn = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", xField), xMessage);
+			ProcessorMessageBase.CleanSSN(ref ssn);
 
-			if (pid4 != "" && pid4 != "000000000")
+			if (ssn != "" && ssn != "000000000")
 			{
-				objPatient.Person.SocialSecurityNumber = pid4;
+				objPatient.Person.SocialSecurityNumber = ssn;
 			}
 
 			var driversLicense = GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.DriverLicenseNumber']", xField), xMessage);

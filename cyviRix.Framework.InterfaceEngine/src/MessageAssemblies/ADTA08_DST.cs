@@ -939,16 +939,16 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
 		GenericFunctions GF= new GenericFunctions(message.MessageType,objectContext);
 		// The insurance step reports failure through a return value starting with "Error". That
 		// value is checked only after RejectCleanTables has run.
-		string strOutOfState = GF.GenericInsuranceSegment(xMessageDoc,xFieldMapDoc,patient);
+		string strInsuranceError = GF.GenericInsuranceSegment(xMessageDoc,xFieldMapDoc,patient);
             
 		#endregion
 		CommonBase.RejectCleanTables(objectContext);
         
         HL7Message hl7Message = hl7MessageFactory.FindUnique("HL7MessageUid={0}", new object[] { message.HL7MessageUid });
 
-		if (strOutOfState.StartsWith("Error"))
+		if (strInsuranceError.StartsWith("Error"))
 		{
-			logErrors.LogErrorMessage(new HL7InterfaceException(0, strOutOfState, "ADTA08", objectContext,message.HL7MessageUid));
+			logErrors.LogErrorMessage(new HL7InterfaceException(0, strInsuranceError, "ADTA08", objectContext,message.HL7MessageUid));
 			return;
         
 		 }

@@ -450,7 +450,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
             string obx_bx3_apolloOBX3EID = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ObservationOrder.Observation.ExternalID']", xMapping), obxNode);
             string obx_bx3_value = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ObservationOrder.Observation.Name']", xMapping), obxNode);
-            string obx_bx5_value = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ObservationItem.Measurement']", xMapping), obxNode);
+            string obx_bx6_measurement = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ObservationItem.Measurement']", xMapping), obxNode);
 
             foreach (RelObservationObservationItem relobs in objRelObservationObservationItemlist)
             {
@@ -471,8 +471,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 objListObservationItem.ExternalID = obx_bx3_apolloOBX3EID;
                 if (obx_bx3_value != "")
                     objListObservationItem.Name = obx_bx3_value;
-                if (obx_bx5_value != "")
-                    objListObservationItem.Measurement = obx_bx5_value;
+                if (obx_bx6_measurement != "")
+                    objListObservationItem.Measurement = obx_bx6_measurement;
             }
             ObservationValue objObservationValue = (new ObservationValueFactory(objectContext)).FindFirst("ObservationOrderUid = {0} And ObservationItemUid = {1} AND LaboratoryUid = {2}",
                         objOO.ObservationOrderUid, observationItemUid, objOO.LaboratoryUid);
@@ -496,10 +496,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 obx_bx4_value = "0";
             objObservationValue.DisplayOrder = int.Parse(obx_bx4_value);
 
-            string obx_bx5_measurement = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ObservationValue']", xMapping), obxNode);
-            if (obx_bx5_measurement != "")
+            string obx_bx5_value = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ObservationValue']", xMapping), obxNode);
+            if (obx_bx5_value != "")
             {
-                objObservationValue.ObservationValue = obx_bx5_measurement;
+                objObservationValue.ObservationValue = obx_bx5_value;
             }
             else
                 objObservationValue.ObservationValue = "";

@@ -683,17 +683,17 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				objObservationValue.ReferenceRange = referenceRange;
 			}
 
-			string resultStatus = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.AbnormalFlagCode']", xMapping), obxNode);
-			if (resultStatus != "")
+			string abnormalFlagCode = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.AbnormalFlagCode']", xMapping), obxNode);
+			if (abnormalFlagCode != "")
 			{
 				// Only the first character of the abnormal flag is kept.
-				if (resultStatus.Length > 1)
+				if (abnormalFlagCode.Length > 1)
 				{
-					objObservationValue.AbnormalFlagCode = resultStatus.Substring(0, 1);
+					objObservationValue.AbnormalFlagCode = abnormalFlagCode.Substring(0, 1);
 				}
 				else
 				{
-					objObservationValue.AbnormalFlagCode = resultStatus;
+					objObservationValue.AbnormalFlagCode = abnormalFlagCode;
 				}
 			}
 			string resultStatusCode = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ResultStatusCode']", xMapping), obxNode);
