@@ -410,7 +410,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 parentRoot = null;
                             }
 
-                            ListProcedure medication;
+                            ListProcedure listProcedure;
                             ListLaboratoryOrder laborder;
 
                             #region Code based on Template
@@ -940,15 +940,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                     #region 2.16.840.1.113883.10.20.24.3.64 (Procedure Performed)
                                     {
                                         string description = null;
-                                        medication = GetProcedureFromSnomed(objectContext, node, nsmgr);
-                                        if (medication == null)
+                                        listProcedure = GetProcedureFromSnomed(objectContext, node, nsmgr);
+                                        if (listProcedure == null)
                                         {
-                                            medication = GetProceudureFromCPT(objectContext, node, nsmgr);
+                                            listProcedure = GetProceudureFromCPT(objectContext, node, nsmgr);
                                         }
 
-                                        if (medication != null)
+                                        if (listProcedure != null)
                                         {
-                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, description);
+                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, description);
                                             break;
                                         }
 
@@ -962,8 +962,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         {
                                             break;
                                         }
-                                        List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
-                                        foreach (var no in negationMedication)
+                                        List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
+                                        foreach (var no in negatedProcedures)
                                         {
                                             CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, null, true);
                                         }
@@ -974,27 +974,27 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 case "2.16.840.1.113883.10.20.22.4.41":
                                     #region 2.16.840.1.113883.10.20.22.4.41 (Diagnostic Study Performed)
                                     {
-                                        medication = GetProcedureFromSnomed(objectContext, node, nsmgr);
-                                        if (medication == null)
+                                        listProcedure = GetProcedureFromSnomed(objectContext, node, nsmgr);
+                                        if (listProcedure == null)
                                         {
-                                            medication = GetProceudureFromCPT(objectContext, node, nsmgr);
+                                            listProcedure = GetProceudureFromCPT(objectContext, node, nsmgr);
                                         }
-                                        if (medication == null)
+                                        if (listProcedure == null)
                                         {
-                                            medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                            listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
                                         }
 
-                                        if (medication != null)
+                                        if (listProcedure != null)
                                         {
-                                            medication.GenerateObservationOrder = true;
+                                            listProcedure.GenerateObservationOrder = true;
                                             // A procedure found in the code tables but with no
                                             // laboratory order records nothing. The negation path
                                             // is not tried in that case.
-                                            laborder = GetLaboratoryOrder(objectContext, medication);
+                                            laborder = GetLaboratoryOrder(objectContext, listProcedure);
                                             if (laborder == null)
                                                 break;
 
-                                            CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, laborder, false);
+                                            CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, laborder, false);
                                             break;
                                         }
 
@@ -1003,8 +1003,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         {
                                             break;
                                         }
-                                        List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
-                                        foreach (var no in negationMedication)
+                                        List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
+                                        foreach (var no in negatedProcedures)
                                         {
                                             CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, null, false);
                                         }
@@ -1015,19 +1015,19 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 case "2.16.840.1.113883.10.20.22.4.12":
                                     #region 2.16.840.1.113883.10.20.22.4.12 (Procedure Activity Act)
                                     {
-                                        medication = GetProcedureFromSnomed(objectContext, node, nsmgr);
-                                        if (medication == null)
+                                        listProcedure = GetProcedureFromSnomed(objectContext, node, nsmgr);
+                                        if (listProcedure == null)
                                         {
-                                            medication = GetProceudureFromCPT(objectContext, node, nsmgr);
+                                            listProcedure = GetProceudureFromCPT(objectContext, node, nsmgr);
                                         }
-                                        if (medication == null)
+                                        if (listProcedure == null)
                                         {
-                                            medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                            listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
                                         }
 
-                                        if (medication != null)
+                                        if (listProcedure != null)
                                         {
-                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, "Intervention");
+                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, "Intervention");
                                             break;
                                         }
 
@@ -1036,8 +1036,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         {
                                             break;
                                         }
-                                        List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
-                                        foreach (var no in negationMedication)
+                                        List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
+                                        foreach (var no in negatedProcedures)
                                         {
                                             CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, "nullFlavor", true);
                                         }
@@ -1061,19 +1061,19 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         }
                                         else
                                         {
-                                            medication = GetProcedureFromSnomed(objectContext, node, nsmgr);
-                                            if (medication == null)
+                                            listProcedure = GetProcedureFromSnomed(objectContext, node, nsmgr);
+                                            if (listProcedure == null)
                                             {
-                                                medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                                listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
                                             }
 
-                                            if (medication != null)
+                                            if (listProcedure != null)
                                             {
-                                                medication.GenerateObservationOrder = true;
-                                                laborder = GetLaboratoryOrder(objectContext, medication);
+                                                listProcedure.GenerateObservationOrder = true;
+                                                laborder = GetLaboratoryOrder(objectContext, listProcedure);
                                                 if (laborder != null)
                                                 {
-                                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, laborder, false);
+                                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, laborder, false);
                                                 }
                                             }
                                             else
@@ -1081,8 +1081,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                                 XmlNode negationNode = node.FirstChild.SelectSingleNode("HL7:code", nsmgr);
                                                 if (negationNode != null && negationNode.Attributes["nullFlavor"] != null && negationNode.Attributes["sdtc:valueSet"] != null)
                                                 {
-                                                    List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
-                                                    foreach (var no in negationMedication)
+                                                    List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
+                                                    foreach (var no in negatedProcedures)
                                                     {
                                                         CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, "nullFlavor", false);
                                                     }
@@ -1113,19 +1113,19 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 case "2.16.840.1.113883.10.20.24.3.37":
                                     #region 2.16.840.1.113883.10.20.24.3.37 (Planned Observation)
 
-                                    medication = GetProcedureFromSnomed(objectContext, node, nsmgr);
-                                    if (medication == null)
+                                    listProcedure = GetProcedureFromSnomed(objectContext, node, nsmgr);
+                                    if (listProcedure == null)
                                     {
-                                        medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                        listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
                                     }
-                                    if (medication == null)
+                                    if (listProcedure == null)
                                         break;
-                                    medication.GenerateObservationOrder = true;
-                                    laborder = GetLaboratoryOrder(objectContext, medication);
+                                    listProcedure.GenerateObservationOrder = true;
+                                    laborder = GetLaboratoryOrder(objectContext, listProcedure);
                                     if (laborder == null)
                                         break;
 
-                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, laborder, false);
+                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, laborder, false);
 
                                     break;
                                 #endregion
@@ -1133,19 +1133,19 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 case "2.16.840.1.113883.10.20.24.3.38":
                                     #region 2.16.840.1.113883.10.20.24.3.38 (Planned Intervention)
 
-                                    medication = GetProcedureFromSnomed(objectContext, node, nsmgr);
-                                    if (medication == null)
+                                    listProcedure = GetProcedureFromSnomed(objectContext, node, nsmgr);
+                                    if (listProcedure == null)
                                     {
-                                        medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                        listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
                                     }
-                                    if (medication == null)
+                                    if (listProcedure == null)
                                         break;
-                                    medication.GenerateObservationOrder = true;
-                                    laborder = GetLaboratoryOrder(objectContext, medication);
+                                    listProcedure.GenerateObservationOrder = true;
+                                    laborder = GetLaboratoryOrder(objectContext, listProcedure);
                                     if (laborder == null)
                                         break;
 
-                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, laborder, true);
+                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, laborder, true);
 
                                     break;
                                 #endregion
@@ -1219,20 +1219,20 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         if (nodeAllergyConcern1 != "2.16.840.1.113883.10.20.24.3.147")
                                             break;
 
-                                        XmlNode nodeParticipantCount = node.FirstChild.SelectSingleNode("HL7:participant/HL7:participantRole/HL7:playingEntity/HL7:code", nsmgr);
-                                        XmlNode nodeParticipantCount1 = node.FirstChild.SelectSingleNode("HL7:participant/HL7:participantRole/HL7:playingEntity/HL7:name", nsmgr);
-                                        if (nodeParticipantCount == null || nodeParticipantCount.Attributes["codeSystem"] == null || string.IsNullOrEmpty(nodeParticipantCount.Attributes["codeSystem"].Value)
-                                            || nodeParticipantCount.Attributes["code"] == null || string.IsNullOrEmpty(nodeParticipantCount.Attributes["code"].Value))
+                                        XmlNode nodeAllergenCode = node.FirstChild.SelectSingleNode("HL7:participant/HL7:participantRole/HL7:playingEntity/HL7:code", nsmgr);
+                                        XmlNode nodeAllergenName = node.FirstChild.SelectSingleNode("HL7:participant/HL7:participantRole/HL7:playingEntity/HL7:name", nsmgr);
+                                        if (nodeAllergenCode == null || nodeAllergenCode.Attributes["codeSystem"] == null || string.IsNullOrEmpty(nodeAllergenCode.Attributes["codeSystem"].Value)
+                                            || nodeAllergenCode.Attributes["code"] == null || string.IsNullOrEmpty(nodeAllergenCode.Attributes["code"].Value))
                                             break;
 
-                                        string convertedCodeValue = nodeParticipantCount.Attributes["codeSystem"].Value;
-                                        string participantCode = nodeParticipantCount.Attributes["code"].Value;
+                                        string allergenCodeSystem = nodeAllergenCode.Attributes["codeSystem"].Value;
+                                        string participantCode = nodeAllergenCode.Attributes["code"].Value;
 
                                         // SNOMED allergens map to food allergy questions keyed by
                                         // the SNOMED description. The other two code systems map
                                         // to drug allergy questions keyed by code, named from
                                         // playingEntity/name.
-                                        if (convertedCodeValue == "2.16.840.1.113883.6.96")
+                                        if (allergenCodeSystem == "2.16.840.1.113883.6.96")
                                         {
                                             var msd = new MasterSnomedDescriptionFactory(objectContext).FindFirst(MasterSnomedDescription.Fields.conceptId + " = {0}", participantCode);
                                             if (msd == null)
@@ -1249,11 +1249,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                                 ClinicalAlertQuestion.DescriptionUid = msd.DescriptionUid;
                                                 ClinicalAlertQuestion.SnomedConceptID = participantCode;
                                             }
-                                            CreateAllergyIntolerance(objectContext, ClinicalAlertQuestion, nodeParticipantCount, node, nsmgr, newPatient.PersonUid);
+                                            CreateAllergyIntolerance(objectContext, ClinicalAlertQuestion, nodeAllergenCode, node, nsmgr, newPatient.PersonUid);
                                         }
-                                        else if (convertedCodeValue == "2.16.840.1.113883.12.292" || convertedCodeValue == "2.16.840.1.113883.6.88")
+                                        else if (allergenCodeSystem == "2.16.840.1.113883.12.292" || allergenCodeSystem == "2.16.840.1.113883.6.88")
                                         {
-                                            if (participantCode == null || nodeParticipantCount1 == null)
+                                            if (participantCode == null || nodeAllergenName == null)
                                                 break;
 
                                             ClinicalAlertQuestion = new ListQuestionFactory(objectContext).FindFirst(ListQuestion.Fields.ExternalID, participantCode);
@@ -1261,11 +1261,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             {
                                                 ClinicalAlertQuestion = new ListQuestionFactory(objectContext).CreateObject();
                                                 ClinicalAlertQuestion.ExternalID = participantCode;
-                                                ClinicalAlertQuestion.Name = nodeParticipantCount1.InnerText;
+                                                ClinicalAlertQuestion.Name = nodeAllergenName.InnerText;
                                                 ClinicalAlertQuestion.HistoryGroupUid = SystemGuid.HistoryGroupDrugAllergy;
                                                 ClinicalAlertQuestion.AnswerGroupUid = Guid.Parse("00000000-0000-0000-0000-000000000016");
                                             }
-                                            CreateAllergyIntolerance(objectContext, ClinicalAlertQuestion, nodeParticipantCount, node, nsmgr, newPatient.PersonUid);
+                                            CreateAllergyIntolerance(objectContext, ClinicalAlertQuestion, nodeAllergenCode, node, nsmgr, newPatient.PersonUid);
                                         }
                                         break;
                                     }
@@ -1380,8 +1380,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                                     {
                                                         break;
                                                     }
-                                                    List<ListProcedure> negationMedication4 = GetProcedureFromNullFlavor(objectContext, productNulFlavor4, nsmgr);
-                                                    foreach (var no in negationMedication4)
+                                                    List<ListProcedure> negatedProcedures4 = GetProcedureFromNullFlavor(objectContext, productNulFlavor4, nsmgr);
+                                                    foreach (var no in negatedProcedures4)
                                                     {
                                                         CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, "Physical Exam", true);
                                                     }
@@ -1390,43 +1390,43 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                                             case "2.16.840.1.113883.10.20.24.3.26":
                                                 {
-                                                    medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
-                                                    if (medication == null)
+                                                    listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                                    if (listProcedure == null)
                                                         break;
 
-                                                    medication.GenerateObservationOrder = true;
-                                                    laborder = GetLaboratoryOrder(objectContext, medication);
+                                                    listProcedure.GenerateObservationOrder = true;
+                                                    laborder = GetLaboratoryOrder(objectContext, listProcedure);
                                                     if (laborder == null)
                                                         break;
 
-                                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, laborder, true);
+                                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, laborder, true);
                                                     break;
                                                 }
 
                                             case "2.16.840.1.113883.10.20.24.3.18":
                                                 {
-                                                    medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
-                                                    if (medication == null)
+                                                    listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                                    if (listProcedure == null)
                                                     {
                                                         XmlNode productNodeN = node.FirstChild.SelectSingleNode("HL7:code", nsmgr);
                                                         if (productNodeN == null || productNodeN.Attributes["nullFlavor"] == null || productNodeN.Attributes["sdtc:valueSet"] == null)
                                                         {
                                                             break;
                                                         }
-                                                        List<ListProcedure> negationMedication5 = GetProcedureFromNullFlavor(objectContext, productNodeN, nsmgr);
-                                                        foreach (var no in negationMedication5)
+                                                        List<ListProcedure> negatedProcedures5 = GetProcedureFromNullFlavor(objectContext, productNodeN, nsmgr);
+                                                        foreach (var no in negatedProcedures5)
                                                         {
                                                             CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, "Diagnostic Study", true);
                                                         }
                                                         break;
                                                     }
 
-                                                    medication.GenerateObservationOrder = true;
-                                                    laborder = GetLaboratoryOrder(objectContext, medication);
+                                                    listProcedure.GenerateObservationOrder = true;
+                                                    laborder = GetLaboratoryOrder(objectContext, listProcedure);
                                                     if (laborder == null)
                                                         break;
 
-                                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, laborder, true);
+                                                    CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, laborder, true);
                                                     break;
                                                 }
 
@@ -1454,15 +1454,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         // 2.16.840.1.113883.10.20.22.4.44.
                                         if (labSignNode1 == "2.16.840.1.113883.10.20.24.3.37" || labSignNode1 == "2.16.840.1.113883.10.20.24.3.17")
                                         {
-                                            medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
-                                            if (medication != null)
+                                            listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                            if (listProcedure != null)
                                             {
-                                                medication.GenerateObservationOrder = true;
-                                                laborder = GetLaboratoryOrder(objectContext, medication);
+                                                listProcedure.GenerateObservationOrder = true;
+                                                laborder = GetLaboratoryOrder(objectContext, listProcedure);
                                                 if (laborder == null)
                                                     break;
 
-                                                CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, laborder, false);
+                                                CreateOrderedProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, laborder, false);
                                                 break;
                                             }
 
@@ -1471,8 +1471,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             {
                                                 break;
                                             }
-                                            List<ListProcedure> negationMedication8 = GetProcedureFromNullFlavor(objectContext, productNodeNulFlavor1, nsmgr);
-                                            foreach (var no in negationMedication8)
+                                            List<ListProcedure> negatedProcedures8 = GetProcedureFromNullFlavor(objectContext, productNodeNulFlavor1, nsmgr);
+                                            foreach (var no in negatedProcedures8)
                                             {
                                                 CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, null, false);
                                             }
@@ -1538,8 +1538,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             {
                                                 break;
                                             }
-                                            List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, productNodeNulFlavor1, nsmgr);
-                                            foreach (var no in negationMedication)
+                                            List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, productNodeNulFlavor1, nsmgr);
+                                            foreach (var no in negatedProcedures)
                                             {
                                                 CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, null, true);
                                             }
@@ -1554,15 +1554,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                     {
                                         // Risk assessments try LOINC before SNOMED, the reverse of
                                         // most other templates.
-                                        medication = GetProcedureFromLOINC(objectContext, node, nsmgr);
-                                        if (medication == null)
+                                        listProcedure = GetProcedureFromLOINC(objectContext, node, nsmgr);
+                                        if (listProcedure == null)
                                         {
-                                            medication = GetProcedureFromSnomed(objectContext, node, nsmgr);
+                                            listProcedure = GetProcedureFromSnomed(objectContext, node, nsmgr);
                                         }
 
-                                        if (medication != null)
+                                        if (listProcedure != null)
                                         {
-                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, null);
+                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, null);
 
                                             XmlNode assessmentValue = node.FirstChild.SelectSingleNode("HL7:value", nsmgr);
                                             if (assessmentValue == null || assessmentValue.Attributes["code"] == null || assessmentValue.Attributes["codeSystem"] == null)
@@ -1617,8 +1617,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         {
                                             break;
                                         }
-                                        List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
-                                        foreach (var no in negationMedication)
+                                        List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
+                                        foreach (var no in negatedProcedures)
                                         {
                                             CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, "Risk Assessment", true);
                                         }
@@ -1630,10 +1630,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 case "2.16.840.1.113883.10.20.24.3.2":
                                     #region 2.16.840.1.113883.10.20.24.3.4, 2.16.840.1.113883.10.20.24.3.2 (Assessment)
                                     {
-                                        medication = GetProcedureFromSnomed(objectContext, node, nsmgr);
-                                        if (medication != null)
+                                        listProcedure = GetProcedureFromSnomed(objectContext, node, nsmgr);
+                                        if (listProcedure != null)
                                         {
-                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, null);
+                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, null);
                                             break;
                                         }
 
@@ -1642,8 +1642,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         {
                                             break;
                                         }
-                                        List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
-                                        foreach (var no in negationMedication)
+                                        List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
+                                        foreach (var no in negatedProcedures)
                                         {
                                             CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, null, true);
                                         }
@@ -1654,7 +1654,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 #region TobaccoUse
                                 case "2.16.840.1.113883.10.20.24.3.156":
                                     {
-                                        ListProcedure medication3 = null;
+                                        ListProcedure tobaccoProcedure = null;
 
                                         // The XPath comparison is false when typeCode is missing,
                                         // so only an entryRelationship that has a typeCode other
@@ -1665,12 +1665,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             break;
                                         }
 
-                                        medication3 = GetProcedureFromValueNode(objectContext, entryRelSubNode, nsmgr);
+                                        tobaccoProcedure = GetProcedureFromValueNode(objectContext, entryRelSubNode, nsmgr);
 
 
-                                        if (medication3 != null)
+                                        if (tobaccoProcedure != null)
                                         {
-                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication3, null);
+                                            CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, tobaccoProcedure, null);
                                         }
                                         else
                                         {
@@ -1682,8 +1682,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             {
                                                 break;
                                             }
-                                            List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
-                                            foreach (var no in negationMedication)
+                                            List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, negationNode, nsmgr);
+                                            foreach (var no in negatedProcedures)
                                             {
                                                 CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, null, true);
                                             }
@@ -1706,12 +1706,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         // The planned procedure is looked up from its
                                         // entryRelationship and recorded as a procedure
                                         // intolerance.
-                                        medication = GetProcedureFromSnomed(objectContext, entryRelSubNode3, nsmgr);
-                                        if (medication == null)
+                                        listProcedure = GetProcedureFromSnomed(objectContext, entryRelSubNode3, nsmgr);
+                                        if (listProcedure == null)
                                         {
                                             break;
                                         }
-                                        CreateProcedureIntolerance(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication);
+                                        CreateProcedureIntolerance(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure);
                                         break;
                                     }
                                 #endregion
@@ -1749,7 +1749,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             if (codeSystem3 != "2.16.840.1.113883.12.292")
                                                 break;
 
-                                            medication = null;
+                                            listProcedure = null;
                                             XmlNode participantNode = node.FirstChild.SelectSingleNode("HL7:participant", nsmgr);
                                             if (participantNode != null)
                                             {
@@ -1770,17 +1770,17 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                                             RelProcedureTypeofVaccine procedureTypeofVaccine = new RelProcedureTypeofVaccineFactory(objectContext).FindFirst("TypeofVaccineUid = {0}", typeofVaccine.TypeofVaccineUid);
                                                             if (procedureTypeofVaccine != null)
                                                             {
-                                                                medication = new ListProcedureFactory(objectContext).FindFirst("ProcedureUid = {0}", procedureTypeofVaccine.ProcedureUid);
+                                                                listProcedure = new ListProcedureFactory(objectContext).FindFirst("ProcedureUid = {0}", procedureTypeofVaccine.ProcedureUid);
                                                             }
                                                         }
                                                     }
                                                 }
                                             }
 
-                                            if (medication == null)
+                                            if (listProcedure == null)
                                                 break;
 
-                                            CreateProcedureIntolerance(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication);
+                                            CreateProcedureIntolerance(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure);
                                             break;
                                         }
 
@@ -1869,8 +1869,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             {
                                                 break;
                                             }
-                                            List<ListProcedure> negationMedication = GetProcedureFromNullFlavor(objectContext, productNulFlavor, nsmgr);
-                                            foreach (var no in negationMedication)
+                                            List<ListProcedure> negatedProcedures = GetProcedureFromNullFlavor(objectContext, productNulFlavor, nsmgr);
+                                            foreach (var no in negatedProcedures)
                                             {
                                                 CreateNegationProcedure(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, no, "Assessment", true);
                                             }
@@ -1899,15 +1899,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                         XmlNode deviceRole = node.FirstChild.SelectSingleNode("HL7:participant/HL7:participantRole", nsmgr);
                                         // Device codes are looked up from the participantRole,
                                         // which holds the playingDevice code.
-                                        medication = GetProcedureFromSnomed(objectContext, deviceRole, nsmgr);
-                                        if (medication == null)
+                                        listProcedure = GetProcedureFromSnomed(objectContext, deviceRole, nsmgr);
+                                        if (listProcedure == null)
                                         {
-                                            medication = GetProceudureFromCPT(objectContext, deviceRole, nsmgr);
+                                            listProcedure = GetProceudureFromCPT(objectContext, deviceRole, nsmgr);
                                         }
-                                        if (medication == null)
+                                        if (listProcedure == null)
                                             break;
 
-                                        CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, null);
+                                        CreateProcedureWithoutOrder(objectContext, node, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, null);
                                         break;
                                     }
                                 #endregion
@@ -1928,23 +1928,23 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                             break;
 
                                         XmlNode deviceRole = node.FirstChild.SelectSingleNode("HL7:entryRelationship/HL7:supply/HL7:participant/HL7:participantRole", nsmgr);
-                                        medication = GetProcedureFromSnomed(objectContext, deviceRole, nsmgr);
-                                        if (medication == null)
+                                        listProcedure = GetProcedureFromSnomed(objectContext, deviceRole, nsmgr);
+                                        if (listProcedure == null)
                                         {
-                                            medication = GetProceudureFromCPT(objectContext, deviceRole, nsmgr);
+                                            listProcedure = GetProceudureFromCPT(objectContext, deviceRole, nsmgr);
                                         }
-                                        if (medication == null)
+                                        if (listProcedure == null)
                                             break;
 
-                                        medication.GenerateObservationOrder = true;
-                                        laborder = GetLaboratoryOrder(objectContext, medication);
+                                        listProcedure.GenerateObservationOrder = true;
+                                        laborder = GetLaboratoryOrder(objectContext, listProcedure);
                                         if (laborder == null)
                                             break;
 
                                         XmlNode deviceEntryRelationship = node.FirstChild.SelectSingleNode("HL7:entryRelationship", nsmgr);
                                         // The ordered procedure is given the entryRelationship,
                                         // not the entry, as its source node.
-                                        CreateOrderedProcedure(objectContext, deviceEntryRelationship, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, medication, laborder, false);
+                                        CreateOrderedProcedure(objectContext, deviceEntryRelationship, nsmgr, newPatient.PersonUid, responsibleProvider.PersonUid, listProcedure, laborder, false);
                                         break;
                                     }
                                 #endregion

@@ -83,14 +83,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     // This must come after CreateObject, since it is keyed by the new visit's
                     // VisitUid.
                     visit.VisitComplexityVisit = new VisitComplexityFactory(objectContext).CreateObject(visit.VisitUid);
-                    XmlNode dischargeMedicationsNode = visitNode.SelectSingleNode("HL7:entryRelationship", xmlNSMgr);
+                    XmlNode telehealthEntryRelationshipNode = visitNode.SelectSingleNode("HL7:entryRelationship", xmlNSMgr);
                     bool isTelehealth = false;
                     // Only the first entryRelationship is checked. The visit counts as telehealth
                     // when it is REFR and holds an act whose first templateId root is ...3.171 and
                     // whose code is VR.
-                    if (dischargeMedicationsNode != null && dischargeMedicationsNode.Attributes["typeCode"] != null && dischargeMedicationsNode.Attributes["typeCode"].InnerText == "REFR")
+                    if (telehealthEntryRelationshipNode != null && telehealthEntryRelationshipNode.Attributes["typeCode"] != null && telehealthEntryRelationshipNode.Attributes["typeCode"].InnerText == "REFR")
                     {
-                        XmlNode actNode = dischargeMedicationsNode.SelectSingleNode("HL7:act", xmlNSMgr);
+                        XmlNode actNode = telehealthEntryRelationshipNode.SelectSingleNode("HL7:act", xmlNSMgr);
                         if (actNode != null && actNode.SelectSingleNode("HL7:templateId", xmlNSMgr) != null && actNode.SelectSingleNode("HL7:templateId", xmlNSMgr).Attributes["root"].InnerText == "2.16.840.1.113883.10.20.24.3.171" && actNode.SelectSingleNode("HL7:code", xmlNSMgr) != null && actNode.SelectSingleNode("HL7:code", xmlNSMgr).Attributes["code"] != null && actNode.SelectSingleNode("HL7:code", xmlNSMgr).Attributes["code"].InnerText == "VR")
                         {
                             isTelehealth = true;
@@ -163,10 +163,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 }
 
                 //discharge disposition node
-                XmlNode encounterInformationNode = visitNode.SelectSingleNode("sdtc:dischargeDispositionCode", xmlNSMgr);
+                XmlNode dischargeDispositionNode = visitNode.SelectSingleNode("sdtc:dischargeDispositionCode", xmlNSMgr);
 
                 //For Diagnosis
-                XmlNode encounterInformationNode1 = visitNode.SelectSingleNode("HL7:code", xmlNSMgr);
+                XmlNode encounterCodeNode = visitNode.SelectSingleNode("HL7:code", xmlNSMgr);
                 XmlNode encounterTextNode = visitNode.SelectSingleNode("HL7:text", xmlNSMgr);
 
                 //For modifier
@@ -190,27 +190,27 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     }
                 }
 
-                if (encounterInformationNode1 != null)
+                if (encounterCodeNode != null)
                 {
-                    if (encounterInformationNode1 != null)
+                    if (encounterCodeNode != null)
                     {
-                        if (encounterInformationNode1.Attributes["codeSystem"] != null)
+                        if (encounterCodeNode.Attributes["codeSystem"] != null)
                         {
-                            string encounterInformationNode1codesystem = encounterInformationNode1.Attributes["codeSystem"].InnerText;
+                            string encounterCodeSystem = encounterCodeNode.Attributes["codeSystem"].InnerText;
 
                             // An encounter code in .6.90 is filed as a diagnosis, going into the
                             // same argument slot as sCategoory10Code below and with a placeholder
                             // description. Any other code system becomes a procedure on the visit.
                             // A code without a codeSystem is ignored.
-                            if (encounterInformationNode1codesystem == "2.16.840.1.113883.6.90")
+                            if (encounterCodeSystem == "2.16.840.1.113883.6.90")
                             {
-                                string encounterInformationNode1code = encounterInformationNode1.Attributes["code"].InnerText;
-                                CreateDiagnosis(objectContext, visitNode, xmlNSMgr, personUid, providerUid, "Description Not Available", "", encounterInformationNode1code, visitDate);
+                                string encounterCode = encounterCodeNode.Attributes["code"].InnerText;
+                                CreateDiagnosis(objectContext, visitNode, xmlNSMgr, personUid, providerUid, "Description Not Available", "", encounterCode, visitDate);
                             }
                             else
                             {
                                 //For procedure
-                                CreateVisitProcedure(objectContext, xmlNSMgr, visit, encounterInformationNode1, encounterTextNode, isModifier);
+                                CreateVisitProcedure(objectContext, xmlNSMgr, visit, encounterCodeNode, encounterTextNode, isModifier);
                             }
                         }
 
@@ -219,9 +219,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                 // The discharge disposition is added as its own procedure on the same visit,
                 // whether or not the encounter code above already added one.
-                if (encounterInformationNode != null)
+                if (dischargeDispositionNode != null)
                 {
-                    CreateVisitProcedure(objectContext, xmlNSMgr, visit, encounterInformationNode, encounterTextNode, isModifier);
+                    CreateVisitProcedure(objectContext, xmlNSMgr, visit, dischargeDispositionNode, encounterTextNode, isModifier);
                 }
 
                 //For emergency department
@@ -281,15 +281,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             string diagnosisDescription = "";
 
                             //After QDM changes, we need to factor in qualifier codes
-                            XmlNode qualifierCode = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.90']", xmlNSMgr);
-                            XmlNode qualiferCode = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.103']", xmlNSMgr);
-                            XmlNode qualifierDiagTaetk = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.96']", xmlNSMgr);
+                            XmlNode icd10TranslationNode = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.90']", xmlNSMgr);
+                            XmlNode icd9TranslationNode = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.103']", xmlNSMgr);
+                            XmlNode snomedTranslationNode = codedResultNode?.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.96']", xmlNSMgr);
 
                             //QDM5.4 we are using DEVICE segment and from the 2.1.3 node, see if get the diagnostic code as well
 
-                            if (qualifierDiagTaetk == null && templateIdNode != null)
+                            if (snomedTranslationNode == null && templateIdNode != null)
                             {
-                                qualifierDiagTaetk = templateIdNode;
+                                snomedTranslationNode = templateIdNode;
                             }
 
                             // Code choice here is one chain with fixed precedence: a .6.90
@@ -297,9 +297,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             // .6.90, then a .6.103 translation, then a .6.96 code (a translation,
                             // or the DEVICE sibling found above). The first hit wins and the later
                             // sources are not read.
-                            if (qualifierCode != null && qualifierCode.Attributes["code"] != null && qualifierCode.Attributes["code"].Value != "")
+                            if (icd10TranslationNode != null && icd10TranslationNode.Attributes["code"] != null && icd10TranslationNode.Attributes["code"].Value != "")
                             {
-                                string qualifierCode1 = qualifierCode.Attributes["code"].Value;
+                                string qualifierCode1 = icd10TranslationNode.Attributes["code"].Value;
                                 sCategoory10Code = qualifierCode1;
                             }
                             else if (codedResultNode != null && codedResultNode.Attributes["codeSystem"] != null && codedResultNode.Attributes["codeSystem"].InnerText.Contains("2.16.840.1.113883.6.90"))
@@ -307,14 +307,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 string qualifierCode1 = codedResultNode.Attributes["code"].Value;
                                 sCategoory10Code = qualifierCode1;
                             }
-                            else if (qualiferCode != null && qualiferCode.Attributes["code"] != null && qualiferCode.Attributes["code"].Value != "")
+                            else if (icd9TranslationNode != null && icd9TranslationNode.Attributes["code"] != null && icd9TranslationNode.Attributes["code"].Value != "")
                             {
-                                string qualifierCode2 = qualiferCode.Attributes["code"].Value;
+                                string qualifierCode2 = icd9TranslationNode.Attributes["code"].Value;
                                 sCategoory9Code = qualifierCode2;
                             }
-                            else if (qualifierDiagTaetk != null && qualifierDiagTaetk.Attributes["code"] != null && qualifierDiagTaetk.Attributes["code"].Value != "")
+                            else if (snomedTranslationNode != null && snomedTranslationNode.Attributes["code"] != null && snomedTranslationNode.Attributes["code"].Value != "")
                             {
-                                string qualifierCode2 = qualifierDiagTaetk.Attributes["code"].Value;
+                                string qualifierCode2 = snomedTranslationNode.Attributes["code"].Value;
 
                                 MasterSnomedDescriptionFactory masterSnomedDescriptionFactory1 = new MasterSnomedDescriptionFactory(objectContext);
                                 MasterSnomedDescription masterSnomedDescription = (MasterSnomedDescription)masterSnomedDescriptionFactory1.FindFirst("conceptId = {0}", qualifierCode2);
@@ -452,13 +452,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         string sCategoory10Code = "";
                         string diagnosisDescription = "";
 
-                        XmlNode qualifierCode = codedResultNode.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.90']", xmlNSMgr);
+                        XmlNode icd10TranslationNode = codedResultNode.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.90']", xmlNSMgr);
                         XmlNode qualifierCode2 = codedResultNode.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.103']", xmlNSMgr);
                         XmlNode qualifierCode3 = codedResultNode.SelectSingleNode("HL7:translation[@codeSystem = '2.16.840.1.113883.6.96']", xmlNSMgr);
 
-                        if (qualifierCode != null && qualifierCode.Attributes["code"] != null && qualifierCode.Attributes["code"].Value != "")
+                        if (icd10TranslationNode != null && icd10TranslationNode.Attributes["code"] != null && icd10TranslationNode.Attributes["code"].Value != "")
                         {
-                            string qualifierCode1 = qualifierCode.Attributes["code"].Value;
+                            string qualifierCode1 = icd10TranslationNode.Attributes["code"].Value;
                             sCategoory10Code = qualifierCode1;
                         }
                         else if (codedResultNode != null && codedResultNode.Attributes["codeSystem"] != null && codedResultNode.Attributes["codeSystem"].InnerText.Contains("2.16.840.1.113883.6.90"))

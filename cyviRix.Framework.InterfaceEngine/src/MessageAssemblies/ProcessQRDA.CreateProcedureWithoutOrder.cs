@@ -263,11 +263,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         if (observationNode != null && observationNode.Attributes["root"] != null && observationNode.Attributes["root"].InnerText != null)
                         {
                             
-                            string enf5DotVersion = observationNode.Attributes["root"].InnerText;
+                            string observationTemplateRoot = observationNode.Attributes["root"].InnerText;
                             
                             // Only the first templateId of the observation is compared.
                             // Observations under any other root are skipped.
-                            if (enf5DotVersion == "2.16.840.1.113883.10.20.22.4.2")
+                            if (observationTemplateRoot == "2.16.840.1.113883.10.20.22.4.2")
                             {
                                 XmlNode observation = observationEntryNode.SelectSingleNode("HL7:value", xmlNSMgr);
                                 if (observation != null && observation.Attributes["code"] != null)
