@@ -213,17 +213,17 @@ namespace cyviRix.Framework.InterfaceEngine
             xmldoc.AppendChild(parent);
 
             //add elements
-            XmlElement upid = xmldoc.CreateElement("ObjectUid");
-            parent.AppendChild(upid);
-            upid.InnerText = ato.ObjectUid.ToString();
+            XmlElement objectUid = xmldoc.CreateElement("ObjectUid");
+            parent.AppendChild(objectUid);
+            objectUid.InnerText = ato.ObjectUid.ToString();
 
-            XmlElement codeAlt = xmldoc.CreateElement("ObjectType");
-            parent.AppendChild(codeAlt);
-            codeAlt.InnerText = ato.ObjectType;
+            XmlElement objectType = xmldoc.CreateElement("ObjectType");
+            parent.AppendChild(objectType);
+            objectType.InnerText = ato.ObjectType;
 
-            XmlElement subscript = xmldoc.CreateElement("ActionType");
-            parent.AppendChild(subscript);
-            subscript.InnerText = ato.ActionType;
+            XmlElement actionType = xmldoc.CreateElement("ActionType");
+            parent.AppendChild(actionType);
+            actionType.InnerText = ato.ActionType;
 
             XmlElement pmuid = xmldoc.CreateElement("PartnerMessageUid");
             parent.AppendChild(pmuid);

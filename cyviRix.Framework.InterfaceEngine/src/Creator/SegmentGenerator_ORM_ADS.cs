@@ -681,7 +681,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 
 							xml += CreateNode("GT1.6.6", "Sub Component", "string", ((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone1 != null ? (this.FormatPhoneAreaCode(((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone1.PhoneNumber)) : "");
 							xml += CreateNode("GT1.6.7", "Sub Component", "string", ((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone1 != null ? (this.FormatPhone(((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone1.PhoneNumber)) : "");
-							xml += CreateNode("GT1.6.8", "Sub Component", "string", ((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone1 != null ? (this.FormatPhoneCodeEtn(((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone1.PhoneNumber)) : "");
+							xml += CreateNode("GT1.6.8", "Sub Component", "string", ((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone1 != null ? (this.FormatPhoneExtension(((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone1.PhoneNumber)) : "");
 
 							xml += CloseParentNode("GT1.6");
 							xml += OpenParentNode("GT1.7", "Composite Element");
@@ -693,7 +693,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 
 							xml += CreateNode("GT1.7.6", "Sub Component", "string", ((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone2 != null ? (this.FormatPhoneAreaCode(((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone2.PhoneNumber)) : "");
 							xml += CreateNode("GT1.7.7", "Sub Component", "string", ((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone2 != null ? (this.FormatPhone(((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone2.PhoneNumber)) : "");
-							xml += CreateNode("GT1.7.8", "Sub Component", "string", ((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone2 != null ? (this.FormatPhoneCodeEtn(((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone2.PhoneNumber)) : "");
+							xml += CreateNode("GT1.7.8", "Sub Component", "string", ((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone2 != null ? (this.FormatPhoneExtension(((Account)accountlist[i]).AccountResponsibleParty.Corporation.Phone2.PhoneNumber)) : "");
 
 
 							xml += CloseParentNode("GT1.7");
@@ -1463,7 +1463,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
 		/// Extension text after the first 'x', e.g. "(555) 123-4567x89" gives "89". An 'x' at index
 		/// 0, no 'x', or an empty value gives "".
 		/// </summary>
-		private string FormatPhoneCodeEtn(string sPhone)
+		private string FormatPhoneExtension(string sPhone)
 		{
 			try
 			{

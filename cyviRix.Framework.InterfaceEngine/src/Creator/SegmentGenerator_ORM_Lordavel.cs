@@ -683,7 +683,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             // "(555) 123-4567 x89" gives "555", " 1234567" and "89".
                             strGT1Segment = strGT1Segment + CreateNode("GT1.6.6", "Sub Component", "string", responsibleCorporation.Phone1 != null ? FormatPhoneAreaCode(responsibleCorporation.Phone1.PhoneNumber) : "");
                             strGT1Segment = strGT1Segment + CreateNode("GT1.6.7", "Sub Component", "string", responsibleCorporation.Phone1 != null ? FormatPhone(responsibleCorporation.Phone1.PhoneNumber) : "");
-                            strGT1Segment = strGT1Segment + CreateNode("GT1.6.8", "Sub Component", "string", responsibleCorporation.Phone1 != null ? FormatPhoneCodeEtn(responsibleCorporation.Phone1.PhoneNumber) : "");
+                            strGT1Segment = strGT1Segment + CreateNode("GT1.6.8", "Sub Component", "string", responsibleCorporation.Phone1 != null ? FormatPhoneExtension(responsibleCorporation.Phone1.PhoneNumber) : "");
                             strGT1Segment = strGT1Segment + CloseParentNode("GT1.6");
 
                             strGT1Segment = strGT1Segment + OpenParentNode("GT1.7", "Composite Element");
@@ -694,7 +694,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             strGT1Segment = strGT1Segment + CreateNode("GT1.7.5", "Sub Component", "string", "");
                             strGT1Segment = strGT1Segment + CreateNode("GT1.7.6", "Sub Component", "string", responsibleCorporation.Phone2 != null ? FormatPhoneAreaCode(responsibleCorporation.Phone2.PhoneNumber) : "");
                             strGT1Segment = strGT1Segment + CreateNode("GT1.7.7", "Sub Component", "string", responsibleCorporation.Phone2 != null ? FormatPhone(responsibleCorporation.Phone2.PhoneNumber) : "");
-                            strGT1Segment = strGT1Segment + CreateNode("GT1.7.8", "Sub Component", "string", responsibleCorporation.Phone2 != null ? FormatPhoneCodeEtn(responsibleCorporation.Phone2.PhoneNumber) : "");
+                            strGT1Segment = strGT1Segment + CreateNode("GT1.7.8", "Sub Component", "string", responsibleCorporation.Phone2 != null ? FormatPhoneExtension(responsibleCorporation.Phone2.PhoneNumber) : "");
                             strGT1Segment = strGT1Segment + CloseParentNode("GT1.7");
 
                             strGT1Segment = strGT1Segment + CreateNode("GT1.8", "Element", "string", "");
@@ -1491,7 +1491,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             }
         }
 
-        private string FormatPhoneCodeEtn(string sPhone)
+        private string FormatPhoneExtension(string sPhone)
         {
             try
             {

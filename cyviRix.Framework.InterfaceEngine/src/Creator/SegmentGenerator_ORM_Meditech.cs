@@ -1691,27 +1691,27 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             
         }
 
-        private string FormatPhoneCodeEtn(string sPhone)
+        private string FormatPhoneExtension(string sPhone)
         {
             try
             {
-                Console.WriteLine("$$$$$$$$$$$$ FormatPhoneCodeEtn Started $$$$$$$$$" );
+                Console.WriteLine("$$$$$$$$$$$$ FormatPhoneExtension Started $$$$$$$$$" );
                 if (sPhone != "" && sPhone != null)
                 {
                     if (sPhone.IndexOf('x') > 0)
                     {
-                        Console.WriteLine("$$$$$$$$$$$$ FormatPhoneCodeEtn Finished $$$$$$$$$" );
+                        Console.WriteLine("$$$$$$$$$$$$ FormatPhoneExtension Finished $$$$$$$$$" );
                         return sPhone.Substring(sPhone.IndexOf("x") + 1, sPhone.Length - sPhone.IndexOf("x") - 1);
                     }
                     else
                     {
-                        Console.WriteLine("$$$$$$$$$$$$ FormatPhoneCodeEtn Finished $$$$$$$$$" );
+                        Console.WriteLine("$$$$$$$$$$$$ FormatPhoneExtension Finished $$$$$$$$$" );
                         return "";
                     }
                 }
                 else
                 {
-                    Console.WriteLine("$$$$$$$$$$$$ FormatPhoneCodeEtn Finished $$$$$$$$$" );
+                    Console.WriteLine("$$$$$$$$$$$$ FormatPhoneExtension Finished $$$$$$$$$" );
                     return "";
                 }
             }

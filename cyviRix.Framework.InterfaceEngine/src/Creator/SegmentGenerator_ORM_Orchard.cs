@@ -1806,7 +1806,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
         /// <summary>
         /// Returns the text after the 'x' extension marker, or "" when there is none.
         /// </summary>
-        private string FormatPhoneCodeEtn(string sPhone)
+        private string FormatPhoneExtension(string sPhone)
         {
             try
             {

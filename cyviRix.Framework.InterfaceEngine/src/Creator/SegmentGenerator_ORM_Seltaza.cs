@@ -490,7 +490,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                                             // FormatPhoneAreaCode and FormatPhone.
                                             sMessages += CreateNode("IN1.7.6", "Sub Component", "string", (personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1 != null) ? FormatPhoneAreaCode((personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1).PhoneNumber) : "");
                                             sMessages += CreateNode("IN1.7.7", "Sub Component", "string", (personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1 != null) ? FormatPhone((personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1).PhoneNumber) : "");
-                                            sMessages += CreateNode("IN1.7.8", "Sub Component", "string", (personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1 != null) ? FormatPhoneCodeEtn((personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1).PhoneNumber) : "");
+                                            sMessages += CreateNode("IN1.7.8", "Sub Component", "string", (personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1 != null) ? FormatPhoneExtension((personinsurance.InsurancePlan.InsuranceCarrier.Corporation.Phone1).PhoneNumber) : "");
                                             sMessages += CloseParentNode("IN1.7");
                                             sMessages += CreateNode("IN1.8", "Element", "string", personinsurance.PlanGroupID != null ? personinsurance.PlanGroupID : "");
 
@@ -826,7 +826,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             // Components 6.6, 6.7 and 6.8 hold the area code, local number and
                             // extension of the corporation's first phone. GT1.7 holds the same
                             // three parts for its second phone.
-                            sMessages += CreateNode("GT1.6.8", "Sub Component", "string", (acc[i].AccountResponsibleParty.Corporation.Phone1 != null) ? FormatPhoneCodeEtn((acc[i].AccountResponsibleParty.Corporation.Phone1).PhoneNumber) : "");
+                            sMessages += CreateNode("GT1.6.8", "Sub Component", "string", (acc[i].AccountResponsibleParty.Corporation.Phone1 != null) ? FormatPhoneExtension((acc[i].AccountResponsibleParty.Corporation.Phone1).PhoneNumber) : "");
 
                             sMessages += CloseParentNode("GT1.6");
                             sMessages += OpenParentNode("GT1.7", "Composite Element");
@@ -838,7 +838,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
                             sMessages += CreateNode("GT1.7.5", "Sub Component", "string", "");
                             sMessages += CreateNode("GT1.7.6", "Sub Component", "string", (acc[i].AccountResponsibleParty.Corporation.Phone2 != null) ? FormatPhoneAreaCode((acc[i].AccountResponsibleParty.Corporation.Phone2).PhoneNumber) : "");
                             sMessages += CreateNode("GT1.7.7", "Sub Component", "string", (acc[i].AccountResponsibleParty.Corporation.Phone2 != null) ? FormatPhone((acc[i].AccountResponsibleParty.Corporation.Phone2).PhoneNumber) : "");
-                            sMessages += CreateNode("GT1.7.8", "Sub Component", "string", (acc[i].AccountResponsibleParty.Corporation.Phone2 != null) ? FormatPhoneCodeEtn((acc[i].AccountResponsibleParty.Corporation.Phone2).PhoneNumber) : "");
+                            sMessages += CreateNode("GT1.7.8", "Sub Component", "string", (acc[i].AccountResponsibleParty.Corporation.Phone2 != null) ? FormatPhoneExtension((acc[i].AccountResponsibleParty.Corporation.Phone2).PhoneNumber) : "");
                             sMessages += CloseParentNode("GT1.7");
 
 
@@ -1739,12 +1739,12 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
         }//FormatPhoneAreaCode
 
         /// <summary>
-        /// Name	: FormatPhoneCodeEtn
+        /// Name	: FormatPhoneExtension
         /// Function: To Format Phone Code Etn
         /// </summary>
         /// <param name="sPhone">string Phone</param>
         /// <returns>string</returns>
-        private string FormatPhoneCodeEtn(string sPhone)
+        private string FormatPhoneExtension(string sPhone)
         {
             try
             {
@@ -1771,7 +1771,7 @@ namespace cyviRix.Framework.InterfaceEngine.Creator
             {
                 throw new Exception(Ex.Message);
             }
-        }//FormatPhoneCodeEtn
+        }//FormatPhoneExtension
 
         /// <summary>
         /// Name	: FormatPhone

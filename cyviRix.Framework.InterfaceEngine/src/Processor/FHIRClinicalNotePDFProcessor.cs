@@ -54,9 +54,9 @@ namespace cyviRix.Framework.InterfaceEngine.Processor
 
                     // Only the note type's LOINC code is checked; nothing here looks at a sign-off
                     // state.
-                    bool cncHasBeenSignedOff = ClinicalNoteHasValidLOINC(visit);
+                    bool clinicalNoteHasValidLoinc = ClinicalNoteHasValidLOINC(visit);
 
-                    if (cncHasBeenSignedOff)
+                    if (clinicalNoteHasValidLoinc)
                     {
                         // Create Attachment for FHIR
                         GenerateAttachmentForFHIR(visit);

@@ -203,9 +203,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 if (patient == null)
                     continue;
 
-                // provider here is the patient's own Person. The file name, message and relation
-                // are all filed against the patient.
-                var provider = patient.Person;
+                // The file name, message and relation are all filed against the patient's own Person.
+                var patientPerson = patient.Person;
 
                 AttachmentGroup ag = agFactory.CreateObject();
                 ag.AttachmentTypeUid = SystemGuid.AttachmentTypeCareManagement;
@@ -219,7 +218,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                     Attachment a = aFactory.CreateObject();
                     a.AttachmentGroupUid = ag.AttachmentGroupUid;
-                    a.FileName = "Care Plan for " + provider.FullName;
+                    a.FileName = "Care Plan for " + patientPerson.FullName;
                     a.FileExtension = ".PDF";
                     a.AttachmentContentType = "PDF";
                     a.AttachmentContentSize = data.Length;
@@ -231,7 +230,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                     raw.AttachmentContent = data;
 
                     Message msg = mFactory.CreateObject();
-                    msg.PersonUid = provider.PersonUid;
+                    msg.PersonUid = patientPerson.PersonUid;
                     msg.MessageTypeUid = SystemGuid.AAMessageType;
                     msg.MessageSubTypeUid = SystemGuid.CarePlanMessageSubType;
                     msg.Header = careplan.comment;
@@ -239,7 +238,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                     RelAttachmentGroup rag = ragFactory.CreateObject();
                     rag.AttachmentGroupUid = ag.AttachmentGroupUid;
-                    rag.PersonUid = provider.PersonUid;
+                    rag.PersonUid = patientPerson.PersonUid;
                     rag.MessageUid = msg.MessageUid;
 
                     // The MessageAA shares the message's key and points at the relation row, not
@@ -295,7 +294,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 if (patient == null)
                     continue;
 
-                var provider = patient.Person;
+                var patientPerson = patient.Person;
 
                 AttachmentGroup ag = agFactory.CreateObject();
                 ag.AttachmentTypeUid = SystemGuid.AttachmentTypeCareManagement;
@@ -308,7 +307,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                     Attachment a = aFactory.CreateObject();
                     a.AttachmentGroupUid = ag.AttachmentGroupUid;
-                    a.FileName = "Clinical note for " + provider.FullName;
+                    a.FileName = "Clinical note for " + patientPerson.FullName;
                     a.FileExtension = ".PDF";
                     a.AttachmentContentType = "PDF";
                     a.AttachmentContentSize = data.Length;
@@ -321,7 +320,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                     raw.AttachmentContent = data;
 
                     Message msg = mFactory.CreateObject();
-                    msg.PersonUid = provider.PersonUid;
+                    msg.PersonUid = patientPerson.PersonUid;
                     msg.MessageTypeUid = SystemGuid.AAMessageType;
                     msg.MessageSubTypeUid = SystemGuid.CCMMessageSubType;
                     msg.Header = careplan.comment ?? "";
@@ -329,7 +328,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
                     RelAttachmentGroup rag = ragFactory.CreateObject();
                     rag.AttachmentGroupUid = ag.AttachmentGroupUid;
-                    rag.PersonUid = provider.PersonUid;
+                    rag.PersonUid = patientPerson.PersonUid;
                     rag.MessageUid = msg.MessageUid;
 
                     MessageAA maa = maaFactory.CreateObject(msg.MessageUid);

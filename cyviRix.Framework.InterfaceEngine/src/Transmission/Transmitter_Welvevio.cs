@@ -368,8 +368,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
             // This tests the unfiltered input and only position 0. An X12 interchange loses all CR
             // and LF.
-            int indexFHS = input.IndexOf("ISA");
-            if (indexFHS == 0)
+            int indexISA = input.IndexOf("ISA");
+            if (indexISA == 0)
             {
                 newFormattedString = newFormattedString.Replace("\r", "");
                 newFormattedString = newFormattedString.Replace("\n", "");

@@ -221,11 +221,11 @@ namespace cyviRix.JobEngine.Jobs
             }
 
             //Check for valid license
-            var deadRegInfo = GetRegistrationInfoForJobs(objectContext);
+            var regInfo = GetRegistrationInfoForJobs(objectContext);
 
             //Check for valid replication if a cache database
             //If this is a cache database and the PRM Server instance is the same as the master database instance, we have not been initially replicated
-            if (deadRegInfo.ReplicationMode == 0 && ServerRuntimeContext.CurrentRuntimeContext.ReplicationClients.Count > 0 &&
+            if (regInfo.ReplicationMode == 0 && ServerRuntimeContext.CurrentRuntimeContext.ReplicationClients.Count > 0 &&
                ServerRuntimeContext.CurrentRuntimeContext.ReplicationClients[0].Server.PrmDatabase.Database == PRMServerContext.CurrentMaster.PrmDatabase.Database)
             {
                msg = "The job engine was not allowed to start." + Environment.NewLine + " The database is a cache database, but initial replication has not completed.";
