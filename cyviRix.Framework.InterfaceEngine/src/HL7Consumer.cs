@@ -154,6 +154,8 @@ namespace cyviRix.Framework.InterfaceEngine
     protected string GetFieldValue(string xPath, string formatString, XmlNode segmentNode)
     {
       XmlNode node = XmlLib.GetNode(segmentNode, xPath);
+      if (node == null)
+        return null;
       return node.Value;
     }
 
@@ -306,6 +308,12 @@ namespace cyviRix.Framework.InterfaceEngine
             {
               val = GetMappedFieldValue(xpath, fieldName, formatting, segmentNode, findTableName,
                 findBusinessObject, findTableGuidColumn, findTableNameColumn);
+            }
+            // A field the message omits has no value and is skipped, so it does not overwrite the
+            // object's value.
+            if (val == null)
+            {
+              continue;
             }
 
             string column;

@@ -1,6 +1,9 @@
 using System;
+using cyviRix.Framework.Context;
+using cyviRix.Framework.InterfaceEngine;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Tests.JobEngine;
+using Neo.Core;
 using Xunit;
 
 namespace cyviRix.Tests.InterfaceEngine.Core
@@ -182,6 +185,22 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 
 			Assert.Equal("T-801|Carl|1975-01-01,T-802|Dora|1980-05-12", Engine.Scalar("SELECT GROUP_CONCAT(CONCAT_WS('|', p.ExternalID, pe.FirstName, pe.Birthdate) ORDER BY p.ExternalID)" +
 				" FROM Patient p JOIN Person pe ON pe.PersonUid = p.PersonUid WHERE p.ExternalID IN ('T-801', 'T-802')"));
+		}
+
+		[Fact]
+		public void TheGenericConsumerSkipsAFieldTheMessageOmits()
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET FieldMappingTable = @p1 WHERE HL7PartnerMessageUid = @p0; INSERT INTO Patient (PersonUid, ExternalID, MedicalRecordNumber) VALUES (UUID(), 'T-900', 'M-900')",
+				PartnerMessage, "<ADT><HL7Segment type='PID'><HL7FieldMapping BusinessObject='Patient' FieldName='ExternalID' XPath='PID.3/text()' Matching='true'/>" +
+				"<HL7FieldMapping BusinessObject='Patient' FieldName='MedicalRecordNumber' XPath='PID.2/text()'/></HL7Segment></ADT>");
+			using (ObjectContext oc = DBContext.FromSettings().GetObjectContext("MessageProcessorTests", false))
+			{
+				MessageXmlDefinition definition = new MessageXmlDefinitionFactory(oc).FindFirst("MessageXmlDefinitionUid = {0}", PartnerMessage);
+				HL7Consumer consumer = new HL7Consumer(oc, definition, "<MSH><PID><PID.3><![CDATA[T-900]]></PID.3></PID></MSH>");
+
+				consumer.Consume("PID", typeof(PatientFactory));
+				Assert.Equal("M-900", new PatientFactory(oc).FindFirst("ExternalID = {0}", "T-900").MedicalRecordNumber);
+			}
 		}
 
 		[Fact]
