@@ -298,9 +298,13 @@ namespace cyviRix.Framework.InterfaceEngine
             string findTableNameColumn = fieldMappingNode.GetAttribute("FindTableNameColumn");
 
             object val;
-            // With a FindTableName the value written is a resolved Guid. Otherwise it is the raw
-            // field string.
-            if (StringLib.IsTrimmedStringEmpty(findTableName))
+            // A custom getFieldValue gives the value of every field. Otherwise, with a
+            // FindTableName the value written is a resolved Guid, else the raw field string.
+            if (getFieldValue != null)
+            {
+              val = getFieldValue(fieldName, formatting, segmentNode);
+            }
+            else if (StringLib.IsTrimmedStringEmpty(findTableName))
             {
               val = GetFieldValue(xpath, formatting, segmentNode);
             }

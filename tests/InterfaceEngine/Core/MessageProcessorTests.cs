@@ -188,7 +188,7 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 		}
 
 		[Fact]
-		public void TheGenericConsumerSkipsAFieldTheMessageOmits()
+		public void TheGenericConsumerSkipsAFieldTheMessageOmitsAndTakesACustomFieldValue()
 		{
 			Engine.Sql("UPDATE HL7PartnerMessage SET FieldMappingTable = @p1 WHERE HL7PartnerMessageUid = @p0; INSERT INTO Patient (PersonUid, ExternalID, MedicalRecordNumber) VALUES (UUID(), 'T-900', 'M-900')",
 				PartnerMessage, "<ADT><HL7Segment type='PID'><HL7FieldMapping BusinessObject='Patient' FieldName='ExternalID' XPath='PID.3/text()' Matching='true'/>" +
@@ -200,6 +200,9 @@ namespace cyviRix.Tests.InterfaceEngine.Core
 
 				consumer.Consume("PID", typeof(PatientFactory));
 				Assert.Equal("M-900", new PatientFactory(oc).FindFirst("ExternalID = {0}", "T-900").MedicalRecordNumber);
+
+				consumer.Consume(null, "PID", null, typeof(PatientFactory), (field, format, data) => field == "ExternalID" ? "T-900" : "M-901", null);
+				Assert.Equal("M-901", new PatientFactory(oc).FindFirst("ExternalID = {0}", "T-900").MedicalRecordNumber);
 			}
 		}
 
