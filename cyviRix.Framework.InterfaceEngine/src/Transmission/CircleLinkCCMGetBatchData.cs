@@ -19,7 +19,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 {
     /// <summary>
     /// Imports care plans, time-spent records and clinical notes from the CircleLink partner for
-    /// the interval since the previous run of the same schedule.
+    /// the interval since the previous run of the same schedule that did not fail.
     /// </summary>
     public class CircleLinkCCMGetBatchData : JobBase
     {
@@ -55,29 +55,39 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             string startStr = start.ToUniversalTime().ToString("o");
             string endString = end.ToUniversalTime().ToString("o");
 
-            var careplans = repo.queryCarePlans(startStr, endString, false);
+            try
+            {
+                var careplans = repo.queryCarePlans(startStr, endString, false);
 
-            saveCarePlans(careplans, eo.Context);
+                saveCarePlans(careplans, eo.Context);
 
-            var timeSpent = repo.queryTimeSpent(startStr, endString, false);
+                var timeSpent = repo.queryTimeSpent(startStr, endString, false);
 
-            saveTimeSpent(timeSpent, eo.Context);
+                saveTimeSpent(timeSpent, eo.Context);
 
-            var clinicalNotes = repo.queryClinicalNotes(startStr, endString, false);
+                var clinicalNotes = repo.queryClinicalNotes(startStr, endString, false);
 
-            saveClinicalNotes(clinicalNotes, eo.Context);
+                saveClinicalNotes(clinicalNotes, eo.Context);
+            }
+            catch
+            {
+                // The engine saves the context of a failed run, and the next run asks for this
+                // window again, so an exception from any parse or lookup discards every object
+                // built in this run.
+                eo.Context.RejectChanges();
+                throw;
+            }
 
-            // Nothing created above is persisted until this call. An exception from any parse or
-            // lookup discards every object built in this run.
+            // Nothing created above is persisted until this call.
             eo.Context.SaveChanges();
         }
 
         /// <summary>
-        /// The window runs from just after the previous run of this schedule started to the moment
-        /// this run started. The two newest JobHistory rows for the schedule are read, newest
-        /// first, and the second is taken as the previous run, so the current run's own row must
-        /// already exist. With fewer than two rows the start falls back to DateTime.MinValue, and
-        /// the full history is requested.
+        /// The window runs from just after the previous run of this schedule that did not fail
+        /// started to the moment this run started. The two newest JobHistory rows for the schedule
+        /// that are not failed (Status 0) are read, newest first, and the second is taken as the
+        /// previous run, so the current run's own row must already exist. With fewer than two rows
+        /// the start falls back to DateTime.MinValue, and the full history is requested.
         /// </summary>
         private void GetJobInterval(JobHistory eo, out DateTime start, out DateTime end)
         {
@@ -87,8 +97,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             {
                 new Neo.Core.PropertyComparer("DateStarted", SortDirection.Descending),
             };
-            fsJobs.Qualifier = Neo.Core.Qualifier.Format("JobScheduleUid = {0}",
-                eo.JobScheduleUid);
+            fsJobs.Qualifier = Neo.Core.Qualifier.Format("JobScheduleUid = {0} AND Status = {1}",
+                eo.JobScheduleUid, 0);
             fsJobs.FetchLimit = 2;
             var jobs = jobsFactory.Find(fsJobs);
 

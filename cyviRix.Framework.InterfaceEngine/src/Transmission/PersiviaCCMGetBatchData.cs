@@ -15,8 +15,9 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 {
     /// <summary>
     /// Pulls care plans, care-management time logs and clinical notes for the window since the
-    /// previous run of this schedule and records them on matching patients. Every record is only
-    /// created in the context here and is committed by the one SaveChanges at the end of StartJob.
+    /// previous run of this schedule that did not fail and records them on matching patients.
+    /// Every record is only created in the context here and is committed by the one SaveChanges
+    /// at the end of StartJob.
     /// </summary>
     public class PersiviaCCMGetBatchData : JobBase
     {
@@ -66,8 +67,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             PersiviaRepository repo = new PersiviaRepository(_enterpriseId, _practiceId, _username, _password, _baseUrl);
 
             DateTime startStop, endStop;
-            // If this schedule has fewer than two history rows, startStop comes back as
-            // DateTime.MinValue, and the fixed floor date below is used as the start instead.
+            // If this schedule has fewer than two history rows that are not failed, startStop comes
+            // back as DateTime.MinValue, and the fixed floor date below is used as the start instead.
             GetJobInterval(eo, out startStop, out endStop);
 
             // The partner expects UTC with milliseconds and a trailing Z. MinValue is not
@@ -75,15 +76,25 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             string startDate = startStop == DateTime.MinValue ? "2000-01-01T00:00:00.000Z" : startStop.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
             string endDate = endStop.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
 
-            List<CarePlan> careplans = repo.queryMultipleCarePlans(startDate, endDate, "", "");
-            saveCarePlans(careplans, eo.Context);
+            try
+            {
+                List<CarePlan> careplans = repo.queryMultipleCarePlans(startDate, endDate, "", "");
+                saveCarePlans(careplans, eo.Context);
 
-            List<TimeSpentPerPatient> timespent = repo.queryTimeSpentOnPatients(startDate, endDate, "");
-            saveTimeSpent(timespent, eo.Context);
+                List<TimeSpentPerPatient> timespent = repo.queryTimeSpentOnPatients(startDate, endDate, "");
+                saveTimeSpent(timespent, eo.Context);
 
 
-            List<ClinicalNotesReport> clinicalNotes = repo.queryClinicalNotes(startDate, endDate, false, "", "", "");
-            saveClinicalNotes(clinicalNotes, eo.Context);
+                List<ClinicalNotesReport> clinicalNotes = repo.queryClinicalNotes(startDate, endDate, false, "", "", "");
+                saveClinicalNotes(clinicalNotes, eo.Context);
+            }
+            catch
+            {
+                // The engine saves the context of a failed run, and the next run asks for this
+                // window again, so nothing built in a failed run is kept.
+                eo.Context.RejectChanges();
+                throw;
+            }
 
             // This is the only commit. If any fetch or date parse above throws, none of the three
             // imports is saved.
@@ -91,16 +102,17 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
         }
 
         /// <summary>
-        /// History is read newest first and capped at two rows. Row 0 is taken to be this run and
-        /// row 1 the run before it. For example, if runs started at 08:00 and 09:00 and this is the
-        /// 09:00 run, the window is 08:00 to 09:00. A single row leaves the start at MinValue.
+        /// History rows that are not failed (Status 0) are read newest first and capped at two
+        /// rows. Row 0 is taken to be this run and row 1 the last run before it that did not fail.
+        /// For example, if runs started at 08:00 and 09:00 and this is the 09:00 run, the window is
+        /// 08:00 to 09:00. A single row leaves the start at MinValue.
         /// </summary>
         private void GetJobInterval(JobHistory eo, out DateTime start, out DateTime end)
         {
             JobHistoryFactory jobFac = new JobHistoryFactory(eo.Context);
             FetchSpecification fs = new FetchSpecification();
             fs.SortOrderings = new PropertyComparer[] { new PropertyComparer("DateStarted", SortDirection.Descending) };
-            fs.Qualifier = Qualifier.Format("JobScheduleUid = {0}", eo.JobScheduleUid);
+            fs.Qualifier = Qualifier.Format("JobScheduleUid = {0} AND Status = {1}", eo.JobScheduleUid, 0);
             fs.FetchLimit = 2; // get only last 2 jobs` runs
             IEntityObjectList<JobHistory> jobHistories = jobFac.Find(fs);
             DateTime endTime = eo.DateStarted;

@@ -80,11 +80,7 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			using (PartnerServer persivia = CareManagementPartner("[]", "[{0}\"careEvents\":[{{\"comment\":\"Call\",\"startingDateTime\":\"2024-03-01T10:00:00\",\"length\":4.2}}]}}]",
 				"[{0}\"clinicalNotes\":[{{\"note\":\"Doing well\",\"dateTime\":\"2024-03-02T09:00:00\",\"author\":{{\"firstName\":\"Nina\",\"lastName\":\"Nurse\"}}}}]}}]"))
 			{
-				data.Insert("ListIntegrationPartner", "IntegrationPartnerUid", SystemGuid.ListIntegrationPartnerPersiviaUid, "Name", "Persivia", "Inactive", 0);
-				data.Insert("ListProductParameter", "ListProductParameterUid", SystemGuid.ProductParameterDiagnosisOneUrl, "StringValue", persivia.Url + "pes/D1_PES?wsdl");
-				data.Insert("ListProductParameter", "ListProductParameterUid", SystemGuid.ProductParameterDiagnosisOneUserName, "StringValue", "pv-user");
-				data.Insert("ListProductParameter", "ListProductParameterUid", SystemGuid.ProductParameterDiagnosisOnePassword, "StringValue", "pv-password");
-				data.Insert("ListProductParameter", "ListProductParameterUid", Guid.NewGuid(), "ParameterName", "RegistrationCustomerNumber", "StringValue", "1001");
+				AddPersivia(persivia.Url);
 
 				Assert.Equal(0, JobRun.Run(JobRun.PersiviaCCMGetBatchData).Status);
 
@@ -92,6 +88,43 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 				Assert.Equal("Persivia - Call|5|5|1", TimeLog("t.Note, t.CPOMinutes, l.LogMinutes, l.Received"));
 				Assert.Equal(new DateTime(2024, 3, 2).ToShortDateString() + " - Persivia (Nurse, Nina) - Doing well", Engine.Scalar("SELECT t.Note FROM Message m" +
 					" JOIN MessageTask t ON t.MessageUid = m.MessageUid JOIN MessageUser u ON u.MessageUid = m.MessageUid WHERE m.PersonUid = @p0 AND m.Header = 'Doing well' AND u.UserUid = @p1", patient, provider));
+			}
+		}
+
+		private void AddPersivia(string url)
+		{
+			data.Insert("ListIntegrationPartner", "IntegrationPartnerUid", SystemGuid.ListIntegrationPartnerPersiviaUid, "Name", "Persivia", "Inactive", 0);
+			data.Insert("ListProductParameter", "ListProductParameterUid", SystemGuid.ProductParameterDiagnosisOneUrl, "StringValue", url + "pes/D1_PES?wsdl");
+			data.Insert("ListProductParameter", "ListProductParameterUid", SystemGuid.ProductParameterDiagnosisOneUserName, "StringValue", "pv-user");
+			data.Insert("ListProductParameter", "ListProductParameterUid", SystemGuid.ProductParameterDiagnosisOnePassword, "StringValue", "pv-password");
+			data.Insert("ListProductParameter", "ListProductParameterUid", Guid.NewGuid(), "ParameterName", "RegistrationCustomerNumber", "StringValue", "1001");
+		}
+
+		/// <summary>
+		/// A run that fails on a malformed timestamp of the partner keeps nothing, and the next run asks again from where the failed one did.
+		/// </summary>
+		[Fact]
+		public void ACareManagementImportThatFailedIsAskedForAgainByTheNextRun()
+		{
+			string startingDateTime = "not a date";
+			using (PartnerServer partner = new PartnerServer(r => Tuple.Create(200, !r.Path.EndsWith("/timespent") ? "[]" : "[{\"patientId\":\"TJ-1\",\"providerId\":\"" + provider +
+				"\",\"careEvents\":[{\"comment\":\"Call\",\"commentstring\":\"Call\",\"startingDateTime\":\"" + startingDateTime + "\",\"length\":3,\"lengthUnit\":\"minutes\"}]}]")))
+			{
+				data.Insert("ListIntegrationPartner", "IntegrationPartnerUid", SystemGuid.ListIntegrationPartnerCircleLinkUid, "Name", "CircleLink", "Inactive", 0,
+					"AdditionalOutboundXML", "<settings baseUrl=\"" + partner.Url + "\" userName=\"cl-user\" password=\"cl-password\"/>");
+				AddPersivia(partner.Url);
+				foreach (Guid schedule in new[] { JobRun.CircleLinkCCMGetBatchData, JobRun.PersiviaCCMGetBatchData })
+				{
+					startingDateTime = "not a date";
+					Assert.Equal(1, JobRun.Run(schedule).Status);
+					startingDateTime = "2024-03-01T10:00:00";
+					Assert.Equal(0, JobRun.Run(schedule).Status);
+				}
+
+				string[] starts = partner.Requests.Where(r => r.Path.EndsWith("/timespent")).Select(r => r.Query.Substring(0, r.Query.IndexOf('&'))).ToArray();
+				Assert.Equal(starts[0], starts[1]);
+				Assert.Equal(starts[2], starts[3]);
+				Assert.Equal(2L, Engine.Count("SELECT COUNT(*) FROM Message WHERE PersonUid = @p0", patient));
 			}
 		}
 
