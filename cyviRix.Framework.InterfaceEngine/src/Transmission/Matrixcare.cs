@@ -183,10 +183,8 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 }
                 catch (Exception ex)
                 {
-                    // On any failure, the built request is saved into RawMessage before
-                    // rethrowing. It is still empty if the failure came before the request was
-                    // built.
-                    transmissionOutbound.RawMessage = jsonRequest;
+                    // RawMessage holds the transaction type that the next attempt sends again, so
+                    // it is left as it was.
                     objectContext.SaveChanges();
                     throw new Exception("Error : " + ex.ToString() + ex.StackTrace);
                 }

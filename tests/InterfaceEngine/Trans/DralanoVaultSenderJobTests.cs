@@ -72,6 +72,19 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		}
 
 		[Fact]
+		public void AFailedMatrixcareSendKeepsTheTransactionTypeItSendsAgain()
+		{
+			TransJobs.AddConfiguration("TestMatrixcare", null, "CLIENT1", ", CorepointSenderAQN", "cyviRix.Framework.InterfaceEngine.Transmission.Matrixcare, InterfaceEngine");
+			Guid outbound = TransJobs.AddOutbound("TestMatrixcare", "A");
+
+			// No active Matrixcare partner: the send fails.
+			Assert.ThrowsAny<Exception>(() => JobRun.Start(typeof(DralanoVaultSenderJob)));
+
+			Assert.Equal(TransmissionError, Convert.ToInt32(Outbound("Status", outbound)));
+			Assert.Equal("A", Outbound("RawMessage", outbound));
+		}
+
+		[Fact]
 		public void CreatesTheMailboxOfAnActivePartnerFirst()
 		{
 			using (PartnerServer mailbox = new PartnerServer(r => Tuple.Create(200,
