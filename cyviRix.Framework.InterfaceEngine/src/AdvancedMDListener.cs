@@ -288,7 +288,8 @@ namespace cyviRix.Framework.InterfaceEngine
             if (serverTime != null)
             {
                 newPatientlastcalldatetime = serverTime.Attributes["servertime"].Value;
-                hl7partnermessage.Notes = newPatientlastcalldatetime;
+                // The watermark is set after every patient has been processed, and only when none
+                // failed, so a failed patient is listed again by the next run.
             }
             XmlNodeList xmlNode1 = xmlNode.SelectNodes("patient");
 
@@ -442,14 +443,19 @@ namespace cyviRix.Framework.InterfaceEngine
                 }
                 catch (Exception ex)
                 {
-                    // A failure is logged and the loop moves on to the next patient. The watermark
-                    // has already been advanced above.
+                    // A failure is logged and counted, and the loop moves on to the next patient.
+                    // The watermark then stays where it was, and the run is marked failed.
+                    numerrors++;
                     Console.WriteLine("Failure" + ex.Message);
                 }
             }
 
             Console.WriteLine("$$$$$$$$$$$$$$$$$$$$$$$$$ Count  = " + PatientNumberArry.ToString());
-            // The caller always passes 0 here, so this path records status 0.
+            if (serverTime != null && numerrors == 0)
+            {
+                hl7partnermessage.Notes = newPatientlastcalldatetime;
+                objectContext.SaveChanges(true, 30, null, null);
+            }
             jobHistory.Status = numerrors > 0 ? (short)1 : (short)0;
             jobHistory.Context.SaveChanges(true, 30, null, null);
 

@@ -90,6 +90,34 @@ namespace cyviRix.Tests.InterfaceEngine.Jobs
 		}
 
 		[Fact]
+		public void APatientWhoseDemographicsFailKeepsTheWatermarkAndFailsTheRun()
+		{
+			Engine.Sql("DELETE FROM HL7Message; DELETE FROM HL7PartnerMessage WHERE HL7PartnerMessageUid = @p0;" +
+				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent) VALUES (@p0, UUID(), 'ADT', 'A08')", PatientFeed);
+			File.WriteAllText("ADTXML.xslt", "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:template match=\"/\"><ADTA08/></xsl:template></xsl:stylesheet>");
+			try
+			{
+				// pat12's demographics come without their responsible party; pat13's are whole.
+				using (PartnerServer advancedMD = new PartnerServer(r => Tuple.Create(200, r.Body.Contains("\"login\"") ? LoggedIn
+					: r.Body.Contains("getupdatedpatients") ? "<PPMDResults><Results success=\"1\" servertime=\"2/3/2025 10:00:00 AM\"><patientlist><patient id=\"pat12\"/><patient id=\"pat13\"/></patientlist></Results></PPMDResults>"
+					: "<PPMDResults><Results success=\"1\"><patientlist><patient id=\"pat1\" name=\"\" dob=\"\" respparty=\"\" insorder=\"\"/></patientlist>" +
+						(r.Body.Contains("pat13") ? "<resppartylist><respparty id=\"\" dob=\"\"/></resppartylist>" : "") + "</Results></PPMDResults>")))
+				{
+					JobHistory run = JobRun.Run(JobRun.AdvancedMDListener, Control(advancedMD.Url, PatientFeed));
+
+					Assert.Equal(1, run.Status);
+				}
+				Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM HL7Message WHERE HL7PartnerMessageUid = @p0", PatientFeed));
+				// The next run asks again from the same time, so the failed patient is fetched again.
+				Assert.Equal(DBNull.Value, Engine.Scalar("SELECT Notes FROM HL7PartnerMessage WHERE HL7PartnerMessageUid = @p0", PatientFeed));
+			}
+			finally
+			{
+				File.Delete("ADTXML.xslt");
+			}
+		}
+
+		[Fact]
 		public void ALoginSentToTheWrongServerIsSentAgainToTheServerTheFaultNames()
 		{
 			using (PartnerServer advancedMD = AdvancedMD(action => LoggedIn))
