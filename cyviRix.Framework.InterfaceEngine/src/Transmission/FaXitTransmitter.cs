@@ -417,9 +417,10 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             for (int i = 0; i < parametersArray.Length; i++)
             {
                 Guid attachmentUid = new Guid(parametersArray[i]);
+                Prm.BusinessObject.Attachment att = null;
                 try
                 {
-                    Prm.BusinessObject.Attachment att = attachmentFactory.FindObject(attachmentUid);
+                    att = attachmentFactory.FindObject(attachmentUid);
 
                     byte[] fileContents = null;
                     // The raw content is preferred. The thumbnail is sent only when there is no
@@ -498,6 +499,12 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 catch
                 {
                     //ignore bad attachment id's to support non-select fax codes
+                    // An attachment that exists but can't be read or uploaded fails the fax, which
+                    // is not sent without it.
+                    if (att != null)
+                    {
+                        throw;
+                    }
                 }
             }
 
