@@ -855,8 +855,8 @@ namespace cyviRix.Prm.Client.UtilityLibrary
 		/// <returns></returns>
 		public static Image GetImage(byte[] buffer)
 		{
-			using (MemoryStream outStream = new MemoryStream(buffer))
-				return new Bitmap(outStream);
+			// GDI+ reads the stream for as long as the bitmap lives (frames, saving), so it is not disposed here.
+			return new Bitmap(new MemoryStream(buffer));
 		}
 
 		/// <summary>
