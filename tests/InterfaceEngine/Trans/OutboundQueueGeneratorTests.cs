@@ -36,7 +36,8 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			TransJobs.Reset();
 			Engine.Sql("DELETE FROM Visit WHERE VisitUid = @p0; DELETE FROM AccountInsurance WHERE AccountInsuranceUid = @p1; DELETE FROM PersonInsurancePlan WHERE PersonInsurancePlanUid = @p2;" +
 				" DELETE FROM InsurancePlan WHERE InsurancePlanUid = @p3; DELETE FROM AccountPeriod WHERE AccountPeriodUid = @p4; DELETE FROM Account WHERE AccountUid = @p5;" +
-				" DELETE FROM Patient WHERE PersonUid = @p6; DELETE FROM Person WHERE PersonUid = @p6; DELETE FROM ListIntegrationPartner WHERE IntegrationPartnerUid = @p7",
+				" DELETE FROM Patient WHERE PersonUid = @p6; DELETE FROM Person WHERE PersonUid = @p6; DELETE FROM ListIntegrationPartner WHERE IntegrationPartnerUid = @p7;" +
+				" DELETE FROM Appointment WHERE PatientUid = @p6; DELETE FROM ListAppointmentStatus WHERE Name = 'Test scheduled'; DELETE FROM Provider WHERE PersonUid = @p6",
 				_visit, _insurance, _personPlan, _plan, _period, _account, _person, _partner);
 			Engine.Reset();
 		}
@@ -51,6 +52,22 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 
 			Assert.Equal("CDA-CCD for patient Ann Test to TestCcd", Engine.Scalar("SELECT Description FROM TransmissionOutbound WHERE TransmissionType = 'TestCcd' AND Status = 0 AND ForeignObjectUid = @p0", _visit));
 			Assert.Contains("<LastQueueDateTime>", (string)Engine.Scalar("SELECT AdditionalOutboundXML FROM TransmissionConfiguration WHERE TransmissionConfigurationUid = @p0", _configuration));
+		}
+
+		[Fact]
+		public void RequestsTheDocumentsOfAnAppointmentOnceWhenRunTwiceADay()
+		{
+			Guid status = Guid.NewGuid(), appointment = Guid.NewGuid();
+			Engine.Sql("INSERT INTO Provider (PersonUid, DefaultReviewerUid) VALUES (@p0, @p0); INSERT INTO ListAppointmentStatus (ListAppointmentStatusUid, Name, ShowOnSchedule) VALUES (@p1, 'Test scheduled', 1);" +
+				" INSERT INTO Appointment (AppointmentUid, AccountUid, AppointmentStatusUid, PatientUid, ProviderUid, StartDateTime) VALUES (@p2, @p3, @p1, @p0, @p0, CURDATE() + INTERVAL 2 DAY + INTERVAL 9 HOUR)",
+				_person, status, appointment, _account);
+			Guid schedule = Engine.AddSchedule(Engine.AddJob(typeof(OutboundQueueGenerator)), Guid.Empty, "1", inactive: true,
+				methodParams: "<Control Name=\"findPartnerMessage\" Guid=\"" + _configuration + "\"/>");
+
+			JobRun.Start(typeof(OutboundQueueGenerator), jobScheduleUid: schedule);
+			JobRun.Start(typeof(OutboundQueueGenerator), jobScheduleUid: schedule);
+
+			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM TransmissionOutbound WHERE TransmissionType = 'TestCcd' AND ForeignObjectUid = @p0 AND Description LIKE 'Document request for Ann Test%'", appointment));
 		}
 
 		[Fact]

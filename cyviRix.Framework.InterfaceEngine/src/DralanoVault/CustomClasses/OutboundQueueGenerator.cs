@@ -140,8 +140,10 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses
                             if(provider == null || provider.IsActiveUser == 0) { continue; }
                         }
 
-                        //  Must have valid Insurance Plan to download Document
-                        if (appt.Account != null && PatientHasPlan(appt))
+                        //  Must have valid Insurance Plan to download Document; each run of the day finds the same
+                        //  appointments, so one already requested for this type is not queued again
+                        if (appt.Account != null && PatientHasPlan(appt)
+                            && new TransmissionOutboundFactory(oContext).FindFirst("ForeignObjectUid = {0} and TransmissionType = {1}", appt.AppointmentUid, TRANSMISSION_TYPE) == null)
                         {
                             TransmissionOutbound newOutbound = new TransmissionOutboundFactory(oContext).CreateObject();
                             newOutbound.TransmissionType = TRANSMISSION_TYPE;
