@@ -87,6 +87,24 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 			}
 		}
 
+		/// <summary>The Lordavel partner's ORM PID: a summer birth date at midnight keeps its day, whatever the season of the run.</summary>
+		[Fact]
+		public void OrmOfTheLordavelPartnerKeepsTheBirthDate()
+		{
+			using (Outbound data = new Outbound())
+			using (Neo.Core.ObjectContext context = Engine.Database().GetObjectContext("GeneratorTests"))
+			{
+				Guid patient = data.Patient("PT0061");
+				Guid visit = data.Visit(patient, data.Provider("PR8", "Lee"));
+				Engine.Sql("UPDATE Person SET Birthdate = '1980-06-15', GenderUid = @p1 WHERE PersonUid = @p0", patient, data.Insert("ListGender", "ListGenderUid", Guid.NewGuid(), "ANSICode", "M"));
+				Guid message = data.PartnerMessage("LORDAVEL", "ORM", "O01", typeof(ORMO01_Lordavel), "<ORM><HL7Segment type=\"PID\"/></ORM>");
+
+				XmlDocument orm = new XmlDocument();
+				orm.LoadXml(new cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_ORM_Lordavel(context).GenerateXMLSegments(message.ToString(), patient.ToString(), visit.ToString(), "ORM"));
+				Assert.Equal("19800615", orm.SelectSingleNode("/ORM/PID/PID.7").InnerText);
+			}
+		}
+
 		[Fact]
 		public void ModularAdtOfAVisitWithItsDiagnosesAndChiefComplaint()
 		{
