@@ -1256,7 +1256,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             // The ordering provider is looked up in the OBR first and then in PV1.
             Guid providerUid = findProvider(objectContext, obrNode);
 
-            if (providerUid == Guid.Empty && obrNode != null)
+            if (providerUid == Guid.Empty && pv1Node != null)
             {
                 providerUid = findProvider(objectContext, pv1Node);
             }

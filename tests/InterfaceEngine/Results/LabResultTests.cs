@@ -76,7 +76,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" DELETE FROM ObservationOrder WHERE PatientUid = @p1;" +
 				" DELETE FROM ImmunizationHistory WHERE PatientUid = @p1;" +
 				" DELETE FROM VisitProcedure WHERE VisitUid IN (SELECT VisitUid FROM Visit WHERE PatientUid = @p1); DELETE FROM Visit WHERE PatientUid = @p1;" +
-				" DELETE FROM RelObservationItemLaboratory WHERE LaboratoryUid = @p2; DELETE FROM ListLaboratory WHERE LaboratoryUid = @p2;" +
+				" DELETE FROM RelObservationItemLaboratory WHERE LaboratoryUid = @p2; DELETE FROM ListProcedure WHERE LaboratoryUid = @p2; DELETE FROM ListLaboratory WHERE LaboratoryUid = @p2;" +
 				" DELETE FROM UserPRM WHERE PersonUid = @p3; DELETE FROM Provider WHERE PersonUid = @p3;" +
 				" DELETE FROM Patient WHERE PersonUid = @p1; DELETE FROM Person WHERE PersonUid IN (@p1, @p3)",
 				Partner, Patient, Laboratory, Doctor);
@@ -201,6 +201,30 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 
 			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(again));
 			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM ListObservation"));
+		}
+
+		/// <summary>The partner message processed by the named processor, with the lab's procedure 85025 (CBC).</summary>
+		private static void UseProcessorWithCbc(string processor)
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1, FieldMappingTable = @p2 WHERE HL7PartnerMessageUid = @p0;" +
+				" INSERT INTO ListProcedure (ProcedureUid, Code, ExternalID, ShortDescription, LaboratoryUid, Inactive) VALUES (UUID(), '85025', '85025', 'CBC', @p3, 0)", PartnerMessage,
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies." + processor + ", InterfaceEngine", string.Format(Mapping, "").Replace("</HL7Segment></ORU>",
+				"<HL7FieldMapping FieldName='ObservationValue.ObservationOrder.Observation.MICExternalID' XPath='//OBR.4.1'/></HL7Segment></ORU>"), Laboratory);
+		}
+
+		[Theory]
+		[InlineData("DOC-9^Nobody^Some", 100, "", "Provider not found")]
+		public void ABravomexResultWithoutPV1MakesALabVisitOnItsDateOrReportsAnUnknownOrderer(string orderer, int status, string visitDate, string error)
+		{
+			UseProcessorWithCbc("ORUR01_Bravomex_Lab");
+			Guid message = ReceiveOru(Oru("ORD-9").Replace("202403011000", "202409151000").Replace("DOC-1^Orderer^Test", orderer));
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal(status, Convert.ToInt32(Inbound.Status(message)));
+			Assert.Equal(visitDate, Convert.ToString(Engine.Scalar("SELECT DATE_FORMAT(v.VisitDate, '%Y-%m-%d') FROM ObservationOrder o" +
+				" JOIN Visit v ON v.VisitUid = o.VisitUid WHERE o.PatientUid = @p0 AND o.LabAccessionNumber = 'ACC-9'", Patient)));
+			Assert.Contains(error, Inbound.Error(message));
 		}
 
 		[Fact]
