@@ -1332,14 +1332,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 // The search window runs from six months before the visit date to one day after
                 // it. For a visit date D, visits from D minus six months through D plus one day
-                // are read. visitDate itself holds the shifted value from here on.
+                // are read. visitDate itself keeps the visit date for a new visit.
                 DateTime fromTime = visitDate.AddMonths(-6);
 
-                visitDate = visitDate.AddDays(1);
+                DateTime toTime = visitDate.AddDays(1);
                 // tried adjusting referrecndiate to next day. but it looks like reference work only with the beginning of day.
 
                 IEntityObjectList<cyviRix.Prm.BusinessObject.Visit> objListVisit1 = new VisitFactory(objectContext).Find("PatientUid = {0} AND ProviderUid = {1} and VisitDate >= {2} and VisitDate <= {3}",
-                                                                                                                personUid, providerUid, fromTime, visitDate);
+                                                                                                                personUid, providerUid, fromTime, toTime);
 
                 objListVisit1.Sort("VisitDate", SortDirection.Ascending);
 

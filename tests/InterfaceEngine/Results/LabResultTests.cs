@@ -213,6 +213,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		}
 
 		[Theory]
+		[InlineData("DOC-1^Orderer^Test", 17, "2024-09-15", "")]
 		[InlineData("DOC-9^Nobody^Some", 100, "", "Provider not found")]
 		public void ABravomexResultWithoutPV1MakesALabVisitOnItsDateOrReportsAnUnknownOrderer(string orderer, int status, string visitDate, string error)
 		{
