@@ -186,10 +186,21 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				cyvirixaccessionnumber = cyvirixaccessionnumber.Substring(0, 25);
 			}
 
+			strCPTDesc = null;
 			Guid observationOrderUid = getObservationOrderUid(objectContext, personUid, obrNode, objDisplayOrder);
 			if (observationOrderUid != Guid.Empty)
 			{
 				ObservationOrder objOO = new ObservationOrderFactory(objectContext).FindUnique("ObservationOrderUid = {0}", observationOrderUid);
+
+				// An order found by tracking number did not pass through insertNewOrder: the report
+				// names its procedure, and this OBR's source, specimen and code.
+				if (strCPTDesc == null)
+				{
+					strCPTDesc = objOO.VisitProcedure != null ? objOO.VisitProcedure.Procedure.ShortDescription : "";
+					sourceDesc = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBR']/HL7FieldMapping[@FieldName = 'ObservationOrder.Observation.Name']", xMapping), obrNode);
+					specimenDesc = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'SpecimenDescription']", xMapping), obrNode);
+					objCPTCode = GetHL7FieldValue(GetHL7SecondAttributeValue("//ORU/HL7Segment[@type = 'OBX']/HL7FieldMapping[@FieldName = 'ObservationValue.ObservationOrder.Observation.MICExternalID']", xMapping), obrNode).Trim();
+				}
 
 				if (cyvirixaccessionnumber != "")
 				{
@@ -1269,7 +1280,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
 		/// <summary>
 		/// strCPTDesc, sourceDesc, specimenDesc and objCPTCode, which the report uses, are assigned
-		/// only here. The OBX mapping entries read here are evaluated against the OBR node, so
+		/// here for a new order (processOBR assigns them for an order found by tracking number).
+		/// The OBX mapping entries read here are evaluated against the OBR node, so
 		/// those paths must resolve from OBR. The procedure must be exactly one active entry with
 		/// this external ID for this laboratory.
 		/// </summary>

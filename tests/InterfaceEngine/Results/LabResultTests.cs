@@ -69,6 +69,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" DELETE FROM MessageAA WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE PersonUid = @p1);" +
 				" DELETE FROM RelMessageHL7ObservationOrder WHERE MessageUid IN (SELECT MessageUid FROM Message WHERE PersonUid = @p1);" +
 				" DELETE FROM Message WHERE PersonUid = @p1;" +
+				" UPDATE RelAttachmentGroup SET PersonUid = @p1 WHERE ObservationOrderUid IN (SELECT ObservationOrderUid FROM ObservationOrder WHERE PatientUid = @p1);" +
 				" DELETE FROM Attachment WHERE AttachmentGroupUid IN (SELECT AttachmentGroupUid FROM RelAttachmentGroup WHERE PersonUid = @p1);" +
 				" DELETE FROM AttachmentGroup WHERE AttachmentGroupUid IN (SELECT AttachmentGroupUid FROM RelAttachmentGroup WHERE PersonUid = @p1);" +
 				" DELETE FROM RelAttachmentGroup WHERE PersonUid = @p1;" +
@@ -226,6 +227,25 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			Assert.Equal(visitDate, Convert.ToString(Engine.Scalar("SELECT DATE_FORMAT(v.VisitDate, '%Y-%m-%d') FROM ObservationOrder o" +
 				" JOIN Visit v ON v.VisitUid = o.VisitUid WHERE o.PatientUid = @p0 AND o.LabAccessionNumber = 'ACC-9'", Patient)));
 			Assert.Contains(error, Inbound.Error(message));
+		}
+
+		[Fact]
+		public void AMeditechMicrobiologyReportForAnOrderedTestNamesTheOrdersProcedure()
+		{
+			UseProcessorWithCbc("ORUR01_Meditech_Mic");
+			Engine.Sql("INSERT INTO VisitProcedure (VisitProcedureUid, VisitUid, ProcedureUid, Name) SELECT @p0, @p1, ProcedureUid, '(85025) CBC' FROM ListProcedure WHERE LaboratoryUid = @p2;" +
+				" UPDATE ObservationOrder SET VisitProcedureUid = @p0, OrderDateTime = '2024-03-01 09:00' WHERE ObservationOrderUid = @p3;" +
+				" UPDATE Person SET FullName = 'Results, Anna' WHERE PersonUid = @p4", Guid.NewGuid(), Visit, Laboratory, Order, Patient);
+			// The processor's report folder C:\Attachment: under Mono it checks a folder of that literal name and writes in C:/Attachment.
+			Directory.CreateDirectory(@"C:\Attachment");
+			Directory.CreateDirectory("C:/Attachment");
+			Guid message = ReceiveOru(Oru());
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.OK, Inbound.Status(message));
+			Assert.Contains("Procedure     \t: CBC", Convert.ToString(Engine.Scalar("SELECT CAST(ra.AttachmentContent AS CHAR) FROM RelAttachmentGroup r" +
+				" JOIN Attachment a ON a.AttachmentGroupUid = r.AttachmentGroupUid JOIN RawAttachment ra ON ra.RawAttachmentUid = a.RawAttachmentUid WHERE r.ObservationOrderUid = @p0", Order)));
 		}
 
 		[Fact]
