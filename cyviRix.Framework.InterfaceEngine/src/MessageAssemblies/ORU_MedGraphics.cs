@@ -40,6 +40,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			{
 				return;
 			}
+			// The report file name is read from the partner's receive directory and nowhere else.
+			string receiveDirectory = new HL7PartnerFactory(objectContext).FindFirst("ExternalId = {0}", messageMapping.GetAttribute("PartnerName")).ReceiveMessageDirectory.ToString();
+			attachFile = Path.Combine(receiveDirectory, attachFilename);
+			if (!IsInsideDirectory(receiveDirectory, attachFile))
+			{
+				return;
+			}
 			if (!string.IsNullOrEmpty(attachFile))
 			{
 				Process_Attachment(objectContext, objOO, ref file, ref relAttachGroup, attachFilename, attachFile);
@@ -47,5 +54,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			
 			insertAttachement(objectContext, objOO, relAttachGroup.RelAttachmentGroupUid, "Result");
 		}		
+
+		private static bool IsInsideDirectory(string directory, string path)
+		{
+			string basePath = Path.GetFullPath(directory + Path.DirectorySeparatorChar);
+			string fullPath = Path.GetFullPath(path);
+			return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
+		}
 	}
 }

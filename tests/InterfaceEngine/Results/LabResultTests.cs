@@ -275,6 +275,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			"DOC-1^Orderer^Test|||", "DOC-1^Orderer^Test|||report1.pdf")]
 		[InlineData("ORU_UltraLinq", "</HL7Segment></ORU>", "<HL7FieldMapping FieldName='ReportType' XPath='//OBX.2'/><HL7FieldMapping FieldName='ObservationValue' XPath='//OBX.5'/></HL7Segment></ORU>",
 			"NTE|1||Repeat in a week\r", "NTE|1||Repeat in a week\rOBX|3|RP|PDF^Report||report1.pdf||||||F\r")]
+		[InlineData("ORU_MedGraphics", "</HL7Segment></ORU>", MedGraphicsMapping, "NTE|1||Repeat in a week\r", MedGraphicsReport + "report1.pdf||||||F\r")]
 		public void AReportPdfInThePartnersFolderIsFiledAsTheOrdersAttachment(string processor, string mappingAt, string mappingWith, string messageAt, string messageWith)
 		{
 			Guid message = ReceiveReport(processor, mappingAt, mappingWith, messageAt, messageWith);
@@ -292,6 +293,21 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 
 			Assert.Equal((int)HL7MessageStatus.ERROR, Inbound.Status(message));
 			Assert.Contains("File Attachment failure - ", Inbound.Error(message));
+			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM RelAttachmentGroup WHERE ObservationOrderUid = @p0", Order));
+		}
+
+		private const string MedGraphicsMapping = "<HL7FieldMapping FieldName='Name' XPath='//OBX.3.2'/><HL7FieldMapping FieldName='ObservationValue' XPath='//OBX.5'/></HL7Segment></ORU>";
+		private const string MedGraphicsReport = "NTE|1||Repeat in a week\rOBX|3|ST|RPT^Report File Name||";
+
+		[Fact]
+		public void AMedGraphicsReportFileOutsideThePartnersFolderIsNotAttached()
+		{
+			string outside = Path.Combine(Path.GetTempPath(), "medgraphics-" + Guid.NewGuid() + ".pdf");
+			File.WriteAllText(outside, "%PDF-1.4 x");
+			Guid message = ReceiveReport("ORU_MedGraphics", "</HL7Segment></ORU>", MedGraphicsMapping, "NTE|1||Repeat in a week\r", MedGraphicsReport + outside + "||||||F\r");
+			File.Delete(outside);
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
 			Assert.Equal(0L, Engine.Count("SELECT COUNT(*) FROM RelAttachmentGroup WHERE ObservationOrderUid = @p0", Order));
 		}
 
