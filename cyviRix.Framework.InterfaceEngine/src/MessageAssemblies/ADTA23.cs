@@ -105,6 +105,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             SocialSecurityNumber = CommonBase.GetHL7FieldValue(GetXPathValue("//ADT/HL7Segment[@type = 'PID']/HL7FieldMapping[@FieldName = 'Person.SocialSecurityNumber']", FieldMaping), XMLMessage);
             targets.KeyValuePairs["ExternalID"] = ExternalId;
             targets.KeyValuePairs["SocialSecurityNumber"] = SocialSecurityNumber;
+            targets.KeyValuePairs["MedicalRecordNumber"] = AlternateId;
             string Reason = "";
             // A false status means the lookup itself failed; the reason text is logged and nothing
             // is changed.

@@ -27,7 +27,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		private const string SiuStructure = "<MSH><SCH/><PID/><NTE/></MSH>";
 
 		private const string AdtMapping = "<ADT PartnerName='Test admin partner'><HL7Segment type='MSH'/><HL7Segment type='PID'>" +
-			"<HL7FieldMapping FieldName='Person.ExternalID' XPath='//PID.3.1'/><HL7FieldMapping FieldName='Person.LastName' XPath='//PID.5.1'/>" +
+			"<HL7FieldMapping FieldName='Person.ExternalID' XPath='//PID.3.1'/><HL7FieldMapping FieldName='Person.AlternateId' XPath='//PID.4.1'/><HL7FieldMapping FieldName='Person.LastName' XPath='//PID.5.1'/>" +
 			"<HL7FieldMapping FieldName='Person.FirstName' XPath='//PID.5.2'/><HL7FieldMapping FieldName='Person.Birthdate' XPath='//PID.7'/>" +
 			"<HL7FieldMapping FieldName='Person.SocialSecurityNumber' XPath='//PID.19'/></HL7Segment>" +
 			"<HL7Segment type='PV1'><HL7FieldMapping FieldName='Patient.PatientClass.ANSICode' XPath='//PV1.2'/></HL7Segment>" +
@@ -128,6 +128,20 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			Assert.Equal("Adminova|1980-05-13|MO", Scalar("SELECT CONCAT_WS('|', pe.LastName, pe.Birthdate, c.ExternalID) FROM Person pe JOIN Patient p ON p.PersonUid = pe.PersonUid" +
 				" LEFT JOIN ListPatientClass c ON c.PatientClassUid = p.PatientClassUid WHERE pe.PersonUid = @p0", patient));
 			Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM Patient WHERE ExternalID = 'M-100'"));
+		}
+
+		[Fact]
+		public void A23WithoutAnSsnFindsThePatientByItsExternalIdAndAlternateId()
+		{
+			Guid patient = AddPatient("M-105");
+			Engine.Sql("UPDATE Patient SET MedicalRecordNumber = 'MR-105' WHERE PersonUid = @p0", patient);
+			Guid message = ReceiveAdt(A23, "PID|1||M-105|MR-105|Adminalt^Anna||19800512\rPV1|1|MO\r");
+
+			JobRun.RunMessageProcessor();
+
+			// Found by A23 itself (not handed on to ADT04) and updated.
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
+			Assert.Equal("Adminalt", Scalar("SELECT LastName FROM Person WHERE PersonUid = @p0", patient));
 		}
 
 		[Fact]
