@@ -561,7 +561,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                     Attachment _attachment = new AttachmentFactory(objectContext).FindFirst
 
-                       ("AttachmentType.AttachmentTypeUid = {0} And AttachmentGroup.AttachmentGroupUid = {1} And FileName = {2} And FileExtension = {3}", listAttachmentType.AttachmentTypeUid, relAttachmentGroup.AttachmentGroup.AttachmentGroupUid, "Continuity of Care Document", ".CCD");
+                       ("AttachmentType.AttachmentTypeUid = {0} And AttachmentGroup.AttachmentGroupUid = {1} And FileName = {2} And FileExtension = {3}", listAttachmentType.AttachmentTypeUid, relAttachmentGroup.AttachmentGroup.AttachmentGroupUid, "Continuity of Care Document", "." + MessageType);
 
                     _attachment.AttachmentContentSize = stageParams.Length;
 

@@ -67,6 +67,22 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		}
 
 		[Fact]
+		public void ASecondCcrForThePatientReplacesTheContentOfTheirCcrAttachment()
+		{
+			const string ccr = "<ContinuityOfCareRecord xmlns=\"urn:astm-org:CCR\"><Patient><ActorID>R-100</ActorID></Patient><Actors><Actor><ActorObjectID>R-100</ActorObjectID>" +
+				"<Person><Name><CurrentName><Given>Anna</Given><Family>Results</Family></CurrentName></Name><DateOfBirth>1980-05-12T00:00:00</DateOfBirth></Person></Actor></Actors></ContinuityOfCareRecord>";
+			Guid first = ReceiveDocument(CcdIn, ccr);
+			JobRun.RunMessageProcessor();
+			Guid second = ReceiveDocument(CcdIn, ccr.Replace("<Actors>", "<Actors> "));
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(first));
+			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(second));
+			Assert.Equal(".CCR|" + (ccr.Length + 1), Engine.Scalar("SELECT GROUP_CONCAT(CONCAT_WS('|', a.FileExtension, a.AttachmentContentSize))" +
+				" FROM RelAttachmentGroup r JOIN Attachment a ON a.AttachmentGroupUid = r.AttachmentGroupUid WHERE r.PersonUid = @p0", LabResultTests.Patient));
+		}
+
+		[Fact]
 		public void ACcdaProblemAndVitalSignGoOnThePatientsChartAndExcludedSectionsAreSkipped()
 		{
 			Guid received = ReceiveDocument(CcdaIn, "<ClinicalDocument xmlns=\"urn:hl7-org:v3\">" + RecordTarget +
