@@ -266,14 +266,14 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             ListProcedureFactory objListProcedureFactory = new ListProcedureFactory(objectContext);
             ListProcedure procedure = null;
             
-            // This loop does not stop early. Each translation with a non-empty code replaces the
-            // previous result, so only the last such translation decides procedure.
+            // The first translation whose code matches a procedure decides it; later ones are
+            // not looked up.
             foreach (XmlNode translationNode in translationNodeList)
             {
                 if (translationNode == null || translationNode.Attributes["code"] != null)
                 {
                     // we will be checking if we can find a value from the codes list based on the codes in the code node(s)
-                    if (translationNode.Attributes["code"].InnerText != "")
+                    if (procedure == null && translationNode.Attributes["code"].InnerText != "")
                     {
                         var codeValue = translationNode.Attributes["code"].Value;
                         
@@ -344,7 +344,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             {
                 if (translationNode == null || translationNode.Attributes["code"] != null)
                 {
-                    if (translationNode.Attributes["code"].InnerText != "")
+                    if (procedure == null && translationNode.Attributes["code"].InnerText != "")
                     {
                         var codeValue = translationNode.Attributes["code"].Value;
                         procedure = objListProcedureFactory.FindFirst("Code = {0}", codeValue);

@@ -17,6 +17,8 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		private static readonly Guid CcdaIn = new Guid("A2A20000-0000-4000-8000-000000000033");
 		private static readonly Guid Visit = new Guid("A2A20000-0000-4000-8000-000000000034");
 		private static readonly Guid QrdaIn = new Guid("A2A20000-0000-4000-8000-000000000035");
+		private static readonly Guid LabProcedure = new Guid("A2A20000-0000-4000-8000-000000000036");
+		private static readonly Guid General = new Guid("A2A20000-0000-4000-8000-000000000037");
 		private const string Ccd = "cyviRix.Framework.InterfaceEngine.MessageAssemblies.CCD, InterfaceEngine";
 		private const string RecordTarget = "<recordTarget><patientRole><id extension=\"R-100\"/>" +
 				"<patient><name><given>Anna</given><family>Results</family></name><birthTime value=\"19800512\"/></patient></patientRole></recordTarget>";
@@ -26,7 +28,9 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			LabResultTests.Clear();
 			Engine.Sql("DELETE FROM PracticeSettings; DELETE FROM ClaimFormatValue WHERE ProviderUid = @p1; DELETE FROM PatientProblemDiagnosisHistory WHERE PatientUid = @p0; DELETE FROM ListDiagnosis WHERE Code = 'T10.9';" +
 				" DELETE FROM PatientHistoryDetail WHERE PatientHistoryUid IN (SELECT PatientHistoryUid FROM PatientHistory WHERE PatientUid = @p0);" +
-				" DELETE FROM PatientHistory WHERE PatientUid = @p0", LabResultTests.Patient, LabResultTests.Doctor);
+				" DELETE FROM PatientHistory WHERE PatientUid = @p0; DELETE FROM RelProcedureLaboratoryOrder WHERE ProcedureUid = @p2;" +
+				" DELETE FROM ListLaboratoryOrder WHERE LaboratoryUid = @p3; DELETE FROM ListLaboratory WHERE LaboratoryUid = @p3; DELETE FROM ListProcedure WHERE ProcedureUid = @p2",
+				LabResultTests.Patient, LabResultTests.Doctor, LabProcedure, General);
 			Engine.Sql("INSERT INTO HL7Partner (HL7PartnerUid, Name, ExternalId, Inactive) VALUES (@p0, 'Test HIE', 'TESTHIE', 0);" +
 				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive)" +
 				" VALUES (@p1, @p0, 'CCD', 'OUT', 0, @p4, '<CCD/>', 0), (@p2, @p0, 'CCD', 'IN', 1, @p4, '<CCD/>', 0)," +
@@ -124,6 +128,25 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			Assert.Equal("T10.9|2024-02-15 00:00:00", Engine.Scalar("SELECT CONCAT_WS('|', d.Code, h.RecordDateTime)" +
 				" FROM PatientProblemDiagnosisHistory h JOIN ListDiagnosis d ON d.DiagnosisUid = h.DiseaseUid WHERE h.PatientUid = @p0", LabResultTests.Patient));
 			Assert.Equal("QRDA Document_Results_Anna", Engine.Scalar("SELECT a.FileName FROM RelAttachmentGroup r JOIN Attachment a ON a.AttachmentGroupUid = r.AttachmentGroupUid WHERE r.PersonUid = @p0", LabResultTests.Patient));
+		}
+
+		[Fact]
+		public void AQrdaPlannedLabTestTakesTheProcedureOfItsFirstMatchingTranslation()
+		{
+			Engine.Sql("INSERT INTO ListLaboratory (LaboratoryUid, Name, Inactive) VALUES (@p0, 'General', 0); INSERT INTO ListProcedure (ProcedureUid, Code, ShortDescription, Inactive) VALUES (@p1, 'TQ-1', 'Test lab', 0)",
+				General, LabProcedure);
+			Guid received = ReceiveDocument(QrdaIn, "<ClinicalDocument xmlns=\"urn:hl7-org:v3\" xmlns:sdtc=\"urn:hl7-org:sdtc\">" + RecordTarget +
+				"<documentationOf><serviceEvent><performer><assignedEntity><id root=\"2.16.840.1.113883.4.6\" extension=\"1234567893\"/></assignedEntity></performer></serviceEvent></documentationOf>" +
+				"<component><structuredBody>" +
+				"<component><section><entry><organizer><reference><externalDocument><setId root=\"test-measure\"/></externalDocument></reference></organizer></entry></section></component>" +
+				"<component><section><title>Reporting Parameters</title></section></component>" +
+				"<component><section><entry><observation><templateId root=\"2.16.840.1.113883.10.20.22.4.44\"/><templateId root=\"2.16.840.1.113883.10.20.24.3.37\"/>" +
+				"<templateId root=\"2.16.840.1.113883.10.20.24.3.37\" extension=\"2019-12-01\"/><code code=\"TQ-0\"><translation code=\"TQ-1\"/><translation code=\"TQ-2\"/></code>" +
+				"<author><time value=\"20240301\"/></author></observation></entry></section></component></structuredBody></component></ClinicalDocument>");
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal("TQ-1|Test lab", Engine.Scalar("SELECT CONCAT_WS('|', Code, Name) FROM VisitProcedure WHERE VisitUid = @p0", Visit));
 		}
 	}
 }
