@@ -225,7 +225,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			objPatient = new PatientFactory(objectContext).CreateObject();
 
 			// With no external ID in the message, the GetUniqueID procedure supplies one for
-			// Patient.ExternalId.
+			// Patient.ExternalId; when it fails, its error is logged and no patient is created.
 			if (pid3 == null || pid3 == "")
 			{
 				object obj = null;
@@ -243,6 +243,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 				catch (SqlException errorReceived)
 				{
 					string errorReceivedMessage = errorReceived.Message;
+					logErrors.LogErrorMessage(new HL7InterfaceException(0, errorReceivedMessage, message.MessageType + message.MessageEvent, objectContext, message.HL7MessageUid));
+					return;
 				}
 
 				pid3 = objValue;
