@@ -756,16 +756,16 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 }
 
                                 //address1
-                                string _pGarantorAddress1 = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address1']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
-                                string _pGarantorAddress2 = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address2']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
-                                string _pGarantorAddressCity = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.City']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
-                                string _pGarantorAddressState = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.State']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
+                                string _pGarantorAddress1 = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address1']", _xmlMessageMap), _xmlHL7Message);
+                                string _pGarantorAddress2 = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Address2']", _xmlMessageMap), _xmlHL7Message);
+                                string _pGarantorAddressCity = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.City']", _xmlMessageMap), _xmlHL7Message);
+                                string _pGarantorAddressState = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.State']", _xmlMessageMap), _xmlHL7Message);
                                 if (_pGarantorAddressState.Length > 3)
                                     {
                                         _pGarantorAddressState = _pGarantorAddressState.Substring(0, 3);
                                     }
-                                string _pGarantorAddressZip = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Zip']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
-                                string _pGarantorAddressCountry = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Country']", _xmlMessageMap), _xmlHL7Message).Replace("'", "''");
+                                string _pGarantorAddressZip = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Zip']", _xmlMessageMap), _xmlHL7Message);
+                                string _pGarantorAddressCountry = CommonBase.GetHL7FieldValue(GetHL7AttributeValue("//ADT/HL7Segment[@type = 'GT1']/HL7FieldMapping[@FieldName = 'Address.Country']", _xmlMessageMap), _xmlHL7Message);
                                 if (_pGarantorAddress1 != "" || _pGarantorAddress2 != "" || _pGarantorAddressCity != "" || _pGarantorAddressState != "" || _pGarantorAddressZip != "" || _pGarantorAddressCountry != "")
                                 {
                                     if (_pGarantorAddress1 != "")

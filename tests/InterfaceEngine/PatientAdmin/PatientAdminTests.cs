@@ -22,8 +22,9 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		private static readonly Guid Csv = new Guid("A1A10000-0000-4000-8000-000000000007");
 		private static readonly Guid Plan = new Guid("A1A10000-0000-4000-8000-000000000008");
 		private static readonly Guid Cancelled = new Guid("A1A10000-0000-4000-8000-000000000009");
+		private static readonly Guid A31 = new Guid("A1A10000-0000-4000-8000-00000000000A");
 		private const string Processors = "cyviRix.Framework.InterfaceEngine.MessageAssemblies.{0}, InterfaceEngine";
-		private const string AdtStructure = "<MSH><PID><PV1/></PID><MRG/><IN1/></MSH>";
+		private const string AdtStructure = "<MSH><PID><PV1/></PID><MRG/><GT1/><IN1/></MSH>";
 		private const string SiuStructure = "<MSH><SCH/><PID/><NTE/></MSH>";
 
 		private const string AdtMapping = "<ADT PartnerName='Test admin partner'><HL7Segment type='MSH'/><HL7Segment type='PID'>" +
@@ -32,6 +33,9 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			"<HL7FieldMapping FieldName='Person.SocialSecurityNumber' XPath='//PID.19'/></HL7Segment>" +
 			"<HL7Segment type='PV1'><HL7FieldMapping FieldName='Patient.PatientClass.ANSICode' XPath='//PV1.2'/></HL7Segment>" +
 			"<HL7Segment type='MRG'><HL7FieldMapping FieldName='Person.ExternalID' XPath='//MRG.1.1'/></HL7Segment>" +
+			"<HL7Segment type='GT1'><HL7FieldMapping FieldName='ExternalID' XPath='//GT1.2.1'/><HL7FieldMapping FieldName='LastName' XPath='//GT1.3.1'/>" +
+			"<HL7FieldMapping FieldName='Address.Address1' XPath='//GT1.5.1'/><HL7FieldMapping FieldName='Address.City' XPath='//GT1.5.3'/>" +
+			"<HL7FieldMapping FieldName='Relationship.Name' XPath='//GT1.11'/></HL7Segment>" +
 			"<HL7Segment type='IN1'><HL7FieldMapping FieldName='InsurancePlan.ExternalID' XPath='//IN1.2.1'/>" +
 			"<HL7FieldMapping FieldName='AccountInsurance.Relationship' XPath='//IN1.17'/>" +
 			"<HL7FieldMapping FieldName='PersonInsurancePlan.PlanMemberID' XPath='//IN1.36'/></HL7Segment></ADT>";
@@ -52,14 +56,14 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			Engine.Sql("INSERT INTO HL7Partner (HL7PartnerUid, Name, ExternalId, Inactive) VALUES (@p0, 'Test admin partner', 'TESTADMIN', 0);" +
 				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive) VALUES" +
 				" (@p1, @p0, 'ADT', 'A23', 1, @p7, @p13, 0), (@p2, @p0, 'ADT', 'A18', 1, @p8, @p13, 0), (@p3, @p0, 'ADT', 'A29', 1, @p9, @p13, 0)," +
-				" (@p4, @p0, 'SIU', 'S17', 1, @p10, @p14, 0), (@p5, @p0, 'SIU', 'S15', 1, @p11, @p14, 0), (@p6, @p0, 'CSV', 'CSV', 1, @p12, @p15, 0);" +
+				" (@p4, @p0, 'SIU', 'S17', 1, @p10, @p14, 0), (@p5, @p0, 'SIU', 'S15', 1, @p11, @p14, 0), (@p6, @p0, 'CSV', 'CSV', 1, @p12, @p15, 0), (@p18, @p0, 'ADT', 'A31', 1, @p19, @p13, 0);" +
 				" INSERT INTO ListPatientClass (PatientClassUid, ExternalID, ANSICode, Name, Inactive) VALUES (UUID(), 'MO', 'MO', 'Test admin class', 0);" +
 				" INSERT INTO ListRelationship (RelationshipUid, ExternalID, ANSICode, Name, Inactive) VALUES (UUID(), 'M18', 'M18', 'Self', 0);" +
 				" INSERT INTO InsurancePlan (InsurancePlanUid, ExternalID, Name) VALUES (@p16, 'MPLAN-1', 'Test admin plan');" +
 				" INSERT INTO ListAppointmentStatus (ListAppointmentStatusUid, Name, Inactive) VALUES (@p17, 'Cancelled', 0)",
 				Partner, A23, A18, A29, S17, S15, Csv, string.Format(Processors, "ADTA23"), string.Format(Processors, "ADT18"),
 				string.Format(Processors, "ADTA29"), string.Format(Processors, "SIUS17"), string.Format(Processors, "SIUS15_Dravaza"),
-				string.Format(Processors, "CSV"), AdtMapping, SiuMapping, CsvMapping, Plan, Cancelled);
+				string.Format(Processors, "CSV"), AdtMapping, SiuMapping, CsvMapping, Plan, Cancelled, A31, string.Format(Processors, "ADTA31_ADS"));
 		}
 
 		private static void Clear()
@@ -75,6 +79,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 				" DELETE FROM Account WHERE PersonUid IN " + patients + "; DELETE FROM Appointment WHERE PatientUid IN " + patients + ";" +
 				" DELETE FROM Address WHERE AddressUid IN (SELECT Address1Uid FROM Person WHERE LastName LIKE 'Admin%');" +
 				" DELETE FROM Phone WHERE PhoneUid IN (SELECT Phone1Uid FROM Person WHERE LastName LIKE 'Admin%');" +
+				" DELETE FROM AccountResponsibleParty WHERE PersonUid IN (SELECT PersonUid FROM Person WHERE LastName LIKE 'Admin%');" +
 				" DELETE FROM Patient WHERE PersonUid IN " + patients + "; DELETE FROM Person WHERE LastName LIKE 'Admin%';" +
 				" DELETE FROM ListPatientClass WHERE Name = 'Test admin class'; DELETE FROM ListRelationship WHERE ExternalID = 'M18';" +
 				" DELETE FROM ListAppointmentStatus WHERE ListAppointmentStatusUid = @p2", Partner, Plan, Cancelled);
@@ -142,6 +147,19 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			// Found by A23 itself (not handed on to ADT04) and updated.
 			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
 			Assert.Equal("Adminalt", Scalar("SELECT LastName FROM Person WHERE PersonUid = @p0", patient));
+		}
+
+		[Fact]
+		public void A31StoresTheGuarantorsAddressAsSent()
+		{
+			AddPatient("M-150");
+			Guid message = ReceiveAdt(A31, Pid("M-150", "Admin^Anna") + "PV1|1|MO\rGT1|1|G-150|Adminguar^Gus||1 O'Brien St^^Springfield||||||M18\r");
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.GoodNoResponseSent, Inbound.Status(message));
+			Assert.Equal("Adminguar|1 O'Brien St|Springfield", Scalar("SELECT CONCAT_WS('|', pe.LastName, a.Address1, a.City) FROM AccountResponsibleParty r" +
+				" JOIN Person pe ON pe.PersonUid = r.PersonUid JOIN Address a ON a.AddressUid = pe.Address1Uid WHERE r.ExternalID = 'G-150'"));
 		}
 
 		[Fact]
