@@ -1285,7 +1285,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             Guid visitProcedureId;
             cyviRix.Prm.BusinessObject.Visit visit = null;
 
-            // With an empty extract date, OrderStartDate is not assigned here.
+            // With an empty extract date, OrderStartDate takes the PV1 visit date below.
             if (strOrderStartTime != "")
             {
                 OrderStartDate = convertToDateTime(strOrderStartTime);
@@ -1294,6 +1294,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
             if (visitDateTime != "")
             {
                 visitDate = convertToDateTime(visitDateTime); // should be in yyyymmddhhmmss
+                if (strOrderStartTime == "")
+                {
+                    OrderStartDate = visitDate;
+                }
             }
             else
             {

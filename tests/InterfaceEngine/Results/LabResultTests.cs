@@ -230,6 +230,21 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		}
 
 		[Fact]
+		public void ABravomexResultWithoutAnExtractDateIsOrderedOnItsPV1VisitDate()
+		{
+			UseProcessorWithCbc("ORUR01_Bravomex_Lab");
+			Engine.Sql("UPDATE HL7PartnerMessage SET FieldMappingTable = REPLACE(FieldMappingTable, '</ORU>', @p1) WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
+				"<HL7Segment type='PV1'><HL7FieldMapping FieldName='VisitDate' XPath='//PV1.44'/></HL7Segment></ORU>");
+			Guid message = ReceiveOru(Oru("ORD-9").Replace("|202403011000|", "||").Replace("|F\rOBR|", "|F\rPV1|1|O" + new string('|', 42) + "202409151000\rOBR|"));
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Success, Convert.ToInt32(Inbound.Status(message)));
+			Assert.Equal("2024-09-15 10:00|2024-09-15", Convert.ToString(Engine.Scalar("SELECT CONCAT_WS('|', DATE_FORMAT(o.OrderDateTime, '%Y-%m-%d %H:%i')," +
+				" DATE_FORMAT(v.VisitDate, '%Y-%m-%d')) FROM ObservationOrder o JOIN Visit v ON v.VisitUid = o.VisitUid WHERE o.PatientUid = @p0 AND o.LabAccessionNumber = 'ACC-9'", Patient)));
+		}
+
+		[Fact]
 		public void AMeditechMicrobiologyReportForAnOrderedTestNamesTheOrdersProcedure()
 		{
 			UseProcessorWithCbc("ORUR01_Meditech_Mic");
