@@ -1192,7 +1192,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			if (odTrackingNum != "")
 			{
 				ObservationOrder odFound	= new ObservationOrderFactory(objectContext).FindFirst(
-					"TrackingNum={0}", odTrackingNum);
+					"TrackingNum={0} AND PatientUid={1}", odTrackingNum, personUid);
 
 				if(odFound != null)
 				{
@@ -1201,15 +1201,16 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			}
 
 
-            // With an extract date, the visit must match that exact date, patient and provider;
-            // without one, any visit of this patient with this provider is taken.
-            if (strExtractDate != "")
+            // Without a visit found by tracking number: with an extract date, the visit must match
+            // that exact date, patient and provider; without one, any visit of this patient with
+            // this provider is taken.
+            if (objVisit == null && strExtractDate != "")
             {						
                 visitDate					= convertToDateTime(strExtractDate);
                 objVisit					= new VisitFactory(objectContext).
                     FindFirst("VisitDate = {0} AND PatientUid = {1} AND ProviderUid = {2}", visitDate, personUid, providerUid);
             }
-            else
+            else if (objVisit == null)
             {
                 //no extract date, just get the first visit of this patient w/ this provider
                 visitDate				= DateTime.Today;

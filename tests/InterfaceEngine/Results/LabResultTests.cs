@@ -244,6 +244,24 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" DATE_FORMAT(v.VisitDate, '%Y-%m-%d')) FROM ObservationOrder o JOIN Visit v ON v.VisitUid = o.VisitUid WHERE o.PatientUid = @p0 AND o.LabAccessionNumber = 'ACC-9'", Patient)));
 		}
 
+		[Theory]
+		[InlineData("202409151000")]
+		public void AnOrchardResultForAnotherTestOfATrackedOrderJoinsThatOrdersVisit(string extractDate)
+		{
+			UseProcessorWithCbc("ORUR01_Orchard");
+			Engine.Sql("INSERT INTO ListProcedure (ProcedureUid, Code, ExternalID, ShortDescription, LaboratoryUid, Inactive) VALUES (@p0, '80053', '80053', 'CMP', @p1, 0);" +
+				" INSERT INTO VisitProcedure (VisitProcedureUid, VisitUid, ProcedureUid, Name) VALUES (@p2, @p3, @p0, '(80053) CMP');" +
+				" UPDATE ObservationOrder SET VisitProcedureUid = @p2 WHERE ObservationOrderUid = @p4", Guid.NewGuid(), Laboratory, Guid.NewGuid(), Visit, Order);
+			Guid message = ReceiveOru(Oru().Replace("202403011000", extractDate));
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Success, Convert.ToInt32(Inbound.Status(message)));
+			Assert.Equal(Visit.ToString(), Convert.ToString(Engine.Scalar("SELECT o.VisitUid FROM ObservationOrder o JOIN VisitProcedure vp ON vp.VisitProcedureUid = o.VisitProcedureUid" +
+				" WHERE o.PatientUid = @p0 AND vp.Name = '(85025) CBC'", Patient)), true);
+			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM Visit WHERE PatientUid = @p0", Patient));
+		}
+
 		[Fact]
 		public void AMeditechMicrobiologyReportForAnOrderedTestNamesTheOrdersProcedure()
 		{
