@@ -1074,15 +1074,15 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 		private DateTime convertToDateTime(string dateToConvert)
 		{
 			// Expects yyyyMMdd with optional HHmm and trailing seconds, reformatted as yyyy-MM-dd
-			// HH:mm[:rest] for Convert.ToDateTime in the current culture. Text shorter than 8
-			// characters, or between 9 and 11, makes Substring throw.
+			// HH:mm[:rest] for Convert.ToDateTime in the current culture. Length 10 (hour only)
+			// gets minute 00; text shorter than 8 characters, or of 9 or 11, makes Substring throw.
 			string	datePart	= dateToConvert.Substring(0,8).ToString();
 			string	timePart	= "";
 
 			if (dateToConvert.Length > 8)
 			{
 				timePart	= dateToConvert.Substring(8, 2) + ":" 
-							+ dateToConvert.Substring(10, 2);	
+							+ (dateToConvert.Length == 10 ? "00" : dateToConvert.Substring(10, 2));	
 				if (dateToConvert.Length > 12)
 				{
 					timePart	= timePart + ":" + dateToConvert.Substring(12);

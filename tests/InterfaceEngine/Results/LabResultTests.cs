@@ -246,6 +246,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 
 		[Theory]
 		[InlineData("202409151000")]
+		[InlineData("2024091510")]
 		public void AnOrchardResultForAnotherTestOfATrackedOrderJoinsThatOrdersVisit(string extractDate)
 		{
 			UseProcessorWithCbc("ORUR01_Orchard");
