@@ -726,6 +726,7 @@ public class ORUR01_DorriLia_Lab : ADTBase, IInterfaceProcessor
 
                 ll = new LaboratoryLocationFactory(objectContext).CreateObject();
                 uid = ll.LaboratoryLocationUid;
+                ll.Address1 = new AddressFactory(objectContext).CreateObject();
                 ll.Address1.Address1 = Address1;
                 ll.Address1.City = city;
                 ll.Address1.State = state;

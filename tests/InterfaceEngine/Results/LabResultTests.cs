@@ -204,6 +204,26 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 			Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM ListObservation"));
 		}
 
+		[Fact]
+		public void ADorriLiaResultLinksItsValueToTheNewLaboratoryLocationOfItsZps()
+		{
+			Engine.Sql("UPDATE HL7PartnerMessage SET ProcessorAQN = @p1, FieldMappingTable = @p2 WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
+				"cyviRix.Framework.InterfaceEngine.MessageAssemblies.ORUR01_DorriLia_Lab, InterfaceEngine", string.Format(Mapping, "").Replace("</ORU>",
+				"<HL7Segment type='OBX-ZPS'><HL7FieldMapping FieldName='ObservationValue.LaboratoryLocation.ExternalID' XPath='//ZPS.2'/>" +
+				"<HL7FieldMapping FieldName='ObservationValue.LaboratoryLocation.Name' XPath='//ZPS.3'/></HL7Segment>" +
+				"<HL7Segment type='ZPS'><HL7FieldMapping FieldName='ObservationValue.LaboratoryLocation.Address1.City' XPath='//ZPS.4.3'/></HL7Segment></ORU>"));
+			Engine.Sql("DELETE FROM LaboratoryLocation WHERE LaboratoryUid = @p0", Laboratory);
+			Guid message = Inbound.Receive(PartnerMessage, Oru().Replace("NTE|1||Repeat in a week\r", "ZPS|1|TL-EAST|Test lab east|1 Main St^^Springfield^IL^62701\r"),
+				"ORU", "<MSH><PID><PV1/><OBR><NTE/><OBX><NTE/><ZPS/></OBX></OBR></PID></MSH>");
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Processed, Inbound.Status(message));
+			Assert.Equal("6690-2|TL-EAST|Test lab east|Springfield", Engine.Scalar("SELECT CONCAT_WS('|', i.ExternalID, l.ExternalID, l.Name, a.City) FROM ObservationValue v" +
+				" JOIN ListObservationItem i ON i.ObservationItemUid = v.ObservationItemUid JOIN LaboratoryLocation l ON l.LaboratoryLocationUid = v.LaboratoryLocationUid" +
+				" LEFT JOIN Address a ON a.AddressUid = l.Address1Uid WHERE v.ObservationOrderUid = @p0", Order));
+		}
+
 		/// <summary>The partner message processed by the named processor, with the lab's procedure 85025 (CBC).</summary>
 		private static void UseProcessorWithCbc(string processor)
 		{
