@@ -212,9 +212,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 XmlNode rxaNode = xMessage.SelectSingleNode("//RXA");
                 //AdministrationDate
                 string administeredDate = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//VXU/HL7Segment[@type = 'RXA']/HL7FieldMapping[@FieldName = 'AdministeredDate']", xMapping), rxaNode);
-                // The date must be exactly 14 digits in this form; a date-only or blank value
-                // throws FormatException out of ConsumeMessage before any status is set.
-                DateTime administrationDate = DateTime.ParseExact(administeredDate, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+                // An HL7 date, with or without time and offset, is read by FormatToDateTime; a
+                // blank value throws out of ConsumeMessage before any status is set.
+                DateTime administrationDate = FormatToDateTime(administeredDate);
                 //SpecifiedCVXCode
                 string specifiedCVXCode = CommonBase.GetHL7FieldValue(GetHL7SecondAttributeValue("//VXU/HL7Segment[@type = 'RXA']/HL7FieldMapping[@FieldName = 'SpecifiedCVXCode']", xMapping), rxaNode);
                 //LotNumber              

@@ -73,6 +73,19 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" FROM ImmunizationHistory i LEFT JOIN ListVaccineRoute r ON r.ListVaccineRouteUid = i.VaccineRouteUid WHERE i.ImmunizationHistoryUid = @p0", Immunization));
 		}
 
+		[Theory]
+		[InlineData("20240301")]
+		[InlineData("20240301103000-0500")]
+		public void AVaccinationReportWithADateOnlyOrAnOffsetAdministrationTimeCompletesTheImmunization(string administered)
+		{
+			Guid message = ReceiveVxu(administered);
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(message));
+			Assert.Equal("LOT-42", Engine.Scalar("SELECT VaccineLotNo FROM ImmunizationHistory WHERE ImmunizationHistoryUid = @p0", Immunization));
+		}
+
 		[Fact]
 		public void AVaccinationOnADayWithoutAnImmunizationIsAnError()
 		{
