@@ -383,34 +383,34 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 
                         {
 
-                            if (actor.SelectSingleNode(@"//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Family", nsMgr) != null)
+                            if (actor.SelectSingleNode(@".//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Family", nsMgr) != null)
 
                             {
 
-                                lastName = actor.SelectSingleNode(@"//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Family", nsMgr).InnerText;
+                                lastName = actor.SelectSingleNode(@".//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Family", nsMgr).InnerText;
 
-                                firstName = actor.SelectSingleNode(@"//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Given", nsMgr).InnerText;
+                                firstName = actor.SelectSingleNode(@".//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Given", nsMgr).InnerText;
 
                             }
 
-                            else if (actor.SelectSingleNode(@"//HL7:Person/HL7:Name/HL7:BirthName/HL7:Family", nsMgr) != null)
+                            else if (actor.SelectSingleNode(@".//HL7:Person/HL7:Name/HL7:BirthName/HL7:Family", nsMgr) != null)
 
                             {
 
-                                lastName = actor.SelectSingleNode(@"//HL7:Person/HL7:Name/HL7:BirthName/HL7:Family", nsMgr).InnerText;
+                                lastName = actor.SelectSingleNode(@".//HL7:Person/HL7:Name/HL7:BirthName/HL7:Family", nsMgr).InnerText;
 
-                                firstName = actor.SelectSingleNode(@"//HL7:Person/HL7:Name/HL7:BirthName/HL7:Given", nsMgr).InnerText;
+                                firstName = actor.SelectSingleNode(@".//HL7:Person/HL7:Name/HL7:BirthName/HL7:Given", nsMgr).InnerText;
 
                             }
 
-                            if (actor.SelectSingleNode(@"//HL7:Person/HL7:DateOfBirth", nsMgr) != null)
+                            if (actor.SelectSingleNode(@".//HL7:Person/HL7:DateOfBirth", nsMgr) != null)
 
                             {
 
                                 // CCR dates keep their own separators: "1980-01-15T00:00:00"
                                 // becomes "1980-01-15". This differs from the slash format used
                                 // for CCD.
-                                birthDate = actor.SelectSingleNode(@"//HL7:Person/HL7:DateOfBirth", nsMgr).InnerText.Substring(0, 10);
+                                birthDate = actor.SelectSingleNode(@".//HL7:Person/HL7:DateOfBirth", nsMgr).InnerText.Substring(0, 10);
 
                             }
 

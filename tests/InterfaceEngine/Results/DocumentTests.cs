@@ -87,6 +87,21 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 		}
 
 		[Fact]
+		public void ACcrWhoseProviderActorComesFirstIsFiledForThePatientActor()
+		{
+			Guid received = ReceiveDocument(CcdIn, "<ContinuityOfCareRecord xmlns=\"urn:astm-org:CCR\"><Patient><ActorID>R-100</ActorID></Patient><Actors>" +
+				"<Actor><ActorObjectID>DOC-1</ActorObjectID><Person><Name><CurrentName><Given>Test</Given><Family>Orderer</Family></CurrentName></Name>" +
+				"<DateOfBirth>1970-01-01T00:00:00</DateOfBirth></Person></Actor><Actor><ActorObjectID>R-100</ActorObjectID>" +
+				"<Person><Name><CurrentName><Given>Anna</Given><Family>Results</Family></CurrentName></Name><DateOfBirth>1980-05-12T00:00:00</DateOfBirth></Person></Actor>" +
+				"</Actors></ContinuityOfCareRecord>");
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Consumed, Inbound.Status(received));
+			Assert.Equal(".CCR", Engine.Scalar("SELECT a.FileExtension FROM RelAttachmentGroup r JOIN Attachment a ON a.AttachmentGroupUid = r.AttachmentGroupUid WHERE r.PersonUid = @p0", LabResultTests.Patient));
+		}
+
+		[Fact]
 		public void ACcdaProblemAndVitalSignGoOnThePatientsChartAndExcludedSectionsAreSkipped()
 		{
 			Guid received = ReceiveDocument(CcdaIn, "<ClinicalDocument xmlns=\"urn:hl7-org:v3\">" + RecordTarget +
