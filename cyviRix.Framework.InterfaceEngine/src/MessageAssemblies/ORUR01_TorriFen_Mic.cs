@@ -478,9 +478,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                             attachmentGroup.Name = name;
                         }
 
-                        // When the read fails, the content stays at zero bytes and the flag is
-                        // set. The attachment rows below are still created or updated with that
-                        // empty content.
+                        // When the read fails, the flag and the error text are set and the OBR
+                        // ends here, so no attachment is created or emptied and
+                        // ConsumeMessage ends the message in error.
                         byte[] documentContent = new byte[0];
                         try
                         {
@@ -493,6 +493,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         {
                             this.errorFlag = true;
                             errorMessage = "File Attachment failure - " + ex.Message;
+                            return;
                         }
 
                         RelAttachmentGroup objRelAttachmentGroup;
@@ -544,8 +545,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                         insertAttachement(objectContext, objObservationOrder, relAttachmentGroupUid);
                     }
                 }
-                // The flag is cleared here, so a failed file read neither blocks the save below
-                // nor stops later OBRs. Only a missing order, handled in the else branch, does.
+                // A failed file read has returned above with the flag set; like a missing order,
+                // handled in the else branch, it skips the save below and stops later OBRs.
                 this.errorFlag = false;
             }
             else
