@@ -624,9 +624,9 @@ public class ADTA08_DST : CommonBase, IInterfaceProcessor
                 patient.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
 
             }
-            // An existing person with the same last and first name is reused as the contact,
+            // The first entry's own contact person is reused when its last and first name match,
             // otherwise a new person is created.
-            patient.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1} ", new object[] { sLName, sFName }) ?? new PersonFactory(objectContext).CreateObject();
+            patient.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1} and PersonUid={2}", new object[] { sLName, sFName, patient.Person.PersonContactPerson[0].ContactPersonUid }) ?? new PersonFactory(objectContext).CreateObject();
             patient.Person.PersonContactPerson[0].ContactPerson.LastName = sLName;
             patient.Person.PersonContactPerson[0].ContactPerson.FirstName = sFName;
             if (sContactPhoneYN != "")

@@ -80,6 +80,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 				" DELETE FROM Address WHERE AddressUid IN (SELECT Address1Uid FROM Person WHERE LastName LIKE 'Admin%');" +
 				" DELETE FROM Phone WHERE PhoneUid IN (SELECT Phone1Uid FROM Person WHERE LastName LIKE 'Admin%');" +
 				" DELETE FROM AccountResponsibleParty WHERE PersonUid IN (SELECT PersonUid FROM Person WHERE LastName LIKE 'Admin%');" +
+				" DELETE FROM PersonContact WHERE PersonUid IN " + patients + ";" +
 				" DELETE FROM Patient WHERE PersonUid IN " + patients + "; DELETE FROM Person WHERE LastName LIKE 'Admin%';" +
 				" DELETE FROM ListPatientClass WHERE Name = 'Test admin class'; DELETE FROM ListRelationship WHERE ExternalID = 'M18';" +
 				" DELETE FROM ListAppointmentStatus WHERE ListAppointmentStatusUid = @p2", Partner, Plan, Cancelled);
@@ -160,6 +161,36 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 			Assert.Equal((int)HL7MessageStatus.GoodNoResponseSent, Inbound.Status(message));
 			Assert.Equal("Adminguar|1 O'Brien St|Springfield", Scalar("SELECT CONCAT_WS('|', pe.LastName, a.Address1, a.City) FROM AccountResponsibleParty r" +
 				" JOIN Person pe ON pe.PersonUid = r.PersonUid JOIN Address a ON a.AddressUid = pe.Address1Uid WHERE r.ExternalID = 'G-150'"));
+		}
+
+		/// <summary>
+		/// The contact named in PV1 ("Last,First") is the patient's own contact of that name or a new person, not another
+		/// person of the same name, whose phone stays.
+		/// </summary>
+		[Theory]
+		[InlineData("ADTA08_DST")]
+		public void AContactNamedLikeAnotherPersonIsANewPersonAndThatPersonKeepsItsPhone(string processor)
+		{
+			if (processor != "ADTA04_DST")
+			{
+				AddPatient("M-160");
+			}
+			Guid other = Guid.NewGuid();
+			Guid phone = Guid.NewGuid();
+			Guid partnerMessage = Guid.NewGuid();
+			Engine.Sql("INSERT INTO Phone (PhoneUid, PhoneNumber) VALUES (@p1, '5550001111');" +
+				" INSERT INTO Person (PersonUid, LastName, FirstName, Phone1Uid, Inactive) VALUES (@p0, 'Adminkin', 'Kate', @p1, 0);" +
+				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive) VALUES (@p2, @p3, 'ADT', 'A08', 1, @p4, @p5, 0)",
+				other, phone, partnerMessage, Partner, string.Format(Processors, processor),
+				AdtMapping.Replace("<HL7Segment type='PV1'>", "<HL7Segment type='PV1'><HL7FieldMapping FieldName='PersonContact.Person.Name' XPath='//PV1.3'/>"));
+			Guid message = ReceiveAdt(partnerMessage, "PID|1||M-160|M-160|Admin^Anna||19800512\rPV1|1|MO|Adminkin,Kate\r");
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal("", Inbound.Error(message));
+			Assert.Equal("Adminkin|Kate|0", Scalar("SELECT CONCAT_WS('|', c.LastName, c.FirstName, c.PersonUid = @p0) FROM Patient p JOIN PersonContact pc ON pc.PersonUid = p.PersonUid" +
+				" JOIN Person c ON c.PersonUid = pc.ContactPersonUid WHERE p.ExternalID = 'M-160'", other));
+			Assert.Equal("5550001111", Scalar("SELECT ph.PhoneNumber FROM Person pe JOIN Phone ph ON ph.PhoneUid = pe.Phone1Uid WHERE pe.PersonUid = @p0", other));
 		}
 
 		[Fact]
