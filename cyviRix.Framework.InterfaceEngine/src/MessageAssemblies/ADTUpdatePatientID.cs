@@ -829,13 +829,13 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					patient.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
 				}
 
-				// The contact person is any existing person whose last and first names match by
-				// LIKE; otherwise a new person is created. The names are then overwritten with the
-				// message values.
+				// The contact person is the first entry's own contact person when its last and
+				// first names match by LIKE; otherwise a new person is created. The names are then
+				// overwritten with the message values.
 				patient.Person.PersonContactPerson[0].ContactPerson = (new PersonFactory(objectContext).FindFirst
-					("LastName like {0} and  FirstName like {1}",
-					lastNameFilter, firstNameFilter) == null) ? new PersonFactory(objectContext).CreateObject() : new PersonFactory(objectContext).FindFirst(
-					"LastName like {0} and  FirstName like {1}", lastNameFilter, firstNameFilter);
+					("LastName like {0} and  FirstName like {1} and PersonUid={2}",
+					lastNameFilter, firstNameFilter, patient.Person.PersonContactPerson[0].ContactPersonUid) == null) ? new PersonFactory(objectContext).CreateObject() : new PersonFactory(objectContext).FindFirst(
+					"LastName like {0} and  FirstName like {1} and PersonUid={2}", lastNameFilter, firstNameFilter, patient.Person.PersonContactPerson[0].ContactPersonUid);
 
 				patient.Person.PersonContactPerson[0].ContactPerson.LastName = LastName;
 				patient.Person.PersonContactPerson[0].ContactPerson.FirstName = FirstName;

@@ -169,6 +169,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		/// </summary>
 		[Theory]
 		[InlineData("ADTA08_DST")]
+		[InlineData("ADTUpdatePatientID")]
 		public void AContactNamedLikeAnotherPersonIsANewPersonAndThatPersonKeepsItsPhone(string processor)
 		{
 			if (processor != "ADTA04_DST")
