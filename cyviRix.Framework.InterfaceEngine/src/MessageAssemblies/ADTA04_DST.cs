@@ -503,12 +503,12 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 {
                     patient.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
                 }
-                // An existing person whose name matches the contact's last and first name is
-                // reused. Otherwise a new person is created for the contact.
+                // The first entry's own contact person is reused when its name matches the
+                // contact's last and first name. Otherwise a new person is created for the contact.
                 patient.Person.PersonContactPerson[0].ContactPerson = (
-                    new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1}", new object[] { iCLastName, iCFirstName })) == null ?
+                    new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1} and PersonUid={2}", new object[] { iCLastName, iCFirstName, patient.Person.PersonContactPerson[0].ContactPersonUid })) == null ?
                     new PersonFactory(objectContext).CreateObject() :
-                    new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1}", new object[] { iCLastName, iCFirstName });
+                    new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1} and PersonUid={2}", new object[] { iCLastName, iCFirstName, patient.Person.PersonContactPerson[0].ContactPersonUid });
 
                 patient.Person.PersonContactPerson[0].ContactPerson.LastName = iCLastName;
                 patient.Person.PersonContactPerson[0].ContactPerson.FirstName = iCFirstName;

@@ -169,6 +169,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		/// </summary>
 		[Theory]
 		[InlineData("ADTA08_DST")]
+		[InlineData("ADTA04_DST")]
 		[InlineData("ADTUpdatePatientID")]
 		public void AContactNamedLikeAnotherPersonIsANewPersonAndThatPersonKeepsItsPhone(string processor)
 		{
