@@ -254,10 +254,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 if (thisPatient.Person.Gender == null)
                                 {
                                     logErrors.LogErrorMessage(new HL7InterfaceException(3, gender, message.MessageType + message.MessageEvent, objectContext, message.HL7MessageUid));
-                                    // This return ends the whole message, not just the row. Later
-                                    // rows are never read, and no alert is sent for the failures
-                                    // gathered so far.
-                                    return;
+                                    // Logging discards this row's new patient. The row joins the
+                                    // failures for the alert, and the next row is read.
+                                    errorNames += "\nName:\t" + lastName + ", " + firstName + " \tError: Gender '" + gender + "' not found";
+                                    continue;
                                 }
                             }
 

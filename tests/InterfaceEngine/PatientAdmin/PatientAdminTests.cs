@@ -23,6 +23,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		private static readonly Guid Plan = new Guid("A1A10000-0000-4000-8000-000000000008");
 		private static readonly Guid Cancelled = new Guid("A1A10000-0000-4000-8000-000000000009");
 		private static readonly Guid A31 = new Guid("A1A10000-0000-4000-8000-00000000000A");
+		private static readonly Guid AlertUser = new Guid("A1A10000-0000-4000-8000-00000000000B");
 		private const string Processors = "cyviRix.Framework.InterfaceEngine.MessageAssemblies.{0}, InterfaceEngine";
 		private const string AdtStructure = "<MSH><PID><PV1/></PID><MRG/><GT1/><IN1/></MSH>";
 		private const string SiuStructure = "<MSH><SCH/><PID/><NTE/></MSH>";
@@ -81,9 +82,10 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 				" DELETE FROM Phone WHERE PhoneUid IN (SELECT Phone1Uid FROM Person WHERE LastName LIKE 'Admin%');" +
 				" DELETE FROM AccountResponsibleParty WHERE PersonUid IN (SELECT PersonUid FROM Person WHERE LastName LIKE 'Admin%');" +
 				" DELETE FROM PersonContact WHERE PersonUid IN " + patients + ";" +
+				" DELETE FROM ListGender WHERE Name = 'Test admin gender'; DELETE FROM MessageUser WHERE UserUid = @p3; DELETE FROM Message WHERE PersonUid = @p3;" +
 				" DELETE FROM Patient WHERE PersonUid IN " + patients + "; DELETE FROM Person WHERE LastName LIKE 'Admin%';" +
 				" DELETE FROM ListPatientClass WHERE Name = 'Test admin class'; DELETE FROM ListRelationship WHERE ExternalID = 'M18';" +
-				" DELETE FROM ListAppointmentStatus WHERE ListAppointmentStatusUid = @p2", Partner, Plan, Cancelled);
+				" DELETE FROM ListAppointmentStatus WHERE ListAppointmentStatusUid = @p2", Partner, Plan, Cancelled, AlertUser);
 		}
 
 		/// <summary>A patient Admin (first name given) with this external id, born 1980-05-12, SSN 512-34-7890 unless given.</summary>
@@ -330,6 +332,25 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 
 			Assert.Equal((int)HL7MessageStatus.Error, Inbound.Status(message));
 			Assert.Contains("Appointment does not exist with the ExternalID 'AP-499'", Inbound.Error(message));
+		}
+
+		[Fact]
+		public void ACsvRowWithAnUnknownGenderIsAlertedAndTheNextRowsAreRead()
+		{
+			Guid message = Guid.NewGuid();
+			Engine.Sql("UPDATE HL7Partner SET AlertUserUid = @p0 WHERE HL7PartnerUid = @p1; UPDATE HL7PartnerMessage SET FieldMappingTable = @p2 WHERE HL7PartnerMessageUid = @p3;" +
+				" INSERT INTO ListGender (ListGenderUid, ExternalID, ANSICode, Name, Inactive) VALUES (UUID(), 'AF', 'AF', 'Test admin gender', 0)",
+				"<User Uid=\"" + AlertUser + "\"/>", Partner, CsvMapping.Replace("<CSVSegment BusinessObject='ActionFlag'/>", "<CSVSegment BusinessObject='Gender'/><CSVSegment BusinessObject='ActionFlag'/>"), Csv);
+			Engine.Sql("INSERT INTO HL7Message (HL7MessageUid, HL7PartnerMessageUid, RawMessage, XmlMessage, Status, LastModifiedDate) VALUES (@p0, @p1, @p2, @p2, @p3, NOW())",
+				message, Csv, "Last,First,Born,SSN,Sex,Flag\rAdmincsv,Xena,19750101,444551111,XX,eligible\rAdmincsv,Fay,19760202,444552222,AF,eligible",
+				(int)HL7MessageStatus.RECEIVED);
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Success, Inbound.Status(message));
+			Assert.Equal("Fay|Test admin gender", Scalar("SELECT GROUP_CONCAT(CONCAT_WS('|', pe.FirstName, g.Name)) FROM Patient p JOIN Person pe ON pe.PersonUid = p.PersonUid" +
+				" LEFT JOIN ListGender g ON g.ListGenderUid = pe.GenderUid WHERE pe.LastName = 'Admincsv'"));
+			Assert.Contains("Admincsv, Xena", Convert.ToString(Scalar("SELECT Header FROM Message WHERE PersonUid = @p0", AlertUser)));
 		}
 
 		[Fact]
