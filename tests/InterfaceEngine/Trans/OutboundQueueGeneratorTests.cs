@@ -55,6 +55,31 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		}
 
 		[Fact]
+		public void MatchesThePlanThatTheInsuranceMapNamesForThePartner()
+		{
+			// The partner maps to "Test Plan" in the insurance map, and to another name in an unrelated map whose item is
+			// read first.
+			Guid insuranceMap = Guid.NewGuid(), otherMap = Guid.NewGuid();
+			try
+			{
+				Engine.Sql("INSERT INTO MapSource (MapSourceUid, Name, FindTableFromUid, FindTableToUid) VALUES (@p0, 'Test insurance', 'BAD7FD90-D573-48AB-A63D-9DAEB45EBFEC', 'BB923AEB-3BA5-428C-9ACB-2F36C5F711BA')," +
+					" (@p1, 'Test other', @p1, @p1); INSERT INTO MapItem (MapItemUid, MapSourceUid, FindTableFromItemUid, MapItemToName) VALUES" +
+					" (@p3, @p1, @p2, 'Other Plan'), (@p4, @p0, @p2, 'Test Plan')",
+					insuranceMap, otherMap, _partner, "00000000" + otherMap.ToString().Substring(8), "ffffffff" + insuranceMap.ToString().Substring(8));
+				Guid schedule = Engine.AddSchedule(Engine.AddJob(typeof(OutboundQueueGenerator)), Guid.Empty, "1", inactive: true,
+					methodParams: "<Control Name=\"findPartnerMessage\" Guid=\"" + _configuration + "\"/>");
+
+				JobRun.Start(typeof(OutboundQueueGenerator), jobScheduleUid: schedule);
+
+				Assert.Equal(1L, Engine.Scalar("SELECT COUNT(*) FROM TransmissionOutbound WHERE TransmissionType = 'TestCcd' AND ForeignObjectUid = @p0", _visit));
+			}
+			finally
+			{
+				Engine.Sql("DELETE FROM MapItem WHERE MapSourceUid IN (@p0, @p1); DELETE FROM MapSource WHERE MapSourceUid IN (@p0, @p1)", insuranceMap, otherMap);
+			}
+		}
+
+		[Fact]
 		public void RequestsTheDocumentsOfAnAppointmentOnceWhenRunTwiceADay()
 		{
 			Guid status = Guid.NewGuid(), appointment = Guid.NewGuid();

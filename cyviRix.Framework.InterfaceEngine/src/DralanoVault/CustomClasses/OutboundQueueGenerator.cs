@@ -253,7 +253,7 @@ namespace cyviRix.Framework.InterfaceEngine.DralanoVault.CustomClasses
             // Go to the mapItem, find the integration.uid
             if (mapFound != null)
             {
-                MapItem itemMapFound = new MapItemFactory(oc).FindFirst("FindTableFromItemUid = {0}", tc.IntegrationPartnerUid);
+                MapItem itemMapFound = new MapItemFactory(oc).FindFirst("MapSourceUid = {0} and FindTableFromItemUid = {1}", mapFound.MapSourceUid, tc.IntegrationPartnerUid);
                 if (itemMapFound != null)
                 {
                     return itemMapFound.MapItemToName;
