@@ -260,13 +260,14 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             for (int i = 0; i < parametersArray.Length; i++)
             {
                 Guid attachmentUid = new Guid(parametersArray[i]);
+                Attachment attachments = null;
 
                 try
                 {
                     // get the AttachmentHandler.ViewerAQN and determine whether it is either
                     // cyviRix.Prm.Client.UI.Attachments.ImageMarkerControl - or -
                     // cyviRix.Prm.Client.UI.Attachments.ControlAttachment_Image
-                    Attachment attachments = attachmentColl.FindObject(attachmentUid);
+                    attachments = attachmentColl.FindObject(attachmentUid);
 
                     byte[] byteArray = null;
                     bool isTIFF = false;
@@ -327,7 +328,12 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                 }
                 catch
                 {
-                    // skip
+                    // skip an id that matches no attachment; an attachment that exists but can't be
+                    // loaded or written fails the fax, which is not submitted without it
+                    if (attachments != null)
+                    {
+                        throw;
+                    }
                 }
             }
             return attachmentNodes;

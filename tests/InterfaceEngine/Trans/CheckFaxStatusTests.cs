@@ -120,6 +120,54 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 			}
 		}
 
+		/// <summary>
+		/// RightFax as the only active fax server, writing into a new folder that it returns; the sender (the fax's UserUid
+		/// is _fax) and a PDF attachment handler.
+		/// </summary>
+		private string RightFax(Guid handler)
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rightfax-" + _fax);
+			System.IO.Directory.CreateDirectory(folder);
+			FaxServer("cyviRix.Framework.InterfaceEngine.Transmission.RightFaxTransmitter, InterfaceEngine", null);
+			Engine.Sql("INSERT INTO ListProductParameter (ListProductParameterUid, ParameterName, StringValue) VALUES (@p0, 'RightFax_OutputFolder', @p1);" +
+				" INSERT INTO Phone (PhoneUid, PhoneNumber) VALUES (@p0, '5550100'); INSERT INTO Person (PersonUid, FirstName, LastName, FullName, Phone1Uid) VALUES (@p0, 'Fax', 'Sender', 'Fax Sender', @p0);" +
+				" INSERT INTO ListAttachmentHandler (AttachmentHandlerUid, ViewerAQN, PrinterAQN, FileNameWildcard) VALUES (@p2, 'ControlAttachment_Pdf', 'PrintAttachment_Pdf', '*.pdf')",
+				_fax, folder, handler);
+			return folder;
+		}
+
+		private void RemoveRightFax(string folder, Guid handler, Guid attachment)
+		{
+			Engine.Sql("DELETE FROM ListProductParameter WHERE ListProductParameterUid = @p0; DELETE FROM Person WHERE PersonUid = @p0; DELETE FROM Phone WHERE PhoneUid = @p0;" +
+				" DELETE FROM ListAttachmentHandler WHERE AttachmentHandlerUid = @p1; DELETE FROM Attachment WHERE AttachmentUid = @p2", _fax, handler, attachment);
+			System.IO.Directory.Delete(folder, true);
+		}
+
+		[Fact]
+		public void RightFaxDocumentThatCannotBeWrittenFailsTheFaxInsteadOfSendingItWithout()
+		{
+			// RightFax writes each document and then the submit file into its output folder. The second document exists but
+			// has no content: the fax stays unsubmitted and is reported, with no submit file.
+			Guid handler = Guid.NewGuid(), emptyDocument = Guid.NewGuid();
+			string folder = RightFax(handler);
+			try
+			{
+				Engine.Sql("INSERT INTO Attachment (AttachmentUid, AttachmentHandlerUid, FileExtension, ThumbnailAttachmentContent) VALUES (@p0, @p1, '.pdf', 'page'), (@p2, @p1, '.pdf', NULL);" +
+					" INSERT INTO FaxQueue (FaxQueueUid, PatientUid, UserUid, Submitted, StatusID, FaxType, FaxNumber, Parameters) VALUES (@p0, @p0, @p0, 0, -1, 'Doc', '5550102', @p3)",
+					_fax, handler, emptyDocument, _fax + ";" + emptyDocument);
+
+				JobRun.Run(JobRun.SendFax);
+
+				Assert.Equal(0, Convert.ToInt32(Fax("Submitted")));
+				Assert.Empty(System.IO.Directory.GetFiles(folder, "RightFax-*.xml"));
+				Assert.Equal(1L, Engine.Count("SELECT COUNT(*) FROM ErrorReport WHERE Message LIKE 'SendFax failed%'"));
+			}
+			finally
+			{
+				RemoveRightFax(folder, handler, emptyDocument);
+			}
+		}
+
 		[Fact]
 		public void ATransmitterThatIsNoFaxIsReportedOnTheFaxSchedule()
 		{
