@@ -323,7 +323,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
                             continue;
                         }
                         File.WriteAllBytes(outputPath + fileName + fileExt, byteArray);
-                        attachmentNodes = attachmentNodes + "<ATTACHMENT>\n<FILE path='" + outputPath + fileName + fileExt + "' delete='yes'></FILE>\n</ATTACHMENT>";
+                        attachmentNodes = attachmentNodes + "<ATTACHMENT>\n<FILE path='" + System.Security.SecurityElement.Escape(outputPath + fileName + fileExt) + "' delete='yes'></FILE>\n</ATTACHMENT>";
                     }
                 }
                 catch

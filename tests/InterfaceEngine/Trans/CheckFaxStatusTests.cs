@@ -169,6 +169,32 @@ namespace cyviRix.Tests.InterfaceEngine.Trans
 		}
 
 		[Fact]
+		public void RightFaxSubmitFileNamesTheDocumentWrittenForIt()
+		{
+			Guid handler = Guid.NewGuid();
+			string folder = RightFax(handler);
+			try
+			{
+				Engine.Sql("INSERT INTO Attachment (AttachmentUid, AttachmentHandlerUid, FileName, FileExtension, ThumbnailAttachmentContent) VALUES (@p0, @p1, 'Ann''s letter.pdf', '.pdf', 'page');" +
+					" INSERT INTO FaxQueue (FaxQueueUid, PatientUid, UserUid, Submitted, StatusID, FaxType, FaxNumber, Parameters) VALUES (@p0, @p0, @p0, 0, -1, 'Doc', '5550102', @p0)",
+					_fax, handler);
+
+				JobRun.Run(JobRun.SendFax);
+
+				Assert.Equal(1, Convert.ToInt32(Fax("Submitted")));
+				System.Xml.XmlDocument submit = new System.Xml.XmlDocument();
+				submit.Load(Assert.Single(System.IO.Directory.GetFiles(folder, "RightFax-*.xml")));
+				string path = ((System.Xml.XmlElement)submit.GetElementsByTagName("FILE")[0]).GetAttribute("path");
+				Assert.Contains("F1-Ann's letter-", path);
+				Assert.Equal("page", System.IO.File.ReadAllText(path));
+			}
+			finally
+			{
+				RemoveRightFax(folder, handler, Guid.Empty);
+			}
+		}
+
+		[Fact]
 		public void ATransmitterThatIsNoFaxIsReportedOnTheFaxSchedule()
 		{
 			FaxServer(typeof(object).AssemblyQualifiedName, null);
