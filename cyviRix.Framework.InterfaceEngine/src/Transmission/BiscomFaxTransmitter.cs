@@ -114,7 +114,7 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
 
         // Each entry must parse as a GUID. An entry that does not, such as the empty one after a
         // trailing ';', throws here, outside the per-attachment try. Control then goes to the
-        // outer catch and SendFax is skipped.
+        // outer catch, SendFax is skipped and the fax fails unsubmitted.
         string[] attachmentids = fq.Parameters.Split(';');
 
         AttachmentFactory attFactory = new AttachmentFactory(objectContext);
@@ -123,11 +123,12 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
         {
           Guid attUid = new Guid(attachmentids[i]);
 
-          // A failure inside this block skips only this attachment. The rest are still added to
-          // the fax.
+          // An id that matches no attachment skips only this attachment. The rest are still added
+          // to the fax.
+          cyviRix.Prm.BusinessObject.Attachment att = null;
           try
           {
-            cyviRix.Prm.BusinessObject.Attachment att = attFactory.FindObject(attUid);
+            att = attFactory.FindObject(attUid);
             byte[] content = null;
 
             bool isImage = false; ;
@@ -185,6 +186,10 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
           }
           catch
           {
+            // An attachment that exists but throws while it is loaded, rendered or added fails
+            // the fax, which is not sent without it.
+            if (att != null)
+              throw;
           }
         }
 
@@ -198,6 +203,9 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
       }
       catch
       {
+        // A failure here leaves the entry unsubmitted, and the caller reports it.
+        svc.ReleaseSession();
+        throw;
       }
 
       // CheckFaxStatus finds this fax by XDN. Its query needs Submitted = true and ServicedBy =
