@@ -62,14 +62,17 @@ namespace cyviRix.Framework.InterfaceEngine.Transmission
             {
                 // With an FHS batch header present, everything before the first MSH is dropped so
                 // splitting starts on a message. For example, "FHS|..\rBHS|..\rMSH|.." is kept
-                // from "MSH|".
+                // from "MSH|". A batch without any MSH is kept whole.
                 int indexFHS = inputMessage.IndexOf("FHS|^~\\&|");
                 if (indexFHS > -1)
                 {
                     int Index = inputMessage.IndexOf("MSH|^~\\&|");
-                    inputMessage = inputMessage.Substring(
-                        Index,
-                        inputMessage.Length - Index);
+                    if (Index > -1)
+                    {
+                        inputMessage = inputMessage.Substring(
+                            Index,
+                            inputMessage.Length - Index);
+                    }
                 }
 
                 inputMessage = inputMessage.Replace("\n", "");
