@@ -487,7 +487,7 @@ namespace cyviRix.Framework.InterfaceEngine.Parser
 
 				case "111":
 
-					string sThirdInsuredOthersGroupPolicyNumber = sSegment.Substring(4,20);
+					string sThirdInsuredOthersGroupPolicyNumber = sSegment.Substring(4,16);
 					string sGroupPolicyNumber1 = sSegment.Substring(20,sSegment.Length - 20);
 					return sSegment.Substring(0,3).Trim() + "|" + sThirdInsuredOthersGroupPolicyNumber.Trim() + "|" + sGroupPolicyNumber1.Trim();
 
