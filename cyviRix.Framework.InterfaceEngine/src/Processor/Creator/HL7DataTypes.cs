@@ -2605,14 +2605,15 @@ namespace cyviRix.Framework.InterfaceEngine.Processor.Creator
         {
             // The segment terminator is rejected outright, with no escape allowance, and it is
             // tested before the separators. Each remaining separator goes through
-            // IsDelimiterExist, so an escaped occurrence of it passes. Any hit returns false,
-            // which callers turn into "Invalid use of escape characters". The value is passed by
-            // ref, but neither method shown assigns to it.
+            // IsDelimiterExist, so an escaped occurrence of it passes. The escape character must
+            // occur an even number of times, as each escape sequence such as \F\ opens and closes
+            // with one. Any hit returns false, which callers turn into "Invalid use of escape
+            // characters". The value is passed by ref, but neither method shown assigns to it.
             if (sValue.IndexOf(objDelimiter.SegmentTerminator) != -1) { return false; }
             if (IsDelimiterExist(ref objDelimiter.FieldSeparator, ref sValue)) { return false; }
             if (IsDelimiterExist(ref objDelimiter.ComponentSeparator, ref sValue)) { return false; }
             if (IsDelimiterExist(ref objDelimiter.SubComponentSeparator, ref sValue)) { return false; }
-            if (IsDelimiterExist(ref objDelimiter.EscapeCharacter, ref sValue)) { return false; }
+            if (sValue.Split(new string[] { objDelimiter.EscapeCharacter }, StringSplitOptions.None).Length % 2 == 0) { return false; }
             if (IsDelimiterExist(ref objDelimiter.RepeationSeparator, ref sValue)) { return false; }
 
             return true;
