@@ -105,6 +105,30 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 			}
 		}
 
+		/// <summary>
+		/// The Meditech partner's ORM: a summer birth date keeps its day and a March order time its hour, whatever the
+		/// season of the run (the one-hour correction by today's season is gone).
+		/// </summary>
+		[Fact]
+		public void OrmOfTheMeditechPartnerKeepsTheBirthDateAndTheOrderTime()
+		{
+			using (Outbound data = new Outbound())
+			using (Neo.Core.ObjectContext context = Engine.Database().GetObjectContext("GeneratorTests"))
+			{
+				Guid visit;
+				LabOrder(data, "Roe", out visit);
+				Guid patient = (Guid)Engine.Scalar("SELECT PatientUid FROM Visit WHERE VisitUid = @p0", visit);
+				Engine.Sql("UPDATE Person SET Birthdate = '1980-06-15' WHERE PersonUid = @p0", patient);
+				data.Insert("ListLaboratory", "LaboratoryUid", Guid.NewGuid(), "Name", "Meditech lab", "ExternalID", "MEDITECHLAB");
+				Guid message = data.PartnerMessage("MEDITECHLAB", "ORM", "O01", typeof(ORMO01_Meditech), "<ORM><HL7Segment type=\"PID\"/><HL7Segment type=\"ORC\"/></ORM>");
+
+				XmlDocument orm = new XmlDocument();
+				orm.LoadXml(new cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_ORM_Meditech(context).GenerateXMLSegments(message.ToString(), patient.ToString(), visit.ToString(), "ORM"));
+				Assert.Equal("19800615", orm.SelectSingleNode("/ORM/PID/PID.7").InnerText);
+				Assert.Equal("20240305093000", orm.SelectSingleNode("/ORM/ORC/ORC.9").InnerText);
+			}
+		}
+
 		[Fact]
 		public void ModularAdtOfAVisitWithItsDiagnosesAndChiefComplaint()
 		{
