@@ -217,6 +217,34 @@ namespace cyviRix.Tests.InterfaceEngine.Creator
 		}
 
 		/// <summary>
+		/// The VXU PID: a summer birth date at midnight keeps its day and hour, and a January death date its hour,
+		/// whatever the season of the run (the one-hour correction by today's season is gone).
+		/// </summary>
+		[Fact]
+		public void VxuKeepsTheBirthDateAndTheDeathDate()
+		{
+			using (Outbound data = new Outbound())
+			using (Neo.Core.ObjectContext context = Engine.Database().GetObjectContext("GeneratorTests"))
+			{
+				Guid patient = data.Patient("PT0062");
+				Guid visit = data.Visit(patient, data.Provider("PR5", "Ng"));
+				Engine.Sql("UPDATE Patient SET MedicalRecordNumber = 'MR62' WHERE PersonUid = @p0", patient);
+				Engine.Sql("UPDATE Person SET Birthdate = '1980-06-15', Deathdate = '2024-01-10', MiddleName = 'Ann', Suffix = 'Jr', GenderUid = @p1, PrimaryRaceUid = @p2," +
+					" Address1Uid = @p3, Phone1Uid = @p4 WHERE PersonUid = @p0", patient,
+					data.Insert("ListGender", "ListGenderUid", Guid.NewGuid(), "ANSICode", "F"),
+					data.Insert("ListRace", "RaceUid", Guid.NewGuid(), "ExternalID", "2106-3"),
+					data.Insert("Address", "AddressUid", Guid.NewGuid(), "Address1", "12 Main St", "City", "Salem", "State", "OR", "Zip", "97301"),
+					data.Insert("Phone", "PhoneUid", Guid.NewGuid(), "PhoneNumber", "5035550100"));
+				Guid message = data.PartnerMessage("TESTVXU", "VXU", "V04", typeof(AdtModular), "<VXU><HL7Segment type=\"PID\"/></VXU>");
+
+				XmlDocument vxu = new XmlDocument();
+				vxu.LoadXml(new cyviRix.Framework.InterfaceEngine.Creator.SegmentGenerator_VXU(context).GenerateXMLSegments(message.ToString(), patient.ToString(), visit.ToString(), "VXU"));
+				Assert.Equal("19800615000000", vxu.SelectSingleNode("/VXUV04/PID/PID.7").InnerText);
+				Assert.Equal("20240110000000", vxu.SelectSingleNode("/VXUV04/PID/PID.29").InnerText);
+			}
+		}
+
+		/// <summary>
 		/// A generator that finds a required value empty fails the action with a message naming the field and segment:
 		/// from a list of values (ORM PID), from a row of a stored procedure (IDX ZFT) and from the partner's mapping
 		/// (modular ADT); the lab order stays unsent.
