@@ -1005,8 +1005,8 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 			var strContactFirstName="";
 			// The name is split on commas: "Smith,John" gives last name "Smith" and first name
 			// "John". Parts after the second comma are dropped. With no comma, the first name is
-			// "". The contact person is matched with LIKE on both names, or else created, and the
-			// names are then overwritten.
+			// "". The first entry's own contact person is reused when both names match with LIKE,
+			// or else a person is created, and the names are then overwritten.
 			if (contactLastName != "")
 			{
 				string[] splitArray = contactLastName.Split(',');
@@ -1028,7 +1028,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 					objPatient.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
 				}
                 
-				var existingContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1}", strContactName, strContactFirstName);
+				var existingContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and  FirstName like {1} and PersonUid={2}", strContactName, strContactFirstName, objPatient.Person.PersonContactPerson[0].ContactPersonUid);
 				objPatient.Person.PersonContactPerson[0].ContactPerson = existingContactPerson ?? new PersonFactory(objectContext).CreateObject();
 
 				objPatient.Person.PersonContactPerson[0].ContactPerson.LastName = strContactName;

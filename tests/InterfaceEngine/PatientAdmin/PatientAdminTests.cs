@@ -173,9 +173,10 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		[InlineData("ADTA08_DST")]
 		[InlineData("ADTA04_DST")]
 		[InlineData("ADTUpdatePatientID")]
+		[InlineData("ADT04")]
 		public void AContactNamedLikeAnotherPersonIsANewPersonAndThatPersonKeepsItsPhone(string processor)
 		{
-			if (processor != "ADTA04_DST")
+			if (!processor.Contains("04"))
 			{
 				AddPatient("M-160");
 			}
