@@ -718,19 +718,19 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 {
                     patient.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
                 }
-                // An existing person whose names match by LIKE is reused as the contact, otherwise
+                // The first entry's own contact person is reused when its names match by LIKE, otherwise
                 // a new person is created. The names are then written back onto whichever person
                 // was chosen.
-                patient.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and FirstName like {1}", strContactPersonLastName, strContactPersonFirstName) == null ?
+                patient.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and FirstName like {1} and PersonUid={2}", strContactPersonLastName, strContactPersonFirstName, patient.Person.PersonContactPerson[0].ContactPersonUid) == null ?
                     new PersonFactory(objectContext).CreateObject() :
-                    new PersonFactory(objectContext).FindFirst("LastName like {0} and FirstName like {1}", strContactPersonLastName, strContactPersonFirstName);
+                    new PersonFactory(objectContext).FindFirst("LastName like {0} and FirstName like {1} and PersonUid={2}", strContactPersonLastName, strContactPersonFirstName, patient.Person.PersonContactPerson[0].ContactPersonUid);
                 
 
                 patient.Person.PersonContactPerson[0].ContactPerson.LastName = strContactPersonLastName;
                 patient.Person.PersonContactPerson[0].ContactPerson.FirstName = strContactPersonFirstName;             
 
                 // When the message carries no contact phone, the contact person's Phone1 is
-                // removed. This can also affect a person reused from another record.
+                // removed.
                 if (strContactPersonPhone != "")
                 {
                     patient.Person.PersonContactPerson[0].ContactPerson.Phone1.SetPhoneType(patient.Context, SystemGuid.PhoneType_Home);

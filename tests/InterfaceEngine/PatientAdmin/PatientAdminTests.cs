@@ -174,6 +174,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		[InlineData("ADTA04_DST")]
 		[InlineData("ADTUpdatePatientID")]
 		[InlineData("ADT04")]
+		[InlineData("ADT04_Elligence")]
 		public void AContactNamedLikeAnotherPersonIsANewPersonAndThatPersonKeepsItsPhone(string processor)
 		{
 			if (!processor.Contains("04"))
