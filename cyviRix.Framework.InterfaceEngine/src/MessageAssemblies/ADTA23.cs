@@ -557,9 +557,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 if (!patientObj.Person.PersonContactPerson.Contains((new PersonContactFactory(objectContext)).FindFirst("PersonUid={0}", patientObj.Person.PersonUid)))
                     patientObj.Person.PersonContactPerson.Add((new PersonContactFactory(objectContext)).CreateObject());
 
-                // An existing person with the same last and first name is reused as the contact,
+                // The first entry's own contact person is reused when its last and first name match,
                 // otherwise a new one is created; either way the names are then overwritten.
-                patientObj.Person.PersonContactPerson[0].ContactPerson = (new PersonFactory(objectContext)).FindFirst("LastName like {0} and FirstName like {1}", EmrLName, EmrFName) == null ? (new PersonFactory(objectContext)).CreateObject() : (new PersonFactory(objectContext)).FindFirst("LastName like {0} and FirstName like {1}", EmrLName, EmrFName);
+                patientObj.Person.PersonContactPerson[0].ContactPerson = (new PersonFactory(objectContext)).FindFirst("LastName like {0} and FirstName like {1} and PersonUid={2}", EmrLName, EmrFName, patientObj.Person.PersonContactPerson[0].ContactPersonUid) == null ? (new PersonFactory(objectContext)).CreateObject() : (new PersonFactory(objectContext)).FindFirst("LastName like {0} and FirstName like {1} and PersonUid={2}", EmrLName, EmrFName, patientObj.Person.PersonContactPerson[0].ContactPersonUid);
                 patientObj.Person.PersonContactPerson[0].ContactPerson.LastName = EmrLName;
                 patientObj.Person.PersonContactPerson[0].ContactPerson.FirstName = EmrFName;
 

@@ -175,6 +175,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		[InlineData("ADTUpdatePatientID")]
 		[InlineData("ADT04")]
 		[InlineData("ADT04_Elligence")]
+		[InlineData("ADTA23")]
 		public void AContactNamedLikeAnotherPersonIsANewPersonAndThatPersonKeepsItsPhone(string processor)
 		{
 			if (!processor.Contains("04"))
@@ -189,7 +190,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 				" INSERT INTO HL7PartnerMessage (HL7PartnerMessageUid, HL7PartnerUid, MessageType, MessageEvent, Receive, ProcessorAQN, FieldMappingTable, Inactive) VALUES (@p2, @p3, 'ADT', 'A08', 1, @p4, @p5, 0)",
 				other, phone, partnerMessage, Partner, string.Format(Processors, processor),
 				AdtMapping.Replace("<HL7Segment type='PV1'>", "<HL7Segment type='PV1'><HL7FieldMapping FieldName='PersonContact.Person.Name' XPath='//PV1.3'/>"));
-			Guid message = ReceiveAdt(partnerMessage, "PID|1||M-160|M-160|Admin^Anna||19800512\rPV1|1|MO|Adminkin,Kate\r");
+			Guid message = ReceiveAdt(partnerMessage, "PID|1||M-160|M-160|Admin^Anna||19800512" + new string('|', 12) + "512-34-7890\rPV1|1|MO|Adminkin,Kate\r");
 
 			JobRun.RunMessageProcessor();
 
