@@ -574,7 +574,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                                 _p.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
 
                             }
-                            _p.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like'" + _pContactPersonLastName.Replace("'", "''") + "' and  FirstName like'" + _pContactPersonFirstName.Replace("'", "''") + "' ") == null ? new PersonFactory(objectContext).CreateObject() : new PersonFactory(objectContext).FindFirst("LastName like'" + _pContactPersonLastName.Replace("'", "''") + "' and  FirstName like'" + _pContactPersonFirstName.Replace("'", "''") + "' ");
+                            _p.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like'" + _pContactPersonLastName.Replace("'", "''") + "' and  FirstName like'" + _pContactPersonFirstName.Replace("'", "''") + "' and PersonUid={0}", _p.Person.PersonContactPerson[0].ContactPersonUid) == null ? new PersonFactory(objectContext).CreateObject() : new PersonFactory(objectContext).FindFirst("LastName like'" + _pContactPersonLastName.Replace("'", "''") + "' and  FirstName like'" + _pContactPersonFirstName.Replace("'", "''") + "' and PersonUid={0}", _p.Person.PersonContactPerson[0].ContactPersonUid);
                             _p.Person.PersonContactPerson[0].ContactPerson.LastName = _pContactPersonLastName;
                             _p.Person.PersonContactPerson[0].ContactPerson.FirstName = _pContactPersonFirstName;
                             if (_pContactPersonPhone != "")

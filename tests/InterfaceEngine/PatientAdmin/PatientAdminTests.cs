@@ -176,6 +176,7 @@ namespace cyviRix.Tests.InterfaceEngine.PatientAdmin
 		[InlineData("ADT04")]
 		[InlineData("ADT04_Elligence")]
 		[InlineData("ADTA23")]
+		[InlineData("ADTA31_ADS")]
 		public void AContactNamedLikeAnotherPersonIsANewPersonAndThatPersonKeepsItsPhone(string processor)
 		{
 			if (!processor.Contains("04"))
