@@ -277,10 +277,10 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     {
                         objPatient.Person.PersonContactPerson.Add(new PersonContactFactory(objectContext).CreateObject());
                     }
-                    // An existing person with the same last and first name is reused as the
-                    // contact; otherwise a new person is created.
-                    objPatient.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and FirstName like {1}", sLastContactName, sFirstContactName) == null ?
-                        new PersonFactory(objectContext).CreateObject() : new PersonFactory(objectContext).FindFirst("LastName like {0} and FirstName like {1}", sLastContactName, sFirstContactName);
+                    // The first entry's own contact person is reused when its last and first name
+                    // match; otherwise a new person is created.
+                    objPatient.Person.PersonContactPerson[0].ContactPerson = new PersonFactory(objectContext).FindFirst("LastName like {0} and FirstName like {1} and PersonUid={2}", sLastContactName, sFirstContactName, objPatient.Person.PersonContactPerson[0].ContactPersonUid) == null ?
+                        new PersonFactory(objectContext).CreateObject() : new PersonFactory(objectContext).FindFirst("LastName like {0} and FirstName like {1} and PersonUid={2}", sLastContactName, sFirstContactName, objPatient.Person.PersonContactPerson[0].ContactPersonUid);
                     objPatient.Person.PersonContactPerson[0].ContactPerson.LastName = sLastContactName;
                     objPatient.Person.PersonContactPerson[0].ContactPerson.FirstName = sFirstContactName;
                     if (sContactPhone != "")
