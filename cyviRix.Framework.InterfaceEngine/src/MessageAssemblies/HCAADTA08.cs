@@ -254,9 +254,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                     {
                         patient.Person.PersonContactPerson.Add(personContactFactory.CreateObject());
                     }
-                    // An existing person with the same last and first name is reused as the
-                    // contact. Otherwise a new person is created.
-                    patient.Person.PersonContactPerson[0].ContactPerson = personFactory.FindFirst("LastName like {0} and FirstName like {1}", lastName, firstName) == null ? personFactory.CreateObject() : personFactory.FindFirst("LastName like {0} and FirstName like {1}", lastName, firstName);
+                    // The first entry's own contact person is reused when its last and first name
+                    // match. Otherwise a new person is created.
+                    patient.Person.PersonContactPerson[0].ContactPerson = personFactory.FindFirst("LastName like {0} and FirstName like {1} and PersonUid={2}", lastName, firstName, patient.Person.PersonContactPerson[0].ContactPersonUid) == null ? personFactory.CreateObject() : personFactory.FindFirst("LastName like {0} and FirstName like {1} and PersonUid={2}", lastName, firstName, patient.Person.PersonContactPerson[0].ContactPersonUid);
                     patient.Person.PersonContactPerson[0].ContactPerson.LastName = lastName;
                     patient.Person.PersonContactPerson[0].ContactPerson.FirstName = firstName;
                     if (sPersonContactPhone1 != "")
