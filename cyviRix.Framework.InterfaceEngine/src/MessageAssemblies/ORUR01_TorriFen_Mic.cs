@@ -872,7 +872,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 objObservationOrder.LaboratoryUid = this.labUid;
                 objObservationOrder.ResultStatusID = 2;
                 objObservationOrder.OrderProviderUid = providerUid;
-                objObservationOrder.OrderDateTime = OrderStartDate;
+                objObservationOrder.OrderDateTime = tmpVisitDate != "" ? OrderStartDate : visitDate;
                 return objObservationOrderUid;
             }
             else

@@ -264,6 +264,24 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" DATE_FORMAT(v.VisitDate, '%Y-%m-%d')) FROM ObservationOrder o JOIN Visit v ON v.VisitUid = o.VisitUid WHERE o.PatientUid = @p0 AND o.LabAccessionNumber = 'ACC-9'", Patient)));
 		}
 
+		[Fact]
+		public void ATorriFenMicrobiologyResultWithoutAnExtractDateIsOrderedOnItsPV1VisitDate()
+		{
+			UseProcessorWithCbc("ORUR01_TorriFen_Mic");
+			Engine.Sql("UPDATE HL7PartnerMessage SET FieldMappingTable = REPLACE(FieldMappingTable, '</ORU>', @p1) WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
+				"<HL7Segment type='PV1'><HL7FieldMapping FieldName='VisitDate' XPath='//PV1.44'/></HL7Segment></ORU>");
+			// The processor's report folder C:\Attachment, as for the Meditech report below.
+			Directory.CreateDirectory(@"C:\Attachment");
+			Directory.CreateDirectory("C:/Attachment");
+			Guid message = ReceiveOru(Oru("ORD-9").Replace("|202403011000|", "||").Replace("|F\rOBR|", "|F\rPV1|1|O" + new string('|', 42) + "202409151000\rOBR|"));
+
+			JobRun.RunMessageProcessor();
+
+			Assert.Equal((int)HL7MessageStatus.Consumed, Convert.ToInt32(Inbound.Status(message)));
+			Assert.Equal("2024-09-15 10:00|2024-09-15", Convert.ToString(Engine.Scalar("SELECT CONCAT_WS('|', DATE_FORMAT(o.OrderDateTime, '%Y-%m-%d %H:%i')," +
+				" DATE_FORMAT(v.VisitDate, '%Y-%m-%d')) FROM ObservationOrder o JOIN Visit v ON v.VisitUid = o.VisitUid WHERE o.PatientUid = @p0 AND o.LabAccessionNumber = 'ACC-9'", Patient)));
+		}
+
 		[Theory]
 		[InlineData("202409151000")]
 		[InlineData("2024091510")]
