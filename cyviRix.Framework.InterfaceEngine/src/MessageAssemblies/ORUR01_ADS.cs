@@ -1292,10 +1292,11 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
                 objObservationOrder.VisitUid = newVisitUid;
                 objObservationOrder.VisitProcedureUid = newVisitProcedureUid;
                 objObservationOrder.LaboratoryUid = labUid;
-                // A new order starts as partial (2) and takes OrderStartDate as its order date.
+                // A new order starts as partial (2) and takes OrderStartDate as its order date, or
+                // the PV1 visit date when the OBR has no extract date.
                 objObservationOrder.ResultStatusID = 2;
                 objObservationOrder.OrderProviderUid = providerOfVisit;
-                objObservationOrder.OrderDateTime = (PrmDateTime)OrderStartDate;
+                objObservationOrder.OrderDateTime = (PrmDateTime)(start_date != "" ? OrderStartDate : visitDate);
                 return newObservationOrderUid;
             }
             else
