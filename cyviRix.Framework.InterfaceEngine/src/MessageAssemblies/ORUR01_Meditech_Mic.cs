@@ -470,6 +470,7 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 						{
 							errorFlag = true;
 							errorMessage = "File Attachment failure - " + Ex.Message;
+							return;
 						}
 
 						objReleAttachmentGroup = new RelAttachmentGroupFactory(objectContext).FindUnique("AttachmentGroupUid = {0} AND ObservationOrderUid = {1}", objAttachmentGroup.AttachmentGroupUid, objOO.ObservationOrderUid);
@@ -522,9 +523,9 @@ namespace cyviRix.Framework.InterfaceEngine.MessageAssemblies
 						insertAttachement(objectContext, objOO, RelAttachmentGroupUid);
 					}
 				}
-				// errorFlag stays set past this method only when no order was found or created,
-				// and that is what stops the OBR loop in ConsumeMessage. A failed file read only
-				// skips insertAttachement.
+				// errorFlag stays set past this method only when no order was found or created, or
+				// when the file read failed and returned above; that is what stops the OBR loop in
+				// ConsumeMessage.
 				errorFlag = false;
 			}
 			else
