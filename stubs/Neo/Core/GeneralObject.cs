@@ -211,6 +211,8 @@ namespace Neo.Core
 			object converted = ObjectHelper.ToColumnValue(value, row.Table.Columns[column].DataType);
 			if (!Equals(row[column], converted))
 			{
+				if (column == map.KeyColumn)
+					context.Rekey(this, row[column], converted);
 				row[column] = converted;
 				context.Version++;
 			}

@@ -136,6 +136,16 @@ namespace Neo.Core
 			return entity;
 		}
 
+		/// <summary>Files an object whose key is set after it was created under the new key.</summary>
+		internal void Rekey(GeneralObject entity, object oldKey, object newKey)
+		{
+			Store store = StoreOf(entity.map);
+			if (oldKey != DBNull.Value)
+				store.ByKey.Remove(NormalizeKey(store, oldKey));
+			if (newKey != DBNull.Value)
+				store.ByKey[NormalizeKey(store, newKey)] = entity;
+		}
+
 		private DataTable Read(MySqlCommand command)
 		{
 			var table = new DataTable();

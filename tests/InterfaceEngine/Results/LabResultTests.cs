@@ -264,10 +264,12 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 				" DATE_FORMAT(v.VisitDate, '%Y-%m-%d')) FROM ObservationOrder o JOIN Visit v ON v.VisitUid = o.VisitUid WHERE o.PatientUid = @p0 AND o.LabAccessionNumber = 'ACC-9'", Patient)));
 		}
 
-		[Fact]
-		public void ATorriFenMicrobiologyResultWithoutAnExtractDateIsOrderedOnItsPV1VisitDate()
+		[Theory]
+		[InlineData("ORUR01_TorriFen_Mic", HL7MessageStatus.Consumed)]
+		[InlineData("ORUR01_ADS", HL7MessageStatus.Processed)]
+		public void AResultWithoutAnExtractDateIsOrderedOnItsPV1VisitDate(string processor, HL7MessageStatus status)
 		{
-			UseProcessorWithCbc("ORUR01_TorriFen_Mic");
+			UseProcessorWithCbc(processor);
 			Engine.Sql("UPDATE HL7PartnerMessage SET FieldMappingTable = REPLACE(FieldMappingTable, '</ORU>', @p1) WHERE HL7PartnerMessageUid = @p0", PartnerMessage,
 				"<HL7Segment type='PV1'><HL7FieldMapping FieldName='VisitDate' XPath='//PV1.44'/></HL7Segment></ORU>");
 			// The processor's report folder C:\Attachment, as for the Meditech report below.
@@ -277,7 +279,7 @@ namespace cyviRix.Tests.InterfaceEngine.Results
 
 			JobRun.RunMessageProcessor();
 
-			Assert.Equal((int)HL7MessageStatus.Consumed, Convert.ToInt32(Inbound.Status(message)));
+			Assert.Equal((int)status, Convert.ToInt32(Inbound.Status(message)));
 			Assert.Equal("2024-09-15 10:00|2024-09-15", Convert.ToString(Engine.Scalar("SELECT CONCAT_WS('|', DATE_FORMAT(o.OrderDateTime, '%Y-%m-%d %H:%i')," +
 				" DATE_FORMAT(v.VisitDate, '%Y-%m-%d')) FROM ObservationOrder o JOIN Visit v ON v.VisitUid = o.VisitUid WHERE o.PatientUid = @p0 AND o.LabAccessionNumber = 'ACC-9'", Patient)));
 		}
